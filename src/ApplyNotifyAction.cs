@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+
+internal partial class ApplyNotifyAction : Action
+{
+	internal ApplyNotifyAction(Dictionary<string, Object> tbl, System.EventHandler e)
+	{
+		ParseDragonBittleResult(tbl);
+		if (e != null)
+		{
+			e(null, null);
+		}
+
+		return;
+	}
+}

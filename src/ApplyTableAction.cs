@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+
+internal partial class ApplyTableAction : Action
+{
+	internal ApplyTableAction(Dictionary<string, Object> tbl, System.EventHandler e)
+	{
+		ParseDragonResult(tbl);
+		if (e != null)
+		{
+			e(null, null);
+		}
+
+		return;
+	}
+}

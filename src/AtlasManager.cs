@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds atlas references assigned in the Inspector; the class has no other members.
+/// </summary>
+public class AtlasManager : MonoBehaviour 
+{
+    [SerializeField]
+    private UIBaseAtlas[] m_Atlases;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+/// <summary>
+/// Two-dimensional axis only.
+/// </summary>
+internal enum Axis : int {
+    X = 0,
+    Y = 1
+}

@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+internal partial class BuildingScreen
+{
+	private UITexture backgroundTexture;
+
+	private EventHandler backHandler;
+
+	private EScreenID screenId;
+
+	private EBuildings building;
+
+	private ConditionCheck removedEvent;
+
+	private GameObject mainScreen;
+
+	private UpdateWndHandler upWindow;
+
+	private GameObject overlayObject;
+
+	private int locationFrom;
+
+	internal BuildingScreen(EScreenID ScreenID, EventHandler eh, int location_from, ConditionCheck removed_event)
+	{
+		locationFrom = -1;
+		removedEvent = removed_event;
+		locationFrom = location_from;
+		switch (ScreenID)
+		{
+		case EScreenID.golden_mine:
+		case EScreenID.shrooms_treasury:
+		case EScreenID.tower:
+		case EScreenID.gold_treasury:
+			World.ToggleTransition(false);
+			break;
+		}
+		building = World.GetBuildingForScreen(ScreenID);
+		mainScreen = GameObject.Find(ScreenOptions.afw());
+		if (mainScreen != null)
+		{
+			mainScreen.BroadcastMessage("ForceHide", SendMessageOptions.DontRequireReceiver);
+			mainScreen.BroadcastMessage("SetOffset", new PanelPosition
+			{
+				m_building = building,
+				use_offset = true
+			});
+			mainScreen.BroadcastMessage("DisableCollider", true, SendMessageOptions.DontRequireReceiver);
+		}
+		backHandler = eh;
+		if (World.fxa() != null)
+		{
+			World.fxa().dua(HudMode.back);
+			World.fxa().dtl(OnBack);
+		}
+		CharacterUpdateAction.FirstLoaded = aot;
+		screenId = ScreenID;
+		upWindow = World.CreateDialog("GUIInterface/GUIUpWnd", ScreenOptions.adp(), true).GetComponent<UpdateWndHandler>();
+		upWindow.fqi = aos();
+		upWindow.fqj = string.Empty;
+		upWindow.fqk = string.Empty;
+		upWindow.fqp = this;
+		api(this, null);
+	}
+
+	internal int GetHelpID()
+	{
+		return (int)World.GetScreenForBuildingType(building);
+	}
+
+	internal void Delete()
+	{
+		CharacterUpdateAction.FirstLoaded = null;
+		World.fxa().dtm(OnBack);
+		World.fxa().dui(false);
+		World.fxa().dua(HudMode.avatar);
+		if (mainScreen != null)
+		{
+			mainScreen.BroadcastMessage("DisableCollider", false, SendMessageOptions.DontRequireReceiver);
+			mainScreen.SendMessage("ResetCurrscreen", locationFrom, SendMessageOptions.DontRequireReceiver);
+			mainScreen.SendMessage("ReinitArrows", SendMessageOptions.DontRequireReceiver);
+		}
+		mainScreen = null;
+		if (backgroundTexture != null)
+		{
+			UnityEngine.Object.Destroy(backgroundTexture.gameObject);
+		}
+		backgroundTexture = null;
+		if (upWindow != null)
+		{
+			UnityEngine.Object.Destroy(upWindow.gameObject);
+		}
+		upWindow = null;
+	}
+
+	internal void CloseDlg()
+	{
+		if (mainScreen != null)
+		{
+			mainScreen.BroadcastMessage("ForceHide");
+			mainScreen.BroadcastMessage("DisableCollider", false);
+		}
+		OnBack(null, null);
+	}
+
+	private void OnBack(object sender, EventArgs e)
+	{
+		if (World.fxa() != null)
+		{
+			World.fxa().dua(HudMode.avatar);
+			World.fxa().dtm(OnBack);
+			if (backHandler != null)
+			{
+				backHandler(null, null);
+			}
+		}
+	}
+
+	internal static bool TryCheckUpgradeCost(out TwoSlotState rez, int level, EBuildings m_Building)
+	{
+		if (level == -1)
+		{
+			level = World.Instance.Character.bzq(m_Building);
+		}
+		if (level == lo.atj(m_Building))
+		{
+			rez = new TwoSlotState();
+			rez.IsEnabled = true;
+			return false;
+		}
+		Dictionary<int, string> tableValues = TableManager.GetTableValues(m_Building, level);
+		int count = tableValues.Keys.Count;
+		int goldCost = 0;
+		if (tableValues[count - 3] != string.Empty && tableValues[count - 3] != "-")
+		{
+			goldCost = int.Parse(tableValues[count - 3]);
+		}
+		int shroomCost = 0;
+		if (tableValues[count - 2] != string.Empty && tableValues[count - 2] != "-")
+		{
+			shroomCost = int.Parse(tableValues[count - 2]);
+		}
+		bool result = false;
+		if (World.Instance.Character.cbi() < goldCost || World.Instance.Character.cby() < shroomCost)
+		{
+			rez = new TwoSlotState();
+			rez.Slots[0] = goldCost - World.Instance.Character.cbi();
+			rez.Slots[1] = shroomCost - World.Instance.Character.cby();
+		}
+		else
+		{
+			rez = null;
+			result = true;
+		}
+		return result;
+	}
+
+	internal static void ShowUpgradeDialog(int lvl, EBuildings m_Building)
+	{
+		WrapWndParams wndParams = Dlg.GetWndParams(55, null);
+		wndParams.Values = ScreenBase.GetUpgradeErrorParamsTable(Ecurrency.gold, m_Building, null);
+		if (wndParams.Values == null)
+		{
+			wndParams.Values = new Dictionary<string, object>();
+		}
+		if (!wndParams.Values.ContainsKey("building"))
+		{
+			wndParams.Values.Add("building", "[feb7b5]" + World.GetBuildingName(m_Building) + "[-]");
+		}
+		if (!wndParams.Values.ContainsKey("m_lvl"))
+		{
+			wndParams.Values.Add("m_lvl", lvl.ToString());
+		}
+		Dlg.ShowDialogWindowNGUI(wndParams);
+		WrapAssignDelegate assignDelegate = new WrapAssignDelegate(aor, null);
+		ResourceHandler.Load("guiupgradeanimation", assignDelegate);
+	}
+
+	internal bool IsShowBackGroundTxt()
+	{
+		return screenId == EScreenID.golden_mine || screenId == EScreenID.treasury || screenId == EScreenID.tower || screenId == EScreenID.shrooms_treasury || screenId == EScreenID.gold_treasury;
+	}
+
+	private bool OnBackClick(object sender, EButton bt)
+	{
+		return true;
+	}
+
+	internal static void ShowBuildingDialog(EBuildings bld, ButtonResultHandler dlg)
+	{
+		WrapWndParams wndParams = Dlg.GetWndParams(54, dlg);
+		wndParams.Values = new Dictionary<string, object>();
+		wndParams.Values.Add("building", World.GetBuildingName(bld));
+		Dlg.ShowDialogWindowNGUI(wndParams);
+	}
+}

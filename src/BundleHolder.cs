@@ -1,0 +1,6 @@
+using UnityEngine;
+
+class BundleHolder
+{
+	public AssetBundle m_Bundle;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+/// <summary>
+/// An NGUI button message that adds no behaviour.
+/// </summary>
+internal class ButtonClickMessage : UIButtonMessage
+{
+	public ButtonClickMessage()
+	{}
+}

@@ -1,0 +1,20 @@
+internal class BuyBuildingPacket : Packet
+{
+	/// <summary>
+	/// Buys the named building. The reply comes back as "userbuilding".
+	/// </summary>
+	internal BuyBuildingPacket(string _name)
+	{
+		base.m_form.anx("building", _name);
+	}
+
+	internal override string GetAddUrl()
+	{
+		return "mansion/buy/";
+	}
+
+	internal override string GetModelName()
+	{
+		return "userbuilding";
+	}
+}

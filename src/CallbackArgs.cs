@@ -1,0 +1,8 @@
+/// <summary>
+/// Click sender and arguments kept for a replaced callback.
+/// </summary>
+class CallbackArgs
+{
+    internal object ClickSender;
+    internal object ClickArgs;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class CharBody
+{
+	public UISprite sprite;
+	public EBoneType boneType;
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+internal class CharacterInfoAction : Action
+{
+	internal CharacterInfoAction(Dictionary<string, object> tbl, EventHandler evnt, bool from_vars)
+	{
+		// World.fxa() must return a character here, because the result is used without a null
+		// check.
+		CharacterInfo characterInfo = World.fxa();
+		characterInfo.LoadPlayerData(tbl, evnt, from_vars);
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Uses LevelBase with no changes.
+/// </summary>
+internal class DefaultScreen : LevelBase
+{
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using GUIJalrizo;
+
+class DragonRatingData
+{
+    internal Dictionary<int, BossDamageEntry> MembersById;
+    internal List<BossDamageEntry> Members;
+    internal bool isReady;
+
+    static EventHandler m_OnUpdateCraftMenu;
+    static EventHandler m_OnUpdateListStats;
+
+    public bool IsEmpty()
+    {
+        return MembersById.Count == 0;
+    }
+
+    internal DragonRatingData()
+    {
+        MembersById = new Dictionary<int, BossDamageEntry>();
+        Members = new List<BossDamageEntry>();
+        isReady = true;
+    }
+
+    static DragonRatingData()
+    {
+    }
+
+    /// <summary>
+    /// A null or non-ArrayList sender leaves the previous data untouched. Each entry must be a
+    /// Dictionary&lt;string, object&gt;. A repeated UserId makes Dictionary.Add throw, leaving both
+    /// collections partly filled.
+    /// </summary>
+    internal void Init(object sender)
+    {
+        if (sender == null || !(sender is ArrayList))
+            return;
+        
+        MembersById.Clear();
+        
+        ArrayList arr = (ArrayList)sender;
+
+        Members.Clear();
+
+        for (int i = 0; i < arr.Count; i++)
+        {
+            BossDamageEntry data = new BossDamageEntry((Dictionary<string, object>)arr[i]);
+
+            Members.Add(data);
+            MembersById.Add(data.UserId, data);
+
+            // The craft menu handler fires only for the current user's entry, and only when the
+            // expected wound is 0.
+            if (m_OnUpdateCraftMenu != null && data.UserId.ToString() == World.GetCurrentUser().m_UserID)
+            {
+                int wound = World.GetCurrentUser().GetCraftMenu().GetExpectedWound(HeroBagFiltr.bag);
+                if (wound == 0)
+                    m_OnUpdateCraftMenu(null, null);
+            }
+        }
+
+        if (m_OnUpdateListStats != null)
+        {
+            m_OnUpdateListStats(null, null);
+        }
+    }
+
+}

@@ -1,0 +1,76 @@
+/// <summary>
+/// The EButton id from "content/strings.xml".
+/// </summary>
+
+public enum EButton {
+    /// <summary>
+    /// Every value is a string id, so any new entry must match an existing id.
+    /// </summary>
+    invalid = 0,
+	// находиться в игре - локализованные
+	Ok = 617,
+	/// <summary>
+	/// The values are not in order and not contiguous, so they cannot be used as indexes.
+	/// </summary>
+	Cancel = 618,
+	Yes = 619, 
+	No = 620, 
+	Later = 621,
+	Back = 615,
+	BackEx = 1191,
+	Brag = 626,
+	Guard = 1295,
+	Arena = 1296,
+	Dealer = 1297,
+	Cave = 1312,
+	Bartender = 712,
+	Tower = 659,
+	Village = 1298,
+	Add_shrooms = 730,
+	Ok_Green = 803,
+	GoMining = 641,
+	GO_GUARDING = 668,
+	EatShroom = 837,
+	ReNew = 861,
+	Merchant = 1294,
+	Use_Potion = 921,
+	Dig_more = 961,
+	More_Help = 1001,
+	Skip = 830,
+    INFBOARD = 1233,
+	Attack =616,
+	Send_Message = 1189,
+	Send = 1073,
+	Exit = 1190,
+	Upgrade = 780,
+	Details = 789,
+	Download = 1200,
+	Upgrade_1 = 1241,
+	Upgrade_2 = 1242,
+	Treasury = 654,
+	Save = 1260,
+	Create_Guild = 1278,
+	Add_friend = 1343,
+	Accept = 1338,
+	Reject = 1339,
+	Be_friends = 1346,
+	Forgot = 1445,
+	Repeat = 1448,
+	Rate = 1465,
+	Dismiss = 1466,
+	// Resend invite button
+	ReSend = 1474,
+	Get_Predication = 1737,
+	Gifts = 1762,
+	DeclareWar = 1856,
+	Spin = 1897,
+	Tavern = 648,
+    Mixing_Pot = 1930,
+	ConsumeAnyway = 1940,
+	Start = 1650,
+	GoAgain = 1953,
+	WhereI = 1026,
+	FightDragon = 1993,
+    Profile = 1041,
+    Agree = 2095,
+}

@@ -1,0 +1,7 @@
+public enum Emode {
+    /// <summary>
+    /// normal is 0.
+    /// </summary>
+    normal,
+    extention
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+
+internal class EndTutorialPacket : Packet
+{
+	internal EndTutorialPacket()
+	{
+		// Clears the tutorial flags before sending, so the local state changes even if the request
+		// fails.
+		World.RemoveLoadedAssetKey("tutorial");
+		World.IsLoginPending = false;
+		World.Instance.Character.InTutorial = false;
+		// Step 0 is raised to 1 so that the server never gets 0.
+		if (World.Progression.ahj() == 0u)
+		{
+			World.Progression.ahj(1u);
+		}
+
+		m_form.AddParam("step", World.Progression.ahj().ToString());
+		if (World.UseDebugLog)
+		{
+			Debug.Log("------------------PacketEndTutorial CURR= " + World.Progression.ahj());
+		}
+
+		return;
+	}
+
+	internal override string GetAddUrl()
+	{
+		return "player/end_tutorial/";
+	}
+
+	internal override string GetModelName()
+	{
+		return "current_user";
+	}
+}

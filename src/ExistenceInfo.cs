@@ -1,0 +1,4 @@
+internal class ExistenceInfo
+{
+	public bool is_exist;
+}

@@ -1,0 +1,28 @@
+using System;
+
+internal class GameForge4x4Screen : ScreenBase
+{
+	internal override EScreenID ScreenID
+	{
+		get
+		{
+			return EScreenID.game_forge_metal;
+		}
+	}
+
+	internal override int GetStartStepTutorial(int step)
+	{
+		return -1;
+	}
+
+	internal override void Init(object state)
+	{
+		World.SendHudState(HudMode.back);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/GUIGameForge4x4", ScreenOptions.agr(), false);
+	}
+
+	protected override void Back(object sender, EventArgs eventData)
+	{
+		m_ScreenGameObject.SendMessage("OnBack");
+	}
+}

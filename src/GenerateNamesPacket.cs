@@ -1,0 +1,19 @@
+internal class GenerateNamesPacket : Packet
+{
+	internal GenerateNamesPacket(EGender _gender, int count)
+	{
+		string value = ((_gender != EGender.male) ? "f" : "m");
+		m_form.anx("gender", value);
+		m_form.anx("cnt", count);
+	}
+
+	internal override string GetAddUrl()
+	{
+		return "player/generate_name/";
+	}
+
+	internal override string GetModelName()
+	{
+		return "name;generated_names";
+	}
+}

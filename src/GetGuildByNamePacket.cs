@@ -1,0 +1,17 @@
+internal class GetGuildByNamePacket : Packet
+{
+	internal GetGuildByNamePacket(string name)
+	{
+		m_form.anx("name", name);
+	}
+
+	internal override string GetAddUrl()
+	{
+		return "guild/get_guild/";
+	}
+
+	internal override string GetModelName()
+	{
+		return "guild";
+	}
+}

@@ -1,0 +1,34 @@
+internal class GuildFlagEditorScreen : ScreenBase
+{
+    /// <summary>
+    /// The guild flag editor is a dialog with only a back button on the HUD.
+    /// </summary>
+    public GuildFlagEditorScreen()
+    {
+    }
+
+    internal override EScreenID ScreenID
+    {
+        get
+        {
+            return EScreenID.guild_falg_editor;
+        }
+    }
+
+    internal override int GetStartStepTutorial(int step)
+    {
+        return -1;
+    }
+
+    internal override bool IsSendBlank()
+    {
+        return false;
+    }
+
+    internal override void Init(object state)
+    {
+        World.SendHudState(HudMode.back);
+        // The final false argument matches the other dialog screens created here.
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildFlagEditor", ScreenOptions.aev(), false);
+    }
+}

@@ -1,0 +1,6 @@
+internal class ItemBundle
+{
+	internal ItemHandler Handler;
+
+	internal TransferKind Callback;
+}

@@ -1,0 +1,9 @@
+internal class ItemHolder
+{
+	internal ItemHandler Handler;
+
+	internal ItemHolder(ItemHandler it)
+	{
+		Handler = it;
+	}
+}

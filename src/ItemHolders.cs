@@ -1,0 +1,12 @@
+/// <summary>
+/// where to find the item
+/// </summary>
+public enum ItemHolders {
+	/// <summary>
+	/// Values are not contiguous; 1 and 3 are unused.
+	/// </summary>
+	bag = 0,	//in hero inventory 
+    hero = 2,	//on the hero 
+    merchant = 4,//at the shop 
+    invalid = 5	//can't find
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+class ItemSlotView
+{
+	internal ItemDisplayData ItemData;
+
+	internal Material Material;
+
+	internal bool IsVisible;
+}

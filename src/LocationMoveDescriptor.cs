@@ -1,0 +1,5 @@
+using UnityEngine;
+/// <summary>
+/// Predicate with no arguments.
+/// </summary>
+internal delegate bool ConditionCheck();

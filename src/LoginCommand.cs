@@ -1,0 +1,25 @@
+using System;
+
+/// <summary>
+/// Base for login steps. Subclasses do their work in Process, and the stored mail and password
+/// start empty.
+/// </summary>
+internal abstract class LoginCommand
+{
+	protected StartupScreen m_ScreenInit;
+	protected string init_mail;
+	protected string init_pass;
+
+	public abstract void Process();
+
+	public LoginCommand(StartupScreen init)
+	{
+		init_mail = string.Empty;
+		init_pass = string.Empty;
+		m_ScreenInit = init;
+	}
+
+	protected virtual void OnInitResult(object sender, EventArgs e)
+	{
+	}
+}

@@ -1,0 +1,21 @@
+internal class LoginOrRegisterPacket : Packet
+{
+	internal LoginOrRegisterPacket(string mail, string pass, bool force)
+	{
+		if (pass != string.Empty)
+		{
+			string value = World.ComputeMd5Hash(pass);
+			m_form.anx("password", value);
+		}
+	}
+
+	internal override string GetAddUrl()
+	{
+		return "player/login_or_register_mail/";
+	}
+
+	internal override string GetModelName()
+	{
+		return "current_user";
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+
+partial class MailLoginCommand : LoginCommand
+{
+    public MailLoginCommand(StartupScreen init)
+        : base(init)
+    {
+
+    }
+
+    /// <summary>
+    /// With a blank saved password this logs in by mail with an empty password and uses
+    /// OnMailInitResult.
+    /// </summary>
+    public override void Process()
+    {
+        string password = World.GetSavedPassword();
+        string savedMail = World.gbb().Trim();
+        string mail = World.gba().Trim();
+        if (string.IsNullOrEmpty(password.Trim()))
+        {
+            init_mail = mail;
+            init_pass = string.Empty;
+            ServerHandler.QueuePacketWithCallback(new LoginPacket(init_mail, init_pass), new EventHandler(OnMailInitResult));
+        }
+        else
+        {
+            // If the current mail differs from the saved one, the saved mail is sent with the
+            // saved password.
+            if (mail != savedMail)
+            {
+                init_mail = savedMail;
+            }
+            else
+            {
+                init_mail = mail;
+            }
+            init_pass = password;
+            ServerHandler.QueuePacketWithCallback(new LoginPacket(init_mail, init_pass), new EventHandler(OnInitResult));
+        }
+    }
+}

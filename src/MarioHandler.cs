@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class MarioHandler : MonoBehaviour
+{
+    #region Members
+    #endregion
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,31 @@
+internal class MarketIndexPacket : Packet
+{
+	internal MarketIndexPacket()
+	{
+	}
+
+	internal MarketIndexPacket(string cat)
+	{
+		m_form.anx("cat", cat);
+	}
+
+	internal override bool IsOwner()
+	{
+		return true;
+	}
+
+	internal override bool IsSendSpinner()
+	{
+		return false;
+	}
+
+	internal override string GetAddUrl()
+	{
+		return "market/index/";
+	}
+
+	internal override string GetModelName()
+	{
+		return "market";
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+class NoopAction : Action
+{
+	internal NoopAction()
+	{
+	}
+}

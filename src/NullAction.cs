@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+class NullAction : Action
+{
+    internal NullAction()
+    {
+    }
+}

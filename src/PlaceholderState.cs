@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Has no members.
+/// </summary>
+internal class PlaceholderState
+{
+	public PlaceholderState()
+	{}
+}

@@ -1,0 +1,12 @@
+internal class ProjectileState
+{
+	public bool dragon;
+
+	public float velocity;
+
+	public float startX;
+
+	public float startY;
+
+	public float angle;
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+class ReinitPacket : Packet
+{
+	internal ReinitPacket()
+	{
+		if (World.UseDebugLog)
+		{
+			Debug.Log("-------------------------------------------------------------------------------------------------------");
+		}
+		this.m_form.AddField("device_ID", ServerHandler.GetDeviceId());
+		if (!string.IsNullOrEmpty(ServerHandler.backupHost))
+		{
+			this.m_form.AddField("hs", ServerHandler.backupHost);
+		}
+	}
+
+	internal override string GetModelName()
+	{
+		return "user;current_user";
+	}
+
+	internal override string GetAddUrl()
+	{
+		return "reinit/";
+	}
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A clip with its skeleton elements.
+/// </summary>
+class SkeletonClipData
+{
+    public SpriteAnimationClip clip;
+    public List<SkeletonElement> elements;
+}

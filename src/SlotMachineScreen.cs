@@ -1,0 +1,54 @@
+using System;
+
+internal partial class SlotMachineScreen : ScreenBase
+{
+	internal override bool IsSendBlank()
+	{
+		return false;
+	}
+
+	internal override bool CanSetScreen()
+	{
+		if (World.fxa().bwy)
+		{
+			return true;
+		}
+		return false;
+	}
+
+	internal override EScreenID ScreenID
+	{
+		get
+		{
+			return EScreenID.slot_mashine;
+		}
+	}
+
+	internal override void Init(object state)
+	{
+		m_CallFuncs.Add("InitWin", aqs);
+		m_CallFuncs.Add("ResetWin", aqr);
+		World.SendHudState(HudMode.back);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/GUISlotMashine", ScreenOptions.afv(), false);
+	}
+
+	protected override void Back(object sender, EventArgs e)
+	{
+		base.Back(sender, e);
+	}
+
+	internal override void Reinit()
+	{
+		World.GoBackScreen();
+	}
+
+	internal override int GetStartStepTutorial(int step)
+	{
+		return 44;
+	}
+
+	protected override bool IsPossibleTutorStep(int step)
+	{
+		return step == 44;
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Source and destination slots of a move.
+/// </summary>
+internal class SlotMove
+{
+    public SlotHandler dest;
+
+    public SlotHandler src;
+}

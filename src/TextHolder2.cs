@@ -1,0 +1,12 @@
+/// <summary>
+/// Text starts empty, not null.
+/// </summary>
+internal class TextHolder2
+{
+	internal string Text;
+	public TextHolder2()
+	{
+		Text = string.Empty;
+		return;
+	}
+}

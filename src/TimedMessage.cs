@@ -1,0 +1,10 @@
+class TimedMessage
+{
+	internal float time;
+
+	internal string Message;
+
+	public TimedMessage()
+	{
+	}
+}

@@ -1,0 +1,71 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+internal partial class TutorialWaitAction2 : TBaseAction
+{
+	public TutorialWaitAction2()
+	{
+	}
+
+	private void OnClickScreen()
+	{
+		this.m_Stop = true;
+	}
+
+	/// <summary>
+	/// The click catcher is added first, then the element is brought forward. A one-second wait is
+	/// started before the locks are set.
+	/// </summary>
+	protected override void Init(ElementTutorial et)
+	{
+		this.bep = new ArrayList();
+		UIButtonMessage uibuttonMessage = base.gameObject.AddComponent<UIButtonMessage>();
+		uibuttonMessage.functionName = "OnClickScreen";
+		uibuttonMessage.target = base.transform.gameObject;
+		this.BringToFront(et);
+		WrapAssignDelegate action = new WrapAssignDelegate(this.ber, 1f);
+		this.StartDone();
+		World.Instance.StartCoroutineByName("WaitForTime", action);
+		this.beq(true);
+		if (et.UseSwipeObject)
+		{
+			// SwipeLR selects the left-right hand prefab.
+			string name = (!et.SwipeLR) ? "GUIInterface/GUITutorSwipeHand" : "GUIInterface/GUITutorSwipeHandLR";
+			this.beo = World.CreateDialog(name, "Swipe", false);
+			GameObject gameObject = GameObject.Find(et.SwipeParentName);
+			// If the parent object is not found, the swipe object stays where it was created.
+			if (gameObject != null)
+			{
+				this.beo.transform.parent = gameObject.transform;
+				this.beo.transform.localScale = Vector3.one;
+			}
+		}
+	}
+
+	protected override void Stop()
+	{
+		// The close callback is called by name on the current screen before listeners are
+		// notified.
+		if (this.m_et.CallFuncClose != string.Empty)
+		{
+			World.GetCurrentScreenBase().CallFunc(this.m_et.CallFuncClose);
+		}
+		this.Notify(null, null);
+		this.ResetLocks();
+	}
+
+	/// <summary>
+	/// Also used when the tutorial is interrupted. Destroying a null object is a no-op in Unity.
+	/// </summary>
+	internal override void ResetLocks()
+	{
+		this.beq(false);
+		this.m_Stop = true;
+		UnityEngine.Object.Destroy(this.beo);
+	}
+
+	private GameObject beo;
+
+	private ArrayList bep;
+}

@@ -1,0 +1,17 @@
+internal class UsersOnlinePacket : Packet
+{
+	internal UsersOnlinePacket(int page)
+	{
+		m_form.anx("page", page);
+	}
+
+	internal override string GetAddUrl()
+	{
+		return "info_board/users_online/";
+	}
+
+	internal override string GetModelName()
+	{
+		return "online";
+	}
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+class DragonResult
+{
+    public EKind Kind;
+    public Dictionary<string, object> m_table;
+    internal DragonResult(Dictionary<string, object> tbl, EKind knd)
+    {
+        Kind = EKind.DRAGON_WIN;
+        Kind = knd;
+        m_table = tbl;
+    }
+}
+
+class GameEvent
+{
+    internal EKind Kind;
+    internal Dictionary<string, object> Data;
+    /// <summary>
+    /// Data is never null after construction, so entries can be added directly.
+    /// </summary>
+    public GameEvent()
+    {
+        Data = new Dictionary<string, object>();
+    }
+}
