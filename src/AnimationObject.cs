@@ -2,22 +2,6 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Each value names one transform or sprite property that a MyAnimationCurve drives in
-/// AnimationObject.Evaluate.
-/// </summary>
-public enum EAnimationParametr
-{
-	positionX,
-	positionY,
-	positionZ,
-	rotateZ,
-	scaleX,
-	scaleY,
-	scaleZ,
-	enable
-}
-
-/// <summary>
 /// Pairs one animated property with the curve that gives its value over time.
 /// </summary>
 [Serializable]

@@ -1,4 +1,3 @@
-using renralio.Hero;
 using System;
 
 internal partial class BattlefieldQuestScreen : ScreenBase

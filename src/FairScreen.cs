@@ -1,4 +1,3 @@
-using renralio.Hero;
 using UnityEngine;
 
 /// <summary>

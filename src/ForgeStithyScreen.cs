@@ -1,4 +1,3 @@
-using renralio.Hero;
 
 /// <summary>
 /// Opens the forge mansion stithy dialog as the player's own forge.

@@ -1,5 +1,3 @@
-using fentevex;
-using market;
 using System;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using GUIJalrizo;
 using System.Collections.Generic;
-using JalrizoProtocol;
 
 /// <summary>
 /// Tavern stranger screen. The buttons stay disabled until the quest list arrives, and the stranger

@@ -1,8 +1,6 @@
 using UnityEngine;
-using ExitGames.Client.Photon;
 
 using GUIJalrizo;
-using JalrizoProtocol;
 
 
 public class Test_hud_village : MonoBehaviour

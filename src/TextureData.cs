@@ -3,8 +3,6 @@
 using System.Text;
 using UnityEngine;
 using System.IO;
-using Jalrizo;
-using JalrizoProtocol;
 
 #endregion
 

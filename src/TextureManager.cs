@@ -1,8 +1,5 @@
 using UnityEngine;
-using ExitGames.Client.Photon;
-using JalrizoProtocol;
 using GUIJalrizo;
-using Jalrizo;
 
 
 /// <summary>

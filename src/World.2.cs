@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Timers;
 using UnityEngine;
 using System.Globalization;
-using Initializator;
 
 public partial class World : MonoBehaviour
 {
