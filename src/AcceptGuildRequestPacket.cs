@@ -2,7 +2,7 @@ internal class AcceptGuildRequestPacket : Packet
 {
 	internal AcceptGuildRequestPacket(int id)
 	{
-		m_form.anx("id", id);
+		m_form.AddParam("id", id);
 	}
 
 	internal override string GetAddUrl()

@@ -56,7 +56,7 @@ internal class ActionCounters
 					}
 				}
 
-				if (tmp.m_weapon == AttackKind.zero)
+				if (tmp.m_weapon == AttackKind.rock)
 				{
 					WeaponCount--;
 					if (WeaponCount < 0)

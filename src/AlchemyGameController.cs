@@ -19,7 +19,7 @@ public class AlchemyGameController : BaseScreenHandler
     /// </summary>
     internal static AlchemyGameElement[,] Board = new AlchemyGameElement[6, 12];
 
-    public UIBaseAtlas atlas;
+    public UIAtlas atlas;
 
     public static List<AlchemyGameElement> activeTweenPosition = new List<AlchemyGameElement>();
 
@@ -111,7 +111,7 @@ public class AlchemyGameController : BaseScreenHandler
     {
         base.Start();
         this.SetShroomCount();
-        int essence = World.GetInstance().GetInventory().GetEssenceCount();
+        int essence = World.GetCharacter().GetInventory().GetEssenceCount();
         this.LabelEssence.text = essence + " [i:i_essence]";
         (this.LabelNoEssence.GetComponent<UILabel>()).LocaleID = essence == 0 ? 1619 : 1649;
         this.SetActiveButtonStart(essence > 0);
@@ -141,7 +141,7 @@ public class AlchemyGameController : BaseScreenHandler
         this.SetColbaValue(0);
         if (LabelGameOver != null)
             Destroy(this.LabelGameOver);
-        if (World.GetInstance().GetInventory().GetEssenceCount() == 0)
+        if (World.GetCharacter().GetInventory().GetEssenceCount() == 0)
         {
             this.ShowLabelNoEassence();
             return;
@@ -216,7 +216,7 @@ public class AlchemyGameController : BaseScreenHandler
         if (sender != null && sender is ServerErrorResponse)
         {
             ServerErrorResponse er = (ServerErrorResponse)sender;
-            if (er.Code == 12550)
+            if (er.ErrorCode == 12550)
             {
                 ShowLabelNoEassence();
             }
@@ -284,7 +284,7 @@ public class AlchemyGameController : BaseScreenHandler
         this.RedClock.color = new Color(0f, 0f, 0f, 0f);
         this.checkSoundTime1 = checkSoundTime2;
         this.gameFinishTime = DateTime.Now;
-        World.Instance.TimerServiceInstance.SceduleTimer(ETimer.alchemy_timer, checkSoundTime2, checkSoundTime2, new EventHandler(AlchemyeGame_Tick));
+        World.Instance.TimerServiceInstance.SetTimer(ETimer.alchemy_timer, checkSoundTime2, checkSoundTime2, new EventHandler(AlchemyeGame_Tick));
         this.PlaySoundGudok = true;
         // Essence is spent locally only after the server has accepted the start.
         this.ConsumeEssence();
@@ -298,17 +298,17 @@ public class AlchemyGameController : BaseScreenHandler
 
     private void ConsumeEssence()
     {
-        ItemInventory inventory = World.GetInstance().GetInventory();
+        ItemInventory inventory = World.GetCharacter().GetInventory();
         List<EPlaceHolder> placeHolders = new List<EPlaceHolder>();
         placeHolders.Add(EPlaceHolder.essence);
-        List<Item> essenceItems = inventory.GetItemsByPlaceHolder(ItemLocation.Inventory, ItemHolders.None, placeHolders);
+        List<Item> essenceItems = inventory.GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.none, placeHolders);
         for (int i = 0; i < essenceItems.Count; i++)
         {
             if (!essenceItems[i].IsBlocked)
             {
                 // Only the first unblocked essence item is used.
-                World.GetInstance().UseItem(essenceItems[i]);
-                int essence = World.GetInstance().GetInventory().GetEssenceCount();
+                World.GetCharacter().UseItem(essenceItems[i]);
+                int essence = World.GetCharacter().GetInventory().GetEssenceCount();
                 this.LabelEssence.text = essence + " [i:i_essence]";
                 break;
             }
@@ -336,10 +336,10 @@ public class AlchemyGameController : BaseScreenHandler
 
     private void Update()
     {
-        float num = World.Instance.TimerServiceInstance.GetCurrentTimerValue(ETimer.alchemy_timer);
+        float num = World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.alchemy_timer);
         if (!isGameOver)
         {
-            this.TimerLabel.text = World.Instance.TimerServiceInstance.GetTimer(ETimer.alchemy_timer);
+            this.TimerLabel.text = World.Instance.TimerServiceInstance.GetRemainingTimeText(ETimer.alchemy_timer);
             this.DoSoundTimer(num);
         }
         // Timer end waits until no tweens, moves or checks are in progress and no game over label
@@ -764,7 +764,7 @@ public class AlchemyGameController : BaseScreenHandler
         betLabel.font = LabelResult.font;
         betLabel.text = bet.ToString();
         betLabel.color = Color.blue;
-        betLabel.effectStyle = UIBaseLabel.Effect.Shadow;
+        betLabel.effectStyle = UILabel.Effect.Shadow;
         positionTable.z = -1f;
         _GO.transform.localPosition = positionTable;
 
@@ -895,7 +895,7 @@ public class AlchemyGameController : BaseScreenHandler
         }
         AlchemyGameController.isGameOver = true;
         Del10Seconds();
-        World.Instance.TimerServiceInstance.EraseTimer(ETimer.alchemy_timer);
+        World.Instance.TimerServiceInstance.RemoveTimer(ETimer.alchemy_timer);
         if (World.UseDebugLog)
             UnityEngine.Debug.LogWarning("GAME OVER");
         World.PlayFx("sfx_alchemy_game_over");
@@ -908,7 +908,7 @@ public class AlchemyGameController : BaseScreenHandler
         fnTableName.color = Color.blue;
         // The enum values are locale text ids, so the label shows the message for the reason.
         fnTableName.LocaleID = (int)this.gameOverReason;
-        fnTableName.effectStyle = UIBaseLabel.Effect.Shadow;
+        fnTableName.effectStyle = UILabel.Effect.Shadow;
 
         // This tween only acts as a two-second delay before OnFinishShowLabel.
         TweenValue tweenValue = TweenValue.Begin(gameObject, 2.0f, 10.0f);
@@ -938,7 +938,7 @@ public class AlchemyGameController : BaseScreenHandler
             }
         }
         // fAllowed stays false until the shroom animation ends or the screen is destroyed.
-        World.GetInstance().fAllowed = false;
+        World.GetCharacter().fAllowed = false;
         // The move log gathered during the round is sent; the server reply decides the reward.
         Packet packet = new AlchemyPlayPacket(itemsWay);
         ServerHandler.QueuePacketWithCallback(packet, new EventHandler(this.OnGetAlchemyResult));
@@ -978,7 +978,7 @@ public class AlchemyGameController : BaseScreenHandler
         }
         // Reached only when the reply has no reward block: the round ends with no result dialog.
         gameProcess = false;
-        int essence = World.GetInstance().GetInventory().GetEssenceCount();
+        int essence = World.GetCharacter().GetInventory().GetEssenceCount();
         this.SetActiveButtonStart(essence > 0);
     }
 
@@ -988,7 +988,7 @@ public class AlchemyGameController : BaseScreenHandler
         {
             // The balance before the reward is saved so OnChangeShroomWon can show it counting up
             // from there.
-            levelClear = World.GetInstance().GetMoney2();
+            levelClear = World.GetCharacter().GetMoney2();
             World.PlayFx("sfx_synthesize");
 
             UISlider tempSlider = Colba.GetComponent<UISlider>();
@@ -1020,7 +1020,7 @@ public class AlchemyGameController : BaseScreenHandler
                 ResultHandler = new ButtonResultHandler(AnswerWindowResulte)
             };
             Dlg.ShowDialogWindowNGUI(winParams);
-            int essence = World.GetInstance().GetInventory().GetEssenceCount();
+            int essence = World.GetCharacter().GetInventory().GetEssenceCount();
             this.SetActiveButtonStart(essence > 0);
         }
     }
@@ -1051,9 +1051,9 @@ public class AlchemyGameController : BaseScreenHandler
     {
         if (btn == EButton.Yes)
         {
-            if (World.Instance.TimerServiceInstance.GetCurrentTimerValue(ETimer.alchemy_timer) > 0f)
+            if (World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.alchemy_timer) > 0f)
             {
-                World.Instance.TimerServiceInstance.EraseTimer(ETimer.alchemy_timer);
+                World.Instance.TimerServiceInstance.RemoveTimer(ETimer.alchemy_timer);
                 Packet packet = new AlchemyPlayPacket(itemsWay);
                 ServerHandler.QueuePacket(packet);
                 World.GoBackScreen();
@@ -1068,15 +1068,15 @@ public class AlchemyGameController : BaseScreenHandler
             this.LabelShrooms.text = "+" + val.ToString() + "[i:i_shroo]";
         // Money is set to the saved base plus the current tween value, so the final step lands on
         // base plus the full reward.
-        World.GetInstance().SetMoney2(levelClear + val);
+        World.GetCharacter().SetMoney2(levelClear + val);
     }
 
     void OnEndShroomAnimation()
     {
         if (World.UseDebugLog)
             UnityEngine.Debug.LogWarning("World.m_Char.LateUpdateUser()");
-        World.GetInstance().fAllowed = true;
-        World.GetInstance().LateUpdateUser();
+        World.GetCharacter().fAllowed = true;
+        World.GetCharacter().LateUpdateUser();
         if (gameSheknul > 0)
         {
             WrapWndParams winParams = new WrapWndParams(1658)
@@ -1109,7 +1109,7 @@ public class AlchemyGameController : BaseScreenHandler
             };
             Dlg.ShowDialogWindowNGUI(winParams);
         }
-        int essence = World.GetInstance().GetInventory().GetEssenceCount();
+        int essence = World.GetCharacter().GetInventory().GetEssenceCount();
         this.SetActiveButtonStart(essence > 0);
     }
 
@@ -1118,7 +1118,7 @@ public class AlchemyGameController : BaseScreenHandler
         if (LabelGameOver != null)
             Destroy(LabelGameOver);
         gameProcess = false;
-        int essence = World.GetInstance().GetInventory().GetEssenceCount();
+        int essence = World.GetCharacter().GetInventory().GetEssenceCount();
 
         LabelNoEssence.gameObject.SetActive(true);
         (LabelNoEssence.GetComponent<UILabel>()).LocaleID = essence == 0 ? 1619 : 1649;
@@ -1205,8 +1205,8 @@ public class AlchemyGameController : BaseScreenHandler
     {
         // Static flags outlive this screen, so they and fAllowed are reset here.
         AlchemyGameController.gameProcess = false;
-        if (World.GetInstance() != null)
-            World.GetInstance().fAllowed = true;
+        if (World.GetCharacter() != null)
+            World.GetCharacter().fAllowed = true;
         Del10Seconds();
     }
 

@@ -5,7 +5,7 @@ internal class AlchemyPlayPacket : Packet
 	/// </summary>
 	internal AlchemyPlayPacket(string result)
 	{
-		base.m_form.anx("moves", result);
+		base.m_form.AddParam("moves", result);
 	}
 
 	internal override string GetAddUrl()

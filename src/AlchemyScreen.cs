@@ -24,7 +24,7 @@ partial class AlchemyScreen : ScreenBase
 
 	protected override void Back(object sender, EventArgs e)
 	{
-		if (World.Instance.TimerServiceInstance.GetTimeLeft(ETimer.alchemy_timer) > 0f)
+		if (World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.alchemy_timer) > 0f)
 		{
 			WrapWndParams a = new WrapWndParams(2098);
 			a.Message = Locale.GetText(688);
@@ -43,6 +43,20 @@ partial class AlchemyScreen : ScreenBase
 		{
 			World.GoBackScreen();
 		}
+	}
+
+	/// <summary>
+	/// Yes stops the running game: the moves so far are sent and the player goes back.
+	/// </summary>
+	private bool OnBackConfirmed(object sender, EButton btn)
+	{
+		if (btn == EButton.Yes && World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.alchemy_timer) > 0f)
+		{
+			World.Instance.TimerServiceInstance.RemoveTimer(ETimer.alchemy_timer);
+			ServerHandler.QueuePacket(new AlchemyPlayPacket(AlchemyGameController.itemsWay));
+			World.GoBackScreen();
+		}
+		return true;
 	}
 
 	internal override EScreenID ScreenID

@@ -84,7 +84,7 @@ public class AnimationEventController : MonoBehaviour
             action == EActionType.block)
         {
             GameObject go = new GameObject("action");
-            go.transform.parent = World.GetScreen().transform;
+            go.transform.parent = World.GetCurrentScreenBase().GetScreenGameObject().transform;
             go.transform.localScale = Vector3.one;
 
             Vector3 v1 = new Vector3(0,180, -2);
@@ -119,7 +119,7 @@ public class AnimationEventController : MonoBehaviour
     {
 
         GameObject go = new GameObject("dmg");
-        go.transform.parent = World.GetScreen().transform;
+        go.transform.parent = World.GetCurrentScreenBase().GetScreenGameObject().transform;
         go.transform.localScale = Vector3.one;
         
         // The hero flag picks the screen side: true starts at x 100 and drifts to 300, false

@@ -6,7 +6,7 @@ internal partial class ApplyNotifyAction : Action
 {
 	internal ApplyNotifyAction(Dictionary<string, Object> tbl, System.EventHandler e)
 	{
-		ParseDragonBittleResult(tbl);
+		ParseDragonResult(tbl);
 		if (e != null)
 		{
 			e(null, null);

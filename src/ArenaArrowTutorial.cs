@@ -103,7 +103,7 @@ partial class ArenaArrowTutorial : TBaseAction
         ResetLocks();
 		
         // Changes screen only for a real building while m_open is set.
-        if (m_et.m_building != EBuildings.empty && m_open)
+        if (m_et.m_building != EBuildings.invalid && m_open)
         {
             World.GoToScreenWithData(World.GetScreenForBuildingType(m_et.m_building), new ScreenState());
         }
@@ -118,7 +118,7 @@ partial class ArenaArrowTutorial : TBaseAction
     /// </summary>
     internal override void ResetLocks()
     {
-        World.GernInstance().BroadcastMessage("TutorialReset_Z", SendMessageOptions.DontRequireReceiver);
+        World.GetUiRootObject().BroadcastMessage("TutorialReset_Z", SendMessageOptions.DontRequireReceiver);
         
 		GameObject canvas = GameObject.Find("Canvas");
 		
@@ -132,7 +132,7 @@ partial class ArenaArrowTutorial : TBaseAction
 
         ToggleBuildingWindow(false);
 		
-		World.GernInstance().BroadcastMessage("ReSetZorderMerchArena");
+		World.GetUiRootObject().BroadcastMessage("ReSetZorderMerchArena");
 
         m_Stop = true;
 

@@ -47,7 +47,7 @@ public class ArenaBattleFieldHandler : BaseScreenHandler
     void Awake()
     {
         IsActive = true;
-        World.Instance.m_SpinnerHandler.ShowSpinner("arena_battle", true);
+        World.Instance.m_SpinnerHandler.SetState("arena_battle", true);
         // Skip stays disabled until both clips have loaded and playback starts in AnimComplete.
         ButtonSkip.GetComponent<UIButtonColored>().IsEnable = false;
     }
@@ -294,7 +294,7 @@ public class ArenaBattleFieldHandler : BaseScreenHandler
         exitCount++;
         if (exitCount == 2)
         {
-            World.Instance.m_SpinnerHandler.ShowSpinner("arena_battle", false);
+            World.Instance.m_SpinnerHandler.SetState("arena_battle", false);
             ButtonSkip.GetComponent<UIButtonColored>().IsEnable = true;
 
             ctrl.hero = heroAnim;
@@ -335,7 +335,7 @@ public class ArenaBattleFieldHandler : BaseScreenHandler
         if (oppoAnim != null) oppoAnim.Delete();
         if (heroAnim != null) heroAnim.Delete();
 
-        SpriteAnimationUtility.Collect();
+        SpriteAnimationUtility.ClearCache();
 
         if (popup_result != null)
             Destroy(popup_result.gameObject);

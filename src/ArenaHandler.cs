@@ -82,10 +82,10 @@ public class ArenaHandler : BaseScreenHandler
 
 	private	void Awake()
 	{
-		if(World.GetHero().InTutorial && World.Progression.IsTutor ("ARENA"))
+		if(World.GetCharacter().InTutorial && !World.Progression.IsFlagClear("ARENA"))
 		{
-			World.Progression.SetNextTutorialKeyId(23u);			
-			ServerHandler.QueuePacket(new SetTutorialStepPacket(World.Progression.GetTutorialKeyId()));
+			World.Progression.SetStep(23u);			
+			ServerHandler.QueuePacket(new SetTutorialStepPacket(World.Progression.Flags));
 			
 		}
 		inputSearchName.SetDefaultText(Locale.GetText(ELocaleID.ARENA_MAIN_INPUTNAMEDEFTEXT));
@@ -114,7 +114,7 @@ public class ArenaHandler : BaseScreenHandler
 
 		// OnDestroy removes a new delegate built from the same method; delegate equality compares
 		// target and method, so that removal matches this one.
-		World.GetHero().AddFightsChanged(new ProgressCallback(SetActiveFightTransform));
+		World.GetCharacter().AddFightsChanged(new ProgressCallback(SetActiveFightTransform));
 	}
 		
 	private	void OnTutorClose()
@@ -135,7 +135,7 @@ public class ArenaHandler : BaseScreenHandler
 	
 	private	void SetActiveFightTransform(int max, int fight)
 	{
-		int MaxFights = World.GetHero().max_available_fights;
+		int MaxFights = World.GetCharacter().max_available_fights;
 
 		// Five fights is the layout the grid is built for; any other maximum rebuilds the grid
 		// with one cell per fight.
@@ -178,10 +178,10 @@ public class ArenaHandler : BaseScreenHandler
 		
 		// Fill share is current fights over the maximum. For example, 3 of 6 gives 0.5. A maximum
 		// of 0 would divide by zero.
-		progressFights.sliderValue = 1.0f / MaxFights * World.GetHero().fights;
+		progressFights.sliderValue = 1.0f / MaxFights * World.GetCharacter().fights;
 		// The gray overlay covers max_fights out of max_available_fights of the bar. For example,
 		// 4 of 6 on a 120-wide bar gives 80.
-		TransformTools.LocalScaleX(fightsForegraundGray.transform, progressFights.fullSize.x * 1.0f / World.GetHero().max_available_fights * World.GetHero().max_fights);
+		TransformTools.LocalScaleX(fightsForegraundGray.transform, progressFights.fullSize.x * 1.0f / World.GetCharacter().max_available_fights * World.GetCharacter().max_fights);
 	}
 	
 	public UIProgressBarColored progressFights;
@@ -195,7 +195,7 @@ public class ArenaHandler : BaseScreenHandler
 		fightsToolTipObj.transform.parent = sender.transform;
 		fightsToolTipObj.transform.localPosition = sender.transform.localPosition;
 		fightsToolTipObj.transform.localScale	 = Vector3.one;
-		string message = Locale.GetText(ELocaleID.FIGHTS_DESCRIPTION_SHORT).Replace("&value", World.GetHero().fights.ToString()).Replace("&maxvalue", World.GetHero().max_fights.ToString());
+		string message = Locale.GetText(ELocaleID.FIGHTS_DESCRIPTION_SHORT).Replace("&value", World.GetCharacter().fights.ToString()).Replace("&maxvalue", World.GetCharacter().max_fights.ToString());
 		popup.Init(message, 30f);	
 	}
 	
@@ -225,10 +225,10 @@ public class ArenaHandler : BaseScreenHandler
 
 		UpdateClipOpponentGUI();
 		
-		hero = World.GetHero();
+		hero = World.GetCharacter();
 		skillsArena.InitHero(hero);
 		
-		if(!World.GetHero().InTutorial)
+		if(!World.GetCharacter().InTutorial)
 		{
 			SetCurWindow(oldWindow);
 		}
@@ -244,7 +244,7 @@ public class ArenaHandler : BaseScreenHandler
 	{
 		// Only restores the placeholder text when no name was handed over for an automatic search.
 		if(AutoSearchName == string.Empty)
-			searchName.transform.parent.GetComponent<UIBaseInput>().SetDefaultText(Locale.GetText(searchName.LocaleID));
+			searchName.transform.parent.GetComponent<UIInput>().SetDefaultText(Locale.GetText(searchName.LocaleID));
 
 		UpdateClipOpponentGUI();
 
@@ -334,8 +334,8 @@ public class ArenaHandler : BaseScreenHandler
 		if(id == 2)
 		{
 			AddZombieLable();
-			searchButton3.IsEnable = (World.GetHero().GetExperience() >= zombieShrooms);
-			searchButton3.ColorNormal = (World.GetHero().GetExperience() >= zombieShrooms ? searchButton3.ColorNormal : searchButton3.ColorDisable);
+			searchButton3.IsEnable = (World.GetCharacter().GetExperience() >= zombieShrooms);
+			searchButton3.ColorNormal = (World.GetCharacter().GetExperience() >= zombieShrooms ? searchButton3.ColorNormal : searchButton3.ColorDisable);
 		}
 		else
 		{
@@ -353,7 +353,7 @@ public class ArenaHandler : BaseScreenHandler
 			ZombieActive(searchOpponent.m_NextZombieTime);
 			Item item = Item.CreateEmpty();
 			item.TitleIds = searchOpponent.m_ZombieItemTitle;
-			ItemZombieTitle(searchOpponent.m_ZombieChanceGetItem, item.TitleText());
+			ItemZombieTitle(searchOpponent.m_ZombieChanceGetItem, item.TitleText);
 			InitCostLabel();
 		}
 	}
@@ -367,9 +367,9 @@ public class ArenaHandler : BaseScreenHandler
 	private void ZombieActive(int m_NextZombieTime){
 		IsAddZombieLable = true;
 		valueActive = m_NextZombieTime;
-		// valueActive is in the units of World.GetTime(). For example, a time of 100 with an
+		// valueActive is in the units of World.GetServerTime(). For example, a time of 100 with an
 		// interval of 30 schedules the next price refresh at 130.
-		nextUpdate = World.GetTime() + valueActive;
+		nextUpdate = World.GetServerTime() + valueActive;
 
 	}
 	private void OnTabClick(int idx)
@@ -393,7 +393,7 @@ public class ArenaHandler : BaseScreenHandler
 				}
 			}
 
-			int on_hand_shroom = hero.GetInventory().GetNumOnHand(HeroBagFiltr.bag);
+			int on_hand_shroom = hero.GetInventory().CountFreeSlots(HeroBagFiltr.bag);
 			// When no free bag slots are left, the player is warned first; confirming the dialog
 			// still starts the search through dlg_zombie_search.
 			if(on_hand_shroom == 0)
@@ -567,7 +567,7 @@ public class ArenaHandler : BaseScreenHandler
 		{
 			// 13010 is handled as "out of fights" and 13008 as "not enough currency", matching the
 			// attack reply handling.
-			if (((ServerErrorResponse) sender).code == 13010)
+			if (((ServerErrorResponse) sender).ErrorCode == 13010)
 			{
 				if(hero.max_fights > 2)
 				{
@@ -579,7 +579,7 @@ public class ArenaHandler : BaseScreenHandler
 						EventDialogOracle);
 				}
 			}
-			else if (((ServerErrorResponse) sender).code == 13008)
+			else if (((ServerErrorResponse) sender).ErrorCode == 13008)
 			{
 				Dlg.ShowDialogWindowNGUI(EWindowMsgId.NO_MONEY);
 			}
@@ -684,7 +684,7 @@ public class ArenaHandler : BaseScreenHandler
 		
 	private void EnableOracleButton(bool _enable = true)
 	{
-		if(World.GetHero().InTutorial)
+		if(World.GetCharacter().InTutorial)
 		{
 			// During the tutorial the oracle stays disabled and grayed whatever is asked.
 			// TutorialIsCanceled restores the color.
@@ -888,14 +888,14 @@ public class ArenaHandler : BaseScreenHandler
 			item.TextureName = item.Key = opponent.ItemKey;
 
 			item.PlaceHolder = EPlaceHolder.ingredient;
-			item.SecondaryHolder(ItemHolders.invalid);
-			item.PrimaryHolder(ItemHolders.invalid);
+			item.SecondaryHolder = ItemHolders.invalid;
+			item.PrimaryHolder = ItemHolders.invalid;
 			
 			EPlaceHolder where = Item.GetPlaceHolderFromKey(item.Key);
 			
 			item.PlaceHolder = where;
 			
-			ItemZombieTitle(searchOpponent.m_ZombieChanceGetItem, item.TitleText());
+			ItemZombieTitle(searchOpponent.m_ZombieChanceGetItem, item.TitleText);
 			
 			m_LabelZombieChance.text = Locale.GetText(ELocaleID.ZOMBIE_ZOMBIE_CHANCE).Replace("&value", opponent.ItemChance.ToString());
 			
@@ -926,7 +926,7 @@ public class ArenaHandler : BaseScreenHandler
 	
 	private bool IsGiftVisible(CharacterInfo m_Opponent)
 	{
-		if(World.GetHero().InTutorial)
+		if(World.GetCharacter().InTutorial)
 		{
 			return false;
 		}
@@ -1098,13 +1098,13 @@ public class ArenaHandler : BaseScreenHandler
 			return;
 		}
 		
-		World.Instance.m_SpinnerHandler.BlockBar("EatShroom", false);
+		World.Instance.m_SpinnerHandler.SetState("EatShroom", false);
 		World.RemoveLoadedAssetKey("EatShroom");
 		if(sender.GetType() == typeof(ServerErrorResponse))
 		{
 			ServerErrorResponse error = sender as ServerErrorResponse;
 			
-			switch (error.code)
+			switch (error.ErrorCode)
 			{
 			// 13004 only sends a BlankPacket. 12530 offers shrooms and leads to EatShroom.
 			case 13004:
@@ -1145,11 +1145,11 @@ public class ArenaHandler : BaseScreenHandler
 		{
 			// A battle that starts during the tutorial, with the arena step not yet done, marks it
 			// done and moves the tutorial on.
-			if(World.GetHero().InTutorial && !World.Progression.IsTutor ("ARENA"))
+			if(World.GetCharacter().InTutorial && World.Progression.IsFlagClear("ARENA"))
 			{
-				World.Progression.SetTutorialFlag(TutorialFlag.ARENA);
-				World.Progression.SetNextTutorialKeyId(24u);
-				ServerHandler.QueuePacket(new SetTutorialStepPacket(World.Progression.GetTutorialKeyId ()));
+				World.Progression.AddFlag(TutorialFlag.ARENA);
+				World.Progression.SetStep(24u);
+				ServerHandler.QueuePacket(new SetTutorialStepPacket(World.Progression.Flags));
 			}
 			
 			PendingBattleData attack = new PendingBattleData();
@@ -1223,7 +1223,7 @@ public class ArenaHandler : BaseScreenHandler
 			return;
 
 		// The attack is retried only when the fight timer has run out.
-		if(World.Instance.TimerServiceInstance.GetTickTimer(ETimer.fight_timer) <= 0f)
+		if(World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.fight_timer) <= 0f)
 		{
 			if(opponent.CurrRace == ERace.zombie)
 			{
@@ -1248,7 +1248,7 @@ public class ArenaHandler : BaseScreenHandler
 	{
 		if(progressBarArena != null)
 		{
-			float tickTimer = World.Instance.TimerServiceInstance.GetTickTimer(ETimer.fight_timer);
+			float tickTimer = World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.fight_timer);
 			if(tickTimer <= 0)
 			{
 				progressBarArena.sliderValue = 0f;
@@ -1256,15 +1256,15 @@ public class ArenaHandler : BaseScreenHandler
 			else
 			{
 				// Bar shows time left in the tick. For example, 30 left of 120 gives 0.25.
-				progressBarArena.sliderValue = tickTimer / World.Instance.TimerServiceInstance.GetTickInterval(ETimer.fight_timer);
+				progressBarArena.sliderValue = tickTimer / World.Instance.TimerServiceInstance.GetMaxTime(ETimer.fight_timer);
 			}
-			progressBarArena.CustomText = World.Instance.TimerServiceInstance.GetTickTimeString(ETimer.fight_timer);
+			progressBarArena.CustomText = World.Instance.TimerServiceInstance.GetRemainingTimeText(ETimer.fight_timer);
 		}
-		if(IsAddZombieLable && nextUpdate < World.GetTime()){
+		if(IsAddZombieLable && nextUpdate < World.GetServerTime()){
 			DoPacketUpdateZombie();
 			// The next refresh is timed from now, not from the old deadline, so missed intervals
 			// do not pile up.
-			nextUpdate = World.GetTime() + valueActive;
+			nextUpdate = World.GetServerTime() + valueActive;
 		}
 		
 	}
@@ -1309,8 +1309,8 @@ public class ArenaHandler : BaseScreenHandler
 
 	void OnDestroy()
 	{
-		if(World.GetHero() != null)
-			World.GetHero().RemoveFightsChanged(new ProgressCallback(SetActiveFightTransform));
+		if(World.GetCharacter() != null)
+			World.GetCharacter().RemoveFightsChanged(new ProgressCallback(SetActiveFightTransform));
 		
 		if(Camera.mainCamera != null)
 			Camera.mainCamera.SendMessage("ResetCamera2D");
@@ -1318,6 +1318,6 @@ public class ArenaHandler : BaseScreenHandler
 			oppClipAnimation.Delete();
 
 		// Clears the shared animation cache, including clips other screens may have loaded.
-		SpriteAnimationUtility.ResetCache();
+		SpriteAnimationUtility.ClearCache();
 	}
 }

@@ -42,7 +42,7 @@ class ArenaScreen : ScreenBase
     {
         // If the fight timer check fails, the screen opens nothing and m_ScreenGameObject stays
         // unset.
-        if (!World.Instance.TimerServiceInstance.akg(ETimer.fight_timer, false))
+        if (!World.Instance.TimerServiceInstance.CheckTimerBlocking(ETimer.fight_timer, false))
         {
             return;
         }

@@ -15,4 +15,15 @@ internal partial class ArrayListAction : Action
 	private ArrayList bes;
 
 	private EventHandler beu;
+
+	/// <summary>
+	/// Hands the list on to the handler as the sender.
+	/// </summary>
+	private void bev()
+	{
+		if (this.beu != null)
+		{
+			this.beu(this.bes, null);
+		}
+	}
 }

@@ -6,5 +6,5 @@ using UnityEngine;
 public class AtlasManager : MonoBehaviour 
 {
     [SerializeField]
-    private UIBaseAtlas[] m_Atlases;
+    private UIAtlas[] m_Atlases;
 }

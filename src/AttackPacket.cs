@@ -7,7 +7,7 @@ internal class AttackPacket : Packet
 		{
 			id = "0";
 		}
-		this.m_form.anx("id", id);
+		this.m_form.AddParam("id", id);
 	}
 	
 	internal override string GetAddUrl()

@@ -12,7 +12,7 @@ class AutoLoginCommand : LoginCommand
     {
         // Both values are trimmed, and the login is sent only when neither is blank.
         string password = World.GetSavedPassword().Trim();
-        string login = World.gbb().Trim();
+        string login = World.GetSavedUserMail().Trim();
         if (login != string.Empty && password != string.Empty)
         {
             ServerHandler.QueuePacketWithCallback(new LoginPacket(login, password), new EventHandler(OnInitResult));

@@ -51,7 +51,7 @@ internal class BattleDebriefingScreen : ScreenBase
 	
 	internal override void Init(object state)
 	{
-		World.fxa().dua(HudMode.hide);
+		World.GetHudHandler().SetHudState(HudMode.hide);
 		// The true argument is set only for this dialog among the screens shown here.
 		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIDebriefing", ScreenOptions.afl(), true);
 	}

@@ -58,6 +58,14 @@ internal class BattleFieldScreen : ScreenBase
 	}
 	
 	/// <summary>
+	/// Hands the fight to replay to the battle view.
+	/// </summary>
+	internal void AddCombatLogEntry(BattleLog log)
+	{
+		this.m_ScreenGameObject.GetComponent<ArenaBattleFieldHandler>().Init(log);
+	}
+	
+	/// <summary>
 	/// Hides the HUD, then builds the arena battle dialog.
 	/// </summary>
 	internal override void Init(object state)

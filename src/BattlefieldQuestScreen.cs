@@ -76,6 +76,17 @@ internal partial class BattlefieldQuestScreen : ScreenBase
         }
     }
 
+    /// <summary>
+    /// The fight log of the quest has arrived; it is replayed in quest mode.
+    /// </summary>
+    private void aoh(object sender, EventArgs e)
+    {
+        if (sender is System.Collections.Generic.Dictionary<string, object>)
+        {
+            this.ApplyFightLog(new AttackResultParser((System.Collections.Generic.Dictionary<string, object>)sender, true, true).GetBattleLog());
+        }
+    }
+
     internal override void Init(object state)
     {
         World.SendHudState(HudMode.hide);

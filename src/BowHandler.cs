@@ -89,7 +89,7 @@ public class BowHandler : MonoBehaviour
     {
         if (!this.canShoot)
             return;
-        this.dragLastPos = UIBaseCamera.currentTouch.pos;
+        this.dragLastPos = UICamera.currentTouch.pos;
         // A release that follows a press launches the arrow. A new press sets pressed before
         // calling OnDrag, because OnDrag ignores input unless pressed is true.
         if (!pressed && this.pressed && this.canShoot)
@@ -137,7 +137,7 @@ public class BowHandler : MonoBehaviour
     {
         if (!this.pressed || !this.canShoot)
             return;
-        Vector3 screenPos1 = UIBaseCamera.currentCamera.ScreenToWorldPoint((Vector3)UIBaseCamera.currentTouch.pos) / 0.004166667f;
+        Vector3 screenPos1 = UICamera.currentCamera.ScreenToWorldPoint((Vector3)UICamera.currentTouch.pos) / 0.004166667f;
         // The aim is the angle from the pointer to the bow. It is negated when the pointer is
         // above the bow, so pulling down aims up.
         float screenPos2 = Vector2.Angle((Vector2)Vector3.right, (Vector2)(this.transform.localPosition - screenPos1));

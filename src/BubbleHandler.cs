@@ -11,7 +11,7 @@ public class BubbleHandler : MonoBehaviour
     public float width = 50f;
     public float height = 20f;
     public int CountPerSecond = 4;
-    public UIBaseAtlas mAtlas;
+    public UIAtlas mAtlas;
     public bool generateNow;
     public float dTime;
 

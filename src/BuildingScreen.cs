@@ -49,10 +49,10 @@ internal partial class BuildingScreen
 			mainScreen.BroadcastMessage("DisableCollider", true, SendMessageOptions.DontRequireReceiver);
 		}
 		backHandler = eh;
-		if (World.fxa() != null)
+		if (World.GetHudHandler() != null)
 		{
-			World.fxa().dua(HudMode.back);
-			World.fxa().dtl(OnBack);
+			World.GetHudHandler().SetHudState(HudMode.back);
+			World.GetHudHandler().BackPressed += OnBack;
 		}
 		CharacterUpdateAction.FirstLoaded = aot;
 		screenId = ScreenID;
@@ -72,9 +72,9 @@ internal partial class BuildingScreen
 	internal void Delete()
 	{
 		CharacterUpdateAction.FirstLoaded = null;
-		World.fxa().dtm(OnBack);
-		World.fxa().dui(false);
-		World.fxa().dua(HudMode.avatar);
+		World.GetHudHandler().BackPressed -= OnBack;
+		World.GetHudHandler().SetHelpButtonVisible(false);
+		World.GetHudHandler().SetHudState(HudMode.avatar);
 		if (mainScreen != null)
 		{
 			mainScreen.BroadcastMessage("DisableCollider", false, SendMessageOptions.DontRequireReceiver);
@@ -106,10 +106,10 @@ internal partial class BuildingScreen
 
 	private void OnBack(object sender, EventArgs e)
 	{
-		if (World.fxa() != null)
+		if (World.GetHudHandler() != null)
 		{
-			World.fxa().dua(HudMode.avatar);
-			World.fxa().dtm(OnBack);
+			World.GetHudHandler().SetHudState(HudMode.avatar);
+			World.GetHudHandler().BackPressed -= OnBack;
 			if (backHandler != null)
 			{
 				backHandler(null, null);
@@ -121,9 +121,9 @@ internal partial class BuildingScreen
 	{
 		if (level == -1)
 		{
-			level = World.Instance.Character.bzq(m_Building);
+			level = World.Instance.Character.GetBuildingLevel(m_Building);
 		}
-		if (level == lo.atj(m_Building))
+		if (level == BuildingTables.GetMaxLevel(m_Building))
 		{
 			rez = new TwoSlotState();
 			rez.IsEnabled = true;
@@ -142,11 +142,11 @@ internal partial class BuildingScreen
 			shroomCost = int.Parse(tableValues[count - 2]);
 		}
 		bool result = false;
-		if (World.Instance.Character.cbi() < goldCost || World.Instance.Character.cby() < shroomCost)
+		if (World.Instance.Character.GetGold() < goldCost || World.Instance.Character.GetExperience() < shroomCost)
 		{
 			rez = new TwoSlotState();
-			rez.Slots[0] = goldCost - World.Instance.Character.cbi();
-			rez.Slots[1] = shroomCost - World.Instance.Character.cby();
+			rez.Slots[0] = goldCost - World.Instance.Character.GetGold();
+			rez.Slots[1] = shroomCost - World.Instance.Character.GetExperience();
 		}
 		else
 		{

@@ -5,7 +5,7 @@ internal class BuyBuildingPacket : Packet
 	/// </summary>
 	internal BuyBuildingPacket(string _name)
 	{
-		base.m_form.anx("building", _name);
+		base.m_form.AddParam("building", _name);
 	}
 
 	internal override string GetAddUrl()

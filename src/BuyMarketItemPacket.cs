@@ -4,7 +4,7 @@ internal class BuyMarketItemPacket : Packet
 {
 	internal BuyMarketItemPacket(string id)
 	{
-		m_form.anx("id", id);
+		m_form.AddParam("id", id);
 	}
 
 	internal override bool IsOwner()

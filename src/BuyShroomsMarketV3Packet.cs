@@ -5,8 +5,8 @@ internal class BuyShroomsMarketV3Packet : Packet
 	internal BuyShroomsMarketV3Packet(string singData, string signature)
 	{
 		resultData = string.Empty;
-		m_form.anx("data", singData);
-		m_form.anx("signature", signature);
+		m_form.AddParam("data", singData);
+		m_form.AddParam("signature", signature);
 	}
 
 	internal override string GetAddUrl()

@@ -8,7 +8,7 @@ internal class CancelShroomsCavePacket : Packet
 	{
 		if (confirm)
 		{
-			m_form.anx("confirm", 1);
+			m_form.AddParam("confirm", 1);
 		}
 	}
 

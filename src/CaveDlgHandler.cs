@@ -91,21 +91,21 @@ public class CaveDlgHandler : MonoBehaviour
         CaveDlgHandler.IsBusy = true;
         World.RemoveLoadedAssetKey( "90" );
         ShroomsCaveInstancePrice prices = ( (ShroomsCaveInstancePrice)PriceRegistry.GetPrice(ConfigKey.shrooms_cave_instances) );
-        // Insufficient cbi() shows dialog 97, and a zero bzn() shows dialog 96. Both re-enable the
+        // Insufficient gold shows dialog 97, and zero energy shows dialog 96. Both re-enable the
         // buttons.
-        if (prices.m_Inst[clk].cost_[0] > World.Instance.Character.cbi())
+        if (prices.m_Inst[clk].cost_[0] > World.Instance.Character.GetGold())
         {
             this.EnableClick();
             Dlg.ShowDialogWindowNGUI( 97 );
         }
-        else if (World.Instance.Character.bzn() == 0)
+        else if (World.Instance.Character.GetEnergy() == 0)
         {
             this.EnableClick();
             Dlg.ShowDialogWindowNGUI( 96 );
         }
         else
         {
-            // A blank packet refreshes character state before bzn() is checked again.
+            // A blank packet refreshes character state before the energy is checked again.
             Packet packet = new BlankPacket();
             ServerHandler.QueuePacketWithCallback( packet, new System.EventHandler( this.OnStateRefreshed ) );
         }
@@ -116,7 +116,7 @@ public class CaveDlgHandler : MonoBehaviour
         // Unity's null check covers a reply that arrives after the dialog was destroyed.
         if ((Object)this == (Object)null)
             return;
-        if (World.Instance.Character.bzn() == 0)
+        if (World.Instance.Character.GetEnergy() == 0)
         {
             Dlg.ShowDialogWindowNGUI( 96 );
             return;
@@ -124,7 +124,7 @@ public class CaveDlgHandler : MonoBehaviour
         // The key and the spinner are set before the request and cleared in OnMiningStarted.
         World.RegisterLoadedAssetKey( "PacketShroomsMiningStart" );
 
-        World.Instance.m_SpinnerHandler.fdt( "PacketShroomsMiningStart", true );
+        World.Instance.m_SpinnerHandler.SetState( "PacketShroomsMiningStart", true );
         // mine_num holds the last button clicked, 1..3.
         StartShroomsCavePacket packet = new StartShroomsCavePacket(this.mine_num);
         ServerHandler.QueuePacketWithCallback(packet , new System.EventHandler( this.OnMiningStarted ));
@@ -135,7 +135,7 @@ public class CaveDlgHandler : MonoBehaviour
             return;
         World.RemoveLoadedAssetKey( "PacketShroomsMiningStart" );
 
-        World.Instance.m_SpinnerHandler.fdt( "PacketShroomsMiningStart", false );
+        World.Instance.m_SpinnerHandler.SetState( "PacketShroomsMiningStart", false );
         // Switches to the mine screen, then destroys the dialog, whose OnDestroy clears IsBusy.
         World.GoToScreenWithData( EScreenID.shroomsmine, new ScreenState() );
         UnityEngine.Object.Destroy( base.gameObject );

@@ -63,7 +63,7 @@ public class CaveHandler : BaseScreenHandler
             return;
         }
 
-        if (World.Instance.TimerServiceInstance.IsStarted(ETimer.shrooms_cave_timer))
+        if (World.Instance.TimerServiceInstance.IsTimerRunning(ETimer.shrooms_cave_timer))
             World.GoToScreenWithData(EScreenID.shroomsmine, new ScreenState());
     }
 
@@ -103,9 +103,9 @@ public class CaveHandler : BaseScreenHandler
 
     internal void GoToMineClick()
     {
-        if (World.Instance.TimerServiceInstance.IsStarted(ETimer.shrooms_cave_timer))
+        if (World.Instance.TimerServiceInstance.IsTimerRunning(ETimer.shrooms_cave_timer))
             World.GoToScreenWithData(EScreenID.shroomsmine, new ScreenState());
-        else if (World.Instance.TimerServiceInstance.IsComplete(ETimer.shrooms_cave_timer))
+        else if (!World.Instance.TimerServiceInstance.IsTimerRunning(ETimer.shrooms_cave_timer))
         {
             if (World.Instance.Character.GetLevel() < minMiningLvl)
             {

@@ -45,9 +45,9 @@ internal class CaveScreen : ScreenBase
         // Named callbacks let the dialog report when the alchemy panel opens and closes.
         this.m_CallFuncs.Add("InitAlchemy", new EventHandler(this.OnInitAlchemy));
         this.m_CallFuncs.Add("CloseAlchemy", new EventHandler(this.OnCloseAlchemy));
-        World.fxa().dua(HudMode.back);
+        World.GetHudHandler().SetHudState(HudMode.back);
         // When the CAVE progression flag is set, tutorial step 31 is checked.
-        if (World.Progression.ahn("CAVE"))
+        if (World.Progression.IsFlagClear("CAVE"))
         {
             World.CheckTutorialStep(31u);
         }
@@ -62,7 +62,7 @@ internal class CaveScreen : ScreenBase
             Debug.Log("OnInitAlchemy");
         }
         // Opening alchemy moves the tutorial to step 52, and closing it sets -1.
-        TutorialHandler.fnv = 52;
+        TutorialHandler.pendingStep = 52;
     }
 
     private void OnCloseAlchemy(object sender, EventArgs e)
@@ -71,7 +71,7 @@ internal class CaveScreen : ScreenBase
         {
             Debug.Log("OnCloseAlchemy");
         }
-        TutorialHandler.fnv = -1;
+        TutorialHandler.pendingStep = -1;
     }
 
     protected override void OnDestroy()

@@ -15,9 +15,9 @@ public class ChangePasswordHandler : MonoBehaviour {
         {
             m_PafrentMail.gameObject.SetActiveRecursively(false);
         }
-        m_input_mail.label.text = World.GetMail();
+        m_input_mail.label.text = World.GetSavedUserMail();
         if (m_input_mail.label.text.Trim() == string.Empty)
-            m_input_mail.label.text = World.GetConfigManager().social;
+            m_input_mail.label.text = World.GetGoogleAccountName();
 	}
 
 	private void SetForcePass()
@@ -30,7 +30,7 @@ public class ChangePasswordHandler : MonoBehaviour {
 		if (m_input_pass.text == string.Empty)
 			return;
 		
-		if(!World.ValidatePass(m_input_pass.text))
+		if(!World.IsAlphanumericPassword(m_input_pass.text))
 		{
 			var dlgParams = new WrapWndParams();
             dlgParams.Buttons = new System.Collections.ArrayList { EButton.Ok };

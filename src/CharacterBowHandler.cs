@@ -4,7 +4,7 @@ using System.Collections.Generic;
 [ExecuteInEditMode]
 public class CharacterBowHandler : MonoBehaviour
 {
-    public UIBaseAtlas atlas;
+    public UIAtlas atlas;
     public AnimationHandler animation;
     private string baseAtlasName = string.Empty;
     public bool clearAtlasData;    
@@ -12,8 +12,8 @@ public class CharacterBowHandler : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        if(World.Instance != null && World.GetBaseCharacter() != null)
-            SetAtlas(World.GetBaseCharacter().GetLobbyAtlas());
+        if(World.Instance != null && World.GetCharacter() != null)
+            SetAtlas(World.GetCharacter().GetLobbyAtlas());
 
         else Init();
     }
@@ -54,7 +54,7 @@ public class CharacterBowHandler : MonoBehaviour
     {
         if(assign != null && assign is GameObject)
         {
-            this.atlas = (assign as GameObject).GetComponent<UIBaseAtlas>();
+            this.atlas = (assign as GameObject).GetComponent<UIAtlas>();
             ApplyAtlas();
         }
     }

@@ -17,4 +17,12 @@ class CharacterIdAction : Action
 
         CloseWindow();
     }
+
+    /// <summary>
+    /// Closes the dialog opened under this id, such as a friend request.
+    /// </summary>
+    void CloseWindow()
+    {
+        Dlg.RemoveDialog(m_quest_id);
+    }
 }

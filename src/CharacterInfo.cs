@@ -63,7 +63,7 @@ public class CharacterInfo
 	int[] towerBonusValues;
 	bool isPlayerLoaded;
 	internal static bool BuildingsLoaded;
-	internal lo BuildingTable;
+	internal BuildingTables BuildingTable;
 	internal string SessionToken = string.Empty;
 	internal HeroAvatarBuilder AppearanceGenerator;
 	public HeroSkills m_Skils;
@@ -388,12 +388,12 @@ public class CharacterInfo
 	}
 	internal void ClearInventory()
 	{
-		inventory.aye();
+		inventory.Clear();
 	}
 	internal void RefreshInventory()
 	{
 		if (inventory != null) {
-			inventory.ayb();
+			inventory.RefreshItems();
 		}
 	}
 	internal int GetTowerBaseValue()
@@ -471,7 +471,7 @@ public class CharacterInfo
 		case EScreenID.cave:
 			return true;
 		case EScreenID.golden_mine:
-			if (GetLevel() < lo.gls(EBuildings.golden_mine)) {
+			if (GetLevel() < BuildingTables.GetMinLevel(EBuildings.golden_mine)) {
 				Dlg.ShowDialogWindowNGUI(133, (ButtonResultHandler)null);
 				return false;
 			}
@@ -546,26 +546,26 @@ public class CharacterInfo
 			// The message notification is shown while the count is positive and cleared when it is
 			// zero or less.
 			if (m_NewMessageCount > 0) {
-				World.fxa().dua(ENotificationType.message);
+				World.GetHudHandler().AddNotification(ENotificationType.message);
 			}
 			else {
-				World.fxa().duk(ENotificationType.message);
+				World.GetHudHandler().RemoveNotification(ENotificationType.message);
 			}
 		}
 	}
 	/// <summary>
-	/// The gold is read from World.fxa(), not from this instance.
+	/// The gold is read from World.GetCharacter(), not from this instance.
 	/// </summary>
 	internal static string BuildGoldSavingsText(int count_g, long saves_money1_percent)
 	{
 		long count = count_g;
 		// Each unit of count is worth 8 gold. The rest is the gold above that guarded amount. For
 		// example, count 10 and 200 gold give a rest of 120, and at 25% the text reads "80 + 30".
-		long rest = World.fxa().GetGold() - count * 8L;
+		long rest = World.GetCharacter().GetGold() - count * 8L;
 		// When gold does not exceed the guarded amount, the whole gold total is shown with a saved
 		// part of 0.
 		if (rest <= 0L) {
-			return "[e9b93d]" + World.fxa().GetGold() + " +  0[-]";
+			return "[e9b93d]" + World.GetCharacter().GetGold() + " +  0[-]";
 		}
 		long saved = rest * saves_money1_percent / 100L;
 		return "[e9b93d]" + (count_g * 8) + " + " + saved.ToString() + "[-]";
@@ -583,13 +583,13 @@ public class CharacterInfo
 			lines.Add("[feb7b5]" + towerBaseValues[level] + "[-] " + Locale.GetText(895));
 			break;
 		case "road": {
-				Dictionary<string, string> data = lo.ati(EBuildings.road, level);
+				Dictionary<string, string> data = BuildingTables.GetLevelData(EBuildings.road, level);
 				lines.Add("[feb7b5]" + data["additional_gold_percent"] + "% [-]" + Locale.GetText(1141));
 				lines.Add("[feb7b5]" + data["chance_to_disable_opponent_wall_percent"] + "% [-]" + Locale.GetText(1142));
 				break;
 			}
 		case "gold_treasury": {
-				Dictionary<string, string> data = lo.ati(EBuildings.gold_treasury, level);
+				Dictionary<string, string> data = BuildingTables.GetLevelData(EBuildings.gold_treasury, level);
 				GuardRewardPrice reward = (GuardRewardPrice)PriceRegistry.GetPrice(ConfigKey.guard_reward_per_unit);
 				// The guarded amount uses the same factor of 8 as BuildGoldSavingsText.
 				int guarded = reward.cost * 8;
@@ -609,11 +609,11 @@ public class CharacterInfo
 		case "golden_mine": {
 				// Below the golden mine unlock level, no description lines are produced.
 				// GetSyncEntries hides the entry for the same reason.
-				if (GetLevel() < lo.gls(EBuildings.golden_mine)) {
+				if (GetLevel() < BuildingTables.GetMinLevel(EBuildings.golden_mine)) {
 					break;
 				}
-				Dictionary<string, string> data = lo.ati(EBuildings.golden_mine, level);
-				// lo.ati may return null for this building, and an empty list is returned in that
+				Dictionary<string, string> data = BuildingTables.GetLevelData(EBuildings.golden_mine, level);
+				// GetLevelData may return null for this building, and an empty list is returned in that
 				// case. A missing money_per_hour shows as "0".
 				if (data == null) {
 					break;
@@ -626,13 +626,13 @@ public class CharacterInfo
 				break;
 			}
 		case "landscape": {
-				Dictionary<string, string> data = lo.ati(EBuildings.landscape, level);
+				Dictionary<string, string> data = BuildingTables.GetLevelData(EBuildings.landscape, level);
 				lines.Add("[feb7b5]" + data["chance_to_avoid_battle_percent"] + "% [-]" + Locale.GetText(900));
 				lines.Add("[feb7b5]" + data["chance_to_disable_road_percent"] + "% [-]" + Locale.GetText(899));
 				break;
 			}
 		case "shrooms_treasury": {
-				Dictionary<string, string> data = lo.ati(EBuildings.shrooms_treasury, level);
+				Dictionary<string, string> data = BuildingTables.GetLevelData(EBuildings.shrooms_treasury, level);
 				if (kv.Value == 1) {
 					string text = Locale.GetText(1139);
 					int savesMoney2 = int.Parse(data["saves_money2"]);
@@ -660,7 +660,7 @@ public class CharacterInfo
 					string text = Locale.GetText(1140);
 					// Level 2 takes its fixed allowances from the level-1 table and adds a
 					// percentage of the remainder from the level-2 table.
-					Dictionary<string, string> firstLevel = lo.ati(EBuildings.shrooms_treasury, 1);
+					Dictionary<string, string> firstLevel = BuildingTables.GetLevelData(EBuildings.shrooms_treasury, 1);
 					int savesMoney2 = int.Parse(firstLevel["saves_money2"]);
 					int rest = GetSpareMoney() - savesMoney2;
 					if (rest <= 0) {
@@ -700,12 +700,12 @@ public class CharacterInfo
 				break;
 			}
 		case "stable": {
-				Dictionary<string, string> data = lo.ati(EBuildings.stable, level);
+				Dictionary<string, string> data = BuildingTables.GetLevelData(EBuildings.stable, level);
 				lines.Add(Locale.GetText(896) + " [feb7b5]" + data["quest_acceleration_percent"] + "% [-]");
 				break;
 			}
 		case "wall": {
-				Dictionary<string, string> data = lo.ati(EBuildings.wall, level);
+				Dictionary<string, string> data = BuildingTables.GetLevelData(EBuildings.wall, level);
 				string defence = data["defence"];
 				string defencePercent = data["defence_percent"];
 				// The percentage is appended only when it is not the literal string "0". For
@@ -721,14 +721,14 @@ public class CharacterInfo
 	}
 	internal void ApplyBoostSkills(BuyFilter state, ref Dictionary<SkillID, int> skills_data)
 	{
-		List<Item> items = inventory.axv();
+		List<Item> items = inventory.GetItems();
 		foreach (Item item in items) {
 			if (item.PlaceHolder != EPlaceHolder.boost) {
 				continue;
 			}
 			// Items that pass this key check add their flat SkillsBonus values. All other boost
 			// items use PercentBonuses instead. The level skill and skill id 0 are never added.
-			if (ItemInventory.axv(item.Key)) {
+			if (ItemInventory.IsBoostComposite(item.Key)) {
 				foreach (KeyValuePair<SkillID, int> bonus in item.SkillsBonus) {
 					if (bonus.Key == SkillID.level || (int)bonus.Key == 0) {
 						continue;
@@ -805,7 +805,7 @@ public class CharacterInfo
 			if (building.Key == "guild_barracks" || building.Key == "guild_wall" || building.Key == "guild_fortress") {
 				continue;
 			}
-			if (building.Key == "golden_mine" && GetLevel() < lo.gls(EBuildings.golden_mine)) {
+			if (building.Key == "golden_mine" && GetLevel() < BuildingTables.GetMinLevel(EBuildings.golden_mine)) {
 				continue;
 			}
 			StringListHolder entry = new StringListHolder();
@@ -814,10 +814,10 @@ public class CharacterInfo
 			entries.Add(entry);
 		}
 		List<Item> items = GetBagItems();
-		items.AddRange(inventory.axv());
-		items.AddRange(inventory.axl());
-		// axo() may return null, and such entries are skipped in the loop below.
-		items.Add(inventory.axo());
+		items.AddRange(inventory.GetItems());
+		items.AddRange(inventory.GetEquipmentItems().Values);
+		// The applied discount may be null, and such entries are skipped in the loop below.
+		items.Add(inventory.AppliedDiscount);
 		for (int i = 0; i < items.Count; i++) {
 			if (items[i] == null) {
 				continue;
@@ -846,7 +846,7 @@ public class CharacterInfo
 	}
 	internal List<Item> GetUserItems()
 	{
-		return inventory.ayf();
+		return inventory.GetItems(ItemLocation.bag, ItemHolders.bag);
 	}
 	internal void SetUserItems(List<Item> items)
 	{
@@ -911,11 +911,11 @@ public class CharacterInfo
 	}
 	internal string GetTimerDetails()
 	{
-		return World.Instance.TimerServiceInstance.ako();
+		return World.Instance.TimerServiceInstance.GetActiveTimerText();
 	}
 	internal bool CanUpgradeBuilding(EBuildings bld)
 	{
-		return GetBuildingLevel(bld) < lo.atj(bld);
+		return GetBuildingLevel(bld) < BuildingTables.GetMaxLevel(bld);
 	}
 	internal string GetNoText()
 	{
@@ -937,19 +937,19 @@ public class CharacterInfo
 	}
 	internal bool HasBagSpace()
 	{
-		return inventory.axg();
+		return inventory.CountFreeSlots(HeroBagFiltr.bag) > 0;
 	}
 	internal List<Item> GetAllItems()
 	{
 		List<Item> items = new List<Item>();
 		items.AddRange(inventory.EquipSlots);
-		List<Item> stored = GetInventory().axv();
+		List<Item> stored = GetInventory().GetItems();
 		items.InsertRange(items.Count, stored);
 		return items;
 	}
 	internal void UseItems(EventHandler OnUseItems)
 	{
-		List<Item> used = inventory.axn();
+		List<Item> used = inventory.GetItems(ItemLocation.equip, ItemHolders.hero);
 		SendUsedItems(OnUseItems, used);
 	}
 	internal void SendUsedItems(EventHandler OnUseItems, List<Item> m_TempArrUsed)
@@ -969,18 +969,18 @@ public class CharacterInfo
 		// The spinner is shown for the duration of the load and hidden afterwards. If the cast or
 		// the lookup of "user_items" throws, the lock is never released.
 		World.RegisterLoadedAssetKey("LOCK_OnItemsFromServer");
-		World.Instance.m_SpinnerHandler.fdt("LOCK_OnItemsFromServer", true);
+		World.Instance.m_SpinnerHandler.SetState("LOCK_OnItemsFromServer", true);
 		if (inventory == null) {
 			CreateBag();
 		}
-		inventory.ayh();
+		inventory.Clear();
 		ArrayList list = (ArrayList)tbl["user_items"];
 		LoadItems(list);
 		if (itemsLoaded != null) {
 			itemsLoaded(null, null);
 		}
 		World.RemoveLoadedAssetKey("LOCK_OnItemsFromServer");
-		World.Instance.m_SpinnerHandler.fdt("LOCK_OnItemsFromServer", false);
+		World.Instance.m_SpinnerHandler.SetState("LOCK_OnItemsFromServer", false);
 	}
 	internal void LoadItems(ArrayList lst)
 	{
@@ -993,19 +993,19 @@ public class CharacterInfo
 				Item item = Item.CreateFromDataOut(itemData, out category, ECategory.invalid);
 				int slot = -1;
 				ItemLocation location = ItemLocation.invalid;
-				if (item.SecondaryHolder() == ItemHolders.hero) {
+				if (item.SecondaryHolder == ItemHolders.hero) {
 					if (item.PlaceHolder == EPlaceHolder.boost) {
 						hasBoost = true;
 						inventory.AddBoostItem(item, false);
 					}
 					else if (item.PlaceHolder == EPlaceHolder.potions) {
-						inventory.ayc(item);
+						inventory.AddPotionItem(item);
 					}
 					else if (item.IsGift) {
-						inventory.ayl(item);
+						inventory.AddGiftItem(item);
 					}
 					else if (item.PlaceHolder == EPlaceHolder.discounts) {
-						inventory.ayd(item);
+						inventory.AppliedDiscount = item;
 					}
 					else {
 						location = ItemLocation.equip;
@@ -1039,7 +1039,7 @@ public class CharacterInfo
 		}
 		// The boost-related inventory call runs only when at least one boost item was loaded.
 		if (hasBoost) {
-			inventory.axu();
+			inventory.NotifyBoostsChanged();
 		}
 		if (itemsLoaded != null) {
 			itemsLoaded(null, null);
@@ -1079,7 +1079,7 @@ public class CharacterInfo
 	}
 	internal void RemoveItemsListener(EventHandler e, ContainerChangeKind tp)
 	{
-		inventory.axo(e, tp);
+		inventory.UnsubscribeChanges(e, tp);
 	}
 	internal void DrinkPotion(Item it)
 	{
@@ -1164,7 +1164,7 @@ public class CharacterInfo
 		RandomizeAppearance();
 		// Names are requested from the server unless the connection is on the excluded channel.
 		// Otherwise eh is called directly and must not be null.
-		if (with_name && StartupScreen.Connection.aql != ShareChannel.mgates) {
+		if (with_name && StartupScreen.Connection.Data != ShareChannel.mgates) {
 			int rare = 1;
 			Packet packet = new GenerateNamesPacket(CurrGender, rare);
 			ServerHandler.QueuePacketWithCallback(packet, eh);
@@ -1447,11 +1447,11 @@ public class CharacterInfo
 	}
 	internal void RemoveItemCounts(Dictionary<string, int> dic)
 	{
-		inventory.axo(dic);
+		inventory.RemovePotions(dic);
 	}
 	internal void AddBagItem(Item item)
 	{
-		inventory.axl(item);
+		inventory.AddBagItem(item);
 	}
 	internal void MoveItemSlot(ItemHolders fltr, ItemLocation from, int idx)
 	{
@@ -1463,7 +1463,7 @@ public class CharacterInfo
 	}
 	internal void RemoveItem(Item item)
 	{
-		inventory.axn(item);
+		inventory.DetachItem(item);
 	}
 	internal Item TakeItemAt(int idx, ItemLocation from)
 	{
@@ -1577,10 +1577,10 @@ public class CharacterInfo
 		// The prompt fires only when this call moves the value from the range 1 to 13 up to 14 or
 		// more, the connection channel is 0, and neither the dragon intro nor the tutorial is
 		// active.
-		if (m_Skils.dsa() != 0 && m_Skils.dsa() < 14 && val >= 14 && (int)StartupScreen.Connection.aql == 0 && !World.GetIsDragonIntroSeen() && !World.GetIsTutorialActive()) {
+		if (m_Skils.dsa() != 0 && m_Skils.dsa() < 14 && val >= 14 && (int)StartupScreen.Connection.Data == 0 && !World.GetIsDragonIntroSeen() && !World.GetIsTutorialActive()) {
 			// Accounts created before this fixed timestamp skip the prompt and are marked as done
 			// in PlayerPrefs. Newer accounts start the ForceSetPass coroutine instead.
-			if (World.fxa().created_at < 1359763200) {
+			if (World.GetCharacter().created_at < 1359763200) {
 				World.SetIsDragonIntroSeen(true);
 				World.SetIsTutorialActive(true);
 				PlayerPrefs.SetInt("SkipPassChanged", 1);
@@ -1604,7 +1604,7 @@ public class CharacterInfo
 	}
 	internal int GetBagSkill(SkillID id)
 	{
-		return inventory.axo(id);
+		return inventory.GetEquipSkill(id);
 	}
 	internal int GetBoostBonus(SkillID id)
 	{

@@ -24,8 +24,8 @@ public class ChatHandler : BaseScreenHandler
 	DateTime lastUpdateServer;
 	DateTime lastUpdateClient;	
 	string cache_null_name = "R.I.P.";
-	public UIBaseInput chatInputLabel;
-	public UIBaseInput feedInputLabel;
+	public UIInput chatInputLabel;
+	public UIInput feedInputLabel;
 
 	public UILabel pageInfoLabel;
 	public UILabel emptyFeedBackText;
@@ -57,7 +57,7 @@ public class ChatHandler : BaseScreenHandler
 		
 		base.Start();
 		
-		_playerId = World.Player.m_UserID_int;
+		_playerId = World.GetCharacter().m_UserID_int;
 		lastUpdateClient = DateTime.Now;
 		sliderMessages.NumberOfSteps = 1;
 		for (int i = 0; i < 3; i++)
@@ -423,10 +423,10 @@ public class ChatHandler : BaseScreenHandler
 			return;
 		
 		if (name1 != string.Empty && name2 != string.Empty 
-			&& id1 != World.Player.m_UserID_int && id2 != World.Player.m_UserID_int
+			&& id1 != World.GetCharacter().m_UserID_int && id2 != World.GetCharacter().m_UserID_int
 			&& name2 != name1)
 		{
-			GameObject gow = World.InstantiateGuiElement("GUIInterface/GUISelectDestinationMessage", ScreenOptions.GuiRoot(), true, true);
+			GameObject gow = World.CreateDialogSnapped("GUIInterface/GUISelectDestinationMessage", ScreenOptions.GuiRoot(), true, true);
 			if (gow == null) 
 				return;
 			
@@ -443,9 +443,9 @@ public class ChatHandler : BaseScreenHandler
 			return;
 		}
 		
-		if (id1 == World.Player.m_UserID_int || name1 == string.Empty)
+		if (id1 == World.GetCharacter().m_UserID_int || name1 == string.Empty)
 		{
-			if (id2 != World.Player.m_UserID_int && name2 != string.Empty)
+			if (id2 != World.GetCharacter().m_UserID_int && name2 != string.Empty)
 			{
 				if (World.UseDebugLog) Debug.LogWarning("cm.nameTo");
 				Show(cm.idTo, cm.nameTo);
@@ -453,16 +453,16 @@ public class ChatHandler : BaseScreenHandler
 			}
 		}
 		
-		if (id2 == World.Player.m_UserID_int || name2 == string.Empty)
+		if (id2 == World.GetCharacter().m_UserID_int || name2 == string.Empty)
 		{
-			if (id1 != World.Player.m_UserID_int && name1 != string.Empty)
+			if (id1 != World.GetCharacter().m_UserID_int && name1 != string.Empty)
 			{
 				Show(cm.idFrom, cm.nameFrom);
 				return;
 			}
 		}
 		
-		if (id2 != World.Player.m_UserID_int && name2 != string.Empty && name1 == name2)
+		if (id2 != World.GetCharacter().m_UserID_int && name2 != string.Empty && name1 == name2)
 		{
 			Show(cm.idFrom, cm.nameFrom);
 			return;
@@ -764,7 +764,7 @@ public class ChatHandler : BaseScreenHandler
 		pageInfoLabel.text = Locale.GetText(1193) + "\n" + cur + "/" + total;
 	}
 	
-	private bool SendMessageCheck(UIBaseInput bi)
+	private bool SendMessageCheck(UIInput bi)
 	{
 		if (bi.text.Trim() == bi.GetDefaultText().Trim() || bi.text.Trim() == string.Empty)
 			return false;
@@ -812,7 +812,7 @@ public class ChatHandler : BaseScreenHandler
 
 	private void OnClickIgnoreList()
 	{
-		GameObject chatIgnoreList = World.InstantiateGuiElement("GUIInterface/GUIChatIgnoreList", ScreenOptions.GuiExtra(), true, true);
+		GameObject chatIgnoreList = World.CreateDialogSnapped("GUIInterface/GUIChatIgnoreList", ScreenOptions.GuiExtra(), true, true);
 		chatIgnoreList.GetComponent<ChatIgnoreListHandler>().Init(this.OnIgnoreListClosed);
 	}
 
@@ -823,7 +823,7 @@ public class ChatHandler : BaseScreenHandler
 	
 	void Show(int id, string _name)
 	{
-		GameObject gow = World.InstantiateGuiElement("GUIInterface/GUIChatMessage", ScreenOptions.GuiRenderOnTop(), true, true);
+		GameObject gow = World.CreateDialogSnapped("GUIInterface/GUIChatMessage", ScreenOptions.GuiRenderOnTop(), true, true);
 		if (gow == null) 
 			return;
 	
@@ -853,6 +853,6 @@ public class ChatHandler : BaseScreenHandler
 	
 	private void OnClickOnline()
 	{
-		World.InstantiateGuiElement("GUIInterface/GUIChatOnline", ScreenOptions.GuiOverlay(), true, true);
+		World.CreateDialogSnapped("GUIInterface/GUIChatOnline", ScreenOptions.GuiOverlay(), true, true);
 	}
 }

@@ -5,7 +5,7 @@ internal class CheckNamePacket : Packet
     /// </summary>
     internal CheckNamePacket(string name)
     {
-        this.m_form.anx("name", name);
+        this.m_form.AddParam("name", name);
     }
 
     internal override string GetAddUrl()

@@ -83,16 +83,16 @@ internal partial class CraftHeroScreen : ScreenBase
 	internal override void Init(object state)
 	{
 		// Creates the HUD when none exists yet, otherwise hides the one present.
-		if (World.fxa() == null)
+		if (World.GetHudHandler() == null)
 		{
 			World.CreateDialog("GUIInterface/GUIHud", ScreenOptions.afu(), false);
 		}
 		else
 		{
-			World.fxa().dua(HudMode.hide);
+			World.GetHudHandler().SetHudState(HudMode.hide);
 		}
 		this.alo();
-		this.heroName_ = this.m_Char.cbh();
+		this.heroName_ = this.m_Char.GetPlayerName();
 		// Five avatar slots, one per entry.
 		int num = 5;
 		this.AvatarIndex = new int[num];
@@ -100,11 +100,25 @@ internal partial class CraftHeroScreen : ScreenBase
 		this.m_CharItemIDs = new Dictionary<ERace, List<int>>();
 	}
 	
+	/// <summary>
+	/// The hero view in create mode; a created hero goes on to the village.
+	/// </summary>
+	private void alo()
+	{
+		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIHeroCreate", ScreenOptions.GetDefault(), false);
+		this.m_ScreenGameObject.GetComponent<HeroCreateHandler>().Init(true, new EventHandler(this.OnHeroCreated));
+	}
+	
+	private void OnHeroCreated(object sender, EventArgs e)
+	{
+		World.GoToScreenWithData(EScreenID.village, new ScreenState());
+	}
+	
 	protected override void OnDestroy()
 	{
 		// Clears the reference after destroying it, then frees sprite animation data.
 		Object.Destroy(this.m_ScreenGameObject);
 		this.m_ScreenGameObject = null;
-		SpriteAnimationUtility.ffc();
+		SpriteAnimationUtility.ClearCache();
 	}
 }

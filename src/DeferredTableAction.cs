@@ -17,4 +17,16 @@ internal partial class DeferredTableAction : Action
 		DragonBitleInit();
 		return;
 	}
+
+	/// <summary>
+	/// Hands the whole table on, as the dragon screens read "dragon", "top5" and "dragonuser" from
+	/// it.
+	/// </summary>
+	void DragonBitleInit()
+	{
+		if (evnt != null)
+		{
+			evnt(tbl, null);
+		}
+	}
 }

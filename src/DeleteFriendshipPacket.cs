@@ -5,7 +5,7 @@ internal class DeleteFriendshipPacket : Packet
     /// </summary>
     internal DeleteFriendshipPacket(int id)
     {
-        this.m_form.anx("with", id);
+        this.m_form.AddParam("with", id);
     }
 
     internal override string GetAddUrl()

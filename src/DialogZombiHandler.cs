@@ -33,7 +33,7 @@ public class DialogZombiHandler : MonoBehaviour
 		m_Log = log;
 		m_ItemImgText = _rare.Key;
 
-		m_ItemDescText = Locale.GetText(1967).Replace("&item", _rare.TitleText());
+		m_ItemDescText = Locale.GetText(1967).Replace("&item", _rare.TitleText);
 
 		m_WinNameText = log.Opponent_info.NameNGUI();
 		m_ItemImg.maxHeight = m_ItemImgBG.transform.localScale.y - 10f;
@@ -52,7 +52,7 @@ public class DialogZombiHandler : MonoBehaviour
 			go.transform.localPosition  = new Vector3(0f, 0f, -1f); 
 
 			// Builds a comma-separated list, e.g. "A, B", with no leading separator.
-			increment += (increment==string.Empty?string.Empty:", ") + vItem.TitleText();
+			increment += (increment==string.Empty?string.Empty:", ") + vItem.TitleText;
 
 		}
 
@@ -150,7 +150,7 @@ public class DialogZombiHandler : MonoBehaviour
 			item.transform.parent = RewardGroup.transform;
 			item.transform.localScale = Vector3.one;
 			item.transform.localPosition = Vector3.zero;
-			UIBaseSprite _frame = NGUITools.AddSprite(item, World.GetGuiTexture(), "empty_sprite");
+			UISprite _frame = NGUITools.AddSprite(item, World.GetWindowsAtlas(), "empty_sprite");
 			_frame.transform.localScale = new Vector3(34f, 40f, 1f);
 
 			GameObject underIcon = Instantiate(blankItem.gameObject) as GameObject;

@@ -5,6 +5,14 @@ using UnityEngine;
 internal partial class DragonAttackPacket : Packet
 {
 	string m_url;
+
+	/// <summary>
+	/// Keeps the hits payload that AddCRC hashes.
+	/// </summary>
+	void SetUrl(string url)
+	{
+		m_url = url;
+	}
 	bool async;
 
 	/// <summary>

@@ -7,6 +7,14 @@ internal partial class DragonExitPacket : Packet
 	string m_url;
 
 	/// <summary>
+	/// Keeps the hits payload that AddCRC hashes.
+	/// </summary>
+	void SetUrl(string url)
+	{
+		m_url = url;
+	}
+
+	/// <summary>
 	/// With no hits the request sends neither "hits" nor a url, so crc covers m_url empty.
 	/// </summary>
 	internal DragonExitPacket(Dictionary<int, PacketDataBase> tmpl)

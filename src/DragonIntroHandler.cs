@@ -21,7 +21,7 @@ public class DragonIntroHandler : MonoBehaviour {
             {
                 GameObject.Destroy(g);
             }
-            BaseScreenHandler.LoadPrevScreen();
+            BaseScreenHandler.InitMusic();
             Destroy(gameObject);
     }
 
@@ -178,7 +178,7 @@ public class DragonIntroHandler : MonoBehaviour {
         }
         else
         {
-            BaseScreenHandler.LoadPrevScreen();
+            BaseScreenHandler.InitMusic();
             DragonMapHandler.IsInstanceActive = false;
         }
         return true;

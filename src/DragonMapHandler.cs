@@ -73,7 +73,7 @@ public class DragonMapHandler : BaseScreenHandler
     Texture2D m_DragonAtlasTexture;
 
     [SerializeField]
-    UIBaseAtlas m_DragonAtlas;
+    UIAtlas m_DragonAtlas;
 
     internal bool IsScaleTurning;
     CurrScaleState mCurrScaleState = CurrScaleState.normal;
@@ -519,10 +519,10 @@ public class DragonMapHandler : BaseScreenHandler
         {
             ServerErrorResponse err = (ServerErrorResponse)sender;
             if (World.UseDebugLog)
-                Debug.Log(" OnDragonIndex err = " + err.error_id);
+                Debug.Log(" OnDragonIndex err = " + err.ErrorCode);
             // Only this error code retries the index request; other errors leave the dragon state
             // unloaded.
-            if (err.error_id == 11003)
+            if (err.ErrorCode == 11003)
 
                 ServerHandler.QueuePacketWithCallback(new DragonIndexPacket(), OnDragonIndex);
 
@@ -591,7 +591,7 @@ public class DragonMapHandler : BaseScreenHandler
 
     private void OnGetNewMessage(object sender, System.EventArgs e)
     {
-        HudHandler.ShowNewMessageCount((int)sender, mLabelMessagesCount);
+        HudHandler.SetMessagesCount((int)sender, mLabelMessagesCount);
     }
 
     private void OnClickChat()
@@ -805,7 +805,7 @@ public class DragonMapHandler : BaseScreenHandler
         InitDir();
         m_UserLife.LabelStyle = UIProgressBarColored.ELabelStyle.CustomText;
 
-        int num = World.GetCharacter().GetInventory().GetNumValids(HeroBagFiltr.bag);
+        int num = World.GetCharacter().GetInventory().CountFreeSlots(HeroBagFiltr.bag);
         m_NoEnoughtSlots.gameObject.SetActiveRecursively(num == 0);
         m_HelthLow.gameObject.SetActiveRecursively(false);
         m_HelthLow.parent.GetComponent<UITable>().repositionNow = true;
@@ -1299,7 +1299,7 @@ public class DragonMapHandler : BaseScreenHandler
         if (m_CheckTimer < 0)
         {
             m_CheckTimer = cf_CheckTime;
-            if (World.Instance.TimerServiceInstance.GetTimeLeft(ETimer.dragon_timer) == 0f || World.GetDragonIntroTimer() <= World.GetServerTime())
+            if (World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.dragon_timer) == 0f || World.GetDragonIntroTimer() <= World.GetServerTime())
             {
                 World.GoBackScreen();
                 Destroy(gameObject);

@@ -53,9 +53,9 @@ class DragonRatingData
 
             // The craft menu handler fires only for the current user's entry, and only when the
             // expected wound is 0.
-            if (m_OnUpdateCraftMenu != null && data.UserId.ToString() == World.GetCurrentUser().m_UserID)
+            if (m_OnUpdateCraftMenu != null && data.UserId.ToString() == World.GetCharacter().m_UserID)
             {
-                int wound = World.GetCurrentUser().GetCraftMenu().GetExpectedWound(HeroBagFiltr.bag);
+                int wound = World.GetCharacter().GetCraftMenu().GetExpectedWound(HeroBagFiltr.bag);
                 if (wound == 0)
                     m_OnUpdateCraftMenu(null, null);
             }

@@ -18,8 +18,8 @@ internal class DragonRatingPacket : Packet
 		        page
 	        }));
         }
-        this.m_form.anx("dragon_id", dragonID);
-        this.m_form.anx("page", page);
+        this.m_form.AddParam("dragon_id", dragonID);
+        this.m_form.AddParam("page", page);
     }
 
     internal override string GetAddUrl()

@@ -45,11 +45,11 @@ public class DragonRatingTablHandler : MonoBehaviour
 		this.close_eh = ev;
 		this.item_key = item_key;
 		this.rd = rd;
-		has_rating = rd.asn;
-		if (has_rating && rd.asl.ContainsKey(World.fxa().m_UserID_int))
+		has_rating = rd.isReady;
+		if (has_rating && rd.MembersById.ContainsKey(World.GetCharacter().m_UserID_int))
 		{
-			reward = rd.asl[World.fxa().m_UserID_int].Reward;
-			damage = rd.asl[World.fxa().m_UserID_int].Damage;
+			reward = rd.MembersById[World.GetCharacter().m_UserID_int].Reward;
+			damage = rd.MembersById[World.GetCharacter().m_UserID_int].Damage;
 		}
 		InitInformation ();
     }
@@ -59,37 +59,37 @@ public class DragonRatingTablHandler : MonoBehaviour
 		m_Item.maxHeight = 40;
 		m_Item.useMaxHeight = true;
 		m_Item.m_UseAutoPixelPerfect = true;
-		m_NameHero.text = World.fxa().cbh();
+		m_NameHero.text = World.GetCharacter().GetPlayerName();
 		m_Reward.text = reward == string.Empty ? "-" : reward.ToString();
 		m_Damage.text = damage == string.Empty ? "0" : damage.ToString();
 		if (!has_rating)
 			m_CurrUser.gameObject.SetActiveRecursively(false);
 		else
 		{
-            m_Head.TextureName = World.fxa().cct();
-			m_AvaBG.color = ColorManager.GetRaceColor(World.fxa().get_CurrRace());
-			if (rd.asl.ContainsKey(World.fxa().m_UserID_int))
+            m_Head.TextureName = World.GetCharacter().GetAvatarName();
+			m_AvaBG.color = ColorManager.GetRaceColor(World.GetCharacter().CurrRace);
+			if (rd.MembersById.ContainsKey(World.GetCharacter().m_UserID_int))
 			{
 				// The prize is picked by the player's place in the asm list. Place 0 also gets the
 				// item and a plus sign.
-				int index = rd.asm.IndexOf(rd.asl[World.fxa().m_UserID_int]);
-				if (rd.asm[0] == rd.asl[World.fxa().m_UserID_int])
+				int index = rd.Members.IndexOf(rd.MembersById[World.GetCharacter().m_UserID_int]);
+				if (rd.Members[0] == rd.MembersById[World.GetCharacter().m_UserID_int])
 				{
 					m_Item.gameObject.SetActiveRecursively(true);
 					m_Item.TextureName = item_key;
-					m_Reward.text = "+ " + World.fxa().bxl.money2_prizes[index].ToString() + " [i:i_shroo]";
+					m_Reward.text = "+ " + World.GetCharacter().ResourceStore.money2_prizes[index].ToString() + " [i:i_shroo]";
 				}
 				else
 				{
 					m_Item.gameObject.SetActiveRecursively(false);
-					m_Reward.text = World.fxa().bxl.money2_prizes[index].ToString() + " [i:i_shroo]";
+					m_Reward.text = World.GetCharacter().ResourceStore.money2_prizes[index].ToString() + " [i:i_shroo]";
 				}
 			} else {
 				m_Item.gameObject.SetActiveRecursively(false);
 				m_Reward.text = "-";
 				// The player is not in the list, so the damage shown comes from the local battle
 				// state.
-				m_Damage.text = World.fxa().bxl.get_Damage().ToString();
+				m_Damage.text = World.GetCharacter().ResourceStore.Damage.ToString();
 			}
 			UIButtonsGroup group = m_Reward.transform.parent.GetComponent<UIButtonsGroup>();
 			if (group != null)
@@ -117,21 +117,21 @@ public class DragonRatingTablHandler : MonoBehaviour
 		_obj.transform.localScale = Vector3.one;
 		_obj.transform.localPosition = m_Template.transform.localPosition;
 		DragonRatingItemHandler script = _obj.GetComponent<DragonRatingItemHandler>();
-		if (rd.UserId == World.fxa().m_UserID_int)
+		if (rd.UserId == World.GetCharacter().m_UserID_int)
 		{
 			script.m_SP1.spriteName = script.m_SP4.spriteName = script.m_SP3.spriteName = script.m_SP2.spriteName = "c_gre";
 			// The prize index is place minus 1, and places past the end of the prize list keep the
 			// server reward text.
-			if (World.fxa().bxl.money2_prizes.Length >= index)
-				m_Reward.text = "+ " + World.fxa().bxl.money2_prizes[index-1].ToString() + " [i:i_shroo]";
+			if (World.GetCharacter().ResourceStore.money2_prizes.Length >= index)
+				m_Reward.text = "+ " + World.GetCharacter().ResourceStore.money2_prizes[index-1].ToString() + " [i:i_shroo]";
 		}
         
         script.m_Num.text = index.ToString();
 		script.m_UserName.text = rd.UserName;
         script.m_Damage.text = rd.Damage == string.Empty ? "0" : rd.Damage;
         script.m_Reward.text = rd.Reward == string.Empty ? "-" : rd.Reward;
-		if (World.fxa().bxl.money2_prizes.Length >= index)
-			script.m_Reward.text = (index == 1 ? "+ " : string.Empty) + World.fxa().bxl.money2_prizes[index-1].ToString() + " [i:i_shroo]";
+		if (World.GetCharacter().ResourceStore.money2_prizes.Length >= index)
+			script.m_Reward.text = (index == 1 ? "+ " : string.Empty) + World.GetCharacter().ResourceStore.money2_prizes[index-1].ToString() + " [i:i_shroo]";
 		
 		if (index == 1)
 		{
@@ -151,7 +151,7 @@ public class DragonRatingTablHandler : MonoBehaviour
 		int i = 0;
 		// The template is active only while it is copied, so the copies start out active.
 		m_Template.gameObject.SetActiveRecursively(true);
-		foreach (KeyValuePair<int, BossDamageEntry> item in rd.asl)
+		foreach (KeyValuePair<int, BossDamageEntry> item in rd.MembersById)
 		{
             InitItem(item.Value, ++i);
 		}

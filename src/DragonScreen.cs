@@ -53,10 +53,10 @@ internal class DragonScreen : ScreenBase
 		internal override void Init(object state)
 		{
 			// The dragon notification is cleared before any of the checks below.
-			World.fxa().duk(ENotificationType.dragon);
+			World.GetHudHandler().RemoveNotification(ENotificationType.dragon);
 			// Each check ends Init early: an inactive timer leaves the map inactive, a timer below
 			// its threshold goes back, and too little health returns to the village.
-			if (!World.Instance.TimerServiceInstance.akg(ETimer.dragon_timer, false))
+			if (!World.Instance.TimerServiceInstance.CheckTimerBlocking(ETimer.dragon_timer, false))
 			{
 				DragonMapHandler.IsInstanceActive = false;
 				return;

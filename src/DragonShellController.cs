@@ -29,7 +29,7 @@ internal class DragonShellController : MonoBehaviour
     private void OnShellScaleDone()
     {
 		if (vh == DragonShellController.ShellScaleState.scale_end)
-			m_ShellObj.GetComponent<UITexture>().alpha = ShellFillRatio(World.fxa().bxl.get_CountShell());
+			m_ShellObj.GetComponent<UITexture>().alpha = ShellFillRatio(World.GetCharacter().ResourceStore.CountShell);
 		if (vh == DragonShellController.ShellScaleState.scale_begin)
 		{
 			vh = DragonShellController.ShellScaleState.scale_end;

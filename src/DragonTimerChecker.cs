@@ -18,7 +18,7 @@ public class DragonTimerChecker : MonoBehaviour
 		if (sec < 0)
 		{
 			sec = 1;
-			if (World.Instance.TimerServiceInstance.gll(ETimer.dragon_timer) == 0f)
+			if (World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.dragon_timer) == 0f)
 				Destroy(gameObject);
 		}
 	}

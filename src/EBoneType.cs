@@ -4,7 +4,8 @@
 
 public enum EBoneType {
 	/// <summary>
-	/// Value 0 is the unset part; values 16 to 18 are unused, so the numbering jumps from 15 to 19.
+	/// Value 0 is the unset part; values 17 and 18 are unused. Parts from background on take the hero's
+	/// textures.
 	/// </summary>
 	unknow = 0,
 	Head = 1,
@@ -22,6 +23,7 @@ public enum EBoneType {
 	Head_hurt = 13,
 	Head_glad = 14,
 	Head_sad = 15,
+	background = 16,
 	starhit = 19,
 	shadow = 20,
 	Helmet = 21,

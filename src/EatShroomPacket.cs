@@ -5,7 +5,7 @@ internal class EatShroomPacket : Packet
         // An empty id sends no id field at all.
         if (id != string.Empty)
         {
-            this.m_form.anx("id", id);
+            this.m_form.AddParam("id", id);
         }
     }
 

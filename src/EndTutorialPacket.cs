@@ -11,15 +11,15 @@ internal class EndTutorialPacket : Packet
 		World.IsLoginPending = false;
 		World.Instance.Character.InTutorial = false;
 		// Step 0 is raised to 1 so that the server never gets 0.
-		if (World.Progression.ahj() == 0u)
+		if (World.Progression.GetStep() == 0u)
 		{
-			World.Progression.ahj(1u);
+			World.Progression.SetStep(1u);
 		}
 
-		m_form.AddParam("step", World.Progression.ahj().ToString());
+		m_form.AddParam("step", World.Progression.GetStep().ToString());
 		if (World.UseDebugLog)
 		{
-			Debug.Log("------------------PacketEndTutorial CURR= " + World.Progression.ahj());
+			Debug.Log("------------------PacketEndTutorial CURR= " + World.Progression.GetStep());
 		}
 
 		return;

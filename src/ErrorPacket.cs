@@ -8,7 +8,7 @@ internal class ErrorPacket : Packet, IDisposable
 {
 	internal ErrorPacket(string msg)
 	{
-		base.m_form.anx("errorMSG", msg);
+		base.m_form.AddParam("errorMSG", msg);
 	}
 
 	public void Dispose()

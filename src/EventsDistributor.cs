@@ -26,7 +26,7 @@ internal class EventsDistributor : Action
 		}
 		// The summary coroutine starts even when no events reach it.
 		GameEvent summary = new GameEvent();
-		summary.auf = EKind.SUMMARY_EVENT;
+		summary.Kind = EKind.SUMMARY_EVENT;
 		for (int i = 0; i < ht_table.Count; i++)
 		{
 			// Every entry must hold an "event" dictionary, or the cast throws.
@@ -46,37 +46,37 @@ internal class EventsDistributor : Action
 						text = dateTime.ToString("dd.MM.yyy");
 					}
 					GameEvent dictionary2 = new GameEvent();
-					dictionary2.aug.Add("time_left", text);
-					dictionary2.auf = EKind.MAIL_REQUIRED_CONFIRM;
-					World.Instance.StartCoroutine("EventsEx", dictionary2);
+					dictionary2.Data.Add("time_left", text);
+					dictionary2.Kind = EKind.MAIL_REQUIRED_CONFIRM;
+					World.Instance.StartCoroutine("ProcessGameEvent", dictionary2);
 				}
 				else if (dictionary["kind"].ToString() == "31")
 				{
 					GameEvent dictionary3 = new GameEvent();
-					dictionary3.aug = dictionary;
-					dictionary3.auf = EKind.YOU_INVITE;
-					World.Instance.StartCoroutine("EventsEx", dictionary3);
+					dictionary3.Data = dictionary;
+					dictionary3.Kind = EKind.YOU_INVITE;
+					World.Instance.StartCoroutine("ProcessGameEvent", dictionary3);
 				}
 				else if (dictionary["kind"].ToString() == "32")
 				{
 					GameEvent dictionary4 = new GameEvent();
-					dictionary4.aug = dictionary;
-					dictionary4.auf = EKind.YOU_HAVE_BEEN_INVITED;
-					World.Instance.StartCoroutine("EventsEx", dictionary4);
+					dictionary4.Data = dictionary;
+					dictionary4.Kind = EKind.YOU_HAVE_BEEN_INVITED;
+					World.Instance.StartCoroutine("ProcessGameEvent", dictionary4);
 				}
 				else if (dictionary["kind"].ToString() == "33")
 				{
 					GameEvent dictionary5 = new GameEvent();
-					dictionary5.aug = dictionary;
-					dictionary5.auf = EKind.REFERRAL_GAIN_MIN_LEVEL_BONUS;
-					World.Instance.StartCoroutine("EventsEx", dictionary5);
+					dictionary5.Data = dictionary;
+					dictionary5.Kind = EKind.REFERRAL_GAIN_MIN_LEVEL_BONUS;
+					World.Instance.StartCoroutine("ProcessGameEvent", dictionary5);
 				}
 				else if (dictionary["kind"].ToString() == "34")
 				{
 					GameEvent dictionary6 = new GameEvent();
-					dictionary6.aug = dictionary;
-					dictionary6.auf = EKind.BONUS_FOR_REFERRAL_REGISTRATION;
-					World.Instance.StartCoroutine("EventsEx", dictionary6);
+					dictionary6.Data = dictionary;
+					dictionary6.Kind = EKind.BONUS_FOR_REFERRAL_REGISTRATION;
+					World.Instance.StartCoroutine("ProcessGameEvent", dictionary6);
 				}
 				else
 				{
@@ -90,25 +90,25 @@ internal class EventsDistributor : Action
 					// The first event of a kind stores its dictionary. The second replaces it with
 					// the count 2, and each later one adds 1. For example, three kind-4 events
 					// give "3" = 3.
-					if (summary.aug.ContainsKey(text2))
+					if (summary.Data.ContainsKey(text2))
 					{
-						if (summary.aug[text2].GetType() == typeof(int))
+						if (summary.Data[text2].GetType() == typeof(int))
 						{
-							summary.aug[text2] = (int)summary.aug[text2] + 1;
+							summary.Data[text2] = (int)summary.Data[text2] + 1;
 						}
 						else
 						{
-							summary.aug[text2] = 2;
+							summary.Data[text2] = 2;
 						}
 					}
 					else
 					{
-						summary.aug.Add(text2, dictionary);
+						summary.Data.Add(text2, dictionary);
 					}
 				}
 			}
 		}
-		World.Instance.StartCoroutine("EventsEx", summary);
+		World.Instance.StartCoroutine("ProcessGameEvent", summary);
 		if (e != null)
 		{
 			// Called with a null sender once all events have been dispatched.

@@ -127,7 +127,7 @@ public class FairGameBowHandler : BaseScreenHandler
     {
         WrapWndParams wp = new WrapWndParams(S.POPUP_TITLE_FAIR_MG);
         wp.Message = Locale.GetText(S.POPUP_CAPTION_FAIR_MG);
-        wp.Caption = Locale.GetText(S.POPUP_TITLE_FAIR_MG) + "\n" + Locale.GetText(S.POPUP_TEXT_FAIR_MG).Replace("&value", "[ebb31b]"+World.UserFortuneInfo().PriceForGame.ToString()+"[-]");
+        wp.Caption = Locale.GetText(S.POPUP_TITLE_FAIR_MG) + "\n" + Locale.GetText(S.POPUP_TEXT_FAIR_MG).Replace("&value", "[ebb31b]"+World.GetCharacter().PriceForGame.ToString()+"[-]");
         wp.IconName = "ib_fairgirl";
         wp.Buttons = new ArrayList() { EButton.Start, EButton.Back };
         wp.ResultHandler = OnStartAcceptClick;
@@ -143,7 +143,7 @@ public class FairGameBowHandler : BaseScreenHandler
         else
         {
             // Client-side price check only; the server can still refuse with BOW_NOT_ENOUGH_FUNDS.
-            if (World.UserFortuneInfo().PriceForGame > World.GetMoney(EMoney.Gold2))
+            if (World.GetCharacter().PriceForGame > World.GetMoney(EMoney.Gold2))
             {
                 WrapWndParams wp2 = new WrapWndParams(S.NOT_ENOUGH_MONEY);
                 wp2.Message = Locale.GetText(S.POPUP_CAPTION_ERROR);
@@ -294,7 +294,7 @@ public class FairGameBowHandler : BaseScreenHandler
         }
         if (buttonDown == false && _pressed == true)
         {
-            posPressed = UIBaseCamera.currentTouch.pos;
+            posPressed = UICamera.currentTouch.pos;
             posDrag = posPressed;
             isDragAllowed = true;
         }
@@ -323,7 +323,7 @@ public class FairGameBowHandler : BaseScreenHandler
         {
             return;
         }
-        posDrag = UIBaseCamera.currentTouch.pos;
+        posDrag = UICamera.currentTouch.pos;
         Vector3 pos = Camera.mainCamera.WorldToScreenPoint(arm2.position);
         // Dragging right of the shoulder is ignored, so the last valid angle and power stay.
         if (posDrag.x > pos.x)

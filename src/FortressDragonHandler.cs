@@ -90,7 +90,7 @@ public class DragonRatingInfHandler : MonoBehaviour
 
 	public UILabel pageInfoLabel;
 	public UISlider slider;
-	public UIBasePanel ratingPanel;
+	public UIPanel ratingPanel;
 	private int currentPage = 1;
 	private int totalPages = 1;
 	private int userPage = -1;
@@ -312,7 +312,7 @@ public class DragonRatingInfHandler : MonoBehaviour
 		// A "-" item means no item, so the reward gets no plus sign.
 		string gold = rd.Item == "-" ? string.Empty : "+ ";
 		// The player's own row is drawn in the highlight sprite.
-		if (rd.UserId == World.fxa().m_UserID_int)
+		if (rd.UserId == World.GetCharacter().m_UserID_int)
 		{
 			script.m_SP1.spriteName = script.m_SP4.spriteName = script.m_SP3.spriteName = script.m_SP2.spriteName = "c_gre";
 		}

@@ -111,7 +111,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
     /// </summary>
     private void InitInventorySlots(Transform trans, ItemHolders fltr, HeroBagFiltr bagFiltr)
     {
-        int maxSlots = World.fxa().bzo(fltr);
+        int maxSlots = World.GetCharacter().GetBagCapacity(fltr);
         bool activ = trans.gameObject.active;
         if (!activ)
         {
@@ -120,13 +120,13 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
             trans.gameObject.SetActiveRecursively(true);
         }
         SlotHandler[] slots = trans.GetComponentsInChildren<SlotHandler>();
-        int expandSlotsCount = World.fxa().gmd().CountFreeSlots(bagFiltr);
+        int expandSlotsCount = World.GetCharacter().GetInventory().CountFreeSlots(bagFiltr);
         int busySlotsCount = 0;
         switch (bagFiltr)
         {
             case HeroBagFiltr.bag:
             {
-                busySlotsCount = World.fxa().gmd().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder>
+                busySlotsCount = World.GetCharacter().GetInventory().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder>
                 {
                     EPlaceHolder.ingredient,
                     EPlaceHolder.essence
@@ -136,7 +136,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
             }
             case HeroBagFiltr.magic:
             {
-                busySlotsCount = World.fxa().gmd().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder>
+                busySlotsCount = World.GetCharacter().GetInventory().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder>
                 {
                     EPlaceHolder.discounts
                 })
@@ -144,7 +144,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
                 break;
             }
         }
-        UIBaseFont font = World.GetFontComponent();
+        UIFont font = World.GetFontComponent();
         for (int i = 0; i < (int)slots.Length; i++)
         {
             if (i < maxSlots)
@@ -221,7 +221,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
     {
         // Books whose Index is at or below the current magic level are disabled. Prices load only
         // while the level is below 3. At higher levels every remaining book gets price 0.
-        int userMagicLevel = World.fxa().bzs();
+        int userMagicLevel = World.GetCharacter().GetMagicBook();
         MagicBooksPrice magicBookGlobalData = null;
         if (userMagicLevel < 3)
         {
@@ -245,7 +245,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
                     price = magicBookGlobalData.cost[i + 1];
                 }
             }
-            this.MagicBooks[i].ebh = this;
+            this.MagicBooks[i].cauldronHandler = this;
             this.MagicBooks[i].InitBook(price);
             i++;
         }
@@ -255,7 +255,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
             for (i = 0; i < (int)this.MagicBooks.Length; i++)
             {
                 this.MagicBooks[i].isEnable = false;
-                this.MagicBooks[i].ebh = this;
+                this.MagicBooks[i].cauldronHandler = this;
                 this.MagicBooks[i].InitBook(0);
             }
         }
@@ -402,7 +402,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
         MarketBuyHandler.m_UpdateEvnts += new EventHandler(this.OnMarketUpdated);
         base.Start();
         // Rebuilds the magic books whenever the magic level changes.
-        World.fxa().bzy(new IntCallback(this.OnMagicLevelChanged));
+        World.GetCharacter().AddMagicBookChanged(new IntCallback(this.OnMagicLevelChanged));
         return;
     }
 
@@ -414,7 +414,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
 
     private void FillHeroInventories()
     {
-        List<Item> list = World.fxa().gmd().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder>
+        List<Item> list = World.GetCharacter().GetInventory().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder>
         {
             EPlaceHolder.ingredient,
             EPlaceHolder.essence
@@ -428,13 +428,13 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
                 continue;
             }
             ValueItem valueItem = new ValueItem();
-            valueItem.m_CurrentHolder = itItem.SecondaryHolder();
-            valueItem.m_StartHolder = itItem.PrimaryHolder();
+            valueItem.m_CurrentHolder = itItem.SecondaryHolder;
+            valueItem.m_StartHolder = itItem.PrimaryHolder;
             valueItem.m_item = itItem;
             ingList.Add(valueItem);
         }
         ItemInventory.FillSlots(this.heroInventoryIng.transform, ingList);
-        list = World.fxa().gmd().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder>
+        list = World.GetCharacter().GetInventory().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder>
         {
             EPlaceHolder.discounts
         });
@@ -447,8 +447,8 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
                 continue;
             }
             ValueItem valueItem2 = new ValueItem();
-            valueItem2.m_CurrentHolder = itItem2.SecondaryHolder();
-            valueItem2.m_StartHolder = itItem2.PrimaryHolder();
+            valueItem2.m_CurrentHolder = itItem2.SecondaryHolder;
+            valueItem2.m_StartHolder = itItem2.PrimaryHolder;
             valueItem2.m_item = itItem2;
             ingList.Add(valueItem2);
         }
@@ -470,13 +470,13 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
         }
         else
         {
-            if (GUIAlchemyCauldHandler.recipe_total_count == this.recepts.Count && World.fxa().bzs() < 3)
+            if (GUIAlchemyCauldHandler.recipe_total_count == this.recepts.Count && World.GetCharacter().GetMagicBook() < 3)
             {
                 for (int i = 0; i < (int)this.MagicBooks.Length; i++)
                 {
                     int price = 0;
                     this.MagicBooks[i].isEnable = false;
-                    this.MagicBooks[i].ebh = this;
+                    this.MagicBooks[i].cauldronHandler = this;
                     this.MagicBooks[i].InitBook(price);
                 }
             }
@@ -640,8 +640,8 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
                 Dictionary<string, object> dicExeptionalItem = (Dictionary<string, object>)dicItem["user_item"];
                 ItemCategory category;
                 _newItem = Item.CreateFromDataOut(dicExeptionalItem, out category, ECategory.invalid);
-                _newItem.SecondaryHolder(ItemHolders.bag);
-                _newItem.PrimaryHolder(ItemHolders.bag);
+                _newItem.SecondaryHolder = ItemHolders.bag;
+                _newItem.PrimaryHolder = ItemHolders.bag;
                 this.currentItem = _newItem;
             }
         }
@@ -655,7 +655,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
             }
             // A recipe is stored only when the magic level is above zero. At level 0,
             // isRecipeNewTry keeps its earlier value.
-            if (World.fxa().bzs() > 0)
+            if (World.GetCharacter().GetMagicBook() > 0)
             {
                 this.isRecipeNewTry = this.AddRecipe(dic);
                 this.RefreshRecepts();
@@ -828,17 +828,17 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
         prms.Message = Locale.GetText(1629);
         // The "&ingredient" placeholder is filled with the brewed item's title. This needs
         // currentItem to be set, which only the win path guarantees.
-        prms.Caption = Locale.GetText(1628).Replace("&ingredient", this.currentItem.TitleText());
+        prms.Caption = Locale.GetText(1628).Replace("&ingredient", this.currentItem.TitleText);
         if (this.isRecipeNewTry)
         {
             // Magic level 0 and higher levels get different "new recipe" texts.
-            if (World.fxa().bzs() == 0)
+            if (World.GetCharacter().GetMagicBook() == 0)
             {
-                prms.Caption = prms.Caption + "\n\n" + Locale.GetText(1631).Replace("&ingredient", this.currentItem.TitleText());
+                prms.Caption = prms.Caption + "\n\n" + Locale.GetText(1631).Replace("&ingredient", this.currentItem.TitleText);
             }
             else
             {
-                prms.Caption = prms.Caption + "\n\n" + Locale.GetText(1632).Replace("&ingredient", this.currentItem.TitleText());
+                prms.Caption = prms.Caption + "\n\n" + Locale.GetText(1632).Replace("&ingredient", this.currentItem.TitleText);
             }
         }
         prms.IconName = "ib_cauldron";
@@ -857,9 +857,9 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
         ItemHandler[] items = this.slotInventory.GetComponentsInChildren<ItemHandler>();
         for (int i = 0; i < (int)items.Length; i++)
         {
-            ViewHandler mViewHandler = World.fxa();
+            CharacterInfo mViewHandler = World.GetCharacter();
             Item currentItemHandler = items[i].item;
-            mViewHandler.gmd().axl(currentItemHandler);
+            mViewHandler.GetInventory().DetachItem(currentItemHandler);
         }
         return;
     }
@@ -934,14 +934,14 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
 
     internal void PopHero(ItemHandler it)
     {
-        it.item.PrimaryHolder(it.StartHolder);
-        it.item.SecondaryHolder(it.CurrHolder);
+        it.item.PrimaryHolder = it.StartHolder;
+        it.item.SecondaryHolder = it.CurrHolder;
         if (World.UseDebugLog)
         {
             UnityEngine.Debug.Log("-------------------   Cauld PopHero  1 ");
         }
 
-        World.fxa().caf(it.item);
+        World.GetCharacter().AddBagItem(it.item);
         return;
     }
 
@@ -951,7 +951,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
         {
             UnityEngine.Debug.Log("-------------------   Cauld AddHero  1 ");
         }
-        List<Item> heroItms = World.fxa().gmd().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder>
+        List<Item> heroItms = World.GetCharacter().GetInventory().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder>
         {
             EPlaceHolder.essence,
             EPlaceHolder.ingredient
@@ -966,15 +966,15 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
         }
         // The free-slot search uses the bag's maximum. When it returns -1, the holders are still
         // reset but the item is not placed.
-        int heroMaxSlotsIngr = World.fxa().bzo(ItemHolders.bag);
-        int freeSlot = World.fxa().gmd().FindFreeSlot(heroMaxSlotsIngr, it.item);
-        it.item.PrimaryHolder(it.StartHolder);
-        it.item.SecondaryHolder(it.CurrHolder);
+        int heroMaxSlotsIngr = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
+        int freeSlot = World.GetCharacter().GetInventory().FindFreeSlot(heroMaxSlotsIngr, it.item);
+        it.item.PrimaryHolder = it.StartHolder;
+        it.item.SecondaryHolder = it.CurrHolder;
         if (freeSlot == -1)
         {
             return;
         }
-        World.fxa().gmd().axo(it.item, ItemLocation.bag, freeSlot);
+        World.GetCharacter().GetInventory().PlaceItem(it.item, ItemLocation.bag, freeSlot);
         return;
     }
 

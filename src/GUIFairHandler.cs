@@ -189,6 +189,6 @@ public class GUIFairHandler : BaseScreenHandler
 		// Every screen that uses sprite clips resets the 2D camera and clears the shared clip
 		// cache when it closes.
 		Camera.mainCamera.SendMessage("ResetCamera2D");
-		SpriteAnimationUtility.Clear();
+		SpriteAnimationUtility.ClearCache();
 	}
 }

@@ -48,7 +48,7 @@ public class GUIForgeVillageForgerHandler : BaseScreenHandler
 		buttonUpgrade.IsLockDisable = false;
 		// The upgrade cost is Cost[1] in mushroom coins, and as with rent the balance must be
 		// strictly greater.
-		buttonUpgrade.IsEnable = (items[focus_i].Cost[1] < World.mpm.SroshCoins);
+		buttonUpgrade.IsEnable = (items[focus_i].Cost[1] < World.GetCharacter().SroshCoins);
 	}
 
 	void OnPrevItemClick()
@@ -69,7 +69,7 @@ public class GUIForgeVillageForgerHandler : BaseScreenHandler
 	/// </summary>
 	void OnUpgradeClick()
 	{
-		if(items[focus_i].Cost[1] > World.mpm.SroshCoins)
+		if(items[focus_i].Cost[1] > World.GetCharacter().SroshCoins)
 		{
 			WrapWndParams dialogParams = new WrapWndParams(2053);
 			dialogParams.IconName = "ib_forge_smith_angry";
@@ -120,7 +120,7 @@ public class GUIForgeVillageForgerHandler : BaseScreenHandler
 				{
 				if(s.name == "forge_smith_shield")
 				{
-					UIBaseAtlas.Sprite atlasSprite = spriteAnimationClip.atlas.GetSprite(spriteName);
+					UIAtlas.Sprite atlasSprite = spriteAnimationClip.atlas.GetSprite(spriteName);
 					s.imageRect = atlasSprite.inner;
 					s.pivot = spritePivot;
 					s.rotation = spriteRotation;
@@ -140,7 +140,7 @@ public class GUIForgeVillageForgerHandler : BaseScreenHandler
 	void InitItemsLists()
 	{
 		itemBlank.gameObject.SetActiveRecursively(false);
-		items = World.mpm.Items.GetItemsByPlaceHolder(ItemLocation.Equipped, ItemHolders.Hero, new List<EPlaceHolder>
+		items = World.GetCharacter().GetInventory().GetItemsByPlaceHolder(ItemLocation.equip, ItemHolders.hero, new List<EPlaceHolder>
 			{
 				EPlaceHolder.armor,
 				EPlaceHolder.helmet,
@@ -257,6 +257,6 @@ public class GUIForgeVillageForgerHandler : BaseScreenHandler
 		if (AnimationTarget != null)
 			AnimationTarget.Delete ();
 		Camera.mainCamera.SendMessage("ResetCamera2D");
-		SpriteAnimationUtility.Clear ();
+		SpriteAnimationUtility.ClearCache();
 	}
 }

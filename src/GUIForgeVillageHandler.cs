@@ -130,6 +130,6 @@ public class GUIForgeVillageHandler : BaseScreenHandler
 		if (AnimationTarget != null)
 			AnimationTarget.Delete ();
 		Camera.mainCamera.SendMessage("ResetCamera2D");
-		SpriteAnimationUtility.Clear();
+		SpriteAnimationUtility.ClearCache();
 	}
 }

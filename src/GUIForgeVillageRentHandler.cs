@@ -20,12 +20,12 @@ public class GUIForgeVillageRentHandler : BaseScreenHandler
 	
 	void OnGame3x3Click()
 	{
-		World.GoToScreenWithData(isMyForge ? EScreenID.forge_mansion_3x3 : EScreenID.forge_village_3x3, new ScreenState());
+		World.GoToScreenWithData(isMyForge ? EScreenID.game_forge_ore_man : EScreenID.game_forge_ore, new ScreenState());
 	}
 	
 	void OnGame4x4Click()
 	{
-		World.GoToScreenWithData(isMyForge ? EScreenID.forge_mansion_4x4 : EScreenID.forge_village_4x4, new ScreenState());
+		World.GoToScreenWithData(isMyForge ? EScreenID.game_forge_metal_man : EScreenID.game_forge_metal, new ScreenState());
 	}
 
 	void OnStithyClick()

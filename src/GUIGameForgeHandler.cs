@@ -80,7 +80,7 @@ public abstract class GUIGameForgeHandler : BaseScreenHandler
     float w;
     float h;
 
-    public UIBaseAtlas gameAtlas;
+    public UIAtlas gameAtlas;
 
     /// COSTS
     public UILabel labelExSlotCost;
@@ -277,7 +277,7 @@ public abstract class GUIGameForgeHandler : BaseScreenHandler
 
     void OnStartClick()
     {
-        if (gameCost > World.fxa().cby())
+        if (gameCost > World.GetCharacter().GetExperience())
         {
             WrapWndParams wrapParams = new WrapWndParams(2056);
             wrapParams.IconName = "ib_forge_smith_angry";
@@ -324,8 +324,8 @@ public abstract class GUIGameForgeHandler : BaseScreenHandler
         lblLeft.text = Locale.GetText(2034).Replace("&value", left.ToString());
 
 
-        // This only disables a button, when it costs more than World.fxa().cby() or none are left.
-        if (cost > World.fxa().cby() || left == 0)
+        // This only disables a button, when it costs more than World.GetCharacter().GetExperience() or none are left.
+        if (cost > World.GetCharacter().GetExperience() || left == 0)
         {
             button.GetComponent<UIButton>().SetEnable(false);
             button.GetComponent<UIButton>().tweenTarget.GetComponent<UISprite>().spriteName = "forge_but_res_dis";
@@ -439,7 +439,7 @@ public abstract class GUIGameForgeHandler : BaseScreenHandler
 
         // The count is spent and the swap is logged before the slot changes. The new element is
         // the sprite of the button's Icon child.
-        if (Res1Count > 0 && Res1Cost < World.fxa().cby())
+        if (Res1Count > 0 && Res1Cost < World.GetCharacter().GetExperience())
         {
             Res1Count--;
             SetReplace(1);
@@ -455,7 +455,7 @@ public abstract class GUIGameForgeHandler : BaseScreenHandler
         if (!isGame)
             return;
 
-        if (Res2Count > 0 && Res2Cost < World.fxa().cby())
+        if (Res2Count > 0 && Res2Cost < World.GetCharacter().GetExperience())
         {
             Res2Count--;
             SetReplace(2);
@@ -470,7 +470,7 @@ public abstract class GUIGameForgeHandler : BaseScreenHandler
         if (!isGame)
             return;
 
-        if (Res3Count > 0 && Res3Cost < World.fxa().cby())
+        if (Res3Count > 0 && Res3Cost < World.GetCharacter().GetExperience())
         {
             Res3Count--;
             SetReplace(3);

@@ -85,14 +85,14 @@ public class GUIGameRingsHandler : MonoBehaviour
 
         if (pressed && !isPressed)
         {
-            mouseStart = UIBaseCamera.currentCamera.ScreenToWorldPoint(new Vector3(UIBaseCamera.currentTouch.pos.x, UIBaseCamera.currentTouch.pos.y)) / 0.004166667f;
+            mouseStart = UICamera.currentCamera.ScreenToWorldPoint(new Vector3(UICamera.currentTouch.pos.x, UICamera.currentTouch.pos.y)) / 0.004166667f;
             isPressed = true;
             dragDelta = Vector2.zero;
         }
 
         if (isPressed && !pressed)
         {
-            mouseEnd = UIBaseCamera.currentCamera.ScreenToWorldPoint(new Vector3(UIBaseCamera.currentTouch.pos.x, UIBaseCamera.currentTouch.pos.y)) / 0.004166667f;
+            mouseEnd = UICamera.currentCamera.ScreenToWorldPoint(new Vector3(UICamera.currentTouch.pos.x, UICamera.currentTouch.pos.y)) / 0.004166667f;
             isPressed = false;
 
             OnFling();

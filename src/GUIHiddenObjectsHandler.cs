@@ -8,7 +8,7 @@ public class GUIHiddenObjectsHandler : GUIQusetGameBase
 	#region public vars
 	[SerializeField] TutorPaneMinigame m_Tutor;
 	public UILabel labelWords;
-	public UIBaseAtlas atlas;
+	public UIAtlas atlas;
 	public Transform buttonHelp;
     public UILabel costHelpLabel;
 	public UISprite lockSprite;
@@ -123,7 +123,7 @@ public class GUIHiddenObjectsHandler : GUIQusetGameBase
 		{
 			timer = questMiniGame.minigame_duration;
 			timer = CheckTimer(timer);
-			World.Instance.TimerServiceInstance.StartTimer(ETimer.minigame_timer, timer, timer, null);
+			World.Instance.TimerServiceInstance.SetTimer(ETimer.minigame_timer, timer, timer, null);
 			timerEnable = true;
 		}
 
@@ -194,7 +194,7 @@ public class GUIHiddenObjectsHandler : GUIQusetGameBase
 		
 		// The tutorial pane is shown only while the progression state still holds the MINIGAME_HO
 		// key.
-		bool isTutorial = World.Progression.HasKeyInState("MINIGAME_HO");
+		bool isTutorial = World.Progression.IsFlagClear("MINIGAME_HO");
 		m_Tutor.gameObject.SetActiveRecursively(isTutorial);
 		m_Tutor.Init(2074, TutorialFlag.MINIGAME_HO, false, new EventHandler(OnClickTutorHO), false, Vector3.zero, Vector3.zero);
 	}
@@ -290,12 +290,12 @@ public class GUIHiddenObjectsHandler : GUIQusetGameBase
 
     void LitleError()
     {
-        float currTimer = World.Instance.TimerServiceInstance.GetTimerLeftSeconds(ETimer.minigame_timer);
+        float currTimer = World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.minigame_timer);
         // The timer is never pushed to zero or below, so a miss can't end the game on its own.
         if (currTimer > 1)
         {
             currTimer -= 1;
-            World.Instance.TimerServiceInstance.StartTimer(ETimer.minigame_timer, currTimer, timer, null);
+            World.Instance.TimerServiceInstance.SetTimer(ETimer.minigame_timer, currTimer, timer, null);
         }
     }
 
@@ -419,7 +419,7 @@ public class GUIHiddenObjectsHandler : GUIQusetGameBase
         if (helpID != -1)
             return;
 
-        if (World.GetPlayer().GetShrooms() >= 1)
+        if (World.GetCharacter().GetShrooms() >= 1)
         {
             Packet packet = new PayForHelpPacket();
             ServerHandler.QueuePacketWithCallback(packet, new EventHandler(OnSendBuyHOHelp));
@@ -659,7 +659,7 @@ public class GUIHiddenObjectsHandler : GUIQusetGameBase
     {
         string nf = PlayerPrefs.GetString("ho_state", string.Empty);
         // An expired timer discards the saved game instead of resuming it.
-        if (questMiniGame.gameWithTimer && World.Instance.TimerServiceInstance.GetTimerLeftSeconds(ETimer.minigame_timer) == 0)
+        if (questMiniGame.gameWithTimer && World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.minigame_timer) == 0)
         {
             questHandler.SetActiveWnd(true);
             ClearState();

@@ -35,7 +35,7 @@ public class GUILevelUpAnimationHandler : MonoBehaviour {
         capLabel.font = World.GetFontComponent();
         capLabel.transform.localScale = new Vector3(26, 26, 1);
         capLabel.transform.localPosition = new Vector3(0f, 0f, -1f);
-        capLabel.effectStyle = UIBaseLabel.Effect.Shadow;
+        capLabel.effectStyle = UILabel.Effect.Shadow;
         capLabel.LocaleID = 804;
         capLabel.alpha = 0;
 

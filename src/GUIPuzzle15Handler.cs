@@ -24,7 +24,7 @@ public class GUIPuzzle15Handler : GUIQusetGameBase
 	public Vector2 puzzleSize = new Vector2(4, 4);
 	
 	internal float cellWidth, cellHeight;
-	UIBaseAtlas atlas;
+	UIAtlas atlas;
 
 	internal GUIPuzzle15ElementHandler[,] puzzles;
 	List<GUIPuzzle15ElementHandler> puzzlesList = new List<GUIPuzzle15ElementHandler>();
@@ -89,7 +89,7 @@ public class GUIPuzzle15Handler : GUIQusetGameBase
 		{
 			timer = questMiniGame.minigame_duration;
 			timer = CheckTimer(timer);
-			World.Instance.TimerServiceInstance.StartTimer(ETimer.minigame_timer, timer, timer, null);
+			World.Instance.TimerServiceInstance.SetTimer(ETimer.minigame_timer, timer, timer, null);
 			timerEnable = true;
 		}	
 		
@@ -104,7 +104,7 @@ public class GUIPuzzle15Handler : GUIQusetGameBase
 		{
 			timer = questMiniGame.minigame_duration;
 			timer = CheckTimer(timer);
-			World.Instance.TimerServiceInstance.StartTimer(ETimer.minigame_timer, timer, timer, null);
+			World.Instance.TimerServiceInstance.SetTimer(ETimer.minigame_timer, timer, timer, null);
 			timerEnable = true;
 		}	
 		
@@ -133,7 +133,7 @@ public class GUIPuzzle15Handler : GUIQusetGameBase
 		Material material = new Material(Shader.Find("Unlit/Transparent Colored"));
 		material.mainTexture = texture;
 		atlas.spriteMaterial = material;
-		atlas.coordinates = UIBaseAtlas.Coordinates.Pixels;
+		atlas.coordinates = UIAtlas.Coordinates.Pixels;
 
 		// On the default 800x480 rect with a 4x4 grid, each cell is 200x120 pixels.
 		cellWidth = puzzleRect.width/puzzleSize.x;
@@ -146,7 +146,7 @@ public class GUIPuzzle15Handler : GUIQusetGameBase
 		{
 			for(int x = 0; x < puzzleSize.x; x++)
 			{
-				UIBaseAtlas.Sprite sprite = new UIBaseAtlas.Sprite();
+				UIAtlas.Sprite sprite = new UIAtlas.Sprite();
 				// The zero padding gives names like "spr007", so sprite names match the tile index
 				// and sort in order.
 				sprite.name = "spr" + index.ToString().PadLeft(3, '0');
@@ -176,7 +176,7 @@ public class GUIPuzzle15Handler : GUIQusetGameBase
 		SaveGameState();
 
 
-		bool showTutor = World.Progression.ShouldShowTutorial( "MINIGAME_15" );
+		bool showTutor = World.Progression.IsFlagClear( "MINIGAME_15" );
 
 		m_Tutor.gameObject.SetActiveRecursively( showTutor );
 		Vector3 offsetUp = new Vector3( cellWidth, 0, 0 );
@@ -209,7 +209,7 @@ public class GUIPuzzle15Handler : GUIQusetGameBase
 		UILabel label = NGUITools.AddWidget<UILabel>(go);
 		label.gameObject.isStatic = true;
 		label.font = World.GetFontComponent();
-		label.effectStyle = UIBaseLabel.Effect.Shadow;
+		label.effectStyle = UILabel.Effect.Shadow;
 		
 		label.pivot =  UIWidget.Pivot.TopLeft;
         label.transform.localScale = new Vector3(18, 18, 0);
@@ -320,7 +320,7 @@ public class GUIPuzzle15Handler : GUIQusetGameBase
 	//server
 	void SendGameResult()
 	{
-		Packet packet = new PuzzleMovesPacket(moves);
+		Packet packet = new MinigameResultPacket(moves);
 		
 		ServerHandler.QueuePacketWithCallback(packet, OnGetGameResult);
 	}
@@ -425,7 +425,7 @@ public class GUIPuzzle15Handler : GUIQusetGameBase
 		
 		// A timed game whose timer has run out is closed. Execution still goes on below, so the
 		// state restore runs anyway.
-		if(questMiniGame.gameWithTimer && World.Instance.TimerServiceInstance.GetTimeLeft( ETimer.minigame_timer ) == 0)
+		if(questMiniGame.gameWithTimer && World.Instance.TimerServiceInstance.GetRemainingTime( ETimer.minigame_timer ) == 0)
         {
 			questHandler.SetActiveWnd(true);
 			ClearState();

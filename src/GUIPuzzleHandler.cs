@@ -19,7 +19,7 @@ public class GUIPuzzleHandler : GUIQusetGameBase {
 	public Vector2 puzzleSize = new Vector2(5,4);
 	internal float cellWidth;
 	internal float cellHeight;
-	UIBaseAtlas atlas;
+	UIAtlas atlas;
 	internal GUIPuzzleElementHandler[,] puzzles;
 	List<GUIPuzzleElementHandler> puzzlesList = new List<GUIPuzzleElementHandler>();
 	List<string> moves = new List<string>();
@@ -48,7 +48,7 @@ public class GUIPuzzleHandler : GUIQusetGameBase {
 		if(questMiniGame.gameWithTimer){
 			timer = questMiniGame.minigame_duration;
 			timer = CheckTimer(timer);
-			World.Instance.TimerServiceInstance.akg(ETimer.minigame_timer,timer, timer, null);
+			World.Instance.TimerServiceInstance.SetTimer(ETimer.minigame_timer,timer, timer, null);
 			timerEnable = true;
 		}
 	}
@@ -78,7 +78,7 @@ public class GUIPuzzleHandler : GUIQusetGameBase {
 		if(questMiniGame.gameWithTimer){
 			timer = questMiniGame.minigame_duration;
 			timer = CheckTimer(timer);
-			World.Instance.TimerServiceInstance.akg(ETimer.minigame_timer,timer, timer, null);
+			World.Instance.TimerServiceInstance.SetTimer(ETimer.minigame_timer,timer, timer, null);
 			timerEnable = true;
 		}
 		canplay = true;
@@ -103,7 +103,7 @@ public class GUIPuzzleHandler : GUIQusetGameBase {
 		Material m = new Material(Shader.Find("Unlit/Transparent Colored"));
 		m.mainTexture = texture;
 		atlas.spriteMaterial = m;
-		atlas.coordinates = UIBaseAtlas.Coordinates.Pixels;
+		atlas.coordinates = UIAtlas.Coordinates.Pixels;
 
 		// Cell size is forced even so half a cell is a whole pixel. Example: width 700 over 5
 		// columns gives 140, kept; 7 columns gives 100, kept; 9 gives 77, raised to 78 and width
@@ -126,7 +126,7 @@ public class GUIPuzzleHandler : GUIQusetGameBase {
 		// Sprites are numbered row by row from 1, which matches the 1-based indices used in swaps
 		// and in the saved state.
 		for(float y=0;y<puzzleSize.y;y++) for(float x=0;x<puzzleSize.x;x++){
-			UIBaseAtlas.Sprite s = new UIBaseAtlas.Sprite();
+			UIAtlas.Sprite s = new UIAtlas.Sprite();
 			s.name = "spr" + index.ToString().PadLeft(3,'0');
 			// Each sprite cuts the texture at the same rect the cell occupies on screen, so a
 			// piece in its home slot shows the picture unbroken.
@@ -146,7 +146,7 @@ public class GUIPuzzleHandler : GUIQusetGameBase {
 		ShowPuzzles();
 		SaveGameState();
 
-		bool isShow = World.Progression.ahn("MINIGAME_PZ");
+		bool isShow = World.Progression.IsFlagClear("MINIGAME_PZ");
 		m_Tutor.gameObject.SetActiveRecursively(isShow);
 		Vector3 v = new Vector3(cellWidth, 0, 0);
 		Vector3 v2 = new Vector3(-cellWidth, 0, 0);
@@ -317,7 +317,7 @@ public class GUIPuzzleHandler : GUIQusetGameBase {
 	protected override void RestoreGameState(){
 		string loadString = PlayerPrefs.GetString("puzzle_state",string.Empty);
 		// A timed game whose timer is at zero is closed, but loading still continues below.
-		if(questMiniGame.gameWithTimer && World.Instance.TimerServiceInstance.gll(ETimer.minigame_timer)==0){
+		if(questMiniGame.gameWithTimer && World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.minigame_timer)==0){
 			questHandler.SetActiveWnd(true);
 			ClearState();
 			CloseGame();

@@ -34,7 +34,7 @@ public class GUIQuestGameSelectorHandler : MonoBehaviour {
 	}
 
 	void OnDestroy(){
-		World.fxa().dui(true);
+		World.GetHudHandler().SetHelpButtonVisible(true);
 		isActiveInstance = false;
 	}
 
@@ -53,14 +53,14 @@ public class GUIQuestGameSelectorHandler : MonoBehaviour {
 		}
 		else
 		{
-			World.fxa().dua(HudMode.back);
-			World.fxa().dui(false);
+			World.GetHudHandler().SetHudState(HudMode.back);
+			World.GetHudHandler().SetHelpButtonVisible(false);
 
 			UISlider[] sliders = gameObject.GetComponentsInChildren<UISlider>();
 			for(int i=0;i<sliders.Length;i++){
 				sliders[i].NumberOfSteps = 12;
 			}
-			bool isShow = World.Progression.ahn("MINIGAME");
+			bool isShow = World.Progression.IsFlagClear("MINIGAME");
 			m_Tutor.gameObject.SetActiveRecursively(isShow);
 			{
 				m_Tutor.Init(0x818, TutorialFlag.MINIGAME, false, OnClickTutorMinigame, false, Vector3.zero, Vector3.zero);
@@ -132,7 +132,7 @@ public class GUIQuestGameSelectorHandler : MonoBehaviour {
 	{
 		if (questInfo.miniGameList.currentGame.gameType == EQuestGame.none)
 		{
-			bool isShow = World.Progression.ahn("MINIGAME_NONE");
+			bool isShow = World.Progression.IsFlagClear("MINIGAME_NONE");
 			m_Tutor.gameObject.SetActiveRecursively(isShow);
 
 			m_Tutor.Init(0x81e, TutorialFlag.MINIGAME_NONE, false, OnClickTutorNoMinigame, false, Vector3.zero, Vector3.zero);
@@ -140,7 +140,7 @@ public class GUIQuestGameSelectorHandler : MonoBehaviour {
 			{
 				WrapWndParams wndParams = new WrapWndParams(2051);
 				wndParams.Message = Locale.GetText(1656);
-				wndParams.Caption = Locale.GetText(World.fxa().gmd().axi() ? 2092 : 2051);
+				wndParams.Caption = Locale.GetText(World.GetCharacter().gmd().axi() ? 2092 : 2051);
 				ArrayList buttons = new ArrayList();
 				buttons.Add(EButton.Ok);
 				wndParams.Buttons = buttons;
@@ -151,10 +151,10 @@ public class GUIQuestGameSelectorHandler : MonoBehaviour {
 		}
 		else
 		{
-			bool isShow_1 = World.Progression.ahn( TutorialFlag.MINIGAME_ST2.ToString());
-			bool isShow_2 = World.Progression.ahn( TutorialFlag.MINIGAME_HO.ToString());
-			bool isShow_3 = World.Progression.ahn( TutorialFlag.MINIGAME_PZ.ToString());
-			bool isShow_4 = World.Progression.ahn( TutorialFlag.MINIGAME_15.ToString());
+			bool isShow_1 = World.Progression.IsFlagClear( TutorialFlag.MINIGAME_ST2.ToString());
+			bool isShow_2 = World.Progression.IsFlagClear( TutorialFlag.MINIGAME_HO.ToString());
+			bool isShow_3 = World.Progression.IsFlagClear( TutorialFlag.MINIGAME_PZ.ToString());
+			bool isShow_4 = World.Progression.IsFlagClear( TutorialFlag.MINIGAME_15.ToString());
 			m_Tutor.gameObject.SetActiveRecursively(isShow_1);
 			m_Tutor.Init(0x819, TutorialFlag.MINIGAME_ST2, false, OnClickTutorStartMiniGame, false, Vector3.zero, Vector3.zero);
 			// Nested ifs: when the ST2 tutorial shows, neither branch runs and its click handler
@@ -162,7 +162,7 @@ public class GUIQuestGameSelectorHandler : MonoBehaviour {
 			if(!isShow_1)
 			if(!isShow_2 && !isShow_3 && !isShow_4)
 			{
-				GUIQuestStartMinigameDialogHandler component = World.fxa("GUIInterface/MiniGames/GUIQuestStartMinigameDialog",ScreenOptions.agz(), true).GetComponent<GUIQuestStartMinigameDialogHandler>();
+				GUIQuestStartMinigameDialogHandler component = World.CreateDialog("GUIInterface/MiniGames/GUIQuestStartMinigameDialog",ScreenOptions.agz(), true).GetComponent<GUIQuestStartMinigameDialogHandler>();
 				World.GetCurrentScreenBase().AddDialog(component.gameObject);
 				component.Init(questInfo.miniGameList, new EventHandler(_OnGameResult));
 			}

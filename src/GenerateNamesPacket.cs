@@ -3,8 +3,8 @@ internal class GenerateNamesPacket : Packet
 	internal GenerateNamesPacket(EGender _gender, int count)
 	{
 		string value = ((_gender != EGender.male) ? "f" : "m");
-		m_form.anx("gender", value);
-		m_form.anx("cnt", count);
+		m_form.AddParam("gender", value);
+		m_form.AddParam("cnt", count);
 	}
 
 	internal override string GetAddUrl()

@@ -2,7 +2,7 @@ internal class GetGuildByNamePacket : Packet
 {
 	internal GetGuildByNamePacket(string name)
 	{
-		m_form.anx("name", name);
+		m_form.AddParam("name", name);
 	}
 
 	internal override string GetAddUrl()

@@ -2,7 +2,7 @@ internal class GetGuildPacket : Packet
 {
 	internal GetGuildPacket(int id)
 	{
-		m_form.anx("id", id);
+		m_form.AddParam("id", id);
 	}
 
 	internal GetGuildPacket()

@@ -48,7 +48,7 @@ public class GiftsMainUserHandler : MonoBehaviour
 	{
 		giftsIsActive = true;
 
-		if (World.GetPlayerInfo().InTutorial)
+		if (World.GetCharacter().InTutorial)
 		{
 				gameObject.GetComponent<UIDisableObject>().SendMessage("DisableElements", true);
 		}
@@ -109,7 +109,7 @@ public class GiftsMainUserHandler : MonoBehaviour
 
 		UICheckBoxRadioBtn btn_favorite = ((Component)go.transform.FindChild("CheckBoxFavorite")).GetComponent<UICheckBoxRadioBtn>();
 		// A gift is shown as the favourite when its secondary holder is the hero.
-		btn_favorite.isChecked = it.SecondaryHolder() == ItemHolders.hero;
+		btn_favorite.isChecked = it.SecondaryHolder == ItemHolders.hero;
 		btn_favorite.Tag = it;
 
 		UIButtonMessageParam param = go.GetComponent<UIButtonMessageParam>();
@@ -158,7 +158,7 @@ public class GiftsMainUserHandler : MonoBehaviour
 		}
 		
 		// Rebuilds the list whenever the inventory changes, and OnDestroy unsubscribes again.
-		World.GetPlayerInfo().GetInventory().AddItemsChanged(_char_info_change);
+		World.GetCharacter().GetInventory().AddItemsChanged(_char_info_change);
 		 
 		m_Main = main;
 		m_char_info = _char_info;
@@ -198,7 +198,7 @@ public class GiftsMainUserHandler : MonoBehaviour
 		// Numbering starts at 3 because of the pre-increment.
 		int index = 2;
 
-		List<Item> m_user_gifts_items = m_char_info.GetInventory().GetGiftsList();
+		List<Item> m_user_gifts_items = m_char_info.GetInventory().GetGiftItems();
 
 		_clear_grid_cells();
 
@@ -253,9 +253,9 @@ public class GiftsMainUserHandler : MonoBehaviour
 	{
 		giftsIsActive = false;
 
-		if (World.GetPlayerInfo() != null)
+		if (World.GetCharacter() != null)
 		{
-			World.GetPlayerInfo().GetInventory().RemoveItemsChanged(_char_info_change);
+			World.GetCharacter().GetInventory().RemoveItemsChanged(_char_info_change);
 		}
 	}
 
@@ -287,7 +287,7 @@ public class GiftsMainUserHandler : MonoBehaviour
 		if (sender == null)
 		{
 			if (m_GiftBox == null) return;
-			m_GiftBox.SendMessage("SetPlayer", World.GetPlayerInfo());
+			m_GiftBox.SendMessage("SetPlayer", World.GetCharacter());
 		}
 	}
 

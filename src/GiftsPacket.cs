@@ -7,7 +7,7 @@ internal class GiftsPacket : Packet
 		isOwner = owner;
 		if (pr != null && pr.Length > 0)
 		{
-			m_form.anx("id", pr[0]);
+			m_form.AddParam("id", pr[0]);
 		}
 	}
 

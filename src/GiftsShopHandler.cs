@@ -11,7 +11,7 @@ public class GiftsShopHandler : MonoBehaviour
 	
 	void Start()
 	{
-		if (World.GetPlayerInfo().InTutorial)
+		if (World.GetCharacter().InTutorial)
 		{
 			gameObject.GetComponent<UIDisableObject>().SendMessage("DisableElements", true);
 		}
@@ -228,7 +228,7 @@ public class GiftsShopHandler : MonoBehaviour
 		Item it = (Item)param;
 
 		// Below the item's required level a notice is shown and no send dialog is opened.
-		if (World.GetPlayerInfo().GetEquipState(it) == EEquipState.req_level)
+		if (World.GetCharacter().GetEquipState(it) == EEquipState.req_level)
 		{
 			
 			Dictionary<string, string> dict = new Dictionary<string, string>();

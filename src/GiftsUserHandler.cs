@@ -40,7 +40,7 @@ public class GiftsUserHandler : MonoBehaviour
 	void Start()
 	{
 		giftsIsActive = true;
-		if (World.GetPlayerInfo().InTutorial)
+		if (World.GetCharacter().InTutorial)
 		{
 		    gameObject.GetComponent<UIDisableObject>().SendMessage("DisableElements", true);
 		}
@@ -146,7 +146,7 @@ public class GiftsUserHandler : MonoBehaviour
 		// Numbering starts at 3 because of the pre-increment.
 		int index = 2;
 
-		List<Item> m_user_gifts_items = m_char_info.GetInventory().GetGiftsList();
+		List<Item> m_user_gifts_items = m_char_info.GetInventory().GetGiftItems();
 
 		if (m_user_gifts_items.Count > 0)
 		{

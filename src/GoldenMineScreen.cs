@@ -18,6 +18,19 @@ partial class GoldenMineScreen : ScreenBase
 		}
 	}
 
+	/// <summary>
+	/// A new character level changes what the mine can be upgraded to, so the building window is
+	/// built again.
+	/// </summary>
+	private void OnLevelChanged(int level)
+	{
+		if (this.m_UpdateWnd != null)
+		{
+			this.m_UpdateWnd.Delete();
+		}
+		this.Init(null);
+	}
+
 	internal override EScreenID ScreenID
 	{
 		get
@@ -40,9 +53,9 @@ partial class GoldenMineScreen : ScreenBase
 
 	internal override void Init(object state)
 	{
-		if (World.GetHud() != null)
+		if (World.GetHudHandler() != null)
 		{
-			World.GetHud().SetMode(HudMode.back);
+			World.GetHudHandler().SetHudState(HudMode.back);
 		}
 		// The building window is created with this screen's id and uses OnBackClick for back.
 		this.m_UpdateWnd = new BuildingScreen(this.ScreenID, new EventHandler(this.OnBackClick), -1, null);

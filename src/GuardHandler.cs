@@ -63,7 +63,7 @@ public class GuardHandler : BaseScreenHandler
 	{
 		// A request is sent only when no guard timer is running; the button stays disabled until
 		// the server callback re-enables it.
-		if (World.Instance.TimerServiceInstance.IsPassed(ETimer.guard_timer))
+		if (!World.Instance.TimerServiceInstance.IsTimerRunning(ETimer.guard_timer))
 		{
 			buttonGuard.IsEnable = false;
 			var packet = new GuardingStartPacket(_curHours);
@@ -160,12 +160,12 @@ public class GuardHandler : BaseScreenHandler
 			animationGUI = null;
 		}
 		Camera.mainCamera.SendMessage("ResetCamera2D");
-		SpriteAnimationUtility.CleanUpAfterAnimations();
+		SpriteAnimationUtility.ClearCache();
 	}
 
 	private void Update()
 	{
-		var num = World.Instance.TimerServiceInstance.GetTimeRemain(ETimer.guard_timer);
+		var num = World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.guard_timer);
 		// Once a guard timer is running, this screen hands over to the guarding screen.
 		if (num > 0f)
 		{

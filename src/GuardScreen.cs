@@ -34,19 +34,19 @@ class GuardScreen : ScreenBase
 	internal override void Init(object state)
 	{
 		// If the guard timer check fails the screen shows nothing.
-		if (!World.Instance.TimerServiceInstance.CheckTimer(ETimer.guard_timer, false))
+		if (!World.Instance.TimerServiceInstance.CheckTimerBlocking(ETimer.guard_timer, false))
 		{
 			return;
 		}
 		World.SendHudState(HudMode.back);
-		float timeLeft = World.Instance.TimerServiceInstance.GetTimeLeft(ETimer.guard_timer);
+		float timeLeft = World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.guard_timer);
 		// While guarding is still running, the guarding screen is shown instead.
 		if (timeLeft > 0f)
 		{
 			World.AssignScreenSimple(EScreenID.guarding);
 			return;
 		}
-		if (World.Progression.IsAtStep("GUARDING"))
+		if (World.Progression.IsFlagClear("GUARDING"))
 		{
 			World.CheckTutorialStep(32u);
 		}

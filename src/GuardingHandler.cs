@@ -38,7 +38,7 @@ public class GuardingHandler : BaseScreenHandler
 
 	private void Update()
 	{
-		lastTimer = World.Instance.TimerServiceInstance.GetTimeRemain(ETimer.guard_timer);
+		lastTimer = World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.guard_timer);
 		// When the timer runs out the screen returns to guard selection, so it never shows a zero
 		// countdown.
 		if (lastTimer <= 0f)
@@ -49,7 +49,7 @@ public class GuardingHandler : BaseScreenHandler
 		{
 			// Fraction of time left, e.g. 1800 of 3600 seconds fills the bar to 0.5.
 			progressbar.sliderValue = lastTimer / World.Instance.TimerServiceInstance.GetMaxTime(ETimer.guard_timer);
-			progressbar.SetCustomText(World.Instance.TimerServiceInstance.GetTimeStringRemain(ETimer.guard_timer));
+			progressbar.SetCustomText(World.Instance.TimerServiceInstance.GetRemainingTimeText(ETimer.guard_timer));
 		}
 	}
 
@@ -197,6 +197,6 @@ public class GuardingHandler : BaseScreenHandler
 		{
 			animationGUI_guard.Delete();
 		}
-		SpriteAnimationUtility.CleanUpAfterAnimations();
+		SpriteAnimationUtility.ClearCache();
 	}
 }

@@ -8,7 +8,7 @@ internal class GuardingStartPacket : Packet
 		{
 			Debug.Log("PacketGuardingStart  == " + hours);
 		}
-		m_form.anx("hours", hours);
+		m_form.AddParam("hours", hours);
 		if (World.UseDebugLog)
 		{
 			Debug.Log(World.GetCurrentScreen());

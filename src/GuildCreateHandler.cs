@@ -118,7 +118,7 @@ public class GuildCreateHandler : MonoBehaviour
 	{
 		// The gate checks player level against the shroom price, while the dialog always states
 		// level 10.
-		if (World.GetPlayer().GetLevel() < createPriceShrooms)
+		if (World.GetCharacter().GetLevel() < createPriceShrooms)
 		{
 
 			var dlgParams = new WrapWndParams
@@ -141,7 +141,7 @@ public class GuildCreateHandler : MonoBehaviour
 
 	private void OnCreateClick()
 	{
-		if (World.GetPlayer().GetShrooms() < createPriceShrooms)
+		if (World.GetCharacter().GetShrooms() < createPriceShrooms)
 		{
 			Dlg.ShowDialogWindowNGUI(211);
 			return;
@@ -191,9 +191,9 @@ public class GuildCreateHandler : MonoBehaviour
 			return;
 		var guildCreate = (FightRecord)sender;
 		// Only the player who created the guild gets the leader status and the success dialog.
-		if (guildCreate.userid == World.GetPlayer().m_UserID_int)
+		if (guildCreate.userid == World.GetCharacter().m_UserID_int)
 		{
-			World.GetPlayer().SetGuildLeader(guildCreate.userid);
+			World.GetCharacter().SetGuildLeader(guildCreate.userid);
 			
 			if (guildCreatedHandler != null)
 				guildCreatedHandler(null, null);

@@ -2,9 +2,9 @@ internal class GuildCreatePacket : Packet
 {
 	internal GuildCreatePacket(string name, string descr, string flag)
 	{
-		m_form.anx("name", name);
-		m_form.anx("desc", descr);
-		m_form.anx("flag", flag);
+		m_form.AddParam("name", name);
+		m_form.AddParam("desc", descr);
+		m_form.AddParam("flag", flag);
 	}
 
 	internal override string GetAddUrl()

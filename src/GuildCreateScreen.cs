@@ -38,9 +38,18 @@ internal partial class GuildCreateScreen : ScreenBase
 		return true;
 	}
 
+	/// <summary>
+	/// Once the guild exists the screen is built again, now as the guild view.
+	/// </summary>
+	private void apy(object sender, System.EventArgs e)
+	{
+		UnityEngine.Object.Destroy(m_ScreenGameObject);
+		Init(null);
+	}
+
 	internal override void Init(object state)
 	{
-		if (World.fxa().caz() == 0)
+		if (World.GetCharacter().GetGuildId() == 0)
 		{
 			World.SendHudState(HudMode.back);
 			m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildCreate", ScreenOptions.aeu(), false);

@@ -25,6 +25,22 @@ internal class GuildFlagEditorScreen : ScreenBase
         return false;
     }
 
+    /// <summary>
+    /// Opens the editor on the flag of a guild being created.
+    /// </summary>
+    internal void SetFlag(string flag)
+    {
+        this.SendMessage("SetFlag", flag);
+    }
+
+    /// <summary>
+    /// Opens the editor on the flag of the player's guild.
+    /// </summary>
+    internal void SetEditedFlag(string flag)
+    {
+        this.SendMessage("SetEditedFlag", flag);
+    }
+
     internal override void Init(object state)
     {
         World.SendHudState(HudMode.back);

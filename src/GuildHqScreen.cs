@@ -45,7 +45,7 @@ internal class GuildHqScreen : ScreenBase
 		m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildWindow", ScreenOptions.aew(), false);
 		if (state != null && state is Dictionary<string, string>)
 		{
-			m_ScreenGameObject.GetComponent<GUIguildHqHandler>().dfd = (Dictionary<string, string>)state;
+			m_ScreenGameObject.GetComponent<GUIguildHqHandler>().savedInputs = (Dictionary<string, string>)state;
 		}
 	}
 }

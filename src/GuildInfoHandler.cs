@@ -108,7 +108,7 @@ public class GuildInfoHandler : MonoBehaviour
 		// The leader's profile opens only after the leader's details have loaded.
 		if (leaderInfo != null)
 		{
-			GameObject go = World.InstantiatePrefab("GUIInterface/GUIPlayerProfile", ScreenOptions.GetGuiRoot(), true, true);
+			GameObject go = World.CreateDialogSnapped("GUIInterface/GUIPlayerProfile", ScreenOptions.GetGuiRoot(), true, true);
 			if (go == null)
 				return;
 

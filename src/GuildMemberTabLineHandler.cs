@@ -51,7 +51,7 @@ public class GuildMemberTabLineHandler : MonoBehaviour
 
 	private void OnInfoClick()
 	{
-		GameObject go = World.InstantiatePrefab("GUIInterface/GUIPlayerProfile", ScreenOptions.GetGuiRoot(), true, true);
+		GameObject go = World.CreateDialogSnapped("GUIInterface/GUIPlayerProfile", ScreenOptions.GetGuiRoot(), true, true);
 		if (go == null)
 			return;
 

@@ -5,9 +5,9 @@ internal class GuildUpdatePacket : Packet
     /// </summary>
     internal GuildUpdatePacket(string name, string descr, string flag)
     {
-        this.m_form.anx("name", name);
-        this.m_form.anx("desc", descr);
-        this.m_form.anx("flag", flag);
+        this.m_form.AddParam("name", name);
+        this.m_form.AddParam("desc", descr);
+        this.m_form.AddParam("flag", flag);
     }
 
     internal override string GetAddUrl()

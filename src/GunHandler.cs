@@ -201,7 +201,7 @@ public class GunHandler : MonoBehaviour, IShot
 
 			CheckMaxAngle(); // convert mouse position in dragon shot parametrs
 
-			if (World.Get().m_Parameters.get_CountTrajectory() > 0)
+			if (World.GetCharacter().ResourceStore.CountTrajectory > 0)
 			{
 				m_trajectory.gameObject.SetActiveRecursively(true);
 				m_trajectory.Launch(pos(), getStartForce() * force, m_Dummy);
@@ -302,7 +302,7 @@ public class GunHandler : MonoBehaviour, IShot
 
 		m_CrossHair.localPosition = mouseDelta * delta.y * 4;
 
-		Vector3 wp = UIBaseCamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
+		Vector3 wp = UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
 		wp.z = -1;
 		m_Finger.position = wp;
 
@@ -391,7 +391,7 @@ public class GunHandler : MonoBehaviour, IShot
 
 	void Shot(int id)
 	{
-		if (World.Get().m_Parameters.get_CountTrajectory() > 0)
+		if (World.GetCharacter().ResourceStore.CountTrajectory > 0)
 		{
 			m_MapHandler.battleStats.trajectory += 1;
 
@@ -399,7 +399,7 @@ public class GunHandler : MonoBehaviour, IShot
 			// same happens for the bomb stock below.
 			m_MapHandler.m_UseCorrectionTraj = false;
 
-			World.Get().m_Parameters.set_CountTrajectory(World.Get().m_Parameters.get_CountTrajectory() - 1);
+			World.GetCharacter().ResourceStore.CountTrajectory--;
 
 			m_MapHandler.m_UseCorrectionTraj = true;
 		}
@@ -468,7 +468,7 @@ public class GunHandler : MonoBehaviour, IShot
 
 			m_MapHandler.m_UseCorrectionB1 = false;
 
-			World.Get().m_Parameters.set_Bomb1(World.Get().m_Parameters.get_Bomb1() - 1);
+			World.GetCharacter().ResourceStore.Bomb1--;
 
 			m_MapHandler.m_UseCorrectionB1 = true;
 		}
@@ -479,7 +479,7 @@ public class GunHandler : MonoBehaviour, IShot
 
 			m_MapHandler.m_UseCorrectionB2 = false;
 
-			World.Get().m_Parameters.set_Bomb2(World.Get().m_Parameters.get_Bomb2() - 1);
+			World.GetCharacter().ResourceStore.Bomb2--;
 
 			m_MapHandler.m_UseCorrectionB2 = true;
 		}

@@ -19,19 +19,19 @@ public class HeroActivityPaneHandler : MonoBehaviour
 			return;
 		}
 
-		if (World.Get() == null)
+		if (World.GetCharacter() == null)
 		{
 			return;
 		}
 
-		m_Reason.text = World.Get().GetQuestReason();
+		m_Reason.text = World.GetCharacter().GetQuestReason();
 	}
 
 	void Update()
 	{
 		// An empty or null time means the quest is over: listeners are told once and the pane
 		// removes itself.
-		string time = World.Get().GetQuestTime();
+		string time = World.GetCharacter().GetQuestTime();
 		if (string.IsNullOrEmpty(time))
 		{
 			if (OnClose != null)

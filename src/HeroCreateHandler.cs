@@ -143,7 +143,7 @@ public class HeroCreateHandler : BaseScreenHandler
             {
                 heroAnimation.Delete();
             }
-            SpriteAnimationUtility.Cleanup();
+            SpriteAnimationUtility.ClearCache();
         }
 
         if (World.Instance != null && World.Instance.Character != null)
@@ -226,7 +226,7 @@ public class HeroCreateHandler : BaseScreenHandler
         World.Instance.Character.CurrGender = maleCheckbox.isChecked ? EGender.male : EGender.female;
         requestNewName = nameInput.text == suggestedName;
 
-        if (StartupScreen.Connection.Channel == ShareChannel.mgates)
+        if (StartupScreen.Connection.Data == ShareChannel.mgates)
         {
             requestNewName = false;
         }
@@ -368,7 +368,7 @@ public class HeroCreateHandler : BaseScreenHandler
         SetControlsEnabled(false);
         World.RegisterLoadedAssetKey("RANDOM_CLICK");
         requestNewName = nameInput.text == suggestedName;
-        if (StartupScreen.Connection.Channel == ShareChannel.mgates)
+        if (StartupScreen.Connection.Data == ShareChannel.mgates)
         {
             requestNewName = false;
         }
@@ -393,7 +393,7 @@ public class HeroCreateHandler : BaseScreenHandler
 
     private void OnLoginResult(object sender, EventArgs e)
     {
-        World.Instance.m_SpinnerHandler.SetVisible("REG_LOGIN_CLICK", false);
+        World.Instance.m_SpinnerHandler.SetState("REG_LOGIN_CLICK", false);
 
         if (this == null)
         {
@@ -408,7 +408,7 @@ public class HeroCreateHandler : BaseScreenHandler
                 ServerErrorResponse args = (ServerErrorResponse) sender;
                 if (args != null)
                 {
-                    string currName = World.GetLogin();
+                    string currName = World.GetUserMail();
 
                     if (loginHandler == null)
                     {
@@ -435,7 +435,7 @@ public class HeroCreateHandler : BaseScreenHandler
                         loginHandler = null;
                         gameObject.SetActiveRecursively(true);
 
-                        string newName = World.GetLogin();
+                        string newName = World.GetUserMail();
                         string pass = World.GetSavedPassword();
                         Packet loginPacket = new LoginPacket(newName, pass);
                         ServerHandler.QueuePacketWithCallback(new LoginPacket(newName, pass), OnReloginDone);
@@ -595,7 +595,7 @@ public class HeroCreateHandler : BaseScreenHandler
 
     private void SendChangeSkin(string name)
     {
-        World.Instance.m_SpinnerHandler.SetVisible("EDIT_HERO", true);
+        World.Instance.m_SpinnerHandler.SetState("EDIT_HERO", true);
         World.RegisterLoadedAssetKey("EDIT_HERO");
         Packet packet = new ChangeSkinPacket(name, World.Instance.Character.CurrRace, World.Instance.Character.CurrGender, World.Instance.Character.GetPartIndex(ETypePart.Head), World.Instance.Character.GetPartIndex(ETypePart.Body));
         ServerHandler.QueuePacketWithCallback(packet, this.OnSkinChanged);
@@ -603,7 +603,7 @@ public class HeroCreateHandler : BaseScreenHandler
 
     private void OnSkinChanged(object sender, EventArgs e)
     {
-        World.Instance.m_SpinnerHandler.SetVisible("EDIT_HERO", false);
+        World.Instance.m_SpinnerHandler.SetState("EDIT_HERO", false);
         World.RemoveLoadedAssetKey("EDIT_HERO");
 
         if (this == null)
@@ -654,7 +654,7 @@ public class HeroCreateHandler : BaseScreenHandler
         go.DisableElements(true);
 
         string path = "GUIInterface/GUIDlgDeleteConfirm";
-        if (StartupScreen.Connection.Channel == ShareChannel.mgates)
+        if (StartupScreen.Connection.Data == ShareChannel.mgates)
             path = "GUIInterface/GUIDlgDeleteConfirmMgates";
 
         confirmDialog = World.CreateDialogSnapped(path, "GUIDlgDeleteConfirm", true, true);
@@ -930,7 +930,7 @@ public class HeroCreateHandler : BaseScreenHandler
 
         if (e == EButton.Ok)
         {
-            if (StartupScreen.Connection.Channel == ShareChannel.mgates)
+            if (StartupScreen.Connection.Data == ShareChannel.mgates)
             {
                 ServerHandler.QueuePacketWithCallback(new DeletePlayerPacket(), this.OnCharacterDeleted);
                 return true;
@@ -970,7 +970,7 @@ public class HeroCreateHandler : BaseScreenHandler
 
         if (showdlg)
         {
-            if (suggestedName != nameInput.text || StartupScreen.Connection.Channel == ShareChannel.mgates)
+            if (suggestedName != nameInput.text || StartupScreen.Connection.Data == ShareChannel.mgates)
             {
                 SendCreateHero();
             }
@@ -1010,11 +1010,11 @@ public class HeroCreateHandler : BaseScreenHandler
 
     private void SendCreateHero()
     {
-        World.Instance.m_SpinnerHandler.SetVisible("CreateHero", true);
+        World.Instance.m_SpinnerHandler.SetState("CreateHero", true);
         World.RegisterLoadedAssetKey("CreateHero");
-        string currName = World.GetLogin();
+        string currName = World.GetUserMail();
         string password = World.GetSavedPassword();
-        string nick = World.GetGuestLogin();
+        string nick = World.GetGoogleAccountName();
         string invitation = NotificationPlugin.GetReferral();
         string invite = string.Empty;
 

@@ -55,11 +55,11 @@ partial class HeroEditScreen : ScreenBase
 		SpriteAnimationUtility.ClearCache();
 		this.CreateEditView();
 		// The hud is created if missing, since the next line needs it.
-		if (World.GetHud() == null)
+		if (World.GetHudHandler() == null)
 		{
 			World.CreateDialog("GUIInterface/GUIHud", ScreenOptions.Hud(), false);
 		}
-		World.GetHud().SetMode(HudMode.back);
+		World.GetHudHandler().SetHudState(HudMode.back);
 	}
 
 	protected override void Back(object sender, EventArgs eventData)
@@ -68,6 +68,23 @@ partial class HeroEditScreen : ScreenBase
 		this.Cleanup();
 		UnityEngine.Object.Destroy(m_ScreenGameObject);
 		World.GoBackScreen();
+	}
+
+	/// <summary>
+	/// The hero view in edit mode: race, gender, look and name, paid with gold.
+	/// </summary>
+	private void CreateEditView()
+	{
+		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIHeroCreate", ScreenOptions.GetDefault(), false);
+		this.m_ScreenGameObject.GetComponent<HeroCreateHandler>().Init(false, null);
+	}
+
+	/// <summary>
+	/// Frees the hero preview clips.
+	/// </summary>
+	private void Cleanup()
+	{
+		SpriteAnimationUtility.ClearCache();
 	}
 
 	internal void HandleMessage(string msg)

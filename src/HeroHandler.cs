@@ -121,7 +121,7 @@ public class HeroHandler : BaseScreenHandler
 					return;
 				}
 				
-				if (World.GetGameflow().isActivityProgress())
+				if (World.GetCharacter().isActivityProgress())
 				{
 					return;
 				}
@@ -138,7 +138,7 @@ public class HeroHandler : BaseScreenHandler
 					if (i.ReciveEquipTypes.Contains(item_.PlaceHolder))
 					{
 						
-						EEquipState state_ = World.GetGameflow().CanPutOn(item_);
+						EEquipState state_ = World.GetCharacter().CanPutOn(item_);
 						
 						// Проверяем на требования по уровню героя
 						if (state_ == EEquipState.req_level)
@@ -157,21 +157,21 @@ public class HeroHandler : BaseScreenHandler
 						
 						
 						// проверяем на применение библиотеки, которая действует сразу
-						if (World.GetGameflow().GetItemInventory().ContainsCompositeMagic(item_.Key))
+						if (World.GetCharacter().GetItemInventory().ContainsCompositeMagic(item_.Key))
 						{
 							ItemInventory.PlayNotEquipSound();
 							return;
 						}
 						
 						// check on library that act immidiatedly
-						if (item_.PlaceHolder == EPlaceHolder.boost && World.GetGameflow().GetItemInventory().isCurrentCompositeBoost(item_.Key))
+						if (item_.PlaceHolder == EPlaceHolder.boost && World.GetCharacter().GetItemInventory().isCurrentCompositeBoost(item_.Key))
 						{
 							ItemInventory.PlayNotEquipSound();
 							return;
 						}
 						
 						// Rings are refused while the current screen is the biome screen.
-						if (Item.IsRing(item_) && World.GetGameflow() != null && World.GetGameflow().GetCurrentScreenID() == World.GetGameflow().GetBiome())
+						if (Item.IsRing(item_) && World.GetCharacter() != null && World.GetCharacter().GetCurrentScreenID() == World.GetCharacter().GetBiome())
 						{
 							ItemInventory.PlayDeniedSound();
 							return;
@@ -195,7 +195,7 @@ public class HeroHandler : BaseScreenHandler
 							{
 								// The equip slot index is the placeholder value minus one, so the
 								// enum order must match the slot order.
-								World.GetGameflow().ModifyItem(item_, ItemLocation.equip, (int)item_.PlaceHolder - 1);
+								World.GetCharacter().ModifyItem(item_, ItemLocation.equip, (int)item_.PlaceHolder - 1);
 							}
 							
 							base.gameObject.BroadcastMessage("ClearSelected");
@@ -218,9 +218,9 @@ public class HeroHandler : BaseScreenHandler
 				if (this.m_BagHandler.ReciveEquipTypes.Contains(item_.PlaceHolder))
 				{
 					// Проверяем hasSlot - показатель наличия пустого слота в инвенатре в зависимости от placeholder предмета
-					int slotsCount_ = World.GetGameflow().GetCountOfSlots(ItemHolders.bag);
+					int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
 					
-					int counter_ = World.GetGameflow().GetItemInventory().FindFreeSlot(slotsCount_, item_);
+					int counter_ = World.GetCharacter().GetItemInventory().FindFreeSlot(slotsCount_, item_);
 					
 					SlotHandler hasSlot = null;
 					// With no free bag slot, the item may swap with a bag item of the same
@@ -239,7 +239,7 @@ public class HeroHandler : BaseScreenHandler
 							if (buffer[i].SlotItem != null && buffer[i].SlotItem.item != null && buffer[i].SlotItem.item.PlaceHolder == item_.PlaceHolder)
 							{
 								// Проверяем на требования по уровню с учетом статистик
-								EEquipState state_ = World.GetGameflow().CanPutOn(buffer[i].SlotItem.item);
+								EEquipState state_ = World.GetCharacter().CanPutOn(buffer[i].SlotItem.item);
 								
 								if (state_ == EEquipState.req_level)
 								{
@@ -289,7 +289,7 @@ public class HeroHandler : BaseScreenHandler
 					// occupied slot is left to the drop logic.
 					if (e.Slot.SlotItem.TryDropTo(hpp) && counter_ != -1)
 					{
-						World.GetGameflow().ModifyItem(item_, ItemLocation.bag, counter_);
+						World.GetCharacter().ModifyItem(item_, ItemLocation.bag, counter_);
 		
 						UpdateHero();
 					}
@@ -317,18 +317,18 @@ public class HeroHandler : BaseScreenHandler
 			bool screenChanged = false;
 			foreach (ValueItem v in m_AppliedPotions)
 			{
-				if (v.m_item.PrimaryHolder() == ItemHolders.bag)
+				if (v.m_item.PrimaryHolder == ItemHolders.bag)
 				{
 					// Перемещаем в сумку
 					screenChanged = true;
 					
-					int slotsCount_ = World.GetGameflow().GetCountOfSlots(ItemHolders.bag);
+					int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
 					
-					int counter_ = World.GetGameflow().GetItemInventory().FindFreeSlot(slotsCount_, v.m_item);
+					int counter_ = World.GetCharacter().GetItemInventory().FindFreeSlot(slotsCount_, v.m_item);
 					
 					if (counter_ != -1)
 					{
-						World.GetGameflow().GetItemInventory().PlaceItem(v.m_item, ItemLocation.bag, counter_);
+						World.GetCharacter().GetItemInventory().PlaceItem(v.m_item, ItemLocation.bag, counter_);
 					}
 				}
 			}
@@ -399,13 +399,13 @@ public class HeroHandler : BaseScreenHandler
 	
 	private void ReturnBoostHero(ItemEntry st)
 	{
-		int slotsCount_ = World.GetGameflow().GetCountOfSlots(ItemHolders.bag);
+		int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
 					
-		int counter_ = World.GetGameflow().GetItemInventory().FindFreeSlot(slotsCount_, st.Item);
+		int counter_ = World.GetCharacter().GetItemInventory().FindFreeSlot(slotsCount_, st.Item);
 		
 		if (counter_ != -1)
 		{
-			World.GetGameflow().GetItemInventory().MoveItem(st.Item, ItemLocation.bag, counter_);
+			World.GetCharacter().GetItemInventory().MoveItem(st.Item, ItemLocation.bag, counter_);
 			
 			InitHeroItems(FilterFlags.all);
 		}
@@ -420,22 +420,22 @@ public class HeroHandler : BaseScreenHandler
 		BoostPanelHandler.add_m_UpdateBoost(OnTowerRefreshPotions);
 		
 		base.Start ();
-		World.GetGameflow().BroadcastMessage("HeroScreen", SendMessageOptions.DontRequireReceiver);
+		World.GetCharacter().BroadcastMessage("HeroScreen", SendMessageOptions.DontRequireReceiver);
 
-		World.GetGameflow().AddEventListener(OnSkillFullListClick, ContainerChangeKind.ContainsEquipChanged);
+		World.GetCharacter().AddEventListener(OnSkillFullListClick, ContainerChangeKind.ContainsEquipChanged);
 		
-		m_HeroPortraitHandler = new SpriteAnimationWrapper( World.GetGameflow(), new Rect( 9.5f, 18.80832f, 25f, 72.91666f), base.transform  );
+		m_HeroPortraitHandler = new SpriteAnimationWrapper( World.GetCharacter(), new Rect( 9.5f, 18.80832f, 25f, 72.91666f), base.transform  );
 
 		GiftBoxHandler.add_m_Event(onClickGiftBox);
 		
 		if (giftBoxHero != null)
 		{
-			giftBoxHero.SetPlayer(World.GetGameflow());
+			giftBoxHero.SetPlayer(World.GetCharacter());
 		}
 		
-		if (World.GetGameflow().isActivityProgress())
+		if (World.GetCharacter().isActivityProgress())
 		{
-			GameObject go = World.LoadPrefab("GUIInterface/GUIHeroInActivityPanel", ScreenOptions.GetDefault(), false);
+			GameObject go = World.CreateDialog("GUIInterface/GUIHeroInActivityPanel", ScreenOptions.GetDefault(), false);
 			go.transform.parent = base.transform;
 			go.transform.localScale = Vector3.one;
 			
@@ -455,19 +455,19 @@ public class HeroHandler : BaseScreenHandler
 		
 		
 		
-		m_HeroName.text = World.GetGameflow().GetHeroName();
+		m_HeroName.text = World.GetCharacter().GetHeroName();
 		
 		OnHeroInvTabClick(0);
 		
 		OnHeroTabClick(0);
 	
-		m_Level.text = World.GetGameflow().GetLevel().ToString();
-		m_Expprogress.SetMaxValue(World.GetGameflow().GetExperienceNextLevel());
-		m_Expprogress.SetValue(World.GetGameflow().GetExperienceCurrent());
+		m_Level.text = World.GetCharacter().GetLevel().ToString();
+		m_Expprogress.SetMaxValue(World.GetCharacter().GetExperienceNextLevel());
+		m_Expprogress.SetValue(World.GetCharacter().GetExperienceCurrent());
 		
 		World.ToggleTransition(false);
 
-		World.GetGameflow().UpdateStatictics(null);
+		World.GetCharacter().UpdateStatictics(null);
 		
 	}
 	
@@ -528,7 +528,7 @@ public class HeroHandler : BaseScreenHandler
 				
 				// The dialog path subscribes the reload listener as well, and
 				// OnItemUseDialogClosed unsubscribes it if the dialog closes first.
-				World.GetGameflow().AddItemsLoadedListener(OnItemsReloaded);
+				World.GetCharacter().AddItemsLoadedListener(OnItemsReloaded);
 				ItemInventory.ShowNamedDialog(info);
 			}
 			
@@ -547,9 +547,9 @@ public class HeroHandler : BaseScreenHandler
 		m_AppliedPotions.Clear();
 		
 		World.RegisterLoadedAssetKey("LOCK_OnItemsFromServer");
-		World.Instance.m_SpinnerHandler.ToggleSpinner("LOCK_OnItemsFromServer", true);
+		World.Instance.m_SpinnerHandler.SetState("LOCK_OnItemsFromServer", true);
 		
-		World.GetGameflow().AddItemsLoadedListener(OnItemsReloaded);
+		World.GetCharacter().AddItemsLoadedListener(OnItemsReloaded);
 		ServerHandler.QueuePacketWithCallback(new PlayerItemsPacket(), OnPlayerItemsLoaded);
 	}
 	
@@ -557,7 +557,7 @@ public class HeroHandler : BaseScreenHandler
 	{
 		// Unsubscribes before the destroyed-object check, so the listener never stays registered
 		// after the screen is gone.
-		World.GetGameflow().RemoveItemsLoadedListener(OnItemsReloaded);
+		World.GetCharacter().RemoveItemsLoadedListener(OnItemsReloaded);
 		
 		if (this == null)
 			return;
@@ -692,7 +692,7 @@ public class HeroHandler : BaseScreenHandler
 						info.item = its_hero.Item;
 					}
 					
-					World.GetGameflow().AddItemsLoadedListener(OnItemsReloaded);
+					World.GetCharacter().AddItemsLoadedListener(OnItemsReloaded);
 					ItemInventory.ShowNamedDialog(info);
 				}
 				
@@ -720,7 +720,7 @@ public class HeroHandler : BaseScreenHandler
 	
 	private void OnItemUseDialogClosed(object sender, EventArgs e)
 	{
-		World.GetGameflow().RemoveItemsLoadedListener(OnItemsReloaded);
+		World.GetCharacter().RemoveItemsLoadedListener(OnItemsReloaded);
 		InitItems();
 	}
 	
@@ -761,7 +761,7 @@ public class HeroHandler : BaseScreenHandler
 		PickupItemsFromState();
 		
 		World.RemoveLoadedAssetKey("LOCK_OnItemsFromServer");
-		World.Instance.m_SpinnerHandler.ToggleSpinner("LOCK_OnItemsFromServer", false);
+		World.Instance.m_SpinnerHandler.SetState("LOCK_OnItemsFromServer", false);
 	}
 	
 	/// <summary>
@@ -789,7 +789,7 @@ public class HeroHandler : BaseScreenHandler
 			m_AppliedMagicPotions = new Dictionary<string, ValueItem>();
 		}
 		
-		List<Item> bagItems = World.GetGameflow().GetItemInventory().GetItems(ItemLocation.bag, ItemHolders.bag);
+		List<Item> bagItems = World.GetCharacter().GetItemInventory().GetItems(ItemLocation.bag, ItemHolders.bag);
 		
 		List<ValueItem> equipItems = new List<ValueItem>();
 		List<ValueItem> magicItems = new List<ValueItem>();
@@ -799,8 +799,8 @@ public class HeroHandler : BaseScreenHandler
 		foreach (Item item in bagItems)
 		{
 			ValueItem v = new ValueItem();
-			v.m_CurrentHolder = item.SecondaryHolder();
-			v.m_StartHolder = item.PrimaryHolder();
+			v.m_CurrentHolder = item.SecondaryHolder;
+			v.m_StartHolder = item.PrimaryHolder;
 			v.m_item = item;
 			
 			switch (item.PlaceHolder)
@@ -858,8 +858,8 @@ public class HeroHandler : BaseScreenHandler
 	/// </summary>
 	internal void PopHero(ItemHandler it)
 	{
-		it.item.PrimaryHolder(it.StartHolder);
-		it.item.SecondaryHolder(it.CurrHolder);
+		it.item.PrimaryHolder = it.StartHolder;
+		it.item.SecondaryHolder = it.CurrHolder;
 		
 		if (World.UseDebugLog)
 		{
@@ -897,11 +897,11 @@ public class HeroHandler : BaseScreenHandler
 		
 		if (ei.m_takeOff == null && ei.m_takeOn != null)
 		{
-			World.GetGameflow().PutOnItem(ei.m_takeOn.item);
+			World.GetCharacter().PutOnItem(ei.m_takeOn.item);
 		}
 		else if (ei.m_takeOff != null && ei.m_takeOn == null)
 		{
-			World.GetGameflow().TakeOffItem(ei.m_takeOff.item);
+			World.GetCharacter().TakeOffItem(ei.m_takeOff.item);
 		}
 		else if (ei.m_takeOff != null && ei.m_takeOn != null)
 		{
@@ -910,8 +910,8 @@ public class HeroHandler : BaseScreenHandler
 				Debug.LogError("REMOVE---" + ei.m_takeOff.item.Key + " equip=" + ei.m_takeOn.item.Key);
 			}
 			
-			World.GetGameflow().TakeOffItem(ei.m_takeOff.item);
-			World.GetGameflow().PutOnItem(ei.m_takeOn.item);
+			World.GetCharacter().TakeOffItem(ei.m_takeOff.item);
+			World.GetCharacter().PutOnItem(ei.m_takeOn.item);
 		}
 		
 		m_SkillHandler.ClusterCurrentSkills();
@@ -930,8 +930,8 @@ public class HeroHandler : BaseScreenHandler
 			Debug.Log("------------add hero" + it.StartHolder + " " + it.CurrHolder);
 		}
 		
-		it.item.PrimaryHolder(it.StartHolder);
-		it.item.SecondaryHolder(it.CurrHolder);
+		it.item.PrimaryHolder = it.StartHolder;
+		it.item.SecondaryHolder = it.CurrHolder;
 		
 		if (it.StartHolder == it.CurrHolder && it.CurrHolder == ItemHolders.hero)
 		{
@@ -939,7 +939,7 @@ public class HeroHandler : BaseScreenHandler
 			{
 				if (m_HeroItems[i].m_item.Uid == it.item.Uid)
 				{
-					if (m_HeroItems[i].m_item.PrimaryHolder() == it.StartHolder)
+					if (m_HeroItems[i].m_item.PrimaryHolder == it.StartHolder)
 					{
 						m_HeroItems.RemoveAt(i);
 					}
@@ -950,8 +950,8 @@ public class HeroHandler : BaseScreenHandler
 		{
 			ValueItem v = new ValueItem();
 			v.m_item = it.item;
-			v.m_CurrentHolder = it.item.SecondaryHolder();
-			v.m_StartHolder = it.item.PrimaryHolder();
+			v.m_CurrentHolder = it.item.SecondaryHolder;
+			v.m_StartHolder = it.item.PrimaryHolder;
 			
 			bool alreadyPresent = false;
 			for (int i = 0; i < m_HeroItems.Count; i++)
@@ -965,17 +965,17 @@ public class HeroHandler : BaseScreenHandler
 			
 			if (!alreadyPresent)
 			{
-				alreadyPresent = World.GetGameflow().GetItemInventory().GetItems(ItemLocation.bag, ItemHolders.bag).Contains(v.m_item);
+				alreadyPresent = World.GetCharacter().GetItemInventory().GetItems(ItemLocation.bag, ItemHolders.bag).Contains(v.m_item);
 			}
 			
 			if (!alreadyPresent)
 			{
 				m_HeroItems.Add(v);
 				
-				if (v.m_item.PrimaryHolder() == ItemHolders.bag && v.m_item.SecondaryHolder() == ItemHolders.bag)
+				if (v.m_item.PrimaryHolder == ItemHolders.bag && v.m_item.SecondaryHolder == ItemHolders.bag)
 				{
-					int slotsCount_ = World.GetGameflow().GetCountOfSlots(ItemHolders.bag);
-					int counter_ = World.GetGameflow().GetItemInventory().FindFreeSlot(slotsCount_, v.m_item);
+					int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
+					int counter_ = World.GetCharacter().GetItemInventory().FindFreeSlot(slotsCount_, v.m_item);
 					
 					// With no free bag slot the item stays tracked but is not moved, and the
 					// refresh at the end of the method is skipped.
@@ -984,7 +984,7 @@ public class HeroHandler : BaseScreenHandler
 						return;
 					}
 					
-					World.GetGameflow().GetItemInventory().MoveItem(v.m_item, ItemLocation.bag, counter_);
+					World.GetCharacter().GetItemInventory().MoveItem(v.m_item, ItemLocation.bag, counter_);
 				}
 			}
 		}
@@ -995,15 +995,15 @@ public class HeroHandler : BaseScreenHandler
 	
 	internal void AddHeroPotions(ItemHandler it)
 	{
-		it.item.PrimaryHolder(it.StartHolder);
-		it.item.SecondaryHolder(it.CurrHolder);
+		it.item.PrimaryHolder = it.StartHolder;
+		it.item.SecondaryHolder = it.CurrHolder;
 		
 		if (m_AppliedPotions != null)
 		{
 			ValueItem v = new ValueItem();
 			v.m_item = it.item;
-			v.m_CurrentHolder = it.item.SecondaryHolder();
-			v.m_StartHolder = it.item.PrimaryHolder();
+			v.m_CurrentHolder = it.item.SecondaryHolder;
+			v.m_StartHolder = it.item.PrimaryHolder;
 			
 			m_AppliedPotions.Add(v);
 			
@@ -1054,8 +1054,8 @@ public class HeroHandler : BaseScreenHandler
 	/// </summary>
 	internal void AddHeroMagicPotions(ItemHandler it)
 	{
-		it.item.PrimaryHolder(it.StartHolder);
-		it.item.SecondaryHolder(it.CurrHolder);
+		it.item.PrimaryHolder = it.StartHolder;
+		it.item.SecondaryHolder = it.CurrHolder;
 		
 		if (it.item.Key == "p_008" || it.item.Key == "p_009")
 		{
@@ -1066,7 +1066,7 @@ public class HeroHandler : BaseScreenHandler
 			}
 		}
 		
-		if (World.GetGameflow().GetItemInventory().ContainsCompositeMagic(it.item.Key))
+		if (World.GetCharacter().GetItemInventory().ContainsCompositeMagic(it.item.Key))
 		{
 			ItemInventory.PlayNotEquipSound();
 			return;
@@ -1076,8 +1076,8 @@ public class HeroHandler : BaseScreenHandler
 		
 		ValueItem v = new ValueItem();
 		v.m_item = it.item;
-		v.m_CurrentHolder = it.item.SecondaryHolder();
-		v.m_StartHolder = it.item.PrimaryHolder();
+		v.m_CurrentHolder = it.item.SecondaryHolder;
+		v.m_StartHolder = it.item.PrimaryHolder;
 		
 		if (m_AppliedMagicPotions != null && !m_AppliedMagicPotions.ContainsKey(it.item.Key))
 		{
@@ -1109,8 +1109,8 @@ public class HeroHandler : BaseScreenHandler
 			
 			if (bt == EButton.Ok)
 			{
-				entry.Handler.item.PrimaryHolder(entry.Handler.StartHolder);
-				entry.Handler.item.SecondaryHolder(entry.Handler.CurrHolder);
+				entry.Handler.item.PrimaryHolder = entry.Handler.StartHolder;
+				entry.Handler.item.SecondaryHolder = entry.Handler.CurrHolder;
 				
 				ApplyBoostWithTransaction(entry);
 			}
@@ -1182,14 +1182,14 @@ public class HeroHandler : BaseScreenHandler
 		
 		NGUITools.SetActiveTransform(HeroTabs, id); // HeroTabs - page of equip and page of skils
 		
-		if (World.GetGameflow().isActivityProgress())
+		if (World.GetCharacter().isActivityProgress())
 		{
 			m_HeroSlots.gameObject.SetActiveRecursively(false);
 			m_BtnEquipLbl.transform.parent.GetComponent<UIButtonColored>().IsEnable = false;
 		}
 		
 		// From sign of activity
-		if (id == 0 && World.GetGameflow().isActivityProgress())
+		if (id == 0 && World.GetCharacter().isActivityProgress())
 		{
 			giftBoxHero.gameObject.SetActiveRecursively(false);
 		}
@@ -1209,7 +1209,7 @@ public class HeroHandler : BaseScreenHandler
 			UpperTabs[1].isSelected = false;
 			
 			
-			if (World.GetGameflow().isActivityProgress())
+			if (World.GetCharacter().isActivityProgress())
 			{
 				m_HeroSlots.gameObject.SetActiveRecursively(false);
 			}
@@ -1238,7 +1238,7 @@ public class HeroHandler : BaseScreenHandler
 	private void OnHeroInvTabClick(int id) // коммутация inventory bag == sumka or inventory heroes
 	{
 		NGUITools.SetActiveTransform(HeroInvTabs, id);
-		World.GetGameflow().BroadcastMessage("ClearSelected");
+		World.GetCharacter().BroadcastMessage("ClearSelected");
 		HideEmptyLbl(false);
 		
 		m_BtnEquipLbl.transform.parent.GetComponent<UIButtonColored>().IsEnable = false;
@@ -1257,7 +1257,7 @@ public class HeroHandler : BaseScreenHandler
 				if (i.ReciveEquipTypes.Contains(m_ItemCurrent.item.PlaceHolder))
 				{
 					// Проверяем на требования по уровню героя
-					EEquipState state_ = World.GetGameflow().CanPutOn(m_ItemCurrent.item);
+					EEquipState state_ = World.GetCharacter().CanPutOn(m_ItemCurrent.item);
 				
 					if (state_ == EEquipState.req_level)
 					{
@@ -1276,20 +1276,20 @@ public class HeroHandler : BaseScreenHandler
 					
 					
 					// проверяем на применение библиотеки, которая действует сразу
-					if (World.GetGameflow().GetItemInventory().ContainsCompositeMagic(m_ItemCurrent.item.Key))
+					if (World.GetCharacter().GetItemInventory().ContainsCompositeMagic(m_ItemCurrent.item.Key))
 					{
 						ItemInventory.PlayNotEquipSound();
 						return;
 					}
 					
 					// check on library that act immidiatedly
-					if (World.GetGameflow().GetItemInventory().isCurrentCompositeBoost(m_ItemCurrent.item.Key))
+					if (World.GetCharacter().GetItemInventory().isCurrentCompositeBoost(m_ItemCurrent.item.Key))
 					{
 						ItemInventory.PlayNotEquipSound();
 						return;
 					}
 					
-					if (m_ItemCurrent.item.PlaceHolder == EPlaceHolder.potions && !Item.IsPotion(m_ItemCurrent.item) && World.GetGameflow() != null && World.GetGameflow().GetCurrentScreenID() == World.GetGameflow().GetBiome())
+					if (m_ItemCurrent.item.PlaceHolder == EPlaceHolder.potions && !Item.IsPotion(m_ItemCurrent.item) && World.GetCharacter() != null && World.GetCharacter().GetCurrentScreenID() == World.GetCharacter().GetBiome())
 					{
 						ItemInventory.PlayDeniedSound();
 						return;
@@ -1299,7 +1299,7 @@ public class HeroHandler : BaseScreenHandler
 					// CheckRest runs for every item except discounts and boosts.
 					if (!(m_ItemCurrent.item.PlaceHolder == EPlaceHolder.discounts || m_ItemCurrent.item.PlaceHolder == EPlaceHolder.boost))
 					{
-						World.GetGameflow().GetItemInventory().CheckRest(m_ItemCurrent.item);
+						World.GetCharacter().GetItemInventory().CheckRest(m_ItemCurrent.item);
 					}
 					
 					hh.Inventory = i;
@@ -1345,24 +1345,24 @@ public class HeroHandler : BaseScreenHandler
 		
 		// The gift box handler is removed first, because the remaining cleanup needs the gameflow
 		// and is skipped when it is already gone.
-		if (World.GetGameflow() == null)
+		if (World.GetCharacter() == null)
 			return;
 		
-		World.GetGameflow().GetItemInventory().m_TempDiscount = null;
+		World.GetCharacter().GetItemInventory().m_TempDiscount = null;
 		
 		MarketBuyHandler.remove_m_UpdateEvnts(OnTowerRefresh);
 		BoostPanelHandler.remove_m_UpdateBoost(OnTowerRefreshPotions);
 
 		HeroActivityPaneHandler.m_OnCloseEvent -= OnCloseHeroDescriptions;
 		
-		if (World.GetGameflow() != null && m_HeroPortraitHandler != null)
+		if (World.GetCharacter() != null && m_HeroPortraitHandler != null)
 		{
-			World.GetGameflow().RemoveEventListener(OnSkillFullListClick, ContainerChangeKind.ContainsEquipChanged);
+			World.GetCharacter().RemoveEventListener(OnSkillFullListClick, ContainerChangeKind.ContainsEquipChanged);
 			
 			Camera.mainCamera.SendMessage("ResetCamera2D");
 			m_HeroPortraitHandler.Delete();
 			
-			SpriteAnimationUtility.StopPlaying();
+			SpriteAnimationUtility.ClearCache();
 		}
 	}
 	
@@ -1387,7 +1387,7 @@ public class HeroHandler : BaseScreenHandler
 	
 	private void PickupItemsFromState()
 	{
-		List<Item> sl = World.GetGameflow().GetEquippedItems();
+		List<Item> sl = World.GetCharacter().GetEquippedItems();
 		foreach (Item item in sl)
 		{
 			if (item != null && RootHeroInventory != null)
@@ -1396,8 +1396,8 @@ public class HeroHandler : BaseScreenHandler
 			
 			ValueItem v = new ValueItem();
 			v.m_item = item;
-			v.m_CurrentHolder = item.SecondaryHolder();
-			v.m_StartHolder = item.PrimaryHolder();
+			v.m_CurrentHolder = item.SecondaryHolder;
+			v.m_StartHolder = item.PrimaryHolder;
 			
 			
 			m_HeroItems.Add(v);
@@ -1417,7 +1417,7 @@ public class HeroHandler : BaseScreenHandler
 		// Boost panel		
 		UISprite[] buffer = m_BoostPanel.GetComponentsInChildren<UISprite>();
 		
-		List<Item> magNFoo = World.GetGameflow().GetItemInventory().GetBoostItems();
+		List<Item> magNFoo = World.GetCharacter().GetItemInventory().GetBoostItems();
 		
 		// Boost sprites are filled in order; a sprite past the last boost hides its parent button.
 		for( int i = 0; i < buffer.Length; i++)
@@ -1441,7 +1441,7 @@ public class HeroHandler : BaseScreenHandler
 	/// </summary>
 	private void UpdateInventoryAs(Transform trans, ItemHolders fltr)
 	{
-		int slotsCount_ = World.GetGameflow().GetCountOfSlots(fltr);
+		int slotsCount_ = World.GetCharacter().GetCountOfSlots(fltr);
 
 		
 		
@@ -1456,7 +1456,7 @@ public class HeroHandler : BaseScreenHandler
 
 		SlotHandler[] buffer = trans.GetComponentsInChildren<SlotHandler>();
 		
-		UIBaseFont items_font_ = World.GetFontComponent();
+		UIFont items_font_ = World.GetFontComponent();
 		for( int i = 0; i < buffer.Length; i++ )
 		{
 			if (i < slotsCount_)
@@ -1555,7 +1555,7 @@ public class HeroHandler : BaseScreenHandler
 		if (item.CurrHolder != ItemHolders.hero)
 		{	
 			m_ItemCurrent = item;
-			if (World.GetGameflow().isActivityProgress())
+			if (World.GetCharacter().isActivityProgress())
 			{
 				m_BtnEquipLbl.transform.parent.GetComponent<UIButtonColored>().IsEnable = false;
 			}
@@ -1588,15 +1588,15 @@ public class HeroHandler : BaseScreenHandler
 		
 		bool help_state = false;
 		
-		if (item.item.SecondaryHolder() != ItemHolders.hero)
+		if (item.item.SecondaryHolder != ItemHolders.hero)
 		{
 			// Проверяем на требования по уровню героя
-			EEquipState state_ = World.GetGameflow().CanPutOn(item.item);
+			EEquipState state_ = World.GetCharacter().CanPutOn(item.item);
 			
 			help_state = state_ == EEquipState.possible;
 		}
 		
-		if (World.GetGameflow().isActivityProgress())
+		if (World.GetCharacter().isActivityProgress())
 		{
 			m_BtnEquipLbl.transform.parent.GetComponent<UIButtonColored>().IsEnable = false;
 		}

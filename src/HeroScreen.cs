@@ -136,11 +136,26 @@ partial class HeroScreen : ScreenBase
 		{
 			OnInit(null, null);
 		}
-		if (World.GetHud() != null)
+		if (World.GetHudHandler() != null)
 		{
-			World.GetHud().SetMode(HudMode.back);
+			World.GetHudHandler().SetHudState(HudMode.back);
 		}
 		this.InitView();
+	}
+
+	private void InitView()
+	{
+		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIHero", ScreenOptions.GetDefault(), false);
+		this.heroHandler = this.m_ScreenGameObject.GetComponent<HeroHandler>();
+		World.AddBattleEndedListener(new ConditionCheck(this.HandleBattleEnded));
+	}
+
+	/// <summary>
+	/// The back key only shuts an open popup or window of the hero view, as Close does.
+	/// </summary>
+	private bool HandleBattleEnded()
+	{
+		return this.Close(null, true);
 	}
 
 	private void OnDialogButton(object sender, EButton rez)

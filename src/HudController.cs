@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class HudController : MonoBehaviour
 {
-	public static UIBaseAtlas mAtlas;
-	public UIBaseAtlas Atlas;
+	public static UIAtlas mAtlas;
+	public UIAtlas Atlas;
     
 	/// <summary>
 	/// Whichever instance starts last sets the shared atlas. Readers before any Start see null.

@@ -569,9 +569,9 @@ public class HudHandler : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		if (World.Instance.TimerServiceInstance.hasTimers())
+		if (World.GetCharacter().IsAnyTimerRunning())
 		{
-			this.labelTimer.text = World.Instance.TimerServiceInstance.getReadableTime();
+			this.labelTimer.text = World.GetCharacter().GetTimerDetails();
 		}
 		else
 		{

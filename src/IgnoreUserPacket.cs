@@ -5,7 +5,7 @@ internal class IgnoreUserPacket : Packet
     /// </summary>
     internal IgnoreUserPacket(int id)
     {
-        this.m_form.anx("ignored_id", id);
+        this.m_form.AddParam("ignored_id", id);
     }
 
     internal override string GetAddUrl()

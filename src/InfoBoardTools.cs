@@ -541,7 +541,7 @@ public class InfoBoardTools
         else
 		    ih.infoButton.GetComponentInChildren<UIButtonMessage>().functionName = functionName;
 
-        ih.labelButton.LocaleID = (uint)locID;
+        ih.labelButton.LocaleID = locID;
         ih.strParam = methodName;
         ih.intParam = intParam;
         ih.strParam2 = strParam2;
@@ -1263,7 +1263,7 @@ public class InfoBoardTools
         ratingHandler.id = int.Parse(id);
 		// The current player's own row is recoloured by switching every sliced sprite on it to the
 		// "c_gre" sprite.
-		if (id == World.fxa().m_UserID)
+		if (id == World.GetCharacter().m_UserID)
 		{
             UISlicedSprite[] sprts = newEvent.GetComponentsInChildren<UISlicedSprite>();
             for(int i = 0; i < sprts.LongLength;++i)

@@ -230,7 +230,7 @@ public class InfoboardHandler : BaseScreenHandler
 
                 // Fight jumps straight to the arena search, so it is allowed only while the fight
                 // timer is ready; otherwise the click is ignored.
-                if (!World.Instance.TimerServiceInstance.IsReady(ETimer.fight_timer))
+                if (World.Instance.TimerServiceInstance.IsTimerRunning(ETimer.fight_timer))
                 {
                     _isEvenEnand = false;
                     return;

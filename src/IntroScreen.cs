@@ -71,6 +71,17 @@ internal partial class IntroScreen : ScreenBase
         }
     }
 
+    /// <summary>
+    /// Shows the intro view, or keeps the one already shown.
+    /// </summary>
+    private void ajn()
+    {
+        if (this.m_IntroHandler == null)
+        {
+            this.m_IntroHandler = World.CreateDialog("GUIInterface/GUIIntro", ScreenOptions.GetDefault(), false).GetComponent<IntroHandler>();
+        }
+    }
+
     internal override void WakeUp()
     {
     }
@@ -80,7 +91,7 @@ internal partial class IntroScreen : ScreenBase
     /// </summary>
     protected override void OnDestroy()
     {
-        ResourceHandler.erd();
+        ResourceHandler.RemoveAllAdded(null);
         Application.targetFrameRate = 30;
         if (this.m_IntroHandler != null)
         {
@@ -101,7 +112,7 @@ internal partial class IntroScreen : ScreenBase
         component.screenHeight = 480;
         Application.targetFrameRate = 60;
         IntroHandler.Use = true;
-        World.Instance.m_SpinnerHandler.fdt("intro", true);
+        World.Instance.m_SpinnerHandler.SetState("intro", true);
         this.m_bUseIntroHandler = true;
         this.m_State = 1;
         World.SetMusicEnabled(true);

@@ -40,8 +40,8 @@ public class InventoryHandler : MonoBehaviour
     /// </summary>
     private void _SwapPrefabbBetweenSlots(SlotHandler sl_1, SlotHandler sl_2)
     {
-        sl_1.SlotItem.item.SecondaryHolder(sl_1.SlotItem.CurrHolder);
-        sl_2.SlotItem.item.SecondaryHolder(sl_2.SlotItem.CurrHolder);
+        sl_1.SlotItem.item.SecondaryHolder = sl_1.SlotItem.CurrHolder;
+        sl_2.SlotItem.item.SecondaryHolder = sl_2.SlotItem.CurrHolder;
     }
     /// <summary>
     /// Exchanges the items of two slots. The item in sl_2 is cloned into sl_1 and its old object
@@ -100,25 +100,25 @@ public class InventoryHandler : MonoBehaviour
         // Each slot keeps its current holder and takes the other item's start holder. For example,
         // a hero item swapped with a bag item: sl_2 becomes current=hero, start=bag-origin.
         sl_2.SlotItem.CurrHolder = _holderGear;
-        _item.SecondaryHolder(_holderGear);
+        _item.SecondaryHolder = _holderGear;
 
         Item _it_1 = sl_2.SlotItem.item;
         _holderGear = sht_1;
 
         sl_2.SlotItem.StartHolder = _holderGear;
-        _it_1.PrimaryHolder(_holderGear);
+        _it_1.PrimaryHolder = _holderGear;
 
         Item _it_2 = sl_1.SlotItem.item;
         _holderGear = ht_1;
 
         sl_1.SlotItem.CurrHolder = _holderGear;
-        _it_2.SecondaryHolder(_holderGear);
+        _it_2.SecondaryHolder = _holderGear;
 
         Item _it_3 = sl_1.SlotItem.item;
         _holderGear = sht_2;
 
         sl_1.SlotItem.StartHolder = _holderGear;
-        _it_3.PrimaryHolder(_holderGear);
+        _it_3.PrimaryHolder = _holderGear;
     }
 
     /// <summary>
@@ -358,7 +358,7 @@ public class InventoryHandler : MonoBehaviour
                     // No slot of the same type: the item is stored back into its equip index. That
                     // index is PlaceHolder - 1, so PlaceHolder values are taken as 1-based. The
                     // expand dialog is shown as well.
-                    World.GetCharacter().GetInventory().StoreItem(_item.item, ItemLocation.equip, (int)_item.item.PlaceHolder - 1);
+                    World.GetCharacter().GetInventory().PlaceItem(_item.item, ItemLocation.equip, (int)_item.item.PlaceHolder - 1);
                     gameObject.SendMessageUpwards("AddHero", _item);
                     Dlg.ShowDialogWindowNGUI(EWindowID.ExpandWindow);
                     return TransitionResult.fail;
@@ -382,7 +382,7 @@ public class InventoryHandler : MonoBehaviour
             }
         }
         _item.CurrHolder = ItemHolders.bag;
-        _item.item.SecondaryHolder(ItemHolders.bag);
+        _item.item.SecondaryHolder = ItemHolders.bag;
 
         gameObject.SendMessageUpwards("AddHero", _item);
         return TransitionResult.next;
@@ -419,7 +419,7 @@ public class InventoryHandler : MonoBehaviour
                     int free_item = World.GetCharacter().GetInventory().FindFreeSlot(index, disc_it.Handler.item);
                     if (free_item != -1)
                     {
-                        World.GetCharacter().GetInventory().StoreItem(disc_it.Handler.item, ItemLocation.bag, free_item);
+                        World.GetCharacter().GetInventory().PlaceItem(disc_it.Handler.item, ItemLocation.bag, free_item);
                     }
                 }
             }
@@ -453,7 +453,7 @@ public class InventoryHandler : MonoBehaviour
 
                         var ss = Dlg.GetWndParams(EWindowID.AcceptMagicDiscount, OnDiscountDialogButton);
                         ss.Values = new Dictionary<string, object>();
-                        ss.Values.Add("name", _item.item.TitleText());
+                        ss.Values.Add("name", _item.item.TitleText);
                         ss.Context = cit_;
                         Dlg.ShowDialogWindowNGUI(ss);
 
@@ -467,7 +467,7 @@ public class InventoryHandler : MonoBehaviour
                         Item _cit_discount_ = World.GetCharacter().GetInventory().GetActiveDiscount();
                         if (_cit_discount_ != null)
                         {
-                            ss.Values.Add("name", _cit_discount_.TitleText());
+                            ss.Values.Add("name", _cit_discount_.TitleText);
                         }
                         // A pending temporary discount takes the name over the active one in the
                         // confirmation text.
@@ -475,11 +475,11 @@ public class InventoryHandler : MonoBehaviour
                         {
                             if (!ss.Values.ContainsKey("name"))
                             {
-                                ss.Values.Add("name", World.GetCharacter().GetInventory().m_TempDiscount.TitleText());
+                                ss.Values.Add("name", World.GetCharacter().GetInventory().m_TempDiscount.TitleText);
                             }
                             else
                             {
-                                ss.Values["name"] = World.GetCharacter().GetInventory().m_TempDiscount.TitleText();
+                                ss.Values["name"] = World.GetCharacter().GetInventory().m_TempDiscount.TitleText;
                             }
                         }
                         ss.Context = cit_;
@@ -536,7 +536,7 @@ public class InventoryHandler : MonoBehaviour
                 {
                     if (World.UseDebugLog) UnityEngine.Debug.Log("-----------------------------  FromBagToHero BOOST ");
 
-                    if (World.GetCharacter().GetInventory().HasBoostEffect(_item.item.Key))
+                    if (World.GetCharacter().GetInventory().IsBoostActive(_item.item.Key))
                     {
                         ItemInventory.ShowEffectActiveDialog();
                         return TransitionResult.fail;
@@ -912,7 +912,7 @@ public class InventoryHandler : MonoBehaviour
         }
         // The coin check is repeated only for non-consumables that still carry a merchant
         // secondary holder.
-        if ((_item.item.SecondaryHolder() == ItemHolders.merchant) && (!isCoinsEnough(_item.item, true)) && (!needDestroy)) return TransitionResult.fail;
+        if ((_item.item.SecondaryHolder == ItemHolders.merchant) && (!isCoinsEnough(_item.item, true)) && (!needDestroy)) return TransitionResult.fail;
 
         if (needDestroy)
         {
@@ -932,7 +932,7 @@ public class InventoryHandler : MonoBehaviour
             Item _torg_item = _item.item;
             ItemHolders holder = ItemHolders.hero;
             _item.CurrHolder = holder;
-            _torg_item.SecondaryHolder(holder);
+            _torg_item.SecondaryHolder = holder;
 
             gameObject.SendMessageUpwards("AddHero", _item);
         }
@@ -1289,7 +1289,7 @@ public class InventoryHandler : MonoBehaviour
         if ((item.CurrHolder == ItemHolders.hero) || (itemHolder == ItemHolders.hero && IsIngredientLike(item.item)))
         {
             item.CurrHolder = mItemHolder;
-            item.item.SecondaryHolder(mItemHolder);
+            item.item.SecondaryHolder = mItemHolder;
             ItemHandlerPair pp = new ItemHandlerPair();
 
             if (item.CurrHolder != ItemHolders.hero)
@@ -1309,7 +1309,7 @@ public class InventoryHandler : MonoBehaviour
             if (IsIngredientLike(item.item))
             {
                 item.CurrHolder = mItemHolder;
-                item.item.SecondaryHolder(mItemHolder);
+                item.item.SecondaryHolder = mItemHolder;
             }
         }
     }
@@ -1322,13 +1322,13 @@ public class InventoryHandler : MonoBehaviour
     {
         if (World.Instance.Character.GetCoins() - it.Cost[0] < 0)
         {
-            __NotEnoughCoins(it.TitleText(), true);
+            __NotEnoughCoins(it.TitleText, true);
             return false;
         }
 
         if (World.Instance.Character.GetGems() - it.Cost[1] < 0)
         {
-            __NotEnoughGems(it.TitleText(), true);
+            __NotEnoughGems(it.TitleText, true);
             return false;
         }
         return true;
@@ -1341,13 +1341,13 @@ public class InventoryHandler : MonoBehaviour
     {
         if (World.Instance.Character.GetCoins() < 0)
         {
-            __NotEnoughCoins(item.TitleText(), from_merch);
+            __NotEnoughCoins(item.TitleText, from_merch);
             return false;
         }
 
         if (World.Instance.Character.GetGems() < 0)
         {
-            __NotEnoughGems(item.TitleText(), from_merch);
+            __NotEnoughGems(item.TitleText, from_merch);
             return false;
         }
         return true;
@@ -1385,7 +1385,7 @@ public class InventoryHandler : MonoBehaviour
             }
             if (World.GetCharacter().GetInventory().HasPotionEffect(_item.item.Key))
             {
-                ItemInventory.ShowPotionActiveDialog();
+                ItemInventory.ShowEffectActiveDialog();
                 return EReasone.magic_type;
             }
             if (buy_and_use)
@@ -1399,7 +1399,7 @@ public class InventoryHandler : MonoBehaviour
         }
         if (_item.item.PlaceHolder == EPlaceHolder.boost)
         {
-            if (World.GetCharacter().GetInventory().HasBoostEffect(_item.item.Key))
+            if (World.GetCharacter().GetInventory().IsBoostActive(_item.item.Key))
             {
                 ItemInventory.ShowEffectActiveDialog();
                 return EReasone.boost_type;

@@ -825,7 +825,7 @@ public class Item
         int activeTill = ReadInt(tmp, "active_till", 0);
 
         // Ingredients and essences always sit in the bag, even when "in_use" is true.
-        ItemHolders holder = inUse ? ItemHolders.equipped : ItemHolders.bag;
+        ItemHolders holder = inUse ? ItemHolders.hero : ItemHolders.bag;
         if (ItemFiltr == ItemCategory.ingredient || ItemFiltr == ItemCategory.essence)
             holder = ItemHolders.bag;
 

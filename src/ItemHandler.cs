@@ -116,7 +116,7 @@ public class ItemHandler : MonoBehaviour
 			{
 				// While this World flag is set, only the hero inventory may take drops; anything
 				// else returns home.
-				if (World.fxa().bwy)
+				if (World.GetCharacter().InTutorial)
 				{
 					if (target.Inventory.mItemHolder != ItemHolders.hero)
 					{
@@ -241,7 +241,7 @@ public class ItemHandler : MonoBehaviour
 		}
 		case ItemHolders.hero:
 			// The equip index is PlaceHolder minus one, so placeholder value 1 maps to index 0.
-			World.fxa().gmd().axp(item.item, ItemLocation.equip, (int)item.item.PlaceHolder - 1);
+			World.GetCharacter().GetInventory().PlaceItem(item.item, ItemLocation.equip, (int)item.item.PlaceHolder - 1);
 			base.gameObject.SendMessageUpwards("AddHero", item, SendMessageOptions.DontRequireReceiver);
 			break;
 		case ItemHolders.bag:
@@ -359,8 +359,8 @@ public class ItemHandler : MonoBehaviour
 			uITexture = NGUITools.AddWidget<UITexture>(base.gameObject);
 		}
 		uITexture.transform.localScale = ItemHandler.DefaultScale;
-		this.StartHolder = this.item.PrimaryHolder();
-		this.CurrHolder = this.item.SecondaryHolder();
+		this.StartHolder = this.item.PrimaryHolder;
+		this.CurrHolder = this.item.SecondaryHolder;
 		this.itemType = this.item.PlaceHolder;
 		base.transform.parent.GetComponent<SlotHandler>().returnToSlot = false;
 		base.transform.parent.GetComponent<SlotHandler>().SlotItem = this;

@@ -129,7 +129,7 @@ partial class ItemInventory
 
 	internal ExistStatus GetDiscountStatus(string key)
 	{
-		if (this.AppliedDiscount != null || World.GetCharacterInfo().GetInventory().m_TempDiscount != null)
+		if (this.AppliedDiscount != null || World.GetCharacter().GetInventory().m_TempDiscount != null)
 		{
 			return ExistStatus.exist;
 		}
@@ -147,12 +147,12 @@ partial class ItemInventory
 		b.IconName = ((!a) ? "ib_notice" : "ib_merch_good");
 		b.sound = EDialogSound.ui_pop_up;
 		b.Caption = Locale.GetText(1489);
-		string c = (!ItemInventory.IsSpecialUseKey(st.Item.Key)) ? Locale.GetText(836) : Locale.GetText(1488);
+		string c = (!ItemInventory.IsBoostComposite(st.Item.Key)) ? Locale.GetText(836) : Locale.GetText(1488);
 		if (st.Item.Key == "b_016" || st.Item.Key == "b_017")
 		{
 			c = Locale.GetText(2020);
 		}
-		string d = ColorManager.GetColorHTML(EColor.level) + st.Item.TitleText().Replace(" ", " " + ColorManager.GetColorHTML(EColor.level));
+		string d = ColorManager.GetColorHTML(EColor.level) + st.Item.TitleText.Replace(" ", " " + ColorManager.GetColorHTML(EColor.level));
 		b.Caption = b.Caption.Replace("&use", c).Replace("&potion", d);
 		WrapWndParams i = b;
 		ArrayList e = new System.Collections.ArrayList();
@@ -214,7 +214,7 @@ partial class ItemInventory
 		this.RefreshItems();
 		foreach (Item item in this.AllItems)
 		{
-			if (item.SecondaryHolder() == ItemHolders.hero)
+			if (item.SecondaryHolder == ItemHolders.hero)
 			{
 				return item;
 			}
@@ -251,7 +251,7 @@ partial class ItemInventory
 			if (valueItem.m_item == null)
 			{
 			}
-			else if (valueItem.get_m_StartHolder() == ItemHolders.hero && valueItem.get_m_CurrentHolder() == ItemHolders.none)
+			else if (valueItem.m_StartHolder == ItemHolders.hero && valueItem.m_CurrentHolder == ItemHolders.none)
 			{
 				a.Add(valueItem.m_item);
 			}
@@ -272,7 +272,7 @@ partial class ItemInventory
 			if (valueItem.m_item == null)
 			{
 			}
-			else if (valueItem.get_m_StartHolder() == ItemHolders.none && valueItem.get_m_CurrentHolder() == ItemHolders.hero)
+			else if (valueItem.m_StartHolder == ItemHolders.none && valueItem.m_CurrentHolder == ItemHolders.hero)
 			{
 				a.Add(valueItem.m_item);
 			}
@@ -310,7 +310,7 @@ partial class ItemInventory
 	{
 		int a = 0;
 		int b = this.BagSlots.Length / 2;
-		int c = World.GetCharacterInfo().GetBagCapacity(ItemHolders.bag);
+		int c = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
 		switch (fltr)
 		{
 		case HeroBagFiltr.bag:
@@ -693,7 +693,7 @@ partial class ItemInventory
 				this.EquipSlots[idx] = it;
 				if (it != null)
 				{
-					this.EquipSlots[idx].SecondaryHolder(ItemHolders.hero);
+					this.EquipSlots[idx].SecondaryHolder = ItemHolders.hero;
 				}
 				if (this.equipChanged != null)
 				{
@@ -702,7 +702,7 @@ partial class ItemInventory
 			}
 			break;
 		case ItemLocation.bag:
-			switch (it.SecondaryHolder())
+			switch (it.SecondaryHolder)
 			{
 			case ItemHolders.bag:
 				if (idx < this.BagSlots.Length)
@@ -726,7 +726,7 @@ partial class ItemInventory
 				}
 				break;
 			case ItemHolders.hero:
-				it.SecondaryHolder(ItemHolders.bag);
+				it.SecondaryHolder = ItemHolders.bag;
 				this.BagSlots[idx] = it;
 				if (this.bagChanged != null)
 				{

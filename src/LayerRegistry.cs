@@ -58,6 +58,26 @@ partial class LayerRegistry{
 		return m_sortOrders;
 	}
 	
+	/// <summary>
+	/// Layer ids in drawing order.
+	/// </summary>
+	internal static int[] atr()
+	{
+		return GetInstance().GetSortOrders();
+	}
+	
+	/// <summary>
+	/// Every layer starts empty, and layers are drawn in id order.
+	/// </summary>
+	private void Init()
+	{
+		for (int i = 0; i < m_layers.Length; i++)
+		{
+			m_layers[i] = new SpriteLayer();
+			m_sortOrders[i] = i;
+		}
+	}
+	
 
 	private NodeHandle<SpritePrimitive> AddSpritePrimitive(int id, NodeHandle<SpritePrimitive> primitive)
 	{

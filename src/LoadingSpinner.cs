@@ -90,6 +90,11 @@ internal partial class LoadingSpinner
 			}
 		}
 		
+		private void ama(UnityEngine.Object assigned, WrapAssignDelegate wd)
+		{
+			this.backgroundTexture = (Texture2D)assigned;
+		}
+		
 		internal void UpdateUvRect()
 		{
 			this.uvRect.x = 0f;

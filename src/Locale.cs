@@ -14,6 +14,7 @@ public static class Locale
 	private static Dictionary<int, string> m_default_en_locales = new Dictionary<int, string>();
 	private static bool initLocale = false;
 	private static string url = string.Empty;
+	internal static readonly LocaleKeys I = new LocaleKeys();
 	/// <summary>
 	/// Cast to SystemLanguage and SystemLanguageShort. The short name picks the bundled and cached
 	/// file names.

@@ -33,7 +33,7 @@ internal partial class LoginInitAction : Action
 
 		if (tbl.ContainsKey("reg_notification"))
 		{
-			new ll((Dictionary<string, object>)tbl["reg_notification"], null);
+			new MailConfirmEventAction((Dictionary<string, object>)tbl["reg_notification"], null);
 		}
 
 		// Races are applied only for temp users; if they are missing, an error is reported.
@@ -72,5 +72,16 @@ internal partial class LoginInitAction : Action
 		toScreen = World.Instance.Character.CurrentScreen;
 		DragonBitleInit();
 		return;
+	}
+
+	/// <summary>
+	/// Ends the login reply: the handler runs with no data once the player is applied.
+	/// </summary>
+	void DragonBitleInit()
+	{
+		if (evnt != null)
+		{
+			evnt(null, null);
+		}
 	}
 }

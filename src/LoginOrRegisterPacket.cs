@@ -5,7 +5,7 @@ internal class LoginOrRegisterPacket : Packet
 		if (pass != string.Empty)
 		{
 			string value = World.ComputeMd5Hash(pass);
-			m_form.anx("password", value);
+			m_form.AddParam("password", value);
 		}
 	}
 

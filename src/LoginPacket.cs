@@ -20,23 +20,23 @@ class LoginPacket : Packet
 				Application.systemLanguage
 			}));
 		}
-		this.m_form.AddField("type", StartupScreen.Connection.Data.ToString());
+		this.m_form.AddParam("type", StartupScreen.Connection.Data.ToString());
 		if (StartupScreen.Connection.Data == ShareChannel.ok)
 		{
-			this.m_form.AddField("mail", mail);
-			this.m_form.AddField("password", pass);
+			this.m_form.AddParam("mail", mail);
+			this.m_form.AddParam("password", pass);
 		}
 		else if (StartupScreen.Connection.Data == ShareChannel.web)
 		{
-			this.m_form.AddField("mail", mail);
-			this.m_form.AddField("password", pass);
-			this.m_form.AddField(StartupScreen.Connection.Data.ToString(), StartupScreen.Connection.Description);
+			this.m_form.AddParam("mail", mail);
+			this.m_form.AddParam("password", pass);
+			this.m_form.AddParam(StartupScreen.Connection.Data.ToString(), StartupScreen.Connection.Description);
 		}
 		else
 		{
-			this.m_form.AddField(StartupScreen.Connection.Data.ToString(), StartupScreen.Connection.Description);
+			this.m_form.AddParam(StartupScreen.Connection.Data.ToString(), StartupScreen.Connection.Description);
 		}
-		this.m_form.AddField("device_ID", ServerHandler.GetDeviceId());
+		this.m_form.AddParam("device_ID", ServerHandler.GetDeviceId());
 	}
 
 	protected override bool IsSendScreenId()

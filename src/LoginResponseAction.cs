@@ -16,25 +16,25 @@ internal partial class LoginResponseAction : Action
 	/// </summary>
 	internal LoginResponseAction(Dictionary<string, object> table, System.EventHandler e)
 	{
-		World.Instance.m_SpinnerHandler.fdt("REG_LOGIN_CLICK", false);
+		World.Instance.m_SpinnerHandler.SetState("REG_LOGIN_CLICK", false);
 		World.RemoveLoadedAssetKey("PacketShroomsMiningStart");
-		World.Instance.m_SpinnerHandler.fdt("PacketShroomsMiningStart", false);
-		World.Instance.m_SpinnerHandler.fdt("CreateHero", false);
-		World.Instance.m_SpinnerHandler.fdt("EatShroom", false);
+		World.Instance.m_SpinnerHandler.SetState("PacketShroomsMiningStart", false);
+		World.Instance.m_SpinnerHandler.SetState("CreateHero", false);
+		World.Instance.m_SpinnerHandler.SetState("EatShroom", false);
 		World.RemoveLoadedAssetKey("EatShroom");
 		World.RemoveLoadedAssetKey("CreateHero");
 		World.RemoveLoadedAssetKey("RANDOM_CLICK");
-		World.Instance.m_SpinnerHandler.fdt("TUTORIAL_SLOTMACHINE", false);
-		World.Instance.m_SpinnerHandler.fdt("BUY_AND_USE_BOOST", false);
-		World.Instance.m_SpinnerHandler.fdt("PLAYER_INFO", false);
-		World.Instance.m_SpinnerHandler.fdt("INIT_SCREEN", false);
-		World.Instance.m_SpinnerHandler.fdt("EDIT_HERO", false);
-		World.Instance.m_SpinnerHandler.fdt("TRANSACTION", false);
+		World.Instance.m_SpinnerHandler.SetState("TUTORIAL_SLOTMACHINE", false);
+		World.Instance.m_SpinnerHandler.SetState("BUY_AND_USE_BOOST", false);
+		World.Instance.m_SpinnerHandler.SetState("PLAYER_INFO", false);
+		World.Instance.m_SpinnerHandler.SetState("INIT_SCREEN", false);
+		World.Instance.m_SpinnerHandler.SetState("EDIT_HERO", false);
+		World.Instance.m_SpinnerHandler.SetState("TRANSACTION", false);
 		World.RemoveLoadedAssetKey("EDIT_HERO");
 		World.RemoveLoadedAssetKey("LOCK_OnItemsFromServer");
-		World.Instance.m_SpinnerHandler.fdt("LOCK_OnItemsFromServer", false);
+		World.Instance.m_SpinnerHandler.SetState("LOCK_OnItemsFromServer", false);
 		World.RemoveLoadedAssetKey("ServerHandler");
-		World.Instance.m_SpinnerHandler.fdt("ApplyTranzaction", false);
+		World.Instance.m_SpinnerHandler.SetState("ApplyTranzaction", false);
 		// A failed reply ends any open transaction.
 		if (Transaction.IsTransaction)
 		{
@@ -77,6 +77,50 @@ internal partial class LoginResponseAction : Action
 	}
 
 	/// <summary>
+	/// Shows the error's text with its placeholders, and OnClose on its buttons. A wrong client
+	/// version asks for the update at the reply's "url". An error with no text of its own goes to
+	/// the handler as a ServerErrorResponse; GLOBAL_IN_ACTIVITY shows nothing.
+	/// </summary>
+	void CreateWndError(Dictionary<string, object> table)
+	{
+		if (m_ErrorID == (int)ServerErrorCode.AUTHORIZATION_WRONG_CLIENT_VERSION || m_ErrorID == (int)ServerErrorCode.AUTHORIZATION_WRONG_CLIENT_VERSION_FOR_CLONE)
+		{
+			World.ShowUpdateWnd((string)table["url"], (ServerErrorCode)m_ErrorID);
+			return;
+		}
+
+		Dictionary<string, object> dic = new Dictionary<string, object>();
+		int text = SetErrorText(m_ErrorID, ref dic, table);
+		if (text > 0)
+		{
+			async = true;
+			WrapWndParams wnd = Dlg.GetWndParams(text, new ButtonResultHandler(OnClose));
+			wnd.Values = dic;
+			Dlg.ShowDialogWindowNGUI(wnd);
+		}
+		else if (text < 0 && m_onError != null)
+		{
+			ServerErrorResponse erro = new ServerErrorResponse();
+			erro.ErrorCode = m_ErrorID;
+			if (m_ErrorID == (int)ServerErrorCode.SHOP_THING_WILL_BE_DEACTIVATED)
+			{
+				erro.Data = new ItemTitleInfo();
+			}
+			if (m_ErrorID == (int)ServerErrorCode.GLOBAL_NOT_ENOUGH_MONEY1 || m_ErrorID == (int)ServerErrorCode.GLOBAL_NOT_ENOUGH_MONEY2)
+			{
+				erro.ErrorType = ERROR_TYPE.BOW_NOT_ENOUGH_FUNDS;
+			}
+			// A password reset for an unknown mail tells the handler through its event args.
+			EventArgs args = null;
+			if (m_ErrorID == (int)ServerErrorCode.PASSWORD_RESTORE_WRONG_MAIL)
+			{
+				args = new ForgotPasswordResult();
+			}
+			this.m_onError(erro, args);
+		}
+	}
+
+	/// <summary>
 	/// Maps a server error to a text id and fills dic with its placeholders. Returns -1 for
 	/// unmapped codes and 0 for GLOBAL_IN_ACTIVITY.
 	/// </summary>
@@ -92,11 +136,11 @@ internal partial class LoginResponseAction : Action
 			case ServerErrorCode.AUTHORIZATION_LOGIN_IS_TOO_SHORT: 
 			{
 				// The login validation errors all share text 87, and the handler tells them apart
-				// by bcc.
+				// by ErrorCode.
 				if (this.m_onError != null)
 				{
 					ServerErrorResponse erro = new ServerErrorResponse();
-					erro.bcc = 11006;
+					erro.ErrorCode = 11006;
 					this.m_onError(erro, null);
 				}
 
@@ -108,7 +152,7 @@ internal partial class LoginResponseAction : Action
 				if (this.m_onError != null)
 				{
 					ServerErrorResponse erro = new ServerErrorResponse();
-					erro.bcc = 11007;
+					erro.ErrorCode = 11007;
 					this.m_onError(erro, null);
 				}
 
@@ -169,7 +213,7 @@ internal partial class LoginResponseAction : Action
 				if (this.m_onError != null)
 				{
 					ServerErrorResponse erro = new ServerErrorResponse();
-					erro.bcc = 11008;
+					erro.ErrorCode = 11008;
 					this.m_onError(erro, null);
 				}
 
@@ -196,7 +240,7 @@ internal partial class LoginResponseAction : Action
 				if (this.m_onError != null)
 				{
 					ServerErrorResponse erro = new ServerErrorResponse();
-					erro.bcc = 13002;
+					erro.ErrorCode = 13002;
 					this.m_onError(erro, null);
 				}
 
@@ -218,7 +262,7 @@ internal partial class LoginResponseAction : Action
 				if (this.m_onError != null)
 				{
 					ServerErrorResponse erro = new ServerErrorResponse();
-					erro.bcc = 13004;
+					erro.ErrorCode = 13004;
 					this.m_onError(erro, null);
 				}
 
@@ -230,7 +274,7 @@ internal partial class LoginResponseAction : Action
 				if (this.m_onError != null)
 				{
 					ServerErrorResponse erro = new ServerErrorResponse();
-					erro.bcc = 12009;
+					erro.ErrorCode = 12009;
 					this.m_onError(erro, null);
 				}
 
@@ -247,7 +291,7 @@ internal partial class LoginResponseAction : Action
 				if (this.m_onError != null)
 				{
 					ServerErrorResponse erro = new ServerErrorResponse();
-					erro.bcc = 13005;
+					erro.ErrorCode = 13005;
 					this.m_onError(erro, null);
 				}
 
@@ -261,7 +305,7 @@ internal partial class LoginResponseAction : Action
 				if (this.m_onError != null)
 				{
 					ServerErrorResponse erro = new ServerErrorResponse();
-					erro.bcc = 13006;
+					erro.ErrorCode = 13006;
 					this.m_onError(erro, null);
 				}
 
@@ -275,7 +319,7 @@ internal partial class LoginResponseAction : Action
 				if (this.m_onError != null)
 				{
 					ServerErrorResponse erro = new ServerErrorResponse();
-					erro.bcc = 13007;
+					erro.ErrorCode = 13007;
 					this.m_onError(erro, null);
 				}
 

@@ -46,7 +46,7 @@ public class MagicBookHandler : MonoBehaviour
 
 	/// <summary>
 	/// Order matters. If every recipe is already owned, this only shows a notice. Otherwise, a
-	/// positive cost above World.fxa().cby() shows a refusal. Only after both checks does it ask
+	/// positive cost above World.GetCharacter().GetExperience() shows a refusal. Only after both checks does it ask
 	/// for confirmation.
 	/// </summary>
 	private void OnBuyClick()
@@ -61,7 +61,7 @@ public class MagicBookHandler : MonoBehaviour
 			wrapWndParams.IconName = "ib_confirm";
 			wrapWndParams.sound = EDialogSound.ui_message;
 			Dlg.ShowDialogWindowNGUI(wrapWndParams);
-		} else if ( bookCost > 0 && World.fxa().cby() < bookCost ) {
+		} else if ( bookCost > 0 && World.GetCharacter().GetExperience() < bookCost ) {
 			WrapWndParams wrapWndParams2 = new WrapWndParams(1638);
 			wrapWndParams2.Buttons = new ArrayList {
 				EButton.Back
@@ -110,11 +110,11 @@ public class MagicBookHandler : MonoBehaviour
 			cauldronHandler.OnBuyMagicBook(sender);
 		}
 		// Books 1 and 3 show fixed dialogs, and book 2 lists its recipes in the caption. Each
-		// passes Index to World.fxa().cce afterwards.
+		// passes Index to World.GetCharacter().SetMagicBook afterwards.
 		switch ( Index ) {
 			case 1:
 			Dlg.ShowDialogWindowNGUI(203);
-			World.fxa().cce(Index);
+			World.GetCharacter().SetMagicBook(Index);
 			break;
 			case 2:
 			string text = string.Empty;
@@ -166,11 +166,11 @@ public class MagicBookHandler : MonoBehaviour
 				EButton.Ok
 			};
 			Dlg.ShowDialogWindowNGUI(wrapWndParams);
-			World.fxa().cce(Index);
+			World.GetCharacter().SetMagicBook(Index);
 			break;
 			case 3:
 			Dlg.ShowDialogWindowNGUI(205);
-			World.fxa().cce(Index);
+			World.GetCharacter().SetMagicBook(Index);
 			break;
 		}
 	}

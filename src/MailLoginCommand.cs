@@ -15,8 +15,8 @@ partial class MailLoginCommand : LoginCommand
     public override void Process()
     {
         string password = World.GetSavedPassword();
-        string savedMail = World.gbb().Trim();
-        string mail = World.gba().Trim();
+        string savedMail = World.GetSavedUserMail().Trim();
+        string mail = World.GetUserMail().Trim();
         if (string.IsNullOrEmpty(password.Trim()))
         {
             init_mail = mail;

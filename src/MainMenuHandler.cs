@@ -55,11 +55,11 @@ public class MainMenuHandler : MonoBehaviour
 
     void SetMenu()
     {
-        addFriends.SetChecked(World.GetWorldOptions().isAddFriends, false);
+        addFriends.SetChecked(World.GetCharacter().IsFriendly, false);
 
         // The password-change login button is hidden for these two share channels.
-        if (StartupScreen.Connection.AppVersionType == ShareChannel.mgates ||
-            StartupScreen.Connection.AppVersionType == ShareChannel.ok)
+        if (StartupScreen.Connection.Data == ShareChannel.mgates ||
+            StartupScreen.Connection.Data == ShareChannel.ok)
         {
             GameObject.Find("ButtonLogin").SetActiveRecursively(false);
         }
@@ -106,7 +106,7 @@ public class MainMenuHandler : MonoBehaviour
     {
         Packet addFriends = new ChangeFriendlyPacket(_checked);
         ServerHandler.QueuePacket(addFriends);
-        World.GetWorldOptions().isAddFriends = _checked;
+        World.GetCharacter().IsFriendly = _checked;
     }
 
     void SetLanguageClick(UICheckbox sender)

@@ -5,7 +5,7 @@ internal class MansionIndexPacket : Packet
 	/// </summary>
 	internal MansionIndexPacket(string user_id)
 	{
-		base.m_form.anx("id", user_id);
+		base.m_form.AddParam("id", user_id);
 	}
 
 	internal MansionIndexPacket()

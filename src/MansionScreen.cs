@@ -105,17 +105,33 @@ internal partial class MansionScreen : ScreenBase
 		}
 	}
 	
+	/// <summary>
+	/// Builds the mansion view on its own layer, at the page a saved state gives (else the first).
+	/// </summary>
+	private void akw(object state)
+	{
+		if (World.GetHudHandler() == null)
+		{
+			World.CreateDialog("GUIInterface/GUIHud", ScreenOptions.afu(), false);
+		}
+		World.GetHudHandler().SetHudState(HudMode.avatar);
+		World.GetHudHandler().RefreshHud();
+		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIMansion", ScreenOptions.afw(), false);
+		this.m_ScreenGameObject.layer = UnityEngine.LayerMask.NameToLayer("Mansion");
+		UIDraggablePanel.mCurrentScreen = (state is PointData) ? ((PointData)state).point : 0;
+	}
+	
 	internal override void Init(object state)
 	{
 		this.akw(state);
 		World.PreviousScreen = EScreenID.mansion;
 		ResourceHandler.eqp(EScreenID.mansion);
 		// Step 34 is checked only when both the MANSION and TUTOR_CANCEL flags are set.
-		if (World.Progression.ahn("MANSION"))
+		if (World.Progression.IsFlagClear("MANSION"))
 		{
-			if (World.Progression.ahn(TutorialFlag.TUTOR_CANCEL.ToString()))
+			if (World.Progression.IsFlagClear(TutorialFlag.TUTOR_CANCEL.ToString()))
 			{
-				this.m_Char.bwy = true;
+				this.m_Char.InTutorial = true;
 				World.CheckTutorialStep(34u);
 			}
 		}

@@ -142,8 +142,8 @@ public class MarketBuyHandler : MonoBehaviour
 			Item it = Item.CreateFromData((Dictionary<string, object>)itemFF["item"], ItemCategory.ingredient, ECategory.invalid);
 			ValueItem valueItem = new ValueItem();
 			valueItem.m_item = it;
-			valueItem.m_StartHolder = it.PrimaryHolder();
-			valueItem.m_CurrentHolder = it.SecondaryHolder();
+			valueItem.m_StartHolder = it.PrimaryHolder;
+			valueItem.m_CurrentHolder = it.SecondaryHolder;
 
 			// An item priced in both currencies goes into both lists.
 			if(it.Cost[0] > 0)
@@ -253,7 +253,7 @@ public class MarketBuyHandler : MonoBehaviour
 		}
 
 		string valuestr = PriceFormatter.GetStringValues(mask);
-		string text = Locale.GetText(1668).Replace("&item_name", "[feb7b5]" + item.TitleText() + "[-]");
+		string text = Locale.GetText(1668).Replace("&item_name", "[feb7b5]" + item.TitleText + "[-]");
 		if(enable) 	
 		{
 			m_LowestPrice.text = text + "\n " + valuestr;
@@ -279,18 +279,18 @@ public class MarketBuyHandler : MonoBehaviour
 		{
 			if(m_ChkGold.isChecked)
 			{
-				if(World.GetHero().GetGold() < SlotHandler.selectedSlot.SlotItem.item.Cost[0])	{World.ShowMissingFangDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText(), IbDialogKind.ib_alch_dealer.ToString());return;}
-				if(World.GetHero().GetShrooms() < SlotHandler.selectedSlot.SlotItem.item.Cost[1]) {World.ShowMissingBatDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText(), IbDialogKind.ib_alch_dealer.ToString());return;}
+				if(World.GetCharacter().GetGold() < SlotHandler.selectedSlot.SlotItem.item.Cost[0])	{World.ShowMissingFangDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText, IbDialogKind.ib_alch_dealer.ToString());return;}
+				if(World.GetCharacter().GetShrooms() < SlotHandler.selectedSlot.SlotItem.item.Cost[1]) {World.ShowMissingBatDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText, IbDialogKind.ib_alch_dealer.ToString());return;}
 			}
 			else
 			{
-				if(World.GetHero().GetShrooms() < SlotHandler.selectedSlot.SlotItem.item.Cost[1])	{World.ShowMissingBatDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText(), IbDialogKind.ib_alch_dealer.ToString());return;}
-				if(World.GetHero().GetGold() < SlotHandler.selectedSlot.SlotItem.item.Cost[0]) {World.ShowMissingFangDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText(), IbDialogKind.ib_alch_dealer.ToString());return;}
+				if(World.GetCharacter().GetShrooms() < SlotHandler.selectedSlot.SlotItem.item.Cost[1])	{World.ShowMissingBatDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText, IbDialogKind.ib_alch_dealer.ToString());return;}
+				if(World.GetCharacter().GetGold() < SlotHandler.selectedSlot.SlotItem.item.Cost[0]) {World.ShowMissingFangDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText, IbDialogKind.ib_alch_dealer.ToString());return;}
 			}
 
-			int bag_ID = World.GetHero().GetContainerId(ItemHolders.bag);
+			int bag_ID = World.GetCharacter().GetContainerId(ItemHolders.bag);
 			// -1 means the bag has no slot that fits this item.
-			int emptySlot = World.GetHero().GetInventory().FindFreeSlot(bag_ID, SlotHandler.selectedSlot.SlotItem.item);
+			int emptySlot = World.GetCharacter().GetInventory().FindFreeSlot(bag_ID, SlotHandler.selectedSlot.SlotItem.item);
 			if(emptySlot == -1)
 			{
 				Dlg.ShowDialogWindowNGUI(DialogsType.no_free_space);
@@ -298,7 +298,7 @@ public class MarketBuyHandler : MonoBehaviour
 			}
 			
 			Dictionary<string, string> tempDict = new Dictionary<string, string>();
-			tempDict.Add("item", " \n [feb7b5]" + SlotHandler.selectedSlot.SlotItem.item.TitleText() + "[-]");
+			tempDict.Add("item", " \n [feb7b5]" + SlotHandler.selectedSlot.SlotItem.item.TitleText + "[-]");
 			Dlg.ShowDialogWindowNGUI(DialogsType.member_buy_ingr_ask, tempDict, BuyItemCallback);
 		}
 	}
@@ -331,12 +331,12 @@ public class MarketBuyHandler : MonoBehaviour
                 {
                     // On this error code the market list is requested again, and the answer goes
                     // through the normal refresh path.
-                    if (error.ErrorId == 13507)
+                    if (error.ErrorCode == 13507)
                     {
                         ServerHandler.QueuePacketWithCallback(new MarketIndexPacket(), ReconnetItemCallback);
                     }
 
-                    if (error.ErrorId == 12009)
+                    if (error.ErrorCode == 12009)
                     {
                         // Нет места на точном месте
                         Dlg.ShowDialogWindowNGUI(DialogsType.no_free_space);
@@ -535,8 +535,8 @@ public class MarketBuyHandler : MonoBehaviour
 			valueItem.m_item = Item.CreateEmpty();
 			valueItem.m_item.TextureName = valueItem.m_item.Key = key;
 			valueItem.m_item.PlaceHolder = EPlaceHolder.ingredient;
-			valueItem.m_item.SecondaryHolder(ItemHolders.invalid);
-			valueItem.m_item.PrimaryHolder(ItemHolders.invalid);
+			valueItem.m_item.SecondaryHolder = ItemHolders.invalid;
+			valueItem.m_item.PrimaryHolder = ItemHolders.invalid;
 			valueItem.m_item.TitleIds = GetIconFastSlotsIndexByIndex(valueItem.m_item.Key);
 			valueItem.m_item.DescriptionId = GetItemIndexByIndex(valueItem.m_item.Key);
 			valueItems.Add(valueItem);
@@ -547,8 +547,8 @@ public class MarketBuyHandler : MonoBehaviour
 		valueItem1.m_item = Item.CreateEmpty();
 		valueItem1.m_item.TextureName=valueItem1.m_item.Key = key1;
 		valueItem1.m_item.PlaceHolder = EPlaceHolder.ingredient;
-		valueItem1.m_item.SecondaryHolder(ItemHolders.invalid);
-		valueItem1.m_item.PrimaryHolder(ItemHolders.invalid);
+		valueItem1.m_item.SecondaryHolder = ItemHolders.invalid;
+		valueItem1.m_item.PrimaryHolder = ItemHolders.invalid;
 		valueItem1.m_item.TitleIds = GetIconFastSlotsIndexByIndex(valueItem1.m_item.Key);
 		valueItem1.m_item.DescriptionId = GetItemIndexByIndex(valueItem1.m_item.Key);
 		valueItems.Add(valueItem1);

@@ -128,7 +128,7 @@ public class MarketHandler : MonoBehaviour
     private void InitHeroItems()
     {
         // init hero items
-        List<Item> craftItems = World.it.GetLocalPlayerWrapper().GetInventory().GetItemsByPlaceHolder(ItemLocation.hero, ItemHolders.bag, new List<EPlaceHolder> { EPlaceHolder.ingredient, EPlaceHolder.essence });
+        List<Item> craftItems = World.GetCharacter().GetInventory().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder> { EPlaceHolder.ingredient, EPlaceHolder.essence });
 
         List<ValueItem> hero = new List<ValueItem>();
         // Null entries are skipped, so the list can be shorter than craftItems.
@@ -165,28 +165,28 @@ public class MarketHandler : MonoBehaviour
     /// </summary>
     void SetInvSlots(Transform trans, ItemHolders fltr, HeroBagFiltr bagFiltr)
     {
-        int slotsNumber = World.it.GetLocalPlayerWrapper().SlotsNumber(fltr);
+        int slotsNumber = World.GetCharacter().SlotsNumber(fltr);
         bool tmpBool = trans.gameObject.active;
         if (!tmpBool) trans.gameObject.SetActiveRecursively(true);
 
         SlotHandler[] slots = trans.GetComponentsInChildren<SlotHandler>();
         // Free-slot count plus item count gives the index where the expanded slots end.
-        int nEndItem = World.it.GetLocalPlayerWrapper().GetInventory().CountFreeSlots(bagFiltr);
+        int nEndItem = World.GetCharacter().GetInventory().CountFreeSlots(bagFiltr);
 
         int nEndItem2 = 0;
         switch (bagFiltr)
         {
             case HeroBagFiltr.bag:
-                nEndItem2 = World.it.GetLocalPlayerWrapper().GetInventory().GetItemsByPlaceHolder(ItemLocation.hero, ItemHolders.bag, new List<EPlaceHolder> { EPlaceHolder.ingredient, EPlaceHolder.essence }).Count;
+                nEndItem2 = World.GetCharacter().GetInventory().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder> { EPlaceHolder.ingredient, EPlaceHolder.essence }).Count;
                 break;
             case HeroBagFiltr.magic:
-                nEndItem2 = World.it.GetLocalPlayerWrapper().GetInventory().GetItemsByPlaceHolder(ItemLocation.hero, ItemHolders.bag, new List<EPlaceHolder> { EPlaceHolder.discounts }).Count;
+                nEndItem2 = World.GetCharacter().GetInventory().GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder> { EPlaceHolder.discounts }).Count;
                 break;
             default:
                 break;
         }
 
-        UIBaseFont font = World.GetFontComponent();
+        UIFont font = World.GetFontComponent();
 
         for (var i = 0; i < slots.Length; i++)
         {

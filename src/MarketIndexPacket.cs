@@ -6,7 +6,7 @@ internal class MarketIndexPacket : Packet
 
 	internal MarketIndexPacket(string cat)
 	{
-		m_form.anx("cat", cat);
+		m_form.AddParam("cat", cat);
 	}
 
 	internal override bool IsOwner()

@@ -114,7 +114,7 @@ public class MarketItemTimer : MonoBehaviour
     void InitPBar()
     {
         int time = m_EndTimeStamp == 0 ? lockUntil : m_EndTimeStamp;
-        int targetValue = time - (int)World.GetUnixTime();
+        int targetValue = time - (int)World.GetServerTime();
         // The total length is in seconds; with the divider of 60 both bar values become whole
         // minutes. Example: 7200 seconds total with 1830 left gives 120 and 30.
         int alltargetValue = (m_EndTimeStamp == 0 ? lockUntil - m_StartTimeStamp : m_EndTimeStamp - m_StartTimeStamp);
@@ -142,7 +142,7 @@ public class MarketItemTimer : MonoBehaviour
     void ShowText(object sender = null, EventArgs e = null)
     {
         if (this == null) return;
-        DateTime curr = Utility.GetDateTimeFromUnixTime((uint)World.GetUnixTime());
+        DateTime curr = Utility.GetDateTimeFromUnixTime((uint)World.GetServerTime());
         TimeSpan diff = m_EndTime - curr;
 
         if (m_EndTime <= curr)

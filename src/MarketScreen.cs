@@ -35,9 +35,9 @@ class MarketScreen : ScreenBase
 
 	internal override void Init(object state)
 	{
-		if (World.GetHud() != null)
+		if (World.GetHudHandler() != null)
 		{
-			World.GetHud().SetMode(HudMode.back);
+			World.GetHudHandler().SetHudState(HudMode.back);
 		}
 		// The handler must exist on the created dialog before Init(state) runs, or restoring state
 		// fails.

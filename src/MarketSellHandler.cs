@@ -347,7 +347,7 @@ public class MarketSellHandler : MonoBehaviour {
 		}
 		
 		string l_averageSell =  PriceFormatter.FormattedDataMoneyStr(l_averageOut);
-		m_ItemSellAverage.text = Locale.GetText("market_average_cost_title").Replace("&item_name"," \n [feb7b5]\"" + it.item.TitleText() + "\"[-]") + " \n " + l_averageSell ;
+		m_ItemSellAverage.text = Locale.GetText("market_average_cost_title").Replace("&item_name"," \n [feb7b5]\"" + it.item.TitleText + "\"[-]") + " \n " + l_averageSell ;
 	}
 	
 	/// <summary>
@@ -375,7 +375,7 @@ public class MarketSellHandler : MonoBehaviour {
 		}
 	
 		string l_averageSell = PriceFormatter.FormattedDataMoneyStr(l_averageOut);
-		m_ItemSellAverage.text = Locale.GetText("market_average_cost_title").Replace("&item_name",  " \n [feb7b5]\"" + it.item.TitleText() + "\"[-]") + " \n " + l_averageSell ;
+		m_ItemSellAverage.text = Locale.GetText("market_average_cost_title").Replace("&item_name",  " \n [feb7b5]\"" + it.item.TitleText + "\"[-]") + " \n " + l_averageSell ;
 	}
 	
 	/// <summary>

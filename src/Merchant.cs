@@ -52,8 +52,8 @@ internal class Merchant
 		{
 			foreach (var item in v.Value)
 			{
-				item.SecondaryHolder(ItemHolders.merchant);
-				item.PrimaryHolder(ItemHolders.merchant);
+				item.SecondaryHolder = ItemHolders.merchant;
+				item.PrimaryHolder = ItemHolders.merchant;
 			}
 		}
 	}

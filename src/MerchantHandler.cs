@@ -100,7 +100,7 @@ public class MerchantHandler : BaseScreenHandler {
         if(!pause) {
             bool isChanged = false;
             foreach(ValueItem item in m_AppliedPotions) {
-                if(item.m_item.PrimaryHolder() == ItemHolders.none) {
+                if(item.m_item.PrimaryHolder == ItemHolders.none) {
                     isChanged = true;
                     int idMerchItem = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
                     int idItem = World.GetCharacter().GetInventory().FindFreeSlot(idMerchItem, item.m_item);
@@ -114,7 +114,7 @@ public class MerchantHandler : BaseScreenHandler {
                 // Only merchant-origin hero entries are kept, and the bag entries are re-added by
                 // the magic-potion refresh below.
                 for(int i = 0;i < m_HeroItems.Count;i++) {
-                    if(m_HeroItems[i].m_item.PrimaryHolder() == ItemHolders.merchant)
+                    if(m_HeroItems[i].m_item.PrimaryHolder == ItemHolders.merchant)
                         list1.Add(m_HeroItems[i]);
                 }
                 m_HeroItems = list1;
@@ -240,13 +240,13 @@ public class MerchantHandler : BaseScreenHandler {
                     return;
                 }
 
-                if(World.GetCharacter().GetEquipState(item) != EEquipState.can_equip) {
+                if(World.GetCharacter().GetEquipState(item) != EEquipState.possible) {
                     Dlg.ShowDialogWindowNGUI(16);
                     return;
                 }
 
                 if(Item.IsRing(item) && World.GetCharacter() != null && World.GetCharacter().GetLife() == World.GetCharacter().GetMaxLife()) {
-                    ItemInventory.ShowLifeFullDialog();
+                    ItemInventory.ShowFullHealthDialog();
                     return;
                 }
 
@@ -364,7 +364,7 @@ public class MerchantHandler : BaseScreenHandler {
                     return;
                 }
 
-                if(state == EEquipState.can_equip) {
+                if(state == EEquipState.possible) {
                     if(sdc.Inventory.HasEnoughResources(item) == false)
                         return;
 
@@ -408,7 +408,7 @@ public class MerchantHandler : BaseScreenHandler {
                                 return;
 
                             if(World.GetCharacter() != null && World.GetCharacter().GetLife() == World.GetCharacter().GetMaxLife()) {
-                                ItemInventory.ShowLifeFullDialog();
+                                ItemInventory.ShowFullHealthDialog();
                                 return;
                             }
 
@@ -1034,8 +1034,8 @@ public class MerchantHandler : BaseScreenHandler {
     /// first, because the cost branch below depends on PrimaryHolder.
     /// </summary>
     internal void PopMerch(ItemHandler it) {
-        it.item.PrimaryHolder(it.StartHolder);
-        it.item.SecondaryHolder(it.CurrHolder);
+        it.item.PrimaryHolder = it.StartHolder;
+        it.item.SecondaryHolder = it.CurrHolder;
 
         // Boosts and potions stay in m_MerchantItems because the merchant slot still offers them
         // after one is taken. Other items are dropped from the list.
@@ -1051,7 +1051,7 @@ public class MerchantHandler : BaseScreenHandler {
 
         // An item that started at the merchant is a purchase, so its buy Cost is charged. Any
         // other item is a sold hero item being taken back, so its SaleCost credit is undone.
-        if(it.item.PrimaryHolder() == ItemHolders.merchant) {
+        if(it.item.PrimaryHolder == ItemHolders.merchant) {
             buy_cost[0] -= it.item.Cost[0];
             buy_cost[1] -= it.item.Cost[1];
             World.GetCharacter().SetGold(World.GetCharacter().GetGold() - it.item.Cost[0]);
@@ -1068,10 +1068,10 @@ public class MerchantHandler : BaseScreenHandler {
 
     internal void PopHero(ItemHandler it) {
         if(World.UseDebugLog)
-            Debug.Log("-------------------   Hero PopHero  1 " + it.item.PrimaryHolder() + " " + it.item.SecondaryHolder() + " " + it.StartHolder + " " + it.CurrHolder);
+            Debug.Log("-------------------   Hero PopHero  1 " + it.item.PrimaryHolder + " " + it.item.SecondaryHolder + " " + it.StartHolder + " " + it.CurrHolder);
 
-        it.item.PrimaryHolder(it.StartHolder);
-        it.item.SecondaryHolder(it.CurrHolder);
+        it.item.PrimaryHolder = it.StartHolder;
+        it.item.SecondaryHolder = it.CurrHolder;
 
         if(m_HeroItems != null) {
             for(int i = m_HeroItems.Count - 1;i >= 0;i--) {
@@ -1092,26 +1092,26 @@ public class MerchantHandler : BaseScreenHandler {
     /// </summary>
     internal void AddMerch(ItemBundle fr) {
         ItemHandler it = fr.Handler;
-        it.item.PrimaryHolder(it.StartHolder);
-        it.item.SecondaryHolder(it.CurrHolder);
+        it.item.PrimaryHolder = it.StartHolder;
+        it.item.SecondaryHolder = it.CurrHolder;
 
         if(m_MerchantItems != null) {
             ValueItem vi = new ValueItem();
             vi.m_item = it.item;
             vi.m_CurrentHolder = ItemHolders.merchant;
-            vi.m_StartHolder = it.item.PrimaryHolder();
+            vi.m_StartHolder = it.item.PrimaryHolder;
             m_MerchantItems.Add(vi);
         }
 
         // Holder none is treated like hero here, meaning a bag item. Both are sold at SaleCost.
-        if(it.item.PrimaryHolder() == ItemHolders.none || it.item.PrimaryHolder() == ItemHolders.hero) {
+        if(it.item.PrimaryHolder == ItemHolders.none || it.item.PrimaryHolder == ItemHolders.hero) {
             buy_cost[0] += it.item.SaleCost[0];
             buy_cost[1] += it.item.SaleCost[1];
             World.GetCharacter().SetGold(World.GetCharacter().GetGold() + it.item.SaleCost[0]);
             World.GetCharacter().SetExperience(World.GetCharacter().GetExperience() + it.item.SaleCost[1]);
         }
 
-        if(it.item.PrimaryHolder() == ItemHolders.merchant) {
+        if(it.item.PrimaryHolder == ItemHolders.merchant) {
             buy_cost[0] += it.item.Cost[0];
             buy_cost[1] += it.item.Cost[1];
             World.GetCharacter().SetGold(World.GetCharacter().GetGold() + it.item.Cost[0]);
@@ -1129,8 +1129,8 @@ public class MerchantHandler : BaseScreenHandler {
         if(World.UseDebugLog)
             Debug.Log("------------------------ AddHero  aa  start=" + it.StartHolder + " curr=" + it.CurrHolder + " " + it.item.Key);
 
-        it.item.PrimaryHolder(it.StartHolder);
-        it.item.SecondaryHolder(it.CurrHolder);
+        it.item.PrimaryHolder = it.StartHolder;
+        it.item.SecondaryHolder = it.CurrHolder;
 
         if(m_HeroItems != null) {
             if(World.UseDebugLog)
@@ -1164,12 +1164,12 @@ public class MerchantHandler : BaseScreenHandler {
                 // An item with no primary or secondary holder has no bag slot yet, so it is put
                 // into the first free one. If the bag is full the method returns before
                 // RefreshHero.
-                if(vi.m_item.PrimaryHolder() == ItemHolders.none && vi.m_item.SecondaryHolder() == ItemHolders.none) {
+                if(vi.m_item.PrimaryHolder == ItemHolders.none && vi.m_item.SecondaryHolder == ItemHolders.none) {
                     int idMerchItem = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
                     int idItem = World.GetCharacter().GetInventory().FindFreeSlot(idMerchItem, vi.m_item);
                     if(idItem == -1)
                         return;
-                    World.GetCharacter().GetInventory().PutItem(vi.m_item, ItemLocation.bag, idItem);
+                    World.GetCharacter().GetInventory().PlaceItem(vi.m_item, ItemLocation.bag, idItem);
                 }
             }
         }
@@ -1177,18 +1177,18 @@ public class MerchantHandler : BaseScreenHandler {
     }
 
     internal void AddHeroPotions(ItemHandler it) {
-        it.item.PrimaryHolder(it.StartHolder);
-        it.item.SecondaryHolder(it.CurrHolder);
+        it.item.PrimaryHolder = it.StartHolder;
+        it.item.SecondaryHolder = it.CurrHolder;
 
         if(m_AppliedPotions != null) {
             ValueItem vi = new ValueItem();
             vi.m_item = it.item;
-            vi.m_CurrentHolder = it.item.SecondaryHolder();
-            vi.m_StartHolder = it.item.PrimaryHolder();
+            vi.m_CurrentHolder = it.item.SecondaryHolder;
+            vi.m_StartHolder = it.item.PrimaryHolder;
             m_AppliedPotions.Add(vi);
         }
 
-        if(it.item.SecondaryHolder() == ItemHolders.hero) {
+        if(it.item.SecondaryHolder == ItemHolders.hero) {
             ItemHandlerPair ei = new ItemHandlerPair();
             ei.m_takeOn = it;
             ei.m_takeOff = null;
@@ -1204,7 +1204,7 @@ public class MerchantHandler : BaseScreenHandler {
     /// </summary>
     internal void AddHeroMagicPotions(ItemHandler it) {
         if(m_UseMagicPotions.ContainsKey(it.item.Key)) {
-            ItemInventory.ShowPotionActiveDialog();
+            ItemInventory.ShowEffectActiveDialog();
             ItemBundle bundle = new ItemBundle();
             bundle.Callback = TransferKind.invalid;
             bundle.Handler = it;
@@ -1228,7 +1228,7 @@ public class MerchantHandler : BaseScreenHandler {
     /// </summary>
     internal void AddHeroBoosts(ItemHandler it) {
         if(World.GetCharacter().GetInventory().IsBoostActive(it.item.Key)) {
-            ItemInventory.ShowBoostActiveDialog();
+            ItemInventory.ShowEffectActiveDialog();
             ItemBundle bundle = new ItemBundle();
             bundle.Callback = TransferKind.invalid;
             bundle.Handler = it;
@@ -1278,7 +1278,7 @@ public class MerchantHandler : BaseScreenHandler {
                     SetLabelSumma();
                     break;
                 case EButton.Back:
-                    if(m_CurrentEntry.Item.SecondaryHolder() == ItemHolders.none && m_CurrentEntry.Item.PrimaryHolder() == ItemHolders.merchant) {
+                    if(m_CurrentEntry.Item.SecondaryHolder == ItemHolders.none && m_CurrentEntry.Item.PrimaryHolder == ItemHolders.merchant) {
                         if(World.UseDebugLog)
                             Debug.LogError("OnApplyBoostAfterConfirm ---- " + buy_cost[0] + " " + buy_cost[1]);
                         SetLabelSumma();
@@ -1389,7 +1389,7 @@ public class MerchantHandler : BaseScreenHandler {
         // skills.
         if(sender != null && sender is ServerErrorResponse) {
             ServerErrorResponse msg = (ServerErrorResponse)sender;
-            if(msg.errorCode == 12003) {
+            if(msg.ErrorCode == 12003) {
                 ItemInventory.ShowItemUnavailableDialog();
                 buy_cost[0] = 0;
                 buy_cost[1] = 0;
@@ -1397,12 +1397,12 @@ public class MerchantHandler : BaseScreenHandler {
                 return;
             }
 
-            if(msg.errorCode == 12015) {
-                ItemTitleInfo info = (ItemTitleInfo)msg.errorTag;
-                info.onBack = new EventHandler(OnBuyAndUseErrorClosed);
+            if(msg.ErrorCode == 12015) {
+                ItemTitleInfo info = (ItemTitleInfo)msg.Data;
+                info.Callback = new EventHandler(OnBuyAndUseErrorClosed);
                 if(m_CurrentEntry != null)
                     info.item = m_CurrentEntry.Item;
-                info.useMode = UseMode.buyanduse;
+                info.Mode = UseMode.buyanduse;
                 World.GetCharacter().AddItemsLoaded(new EventHandler(OnCharacterItemsLoaded));
                 ItemInventory.ShowNamedDialog(info);
                 return;
@@ -1434,8 +1434,8 @@ public class MerchantHandler : BaseScreenHandler {
         if(sender != null && sender is ItemEntry) {
             m_CurrentEntry = (ItemEntry)sender;
             if(bt == EButton.Ok) {
-                m_CurrentEntry.Handler.item.PrimaryHolder(m_CurrentEntry.Handler.StartHolder);
-                m_CurrentEntry.Handler.item.SecondaryHolder(m_CurrentEntry.Handler.CurrHolder);
+                m_CurrentEntry.Handler.item.PrimaryHolder = m_CurrentEntry.Handler.StartHolder;
+                m_CurrentEntry.Handler.item.SecondaryHolder = m_CurrentEntry.Handler.CurrHolder;
                 if(!m_CurrentEntry.IsUse) {
                     m_CurrentEntry.IsPending = true;
                     buy_cost[0] += m_CurrentEntry.Item.Cost[0];
@@ -1504,15 +1504,15 @@ public class MerchantHandler : BaseScreenHandler {
                 ServerErrorResponse msg = (ServerErrorResponse)sender;
 
                 if(World.UseDebugLog)
-                    Debug.LogError("ServerWrapError code " + msg.errorCode);
+                    Debug.LogError("ServerWrapError code " + msg.ErrorCode);
 
                 // On error 12003 the client state is restored by holder combination: a merchant
                 // item placed somewhere gets its cost refunded, a merchant item still at the
                 // merchant is re-added to the bag, and a special boost not yet held is put back
                 // into a free bag slot.
-                if(msg.errorCode == 12003) {
+                if(msg.ErrorCode == 12003) {
                     Item item = m_CurrentEntry.Item;
-                    if(item.SecondaryHolder() != ItemHolders.none && item.PrimaryHolder() == ItemHolders.merchant) {
+                    if(item.SecondaryHolder != ItemHolders.none && item.PrimaryHolder == ItemHolders.merchant) {
                         World.GetCharacter().SetGold(World.GetCharacter().GetGold() + item.Cost[0]);
                         World.GetCharacter().SetExperience(World.GetCharacter().GetExperience() + item.Cost[1]);
 
@@ -1520,11 +1520,11 @@ public class MerchantHandler : BaseScreenHandler {
                         buy_cost[1] += item.Cost[1];
                     }
 
-                    if(item.SecondaryHolder() == ItemHolders.merchant && item.PrimaryHolder() == ItemHolders.merchant) {
+                    if(item.SecondaryHolder == ItemHolders.merchant && item.PrimaryHolder == ItemHolders.merchant) {
                         World.Instance.Character.AddBagItem(item);
                     }
 
-                    if(item.SecondaryHolder() == ItemHolders.none && item.PrimaryHolder() == ItemHolders.merchant
+                    if(item.SecondaryHolder == ItemHolders.none && item.PrimaryHolder == ItemHolders.merchant
                         && item.Category == ECategory.special_boost && World.GetCharacter().GetInventory().ContainsItem(item) == false) {
                         int idMerchItem = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
                         int idItem = World.GetCharacter().GetInventory().FindFreeSlot(idMerchItem, item);
@@ -1537,10 +1537,10 @@ public class MerchantHandler : BaseScreenHandler {
                     InitHeroItems();
                 }
 
-                if(msg.errorCode == 12015) {
-                    ItemTitleInfo info = (ItemTitleInfo)msg.errorTag;
-                    info.useMode = UseMode.buyanduse;
-                    info.onBack = new EventHandler(OnErrorDialogClosed);
+                if(msg.ErrorCode == 12015) {
+                    ItemTitleInfo info = (ItemTitleInfo)msg.Data;
+                    info.Mode = UseMode.buyanduse;
+                    info.Callback = new EventHandler(OnErrorDialogClosed);
 
                     if(m_CurrentEntry != null) {
                         info.item = m_CurrentEntry.Item;
@@ -1571,7 +1571,7 @@ public class MerchantHandler : BaseScreenHandler {
     /// </summary>
     void OnErrorDialogClosed(object sender, EventArgs e) {
         if(m_ErrorInfo != null) {
-            if(m_ErrorInfo.useMode == UseMode.buyanduse) {
+            if(m_ErrorInfo.Mode == UseMode.buyanduse) {
                 buy_cost[0] = 0;
                 buy_cost[1] = 0;
                 SetLabelSumma();
@@ -1590,11 +1590,11 @@ public class MerchantHandler : BaseScreenHandler {
         if(sender != null) {
             if(sender is ServerErrorResponse) {
                 ServerErrorResponse msg = (ServerErrorResponse)sender;
-                if(msg.errorCode == 12015) {
-                    if(msg.errorTag != null) {
-                        ItemTitleInfo info = (ItemTitleInfo)msg.errorTag;
-                        info.useMode = UseMode.use;
-                        info.onBack = new EventHandler(OnErrorDialogClosed);
+                if(msg.ErrorCode == 12015) {
+                    if(msg.Data != null) {
+                        ItemTitleInfo info = (ItemTitleInfo)msg.Data;
+                        info.Mode = UseMode.use;
+                        info.Callback = new EventHandler(OnErrorDialogClosed);
                         if(m_CurrentEntry != null) {
                             info.item = m_CurrentEntry.Item;
                         }
@@ -1605,7 +1605,7 @@ public class MerchantHandler : BaseScreenHandler {
                     }
                 }
 
-                if(msg.errorCode == 12003) {
+                if(msg.ErrorCode == 12003) {
                     ItemInventory.ShowItemUnavailableDialog();
                     InitHeroItems();
                 }
@@ -1613,7 +1613,7 @@ public class MerchantHandler : BaseScreenHandler {
         } else {
             // A null sender means the use worked, so the item is consumed locally before the
             // server list arrives.
-            World.GetCharacter().GetInventory().ConsumeItem(m_CurrentEntry.Item);
+            World.GetCharacter().GetInventory().DetachItem(m_CurrentEntry.Item);
             m_SkillHandler.RestoreSkills();
             SetLabelSumma();
             World.GetCharacter().AddItemsLoaded(new EventHandler(OnItemsLoadedAfterUse));
@@ -1870,7 +1870,7 @@ public class MerchantHandler : BaseScreenHandler {
             if(m_HeroItems[i].m_StartHolder == ItemHolders.hero) {
                 ValueItem vi = m_HeroItems[i];
                 vi.m_CurrentHolder = ItemHolders.hero;
-                vi.m_item.SecondaryHolder(ItemHolders.hero);
+                vi.m_item.SecondaryHolder = ItemHolders.hero;
                 m_HeroItems[i] = vi;
                 // The equip index is PlaceHolder minus 1. The enum starts equip placeholders at 1,
                 // and UnEquipAll uses the same range.
@@ -1878,7 +1878,7 @@ public class MerchantHandler : BaseScreenHandler {
             } else if(m_HeroItems[i].m_StartHolder == ItemHolders.none) {
                 ValueItem vi = m_HeroItems[i];
                 vi.m_CurrentHolder = ItemHolders.bag;
-                vi.m_item.SecondaryHolder(ItemHolders.bag);
+                vi.m_item.SecondaryHolder = ItemHolders.bag;
                 m_HeroItems[i] = vi;
                 int idMerchItem = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
                 int idItem = World.GetCharacter().GetInventory().FindFreeSlot(idMerchItem, m_HeroItems[i].m_item);
@@ -1946,7 +1946,7 @@ public class MerchantHandler : BaseScreenHandler {
                 World.GetCharacter().SetGold(World.GetCharacter().GetGold() - m_MerchantItems[i].m_item.SaleCost[0]);
                 World.GetCharacter().SetExperience(World.GetCharacter().GetExperience() - m_MerchantItems[i].m_item.SaleCost[1]);
                 ValueItem vi = m_MerchantItems[i];
-                vi.m_item.SecondaryHolder(ItemHolders.bag);
+                vi.m_item.SecondaryHolder = ItemHolders.bag;
                 int idMerchItem = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
                 int idItem = World.GetCharacter().GetInventory().FindFreeSlot(idMerchItem, vi.m_item);
                 if(idItem != -1) {
@@ -2054,10 +2054,10 @@ public class MerchantHandler : BaseScreenHandler {
 
             // Same restore rules as OnBoostTransactionResult. The special-boost refund is skipped
             // for an entry already marked pending, so it is not counted twice.
-            if(msg.errorCode == 12003) {
+            if(msg.ErrorCode == 12003) {
                 if(m_CurrentEntry != null) {
                     Item item = m_CurrentEntry.Item;
-                    if(item.SecondaryHolder() != ItemHolders.none && item.PrimaryHolder() == ItemHolders.merchant) {
+                    if(item.SecondaryHolder != ItemHolders.none && item.PrimaryHolder == ItemHolders.merchant) {
                         World.GetCharacter().SetGold(World.GetCharacter().GetGold() + item.Cost[0]);
                         World.GetCharacter().SetExperience(World.GetCharacter().GetExperience() + item.Cost[1]);
 
@@ -2065,11 +2065,11 @@ public class MerchantHandler : BaseScreenHandler {
                         buy_cost[1] += item.Cost[1];
                     }
 
-                    if(item.SecondaryHolder() == ItemHolders.merchant && item.PrimaryHolder() == ItemHolders.merchant) {
+                    if(item.SecondaryHolder == ItemHolders.merchant && item.PrimaryHolder == ItemHolders.merchant) {
                         World.Instance.Character.AddBagItem(item);
                     }
 
-                    if(item.SecondaryHolder() == ItemHolders.none && item.PrimaryHolder() == ItemHolders.merchant && item.Category == ECategory.special_boost && World.GetCharacter().GetInventory().ContainsItem(item) == false && !m_CurrentEntry.IsPending) {
+                    if(item.SecondaryHolder == ItemHolders.none && item.PrimaryHolder == ItemHolders.merchant && item.Category == ECategory.special_boost && World.GetCharacter().GetInventory().ContainsItem(item) == false && !m_CurrentEntry.IsPending) {
                         buy_cost[0] += item.Cost[0];
                         buy_cost[1] += item.Cost[1];
                     }
@@ -2083,10 +2083,10 @@ public class MerchantHandler : BaseScreenHandler {
 
             // Stored in m_ErrorInfo so that OnErrorDialogClosed can clear the total when the
             // dialog closes.
-            if(msg.errorCode == 12015) {
-                m_ErrorInfo = (ItemTitleInfo)msg.errorTag;
-                m_ErrorInfo.useMode = UseMode.buyanduse;
-                m_ErrorInfo.onBack = new EventHandler(OnErrorDialogClosed);
+            if(msg.ErrorCode == 12015) {
+                m_ErrorInfo = (ItemTitleInfo)msg.Data;
+                m_ErrorInfo.Mode = UseMode.buyanduse;
+                m_ErrorInfo.Callback = new EventHandler(OnErrorDialogClosed);
 
                 if(m_CurrentEntry != null) {
                     m_ErrorInfo.item = m_CurrentEntry.Item;
@@ -2095,7 +2095,7 @@ public class MerchantHandler : BaseScreenHandler {
                 ItemInventory.ShowNamedDialog(m_ErrorInfo);
             }
 
-            if(msg.errorCode == 12009) {
+            if(msg.ErrorCode == 12009) {
                 Dlg.ShowDialogWindowNGUI(48);
             }
         }
@@ -2193,7 +2193,7 @@ public class MerchantHandler : BaseScreenHandler {
     /// </summary>
     void ShowNewItemsOffer() {
         Transaction.IsTransaction = false;
-        World.Instance.m_SpinnerHandler.ShowSpinner("TRANSACTION", false);
+        World.Instance.m_SpinnerHandler.SetState("TRANSACTION", false);
         NewItemsPrice cp = (NewItemsPrice)PriceRegistry.GetPrice(ConfigKey.shop_new_items_price);
         string cost = PriceFormatter.FormatCostValue(cp.cost_new_items);
         Dictionary<string, string> locParams = new Dictionary<string, string>();
@@ -2254,7 +2254,7 @@ public class MerchantHandler : BaseScreenHandler {
         int idMerchItem = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
         int idItem = World.GetCharacter().GetInventory().FindFreeSlot(idMerchItem, st.Item);
         if(idItem != -1) {
-            World.GetCharacter().GetInventory().PutItem(st.Item, ItemLocation.bag, idItem);
+            World.GetCharacter().GetInventory().PlaceItem(st.Item, ItemLocation.bag, idItem);
             InitHeroItems();
         }
     }
@@ -2355,8 +2355,8 @@ public class MerchantHandler : BaseScreenHandler {
 
             ValueItem v_item = new ValueItem();
             v_item.m_item = item;
-            v_item.m_CurrentHolder = item.SecondaryHolder();
-            v_item.m_StartHolder = item.PrimaryHolder();
+            v_item.m_CurrentHolder = item.SecondaryHolder;
+            v_item.m_StartHolder = item.PrimaryHolder;
 
             switch(item.PlaceHolder) {
                 case EPlaceHolder.amulet:
@@ -2426,8 +2426,8 @@ public class MerchantHandler : BaseScreenHandler {
 
                 ValueItem v_item = new ValueItem();
                 v_item.m_item = items[i];
-                v_item.m_CurrentHolder = items[i].SecondaryHolder();
-                v_item.m_StartHolder = items[i].PrimaryHolder();
+                v_item.m_CurrentHolder = items[i].SecondaryHolder;
+                v_item.m_StartHolder = items[i].PrimaryHolder;
                 m_MerchantItems.Add(v_item);
                 vl_l.Add(v_item);
             }
@@ -2449,7 +2449,7 @@ public class MerchantHandler : BaseScreenHandler {
         if(this == null)
             return;
 
-        UIBaseFont fnt = World.GetFontComponent();
+        UIFont fnt = World.GetFontComponent();
 
         int idMerchItem = m_CharInfo.GetBagCapacity(fltr);
 
@@ -2551,8 +2551,8 @@ public class MerchantHandler : BaseScreenHandler {
 
             ValueItem ei = new ValueItem();
             ei.m_item = it;
-            ei.m_CurrentHolder = it.SecondaryHolder();
-            ei.m_StartHolder = it.PrimaryHolder();
+            ei.m_CurrentHolder = it.SecondaryHolder;
+            ei.m_StartHolder = it.PrimaryHolder;
 
             m_HeroItems.Add(ei);
 
@@ -2634,14 +2634,14 @@ public class MerchantHandler : BaseScreenHandler {
 
         Transaction.IsTransaction = false;
         if(World.Instance != null && World.Instance.m_SpinnerHandler != null)
-            World.Instance.m_SpinnerHandler.ShowSpinner("TRANSACTION", false);
+            World.Instance.m_SpinnerHandler.SetState("TRANSACTION", false);
 
         World.RemoveBattleEndedListener(new ConditionCheck(CanLeaveScreen));
 
         if(visualLayerAndMapMediator != null && Camera.mainCamera != null) {
             Camera.mainCamera.SendMessage("ResetCamera2D");
             visualLayerAndMapMediator.Delete();
-            SpriteAnimationUtility.DeactivateSprite();
+            SpriteAnimationUtility.ClearCache();
         }
 
         Merchant.RemoveListener(new EventHandler(OnMerchantItemsLoaded));

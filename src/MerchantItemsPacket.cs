@@ -10,7 +10,7 @@ internal class MerchantItemsPacket : Packet
 	/// </summary>
 	internal MerchantItemsPacket(string cat)
 	{
-		base.m_form.anx("cat", cat);
+		base.m_form.AddParam("cat", cat);
 	}
 
 	internal override bool IsSendSpinner()

@@ -67,21 +67,21 @@ internal class MerchantScreen : ScreenBase
 
 	internal override void Init(object state)
 	{
-		if (World.fxa() != null)
+		if (World.GetHudHandler() != null)
 		{
 			if (this.m_Char.InTutorial)
 			{
-				World.fxa().dua(HudMode.tutor);
+				World.GetHudHandler().SetHudState(HudMode.tutor);
 			}
 			else
 			{
-				World.fxa().dua(HudMode.back);
+				World.GetHudHandler().SetHudState(HudMode.back);
 			}
 		}
 		// Registered before the GUI loads, so a tab-switch call can be named by string. It is
 		// ignored until the handler exists.
 		this.m_CallFuncs.Add("OnSwitchTabSkills", new EventHandler(OnSwitchTabSkills));
-		this.m_ScreenGameObject = World.fxa("GUIInterface/GUIMerchant", ScreenOptions.afm(), false);
+		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIMerchant", ScreenOptions.afm(), false);
 		this.merchantHandler = this.m_ScreenGameObject.GetComponent<MerchantHandler>();
 		this.merchantHandler.Init();
 	}

@@ -38,12 +38,18 @@ internal partial class MineScreen : ScreenBase
 	internal override void Init(object state)
 	{
 		// The HUD may not exist yet, so it is only switched to back mode when present.
-		if (World.fxa() != null)
+		if (World.GetHudHandler() != null)
 		{
-			World.fxa().dua(HudMode.back);
+			World.GetHudHandler().SetHudState(HudMode.back);
 		}
 		this.akt();
-		World.Instance.m_SpinnerHandler.fdt(this.ScreenID.ToString(), false);
+		World.Instance.m_SpinnerHandler.SetState(this.ScreenID.ToString(), false);
+	}
+	
+	private void akt()
+	{
+		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIMine", ScreenOptions.GetDefault(), false);
+		this.SHROOM_MiningHandler = this.m_ScreenGameObject.GetComponent<MiningHandler>();
 	}
 	
 	internal override void Draw()
@@ -64,7 +70,7 @@ internal partial class MineScreen : ScreenBase
 	/// </summary>
 	protected override void OnDestroy()
 	{
-		SpriteAnimationUtility.ffc();
+		SpriteAnimationUtility.ClearCache();
 		Object.Destroy(this.m_ScreenGameObject);
 	}
 }

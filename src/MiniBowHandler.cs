@@ -8,7 +8,7 @@ public class MiniBowHandler : MonoBehaviour
 
 	public CharBody[] Skeletone;
 
-	public UIBaseAtlas charAtlas;
+	public UIAtlas charAtlas;
 
 	public bool updateAtlasNow;
 
@@ -87,7 +87,7 @@ public class MiniBowHandler : MonoBehaviour
 	{
 		// The touch start is recorded on both press and release. Dragging is allowed only while
 		// pressed.
-		this.tmpPoint = UIBaseCamera.currentTouch.pos;
+		this.tmpPoint = UICamera.currentTouch.pos;
 		if (World.UseDebugLog)
 		{
 			Debug.LogWarning("OnMouseDown");

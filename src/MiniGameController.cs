@@ -6,7 +6,7 @@ public class MiniGameController : MonoBehaviour
 {
 	private UITable table;
 
-	public UIBaseAtlas atlas;
+	public UIAtlas atlas;
 
 	private List<string> iconNamesList;
 

@@ -7,7 +7,7 @@ class MiniGamePacket : Packet
         : base()
     {
         // The moves string is sent as given.
-        m_form.Add("moves", result);
+        m_form.AddParam("moves", result);
     }
 
     internal override string GetAddUrl()

@@ -6,7 +6,7 @@ internal class MinigameResultPacket : Packet
 {
 	internal MinigameResultPacket(string result)
 	{
-		base.m_form.anx("moves", result);
+		base.m_form.AddParam("moves", result);
 	}
 
 	internal override string GetAddUrl()

@@ -7,7 +7,7 @@ class NewsAction : Action
     {
         NewsData news = new NewsData(ht_table);
         // The news coroutine starts whether or not there is a callback.
-        World.Instance.StartCoroutineByName("NewsEx", news);
+        World.Instance.StartCoroutineByName("WaitForNews", news);
 
         // A static handler has a null Target, so it is skipped.
         if (e != null && e.Target != null)

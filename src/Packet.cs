@@ -63,7 +63,7 @@ abstract class Packet
 	
 	internal string GetDbgInf()
 	{
-		return m_form.GetDebugInfo();
+		return m_form.BuildQuery();
 	}
 	
 	/// <summary>

@@ -12,7 +12,7 @@ public class PopUpBoostHandler : MonoBehaviour
     
     private void OnClick()
     {
-        World.GetSMDialogRoot().BroadcastMessage("DestroyBoostPopUp");
+        World.GetUiRootObject().BroadcastMessage("DestroyBoostPopUp");
         
         GameObject popup = new GameObject("popup");
         popup.transform.parent = transform;

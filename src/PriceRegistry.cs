@@ -42,6 +42,22 @@ internal class PriceRegistry
 		}
 	}
 
+	/// <summary>
+	/// The first-pay bonus is offered until the first purchase; afterwards its packs are dropped.
+	/// </summary>
+	internal static void ClearBonusPacks()
+	{
+		PriceRegistry.prices.Remove(ConfigKey.money2_bonus_packs_first_pay);
+	}
+
+	/// <summary>
+	/// Asks the server for the prices again; the reply goes through PriceInitAction into Init.
+	/// </summary>
+	internal static void Refresh()
+	{
+		ServerHandler.QueuePacket(new PricesPacket());
+	}
+
 	static PriceRegistry()
 	{
 		PriceRegistry.prices = new Dictionary<ConfigKey, PriceBase>();

@@ -2,14 +2,14 @@ internal class PutForSalePacket : Packet
 {
 	internal PutForSalePacket(string id, int money1, int money2)
 	{
-		m_form.anx("id", id);
+		m_form.AddParam("id", id);
 		if (money1 > 0)
 		{
-			m_form.anx("money1", money1);
+			m_form.AddParam("money1", money1);
 		}
 		else if (money2 > 0)
 		{
-			m_form.anx("money2", money2);
+			m_form.AddParam("money2", money2);
 		}
 	}
 

@@ -6,8 +6,8 @@ internal class Puzzle15Packet : Packet
 	{
 		this.url = string.Empty;
 		// The casts truncate toward zero, so a size of 4.9 is sent as 4.
-		base.m_form.anx("x", (int)size.x);
-		base.m_form.anx("y", (int)size.y);
+		base.m_form.AddParam("x", (int)size.x);
+		base.m_form.AddParam("y", (int)size.y);
 		this.url = "gambling/puzzle15/";
 	}
 

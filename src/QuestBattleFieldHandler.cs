@@ -309,6 +309,6 @@ public class QuestBattleFieldHandler : BaseScreenHandler
 			hero.Delete();
 		}
 
-        SpriteAnimationUtility.ClearFriedaList();
+        SpriteAnimationUtility.ClearCache();
     }
 }

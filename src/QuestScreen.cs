@@ -72,6 +72,26 @@ internal partial class QuestScreen : ScreenBase
         }
     }
 
+    /// <summary>
+    /// The current quest has arrived; without one the player goes back.
+    /// </summary>
+    private void ajy(object sender, EventArgs e)
+    {
+        if (World.CurrentQuest != null)
+        {
+            this.ajz();
+        }
+        else
+        {
+            this.Back(null, null);
+        }
+    }
+
+    private void ajz()
+    {
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIQuest", ScreenOptions.GetDefault(), false);
+    }
+
     protected override bool IsContainsBackBtn()
     {
         return true;

@@ -4,7 +4,7 @@ class RecipeBuyPacket : Packet
         : base()
     {
         // The level is sent as the form field "level".
-        m_form.Add("level", lvl);
+        m_form.AddParam("level", lvl);
     }
 
     internal override string GetAddUrl()

@@ -64,7 +64,7 @@ public class RegisterOrLoginHandler : MonoBehaviour
 
         m_InputPass.label.text = mfGetDefaultPassText();
         m_InputPass.SetDefaultText(mfGetDefaultPassText());
-        m_InputMail.text = World.GetMyAccountName();
+        m_InputMail.text = World.GetUserMail();
     }
 
     internal string GetMail() { return m_InputMail.text; }
@@ -143,7 +143,7 @@ public class RegisterOrLoginHandler : MonoBehaviour
             return;
         if (mail.Trim() != string.Empty)
         {
-            string tmpAccount = World.GetLastAccountName();
+            string tmpAccount = World.GetSavedUserMail();
             if (tmpAccount == mail)
             {
                 m_Required.LocaleID = 1462;
@@ -196,7 +196,7 @@ public class RegisterOrLoginHandler : MonoBehaviour
             }
             else if (m_InputPass.text != mfGetDefaultPassText())
             {
-                if (!World.IsPasswordRight(m_InputPass.text))
+                if (!World.IsAlphanumericPassword(m_InputPass.text))
                 {
                     tmpStr = Locale.GetText(1266);
                     if (tmpStr != m_Pass.text)
@@ -221,7 +221,7 @@ public class RegisterOrLoginHandler : MonoBehaviour
 
         SetInteractable(false);
 
-        World.Instance.m_SpinnerHandler.MakeSpinner("REG_LOGIN_CLICK", true);
+        World.Instance.m_SpinnerHandler.SetState("REG_LOGIN_CLICK", true);
 
         string hashPass = World.ComputeMd5Hash(tmpPass);
         Packet reqPacket = new LoginPacket(emailLogin, hashPass);
@@ -281,7 +281,7 @@ public class RegisterOrLoginHandler : MonoBehaviour
             m_Pass.text = Locale.GetText(1205);
             isError = true;
         }
-        else if (!World.IsPasswordRight(m_InputPass.text))
+        else if (!World.IsAlphanumericPassword(m_InputPass.text))
         {
             isError = true;
             m_Pass.text = Locale.GetText(1266);
@@ -292,7 +292,7 @@ public class RegisterOrLoginHandler : MonoBehaviour
 
         SetInteractable(false);
 
-        World.Instance.m_SpinnerHandler.MakeSpinner("REG_LOGIN_CLICK", true);
+        World.Instance.m_SpinnerHandler.SetState("REG_LOGIN_CLICK", true);
 
         string email = string.Empty;
         string pass = string.Empty;
@@ -366,7 +366,7 @@ public class RegisterOrLoginHandler : MonoBehaviour
     {
         if ((Object)this == null)
             return;
-        World.Instance.m_SpinnerHandler.MakeSpinner("REG_LOGIN_CLICK", false);
+        World.Instance.m_SpinnerHandler.SetState("REG_LOGIN_CLICK", false);
         if (sender == null)
         {
             string email = m_InputMail.text;
@@ -374,7 +374,7 @@ public class RegisterOrLoginHandler : MonoBehaviour
             World.SaveUserMail(email);
             World.SaveHashedPassword(pass);
 
-            email = World.GetMyAccountName();
+            email = World.GetUserMail();
             pass = World.GetSavedPassword();
             Packet reqPacket = new LoginPacket(email, pass);
             ServerHandler.QueuePacketWithCallback(reqPacket, OnInitDone);
@@ -385,13 +385,13 @@ public class RegisterOrLoginHandler : MonoBehaviour
             if (sender is ServerErrorResponse)
             {
                 ServerErrorResponse err = (ServerErrorResponse)sender;
-                if (err.returnErrorID == 11013)
+                if (err.ErrorCode == 11013)
                     Dlg.ShowDialogWindowNGUI(new WrapWndParams() { IconName = "ib_notice", Message = Locale.GetText(728), Caption = Locale.GetText(1471),
                         sound = EDialogSound.ui_negative, WindowId = 1471 });
-                else if (err.returnErrorID == 11014)
+                else if (err.ErrorCode == 11014)
                     Dlg.ShowDialogWindowNGUI(new WrapWndParams() { IconName = "ib_notice", Message = Locale.GetText(728), Caption = Locale.GetText(1470),
                         sound = EDialogSound.ui_negative, WindowId = 1470 });
-                else if (err.returnErrorID == 11016)
+                else if (err.ErrorCode == 11016)
                     Dlg.ShowDialogWindowNGUI(new WrapWndParams() { IconName = "ib_notice", Message = Locale.GetText(728), Caption = Locale.GetText(1472),
                         sound = EDialogSound.ui_negative, WindowId = 1472 });                
             }

@@ -25,11 +25,11 @@ internal class RegisterPlayerPacket : Packet
 			this.m_form.AddParam("mouth", 0);
 			// Race is sent as its integer value.
 			this.m_form.AddParam("race", ((int)race).ToString());
-			// An empty referrer falls back to the connection's aqo value; ref is left out when
+			// An empty referrer falls back to the connection's Flag value; ref is left out when
 			// both are empty.
-			if (StartupScreen.Connection.aqo != string.Empty && referrer == string.Empty)
+			if (StartupScreen.Connection.Flag != string.Empty && referrer == string.Empty)
 			{
-				referrer = StartupScreen.Connection.aqo;
+				referrer = StartupScreen.Connection.Flag;
 			}
 			if (referrer != string.Empty)
 			{

@@ -8,10 +8,10 @@ class ReinitPacket : Packet
 		{
 			Debug.Log("-------------------------------------------------------------------------------------------------------");
 		}
-		this.m_form.AddField("device_ID", ServerHandler.GetDeviceId());
+		this.m_form.AddParam("device_ID", ServerHandler.GetDeviceId());
 		if (!string.IsNullOrEmpty(ServerHandler.backupHost))
 		{
-			this.m_form.AddField("hs", ServerHandler.backupHost);
+			this.m_form.AddParam("hs", ServerHandler.backupHost);
 		}
 	}
 

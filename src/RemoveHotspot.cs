@@ -18,7 +18,7 @@ public class RemoveHotspot : MonoBehaviour
         if (restTime < 0)
         {
             restTime = restTimeReset;
-            if (World.Instance.TimerServiceInstance.GetTime(ETimer.dragon_timer) < 5)
+            if (World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.dragon_timer) < 5)
             {
                 GameObject.Destroy(gameObject);
             }

@@ -2,7 +2,7 @@ internal class ResetPasswordPacket : Packet
 {
 	internal ResetPasswordPacket(string mail)
 	{
-		m_form.anx("mail", mail);
+		m_form.AddParam("mail", mail);
 	}
 
 	internal override string GetAddUrl()

@@ -5,7 +5,7 @@ internal class ResumeGuardingPacket : Packet
 	/// </summary>
 	internal ResumeGuardingPacket(int hours)
 	{
-		base.m_form.anx("hours", hours);
+		base.m_form.AddParam("hours", hours);
 	}
 
 	internal override string GetAddUrl()

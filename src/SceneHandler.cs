@@ -187,7 +187,11 @@ public class SceneHandler : BaseScreenHandler
 		// shown closes it.
 		World.AddBattleEndedListener(CheckRAWindow);
 		m_RaID = new BuildingScreen(WHID, OnBack, wba.buttonIndex, CheckRAWindow);
-		World.GetCurrentSimpleDelegate().InvokeDisable(true);
+		// The arrows are hidden while the window is open; OnBack and Close show them again.
+		if (m_ArrowsHandler != null)
+		{
+			m_ArrowsHandler.gameObject.SetActiveRecursively(false);
+		}
 	}
 
 	private void OnBack(object sender, EventArgs e)

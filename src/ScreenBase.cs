@@ -533,7 +533,7 @@ abstract class ScreenBase
         ScreenBase currScreen = World.GetCurrentScreenBase();
         // Stops the current screen's spinner before the new screen is created.
         if (currScreen != null)
-            World.Instance.m_SpinnerHandler.Stop(currScreen.ScreenID.ToString(), false);
+            World.Instance.m_SpinnerHandler.SetState(currScreen.ScreenID.ToString(), false);
         
 		switch (id)
 		{

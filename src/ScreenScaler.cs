@@ -26,6 +26,19 @@ internal partial class ScreenScaler
 		return EScreenTypes.screen800x480;
 	}
 
+	/// <summary>
+	/// The window the game is laid out for, the design size.
+	/// </summary>
+	internal static float DefaultWindowWidth()
+	{
+		return DesignWidth;
+	}
+
+	internal static float DefaultWindowHeight()
+	{
+		return DesignHeight;
+	}
+
 	internal static Vector2 GetDesignResolution()
 	{
 		return new Vector2(800f / DefaultWindowWidth(), 480f / DefaultWindowHeight());

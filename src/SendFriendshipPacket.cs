@@ -4,11 +4,11 @@ internal class SendFriendshipPacket : Packet
 	{
 		if (id == -1)
 		{
-			m_form.anx("to_name", name);
+			m_form.AddParam("to_name", name);
 		}
 		else
 		{
-			m_form.anx("to", id);
+			m_form.AddParam("to", id);
 		}
 	}
 
@@ -16,11 +16,11 @@ internal class SendFriendshipPacket : Packet
 	{
 		if (id == "-1")
 		{
-			m_form.anx("to_name", name);
+			m_form.AddParam("to_name", name);
 		}
 		else
 		{
-			m_form.anx("to", id);
+			m_form.AddParam("to", id);
 		}
 	}
 

@@ -2,7 +2,7 @@ internal class SendGuildRequestPacket : Packet
 {
 	internal SendGuildRequestPacket(int guild_id)
 	{
-		m_form.anx("guild_id", guild_id);
+		m_form.AddParam("guild_id", guild_id);
 	}
 
 	internal override string GetAddUrl()

@@ -655,39 +655,39 @@ class ServerHandler : MonoBehaviour
 					if (value is bool)
 					{
 						World.SetDragonIntroTimer(0);
-						World.GetUserData().dragon_status.Damage = 0;
-						World.GetAlertIconHandler().ShowNotificationFromSocket(ENotificationType.dragon);
+						World.GetCharacter().dragon_status.Damage = 0;
+						World.GetHudHandler().AddNotification(ENotificationType.dragon);
 					}
 					else if (value is int)
 					{
 						int send_time = (int)i.Value;
 						// The dragon is only scheduled when it arrives more than 120 s from now;
 						// closer times depend on whether damage is already dealt.
-						if (send_time - World.GetCurrentServerTime() > 120.0)
+						if (send_time - World.GetServerTime() > 120.0)
 						{
 							World.SetDragonIntroTimer(send_time);
 							
 							if (World.GetCurrentScreen() != EScreenID.game_dragon)
-								World.GetAlertIconHandler().CleanGroup(ENotificationType.dragon);
+								World.GetHudHandler().RemoveNotification(ENotificationType.dragon);
 							else
-								World.GetAlertIconHandler().ShowNotificationFromSocket(ENotificationType.dragon);
+								World.GetHudHandler().AddNotification(ENotificationType.dragon);
 						}
 						else
 						{
-							if (World.GetUserData().dragon_status.Damage > 0)
+							if (World.GetCharacter().dragon_status.Damage > 0)
 							{
 								World.SetDragonIntroTimer(send_time);
 								if (World.GetCurrentScreen() != EScreenID.game_dragon)
-									World.GetAlertIconHandler().CleanGroup(ENotificationType.dragon);
+									World.GetHudHandler().RemoveNotification(ENotificationType.dragon);
 								else
-									World.GetAlertIconHandler().ShowNotificationFromSocket(ENotificationType.dragon);
+									World.GetHudHandler().AddNotification(ENotificationType.dragon);
 								
 							}
 							else
 							{
-								World.GetAlertIconHandler().ShowNotificationFromSocket(ENotificationType.dragon);
+								World.GetHudHandler().AddNotification(ENotificationType.dragon);
 								World.SetDragonIntroTimer(0);
-								World.GetUserData().dragon_status.Damage = 0;
+								World.GetCharacter().dragon_status.Damage = 0;
 							}
 						}
 					}
@@ -843,14 +843,14 @@ class ServerHandler : MonoBehaviour
 
 	private void StopSpinnerAndBlocker()
 	{
-		World.Instance.m_SpinnerHandler.FadingSpinnerCur("packet", false);
+		World.Instance.m_SpinnerHandler.SetState("packet", false);
 		World.RemoveLoadedAssetKey("ServerHandler");
 	}
 
 	private void SpinnerStart()
 	{
 		SpinnerStopForce();
-		World.Instance.m_SpinnerHandler.FadingSpinnerCur("packet", true);
+		World.Instance.m_SpinnerHandler.SetState("packet", true);
 	}
 
 	/// <summary>

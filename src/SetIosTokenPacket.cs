@@ -5,7 +5,7 @@ internal class SetIosTokenPacket : Packet
 	internal SetIosTokenPacket(string token)
 	{
 		// Registers the device's iOS push token with the player account.
-		base.m_form.anx("token", token);
+		base.m_form.AddParam("token", token);
 	}
 
 	internal override string GetAddUrl()

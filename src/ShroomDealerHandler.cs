@@ -144,11 +144,11 @@ using Object = UnityEngine.Object;
             int oneDollarToShrooms=((RateForOneDollar)PriceRegistry.GetPrice(ConfigKey.rate_for_one_dollar)).rate;
             // Only the mgates and ok channels convert dollars into a local price; the conversion
             // is applied at display and purchase time.
-            if(StartupScreen.Connection.Channel==ShareChannel.mgates)
+            if(StartupScreen.Connection.Data==ShareChannel.mgates)
             {
                 rateDollarToArm=((DealerDollarToArm)PriceRegistry.GetPrice(ConfigKey.dealer_dollar_to_arm)).rate;
             }
-            if(StartupScreen.Connection.Channel==ShareChannel.ok)
+            if(StartupScreen.Connection.Data==ShareChannel.ok)
             {
                 rateDollarToArm=((DealerDollarToOk)PriceRegistry.GetPrice(ConfigKey.dealer_dollar_to_ok)).rate;
             }
@@ -317,13 +317,13 @@ using Object = UnityEngine.Object;
             string res=Locale.GetText(740).Replace("&val_usd",arms).Replace("&val_shroo",cost);
             // On these channels the displayed price is dollars times the channel rate; for
             // example, 10 at rate 30 shows 300.
-            if(StartupScreen.Connection.Channel==ShareChannel.mgates)
+            if(StartupScreen.Connection.Data==ShareChannel.mgates)
             {
                 var usd=arrayArms[shroomsSlider.currentStep]*rateDollarToArm;
                 
                 res=Locale.GetText(1756).Replace("&val_usd",usd.ToString()).Replace("&val_shroo",cost);
             }
-            if(StartupScreen.Connection.Channel==ShareChannel.ok)
+            if(StartupScreen.Connection.Data==ShareChannel.ok)
             {
                 var usd=arrayArms[shroomsSlider.currentStep]*rateDollarToArm;
                 
@@ -429,18 +429,18 @@ using Object = UnityEngine.Object;
         }
         void OnBuyClick()
         {
-            if (StartupScreen.Connection.Channel == ShareChannel.ok)
+            if (StartupScreen.Connection.Data == ShareChannel.ok)
             {
                 // Each channel's page expects a different argument list: ok gets the converted
                 // price, shrooms and bonus; web gets shrooms and bonus; mgates gets the dollar
                 // amount. Other channels send nothing.
                 Application.ExternalCall("buy", arrayArms [shroomsSlider.currentStep] * rateDollarToArm,arrayCost[shroomsSlider.currentStep],arrayBonus [shroomsSlider.currentStep]);
             }
-            if (StartupScreen.Connection.Channel == ShareChannel.web)
+            if (StartupScreen.Connection.Data == ShareChannel.web)
             {
                 Application.ExternalCall("buy", arrayCost [shroomsSlider.currentStep], arrayBonus [shroomsSlider.currentStep]);
             }
-            if (StartupScreen.Connection.Channel == ShareChannel.mgates)
+            if (StartupScreen.Connection.Data == ShareChannel.mgates)
             {
                 Application.ExternalCall("buy", arrayArms [shroomsSlider.currentStep]);
             }
@@ -581,7 +581,7 @@ using Object = UnityEngine.Object;
             if(sender.GetType()==typeof(ServerErrorResponse))
             {
                 var res=(ServerErrorResponse)sender;
-                switch (res.ret_status_code)
+                switch (res.ErrorCode)
                 {
                     case 11101:
                         Dlg.ShowDialogWindowNGUI (215);
@@ -728,12 +728,12 @@ using Object = UnityEngine.Object;
             {
                 Camera.mainCamera.SendMessage("ResetCamera2D");
             }
-            SpriteAnimationUtility.SimpleDispose();
+            SpriteAnimationUtility.ClearCache();
         }
 
         void UpdateArmsAccount()
         {
-            if(StartupScreen.Connection.Channel==ShareChannel.mgates)
+            if(StartupScreen.Connection.Data==ShareChannel.mgates)
             {
             Packet p = new MgatesBalancePacket ();
             ServerHandler.QueuePacketWithCallback(p, new EventHandler(OnReceiveArms));

@@ -277,7 +277,7 @@ public class SlotHandler : MonoBehaviour
             SlotHandler.itemUsedHandler(null, null);
         }
         bool flag = InventoryHandler.IsConsumable(this.itemHandler.item);
-        World.invHandler.BroadcastMessage("ShowItemDescription", this.itemHandler, SendMessageOptions.DontRequireReceiver);
+        World.GetUiRootObject().BroadcastMessage("ShowItemDescription", this.itemHandler, SendMessageOptions.DontRequireReceiver);
         // Consumables in clone slots leave a copy behind in the slot; returnToSlot is then false
         // so the dragged original is not sent back.
         if (flag && this.isClone)
@@ -416,8 +416,8 @@ public class SlotHandler : MonoBehaviour
             }
             this.IsSelected = true;
             SlotHandler.selectedSlot = this;
-            World.invHandler.BroadcastMessage("CheckSelected");
-            World.invHandler.BroadcastMessage("ShowItemDescription", this.itemHandler, SendMessageOptions.DontRequireReceiver);
+            World.GetUiRootObject().BroadcastMessage("CheckSelected");
+            World.GetUiRootObject().BroadcastMessage("ShowItemDescription", this.itemHandler, SendMessageOptions.DontRequireReceiver);
         }
         // Clicking an empty, unexpanded slot asks a parent to expand.
         if (this.itemHandler == null && !this.isExpanded)

@@ -9,7 +9,7 @@ internal partial class SlotMachineScreen : ScreenBase
 
 	internal override bool CanSetScreen()
 	{
-		if (World.fxa().bwy)
+		if (World.GetCharacter().InTutorial)
 		{
 			return true;
 		}
@@ -30,6 +30,19 @@ internal partial class SlotMachineScreen : ScreenBase
 		m_CallFuncs.Add("ResetWin", aqr);
 		World.SendHudState(HudMode.back);
 		m_ScreenGameObject = World.CreateDialog("GUIInterface/GUISlotMashine", ScreenOptions.afv(), false);
+	}
+
+	/// <summary>
+	/// The tutorial lights the winning combination of the view, and ResetWin puts it out.
+	/// </summary>
+	private void aqs(object sender, EventArgs e)
+	{
+		this.SendMessage("InitWin");
+	}
+
+	private void aqr(object sender, EventArgs e)
+	{
+		this.SendMessage("ResetWin");
 	}
 
 	protected override void Back(object sender, EventArgs e)

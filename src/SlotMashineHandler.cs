@@ -13,9 +13,9 @@ public class SlotMashineHandler : BaseScreenHandler
 	public SlotBarabanHandler spin2;
 	public SlotBarabanHandler spin3;
 	
-	public UICheckbox2Texture stopBtn1;
-	public UICheckbox2Texture stopBtn2;
-	public UICheckbox2Texture stopBtn3;
+	public UICheckBoxTwoUITextures stopBtn1;
+	public UICheckBoxTwoUITextures stopBtn2;
+	public UICheckBoxTwoUITextures stopBtn3;
 
 	public UISlider moneySlider;
 	public UIButton moneyPrevBtn;
@@ -30,9 +30,9 @@ public class SlotMashineHandler : BaseScreenHandler
 	public UILabel  labelTokens;
 	public UILabel  labelBet;
 	
-	public UICheckbox2Texture spinBtn;
+	public UICheckBoxTwoUITextures spinBtn;
 
-	public UICheckbox2Texture spinBtnAuto;
+	public UICheckBoxTwoUITextures spinBtnAuto;
 	
 	public float autoModeTime 			= 0.5f;
 	public float autoModeTimeWin 		= 0.1f;
@@ -128,7 +128,7 @@ public class SlotMashineHandler : BaseScreenHandler
 		Locale_PhoenixFix = Locale.GetText(1273);
 
         World.ToggleTransition(false);
-        if (World.Progression.IsStepPassed("FIRST_PART_SLOTMACHINE") && World.Progression.HasFlag(TutorialFlag.TUTOR_CANCEL))
+        if (World.Progression.IsFlagClear("FIRST_PART_SLOTMACHINE") && !World.Progression.IsFlagClear(TutorialFlag.TUTOR_CANCEL))
         {
             if (!fCharInfo.InTutorial)
             {
@@ -1048,7 +1048,7 @@ public class SlotMashineHandler : BaseScreenHandler
 		currentWinCount *= 2;
 		ShowMessageWin();
 
-		if (World.Progression.IsStepPassed("GAMBLING") && World.Progression.HasFlag(TutorialFlag.TUTOR_CANCEL) && !World.Progression.IsStepPassed("GAMBLING_CLICK"))
+		if (World.Progression.IsFlagClear("GAMBLING") && !World.Progression.IsFlagClear(TutorialFlag.TUTOR_CANCEL) && !World.Progression.IsFlagClear("GAMBLING_CLICK"))
 		{
 			AutoMode = false;
 			World.CheckTutorialStep(50u);
@@ -1072,7 +1072,7 @@ public class SlotMashineHandler : BaseScreenHandler
 		RefreshBlockSlotPanel(true);
 		OnScrollSliderChange();
 
-		if (World.Progression.IsStepPassed("GAMBLING") && World.Progression.HasFlag(TutorialFlag.TUTOR_CANCEL) && !World.Progression.IsStepPassed("GAMBLING_CLICK"))
+		if (World.Progression.IsFlagClear("GAMBLING") && !World.Progression.IsFlagClear(TutorialFlag.TUTOR_CANCEL) && !World.Progression.IsFlagClear("GAMBLING_CLICK"))
 		{
 			AutoMode = false;
 			World.CheckTutorialStep(51u);
@@ -1137,18 +1137,18 @@ public class SlotMashineHandler : BaseScreenHandler
     void Slot4StarHandler(object sender, EventArgs e) 
     {
         ev_4star = null;  
-        if (World.Progression.IsStepPassed("SLOTMACHINE") && World.Progression.HasFlag(TutorialFlag.TUTOR_CANCEL))
+        if (World.Progression.IsFlagClear("SLOTMACHINE") && !World.Progression.IsFlagClear(TutorialFlag.TUTOR_CANCEL))
         {
-            if (!World.Progression.IsStepPassed("SLOTMACHINE_BEGIN"))
+            if (!World.Progression.IsFlagClear("SLOTMACHINE_BEGIN"))
             {
                 World.Progression.Reset(TutorialFlag.SLOT_MACHINE_BEGIN);
             }
             else
             {
-                World.Progression.ConfirmPoint(TutorialFlag.SLOT_MACHINE_BEGIN);
+                World.Progression.AddFlag(TutorialFlag.SLOT_MACHINE_BEGIN);
             }
 
-            if (!World.Progression.HasFlag(TutorialFlag.GAMBLING))
+            if (World.Progression.IsFlagClear(TutorialFlag.GAMBLING))
             { 
                 return;
             }

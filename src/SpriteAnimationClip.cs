@@ -26,7 +26,7 @@ public class SpriteAnimationClip : ScriptableObject
     public AnimationClickEvent _clickEvent = null;
     public bool isLoaded = false;
     public List<SpriteAnimationSegment> animationSegments = null;
-    public UIBaseAtlas atlas;
+    public UIAtlas atlas;
     public string atlasName;
     public bool isBlankClip = false;
     public SpriteAnimationScenario scenario = null;
@@ -72,7 +72,7 @@ public class SpriteAnimationClip : ScriptableObject
                         // "x_shadow".
                         spriteName = text + "_" + param.ToString().ToLower();
                     }
-                    UIBaseAtlas.Sprite sprite2 = this.atlas.GetSprite(spriteName);
+                    UIAtlas.Sprite sprite2 = this.atlas.GetSprite(spriteName);
                     if (sprite2 != null)
                     {
                         sprite.image = (Texture2D)this.atlas.texture;
@@ -344,7 +344,7 @@ public class SpriteAnimationClip : ScriptableObject
         // A callback that arrives once an atlas is already set is ignored.
         if (this.atlas == null && assign != null && assign is GameObject)
         {
-            this.atlas = ((GameObject)assign).GetComponent<UIBaseAtlas>();
+            this.atlas = ((GameObject)assign).GetComponent<UIAtlas>();
             if (this.atlas.texture == null || this.atlas.spriteMaterial == null)
             {
                 // With the check at three or below, an atlas missing its texture or material is

@@ -37,6 +37,18 @@ internal partial class StableScreen : ScreenBase
 		this.m_Interior = new DirectInvoker(new EventHandler(this.OnScreenGameObject), "PointStable", new EventHandler(this.ben));
 	}
 
+	/// <summary>
+	/// The stable is shown as its building window, with back on the HUD.
+	/// </summary>
+	private void ben(object sender, EventArgs e)
+	{
+		if (World.GetHudHandler() != null)
+		{
+			World.GetHudHandler().SetHudState(HudMode.back);
+		}
+		this.m_UpdateWnd = new BuildingScreen(this.ScreenID, new EventHandler(this.OnBackClick), -1, null);
+	}
+
 	internal override void CloseDlg(bool escape)
 	{
 		base.CloseDlg(escape);

@@ -30,7 +30,7 @@ class SuspiciousStrangerScreen : ScreenBase
 	internal override void Init(object state)
 	{
 		World.SendHudState(HudMode.back);
-		if (World.Instance.TimerServiceInstance.CheckTimer(ETimer.quest_timer))
+		if (World.Instance.TimerServiceInstance.IsTimerRunning(ETimer.quest_timer))
 		{
 			World.GoToScreenWithData(EScreenID.quest, new ScreenState());
 			return;

@@ -37,7 +37,7 @@ internal partial class SwipeTutorial : TBaseAction
 		UIDraggablePanel.LocationChanged += OnDraggablePanelLocationChanged;
 
         // Passes the step's z-order to every receiver. None is required.
-        World.GernInstance().BroadcastMessage("TutorialSet_ZOrderCollider", parametrs.zOrder,SendMessageOptions.DontRequireReceiver);
+        World.GetUiRootObject().BroadcastMessage("TutorialSet_ZOrderCollider", parametrs.zOrder,SendMessageOptions.DontRequireReceiver);
 		StartDone();
     }
 

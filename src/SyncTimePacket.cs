@@ -4,7 +4,7 @@ class SyncTimePacket : Packet
         : base()
     {
         // A placeholder field, so the form is never empty.
-        m_form.Add("empty", string.Empty);
+        m_form.AddParam("empty", string.Empty);
     }
 
     internal override string GetAddUrl()

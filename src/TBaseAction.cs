@@ -108,10 +108,10 @@ abstract class TBaseAction: UnityEngine.MonoBehaviour
     internal void Initialize(ElementTutorial et)
     {
 
-        World.Instance.m_SpinnerHandler.AddSpinner("Tutorial_init", true);
+        World.Instance.m_SpinnerHandler.SetState("Tutorial_init", true);
          m_et = et;
         ShowElements(false, et);
-        World.Instance.m_SpinnerHandler.AddSpinner("Tutorial_init", false);
+        World.Instance.m_SpinnerHandler.SetState("Tutorial_init", false);
         Init(et);
         World.RemoveLoadedAssetKey("InitTutor");
     }
@@ -156,9 +156,9 @@ abstract class TBaseAction: UnityEngine.MonoBehaviour
     private void Rollback(ElementTutorial et)
     {
 
-        World.Instance.m_SpinnerHandler.AddSpinner("Tutorial_roll", true);
+        World.Instance.m_SpinnerHandler.SetState("Tutorial_roll", true);
         ShowElements(true, et);
-        World.Instance.m_SpinnerHandler.AddSpinner("Tutorial_roll", false);
+        World.Instance.m_SpinnerHandler.SetState("Tutorial_roll", false);
     }
 
     /// <summary>

@@ -7,6 +7,6 @@ internal class TableForwardAction : Action
 	internal TableForwardAction(Dictionary<string, object> tbl, EventHandler ev)
 	{
 		// Hands the table to the resource store. ev is never called.
-		World.fxa().ResourceStore.bbr(tbl);
+		World.GetCharacter().ResourceStore.Update(tbl);
 	}
 }

@@ -93,7 +93,7 @@ public class TableManager
 		}
 		else
 		{
-			array = lo.ati(bld);
+			array = BuildingTables.GetLinesData(bld);
 		}
 		return array;
 	}

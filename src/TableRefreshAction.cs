@@ -7,6 +7,6 @@ internal class TableRefreshAction : Action
 	internal TableRefreshAction(Dictionary<string, object> tbl, EventHandler ev)
 	{
 		// Hands the table to the resource store. ev is never called.
-		World.fxa().ResourceStore.bbh(tbl);
+		World.GetCharacter().ResourceStore.Update(tbl);
 	}
 }

@@ -2,7 +2,7 @@ internal class TakeOffMarketPacket : Packet
 {
 	internal TakeOffMarketPacket(string uid)
 	{
-		m_form.anx("id", uid);
+		m_form.AddParam("id", uid);
 	}
 
 	internal override string GetAddUrl()

@@ -112,8 +112,8 @@ public class TasksHandler : BaseScreenHandler
 		{
 			m_AnimationsGUI.Delete();
 		}
-		// Resets the 2D camera and then calls ffc when the screen is torn down.
+		// Resets the 2D camera and then calls ClearCache when the screen is torn down.
 		Camera.mainCamera.SendMessage("ResetCamera2D");
-		SpriteAnimationUtility.ffc();
+		SpriteAnimationUtility.ClearCache();
 	}
 }

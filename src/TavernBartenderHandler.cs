@@ -142,7 +142,7 @@ public class TavernBartenderHandler : BaseScreenHandler
 	{
 		// At full energy a drink would have no effect, so a dialog is shown and the button stays
 		// enabled.
-		if (World.fxa().GetEnergy() == World.fxa().MaxEnergy)
+		if (World.GetCharacter().GetEnergy() == World.GetCharacter().MaxEnergy)
 		{
 			Dlg.ShowDialogWindowNGUI(162);
 			return;
@@ -150,12 +150,12 @@ public class TavernBartenderHandler : BaseScreenHandler
 		SetDrinkButtonEnabled(false);
 		if (World.UseDebugLog)
 		{
-			Debug.LogWarning(World.fxa().GetExperience() + "  " + Price + "  " + selected);
+			Debug.LogWarning(World.GetCharacter().GetExperience() + "  " + Price + "  " + selected);
 		}
 		// Premium currency is read through GetExperience and checked against the selected price
 		// before the order is sent. The button is re-enabled from the dialog handler or from
 		// OnDrink.
-		if (World.fxa().GetExperience() < Price)
+		if (World.GetCharacter().GetExperience() < Price)
 		{
 			Dlg.ShowDialogWindowNGUI(37, new ButtonResultHandler(ShowLackOfMoney));
 		}
@@ -249,12 +249,12 @@ public class TavernBartenderHandler : BaseScreenHandler
 
 	private void OnDestroy()
 	{
-		// Resets the 2D camera and then calls ffc when the screen is torn down.
+		// Resets the 2D camera and then calls ClearCache when the screen is torn down.
 		Camera.mainCamera.SendMessage("ResetCamera2D");
 		if (m_AnimationsGUI != null)
 		{
 			m_AnimationsGUI.Delete();
 		}
-		SpriteAnimationUtility.ffc();
+		SpriteAnimationUtility.ClearCache();
 	}
 }

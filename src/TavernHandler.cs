@@ -53,7 +53,7 @@ public class TavernHandler : BaseScreenHandler
 	{
 		// While the quest timer is running, both the bartender and the stranger send the player to
 		// the quest screen instead.
-		if (World.Instance.TimerServiceInstance.gll(ETimer.quest_timer) <= 0f)
+		if (World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.quest_timer) <= 0f)
 		{
 			World.GoToScreenWithData(EScreenID.bartender, new ScreenState());
 		}
@@ -66,7 +66,7 @@ public class TavernHandler : BaseScreenHandler
 
 	private void GoToStranger()
 	{
-		if (World.Instance.TimerServiceInstance.gll(ETimer.quest_timer) > 0f)
+		if (World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.quest_timer) > 0f)
 		{
 			World.GoToScreenWithData(EScreenID.quest, new ScreenState());
 		}
@@ -300,7 +300,7 @@ public class TavernHandler : BaseScreenHandler
 	}
 
 	/// <summary>
-	/// Deletes each GUI that was created before resetting the 2D camera and calling ffc.
+	/// Deletes each GUI that was created before resetting the 2D camera and calling ClearCache.
 	/// </summary>
 	private void OnDestroy()
 	{
@@ -321,6 +321,6 @@ public class TavernHandler : BaseScreenHandler
 			m_SlotMashineAnimationsGUI.Delete();
 		}
 		Camera.mainCamera.SendMessage("ResetCamera2D");
-		SpriteAnimationUtility.ffc();
+		SpriteAnimationUtility.ClearCache();
 	}
 }

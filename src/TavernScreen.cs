@@ -51,7 +51,7 @@ class TavernScreen : ScreenBase
 	{
 		World.SendHudState(HudMode.back);
 		// Advances the tutorial to step 27 only when the player is at the TAVERN stage.
-		if (World.Progression.IsAtStep("TAVERN"))
+		if (World.Progression.IsFlagClear("TAVERN"))
 		{
 			World.CheckTutorialStep(27u);
 		}

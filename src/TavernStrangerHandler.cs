@@ -34,7 +34,7 @@ public class TavernStrangerHandler : BaseScreenHandler
         // still-empty quest list.
         EnableButtons(false);
 
-        m_Character = World.GetCharacterInfo();
+        m_Character = World.GetCharacter();
 
         RequestQuests();
 
@@ -151,7 +151,7 @@ public class TavernStrangerHandler : BaseScreenHandler
         GUIQusetGameBase.ClearMiniGameStates();
 
         // check timer
-        if (!World.Instance.TimerServiceInstance.IsTimerExpired(ETimer.quest_timer, false))
+        if (!World.Instance.TimerServiceInstance.CheckTimerBlocking(ETimer.quest_timer, false))
         {
             return;
         }
@@ -183,7 +183,7 @@ public class TavernStrangerHandler : BaseScreenHandler
 
     private void StartQuest()
     {
-        if (World.Instance.TimerServiceInstance.IsTimerReady(ETimer.quest_timer))
+        if (!World.Instance.TimerServiceInstance.IsTimerRunning(ETimer.quest_timer))
         {
             QuestHandler.canPlayMiniGame = true;
             // The server is told the index into the list as received, so the local order must
@@ -210,12 +210,12 @@ public class TavernStrangerHandler : BaseScreenHandler
         World.CurrentQuest = quests[selectedQuestIndex];
         World.AssignScreenSimple(EScreenID.quest);
 
-        if (World.Instance.TimerServiceInstance.IsTimerReady(ETimer.quest_timer))
+        if (!World.Instance.TimerServiceInstance.IsTimerRunning(ETimer.quest_timer))
         {
             World.ToggleTransition(true);
             QuestHandler.canPlayMiniGame = true;
 
-            GameObject go = World.SimpleLoadPrefab("GUIInterface/MiniGames/GUIQuestGameSelector", ScreenOptions.GetUnderscreen(), false);
+            GameObject go = World.CreateDialog("GUIInterface/MiniGames/GUIQuestGameSelector", ScreenOptions.GetUnderscreen(), false);
             GUIQuestGameSelectorHandler gInfo = go.GetComponent<GUIQuestGameSelectorHandler>();
             gInfo.completionHandler = new EventHandler(StartQuestOnSelectGameClicked);
             gInfo.questInfo = quests[selectedQuestIndex];

@@ -7,7 +7,7 @@ class ThimblesStartPacket : Packet
         : base()
     {
         // The bet goes out as the form field money1. The value is not checked here.
-        m_form.Add("money1", bet);
+        m_form.AddParam("money1", bet);
     }
 
     /// <summary>

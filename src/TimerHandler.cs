@@ -43,7 +43,7 @@ public class TimerHandler : MonoBehaviour
         {
             case ETimer.boost:
                 {
-                    DateTime now = Utility.GetDateTimeFromUnixTime((uint)World.GetCurrentTime());
+                    DateTime now = Utility.GetDateTimeFromUnixTime((uint)World.GetServerTime());
                     TimeSpan delta = m_EndTime - now;
 
                     // Uses total hours, so a span over a day shows as, for example, 26:05:00.
@@ -69,9 +69,9 @@ public class TimerHandler : MonoBehaviour
                 {
                     // The label updates while IsTimerExpired returns true for this type; once it
                     // returns false, the timer is removed.
-                    if (World.Instance.TimerServiceInstance.IsTimerExpired(timerType))
+                    if (World.Instance.TimerServiceInstance.IsTimerRunning(timerType))
                     {
-                        label.text = World.Instance.TimerServiceInstance.TimerToString(timerType);
+                        label.text = World.Instance.TimerServiceInstance.GetRemainingTimeText(timerType);
                     }
                     else
                     {

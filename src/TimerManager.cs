@@ -193,7 +193,7 @@ internal class TimerManager
 	{
 		if (this.m_Timers.ContainsKey(tm))
 		{
-			return this.m_Timers[tm].bjb;
+			return this.m_Timers[tm].period;
 		}
 		return 0f;
 	}
@@ -205,8 +205,70 @@ internal class TimerManager
 	{
 		if (this.m_Timers.ContainsKey(tm))
 		{
-			return new TimeSpan(0, 0, Mathf.CeilToInt(this.m_Timers[tm].bjb)).ToString();
+			return new TimeSpan(0, 0, Mathf.CeilToInt(this.m_Timers[tm].period)).ToString();
 		}
 		return "00:00";
+	}
+
+	internal float GetMaxTime(ETimer tm)
+	{
+		if (this.m_Timers.ContainsKey(tm))
+		{
+			return this.m_Timers[tm].length;
+		}
+		return 0f;
+	}
+
+	/// <summary>
+	/// The time left of the running activity, with the precedence of CharacterInfo.GetTimerLabel:
+	/// the shrooms cave over the guard over the quest, then the dragon.
+	/// </summary>
+	internal string GetActiveTimerText()
+	{
+		ETimer[] order = new ETimer[] { ETimer.shrooms_cave_timer, ETimer.guard_timer, ETimer.quest_timer, ETimer.dragon_timer };
+		for (int i = 0; i < order.Length; i++)
+		{
+			if (this.IsTimerRunning(order[i]))
+			{
+				return this.FormatTime(this.GetRemainingTime(order[i]));
+			}
+		}
+		return this.FormatTime(0f);
+	}
+
+	/// <summary>
+	/// Called once a second from World's timer thread. An expired timer is removed and its packet
+	/// goes to World.ActionQueue, which World.Update sends on the main thread with the callback.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.Synchronized)]
+	internal void Tick()
+	{
+		List<ETimer> expired = new List<ETimer>();
+		foreach (KeyValuePair<ETimer, TimedRequest> item in this.m_Timers)
+		{
+			item.Value.period -= 1f;
+			if (item.Value.period <= 0f && !item.Value.isDone)
+			{
+				item.Value.isDone = true;
+				expired.Add(item.Key);
+			}
+		}
+		for (int i = 0; i < expired.Count; i++)
+		{
+			TimedRequest request = this.m_Timers[expired[i]];
+			this.m_Timers.Remove(expired[i]);
+			if (request.packet != null)
+			{
+				World.ActionQueue.Enqueue(request);
+			}
+			if (TimerManager.m_SetTimerCallBack != null)
+			{
+				TimerManager.m_SetTimerCallBack(expired[i]);
+			}
+		}
+		if (expired.Count > 0 && this.m_Timers.Count == 0)
+		{
+			World.SetTimerEnabled(false);
+		}
 	}
 }

@@ -72,14 +72,14 @@ public class TimersHandler : MonoBehaviour
         }
         // Ingredient and essence boost lists, plus the guard boost when present, are appended to
         // one list and shown in that order.
-        List<Item> Effects = World.GetCurrentPlayer().Inventory.GetItemsWithStats();
-        Effects.AddRange(World.GetCurrentPlayer().Inventory.GetIngridientBoostEssens());
-        Item PBoost = World.GetCurrentPlayer().Inventory.GetGuardBoost();
+        List<Item> Effects = World.GetCharacter().GetInventory().GetItemsWithStats();
+        Effects.AddRange(World.GetCharacter().GetInventory().GetIngridientBoostEssens());
+        Item PBoost = World.GetCharacter().GetInventory().GetGuardBoost();
         if (PBoost != null)
         {
             Effects.Add(PBoost);
         }
-        List<Item> Ingr = World.GetCurrentPlayer().Inventory.GetIngridientBoostItems();
+        List<Item> Ingr = World.GetCharacter().GetInventory().GetIngridientBoostItems();
         Effects.AddRange(Ingr.ToArray());
 
         foreach (Item it in Effects)
@@ -89,7 +89,7 @@ public class TimersHandler : MonoBehaviour
             {
                 // Seconds left until BlockEndTime; zero or less means the effect has ended, so no
                 // row is made.
-                int startTimeID = it.BlockEndTime - (int)World.get_realtime();
+                int startTimeID = it.BlockEndTime - (int)World.GetServerTime();
                 if (startTimeID <= 0)
                 {
                     continue;
@@ -108,7 +108,7 @@ public class TimersHandler : MonoBehaviour
                 th2.icon.spriteName = World.GetIngredientByKey(it.TextureName);
                 // An UnblockTime of 0 means unset; a set, still-future UnblockTime is counted down
                 // first, after that BlockEndTime.
-                if (it.UnblockTime != 0 && (int)World.get_realtime() < it.UnblockTime)
+                if (it.UnblockTime != 0 && (int)World.GetServerTime() < it.UnblockTime)
                 {
                     th2.leftTime = it.UnblockTime;
                 }

@@ -236,7 +236,7 @@ public class TowerGunHandler : MonoBehaviour
 
 			// The predicted arc is shown only while the player has trajectory charges; each shot
 			// uses one up in CreateBomb.
-			if(World.GetPlayer().Inventory.CountTrajectory > 0)
+			if(World.GetCharacter().ResourceStore.CountTrajectory > 0)
 			{
 				m_trajectory.gameObject.SetActiveRecursively(true);
 				m_trajectory.Launch(UpPoint, GetCurentDir() * downForce, m_Dummy);
@@ -314,7 +314,7 @@ public class TowerGunHandler : MonoBehaviour
 		// not clamped beforehand, because Mathf.Lerp clamps it to 0..1.
 		m_AngleCoof = 3f * vector.y / MouseStartPoint.y;
 		m_CrossHair.localPosition = vector2 * vector.y * 4f;
-		Vector3 v = UIBaseCamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
+		Vector3 v = UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
 		v.z = -1f;
 		m_Finger.position = v;
 	}
@@ -396,10 +396,10 @@ public class TowerGunHandler : MonoBehaviour
 	/// </summary>
 	private void CreateBomb(int id)
 	{
-        if(World.GetPlayer().Inventory.CountTrajectory > 0)
+        if(World.GetCharacter().ResourceStore.CountTrajectory > 0)
         {
             m_MapHandler.dragonStats.TrajectoriesUsed++;
-            World.GetPlayer().Inventory.CountTrajectory--;
+            World.GetCharacter().ResourceStore.CountTrajectory--;
         }
 		Vector3 upPoint = UpPoint;
 		Transform transform = (Transform)Instantiate(m_Bomb[id], upPoint, base.transform.localRotation);
@@ -437,12 +437,12 @@ public class TowerGunHandler : MonoBehaviour
 	    if(m_MapHandler.m_CurrSelectedBomb == 1)
         {
             m_MapHandler.dragonStats.Bomb1Used++;
-            World.GetPlayer().Inventory.Bomb1--;
+            World.GetCharacter().ResourceStore.Bomb1--;
         }
         if(m_MapHandler.m_CurrSelectedBomb == 2)
         {
             m_MapHandler.dragonStats.Bomb2Used++;
-            World.GetPlayer().Inventory.Bomb2--;
+            World.GetCharacter().ResourceStore.Bomb2--;
         }
 	}
 

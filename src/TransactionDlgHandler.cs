@@ -29,7 +29,7 @@ public class TransactionDlgHandler : MonoBehaviour
 
 	private void Start()
 	{
-		if (World.GetPlayer().IsViewOnly)
+		if (World.GetCharacter().IsViewOnly)
 		{
 			GetComponent<UIDisableObject>().SendMessage("DisableElements", true);
 		}
@@ -104,7 +104,7 @@ public class TransactionDlgHandler : MonoBehaviour
 		componentInChildren2.m_UseAutoPixelPerfect = true;
 		componentInChildren2.m_EventTextureLoad += OnLoadTexture;
 		componentInChildren2.TextureName = it.TextureName;
-		componentInChildren.text = string.Concat("[feb7b5]", it.TitleText(), "[-]");
+		componentInChildren.text = string.Concat("[feb7b5]", it.TitleText, "[-]");
 	}
 
 	private void AddChild(Transform parent, Transform child)

@@ -33,14 +33,25 @@ partial class TreasuryScreen : ScreenBase
 		{
 			treasuryHandler = m_ScreenGameObject.GetComponent<TreHandler>();
 		}
-		if (World.GetHud() != null)
+		if (World.GetHudHandler() != null)
 		{
-			World.GetHud().SetMode(HudMode.back);
+			World.GetHudHandler().SetHudState(HudMode.back);
 		}
 		// Must be paired with the unsubscribe in OnDestroy, or the static event keeps this screen
 		// alive.
 		CharacterUpdateAction.SecondLoaded += OnSecondLoaded;
 		World.PreviousScreen = EScreenID.mansion;
+	}
+
+	/// <summary>
+	/// New building levels change the doors of the view.
+	/// </summary>
+	private void OnSecondLoaded(object sender, EventArgs e)
+	{
+		if (treasuryHandler != null)
+		{
+			treasuryHandler.UpdateTextures();
+		}
 	}
 
 	protected override void OnDestroy()

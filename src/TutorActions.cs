@@ -113,7 +113,7 @@ class TTapScreenOrTopEls : TBaseAction
     {
         Options ev = new Options();
         ev.enabled = !disable;
-        World.GetGUICamera().SendMessage("SetEnable", ev, SendMessageOptions.DontRequireReceiver);
+        World.GetUiRootObject().SendMessage("SetEnable", ev, SendMessageOptions.DontRequireReceiver);
 
         //disable hud
 

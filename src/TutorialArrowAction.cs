@@ -177,7 +177,7 @@ partial class TutorialArrowAction : TBaseAction
 	{
 		Options dataForEnable = new Options();
 		dataForEnable.enabled = !disable;
-		World.GernInstance().SendMessage("SetEnable", dataForEnable, SendMessageOptions.DontRequireReceiver);
+		World.GetUiRootObject().SendMessage("SetEnable", dataForEnable, SendMessageOptions.DontRequireReceiver);
 		
 		GameObject canvas = GameObject.Find(ScreenOptions.GetTutorialCanvasName());
 		

@@ -21,6 +21,16 @@ internal class TutorialHandler : MonoBehaviour
     internal static int pendingStep;
     internal static int currentStep;
 
+    /// <summary>
+    /// The step World.CheckTutorialStep asks for; the handler starts there once it has loaded.
+    /// </summary>
+    internal static int step;
+
+    /// <summary>
+    /// Set when a step has no action to run; World.CheckTutorialStep then starts no tutorial.
+    /// </summary>
+    internal static bool TutorialErrorState;
+
     public ElementTutorial[] m_Elements;
     private TBaseAction m_CurrActiveAction;
     private string m_DBG_LastActionStep;
@@ -125,7 +135,7 @@ internal class TutorialHandler : MonoBehaviour
             // The pref is saved before the end packet is queued. Destroying the object then
             // triggers OnDestroy's cleanup.
             if (m_Elements[currentStep].m_ClosePrefName != string.Empty)
-                World.Progression.SavePref(m_Elements[currentStep].m_ClosePrefName);
+                World.Progression.AddFlag(m_Elements[currentStep].m_ClosePrefName);
             ServerHandler.QueuePacketWithCallback(new EndTutorialPacket(), OnTutorFinished);
             Destroy(this.gameObject);
         }
@@ -145,7 +155,7 @@ internal class TutorialHandler : MonoBehaviour
     {
         Packet p = new MerchantItemsPacket();
         ServerHandler.QueuePacketWithCallback(p, Merchant.OnItemsLoaded);
-        World.GetGUICamera().BroadcastMessage("TutorialIsCanceled", SendMessageOptions.DontRequireReceiver);
+        World.GetUiRootObject().BroadcastMessage("TutorialIsCanceled", SendMessageOptions.DontRequireReceiver);
     }
 
     void CreateDlg()
@@ -168,6 +178,16 @@ internal class TutorialHandler : MonoBehaviour
                 break;
         }
         return true;
+    }
+
+    /// <summary>
+    /// Starts at the step asked for, or at the current screen's start step when that screen cannot
+    /// resume there.
+    /// </summary>
+    internal void ShowTutorialButtonInNewVersion(int _step)
+    {
+        ScreenBase screen = World.GetCurrentScreenBase();
+        GoToStep(screen != null ? screen.GetSafeStepTutor(_step) : _step);
     }
 
     internal void GoToStep(int step)
@@ -205,9 +225,13 @@ internal class TutorialHandler : MonoBehaviour
             {
                 m_CurrActiveAction.Initialize(m_Elements[step]);
             }
-            else if (World.UseDebugLog)
+            else
             {
-                Debug.Log("!!! et == null !!!" + m_Elements[step].m_UserAction.ToString());
+                TutorialHandler.TutorialErrorState = true;
+                if (World.UseDebugLog)
+                {
+                    Debug.Log("!!! et == null !!!" + m_Elements[step].m_UserAction.ToString());
+                }
             }
         }
         else
@@ -226,7 +250,7 @@ internal class TutorialHandler : MonoBehaviour
 
         if (m_CurrActiveAction.IsSentProgres())
         {
-            uint nstep = World.Progression.NextTutorStep((uint)currentStep);
+            uint nstep = World.Progression.SetStep((uint)currentStep);
             Packet p = new SetTutorialStepPacket(nstep);
             ServerHandler.QueuePacketWithCallback(p, null);
         }
@@ -238,7 +262,7 @@ internal class TutorialHandler : MonoBehaviour
     /// </summary>
     internal void ResetTutorial()
     {
-        World.GetGUICamera().BroadcastMessage("TutorialReset_Z", SendMessageOptions.DontRequireReceiver);
+        World.GetUiRootObject().BroadcastMessage("TutorialReset_Z", SendMessageOptions.DontRequireReceiver);
         Dlg.RemoveDialog( 83);
         if (m_CurrActiveAction != null)
         {
@@ -248,7 +272,7 @@ internal class TutorialHandler : MonoBehaviour
         GameObject trananctionLock = GameObject.Find(ScreenOptions.TransactionProcessName());
         if (trananctionLock != null)
             trananctionLock.SendMessage("ClearTransaction");
-        World.Progression.FlagOperation(TutorialFlag.NEW_SYSTEM | TutorialFlag.TUTOR_CANCEL);
+        World.Progression.AddFlag(TutorialFlag.NEW_SYSTEM | TutorialFlag.TUTOR_CANCEL);
 
         var p = new EndTutorialPacket();
         ServerHandler.QueuePacketWithCallback(p, OnTutorCancel);
@@ -262,7 +286,7 @@ internal class TutorialHandler : MonoBehaviour
     {
         Packet p = new MerchantItemsPacket();
         ServerHandler.QueuePacketWithCallback(p, Merchant.OnItemsLoaded);
-        World.GetGUICamera().BroadcastMessage("TutorialIsCanceled", SendMessageOptions.DontRequireReceiver);
+        World.GetUiRootObject().BroadcastMessage("TutorialIsCanceled", SendMessageOptions.DontRequireReceiver);
     }
 }
 
@@ -394,7 +418,7 @@ public class TutorPaneMinigame : MonoBehaviour
     bool reverse = false;
     void Start()
     {
-        if (m_LogID != TutorialFlag.TUTOR_CANCEL && !World.Progression.GetFlagOperationFuture(m_LogID.ToString()))
+        if (m_LogID != TutorialFlag.TUTOR_CANCEL && !World.Progression.IsFlagClear(m_LogID.ToString()))
             Destroy(gameObject);
         if (!isSwipe)
         {
@@ -425,7 +449,7 @@ public class TutorPaneMinigame : MonoBehaviour
             m_EventHandler( null, null);
         if (m_LogID != TutorialFlag.TUTOR_CANCEL)
         {
-            World.Progression.FlagOperation(m_LogID);
+            World.Progression.AddFlag(m_LogID);
             ServerHandler.QueuePacket(new EndTutorialPacket());
         }
 
@@ -440,7 +464,7 @@ public class TutorPaneMinigame : MonoBehaviour
                 GUIPuzzle15ElementHandler puzzle15EH =  tmpHits[i].collider.gameObject.GetComponent<GUIPuzzle15ElementHandler>();
                 if (puzzle15EH != null)
                 {
-                    UIBaseCamera.currentTouch.current = UIBaseCamera.currentTouch.pressed = puzzle15EH.gameObject;
+                    UICamera.currentTouch.current = UICamera.currentTouch.pressed = puzzle15EH.gameObject;
                     puzzle15EH.gameObject.SendMessage("OnPress", true);
                 }
                 else 
@@ -448,7 +472,7 @@ public class TutorPaneMinigame : MonoBehaviour
                     GUIPuzzleElementHandler puzzleEH = tmpHits[i].collider.gameObject.GetComponent<GUIPuzzleElementHandler>();
                     if (puzzleEH != null)
                     {
-                        UIBaseCamera.currentTouch.current = UIBaseCamera.currentTouch.pressed = puzzleEH.gameObject;
+                        UICamera.currentTouch.current = UICamera.currentTouch.pressed = puzzleEH.gameObject;
                         puzzleEH.gameObject.SendMessage("OnPress", true);
                     }
                     else
@@ -456,7 +480,7 @@ public class TutorPaneMinigame : MonoBehaviour
                         GUIHiddenObjectsElementHandler hiddenObjectsEH = tmpHits[i].collider.gameObject.GetComponent<GUIHiddenObjectsElementHandler>();
                         if (hiddenObjectsEH != null)
                         {
-                            UIBaseCamera.currentTouch.current = UIBaseCamera.currentTouch.pressed = hiddenObjectsEH.gameObject;
+                            UICamera.currentTouch.current = UICamera.currentTouch.pressed = hiddenObjectsEH.gameObject;
                             hiddenObjectsEH.gameObject.SendMessage("OnPress", true);
                         }
                     }

@@ -57,4 +57,39 @@ partial class TutorialProgress
 	{
 		return (this.progress & (uint)tp) == 0u;
 	}
+
+	/// <summary>
+	/// A name that is no TutorialFlag (an empty key among them) has nothing recorded, so it counts
+	/// as clear, that is, still to be shown.
+	/// </summary>
+	internal bool IsFlagClear(string name)
+	{
+		if (!Enum.IsDefined(typeof(TutorialFlag), name))
+		{
+			return true;
+		}
+		return this.IsFlagClear((TutorialFlag)Enum.Parse(typeof(TutorialFlag), name));
+	}
+
+	internal void AddFlag(string name)
+	{
+		if (Enum.IsDefined(typeof(TutorialFlag), name))
+		{
+			this.AddFlag((TutorialFlag)Enum.Parse(typeof(TutorialFlag), name));
+		}
+	}
+
+	internal uint GetStep()
+	{
+		return this.progress & 255u;
+	}
+
+	/// <summary>
+	/// An old value keeps its step in the low byte; its other bits are not flags of this system, so
+	/// they are dropped and the top bit marks the new system.
+	/// </summary>
+	private void MigrateLegacyProgress()
+	{
+		this.progress = (uint)TutorialFlag.NEW_SYSTEM | (this.progress & 255u);
+	}
 }

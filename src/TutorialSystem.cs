@@ -79,7 +79,7 @@ class ElementTutorial
             Item itm = Merchant.itemsByCategory[m_MovedItem.m_Filtr][m_MovedItem.slot_index];
             if (itm != null)
             {
-                s = s.Replace("&item", "[0000ff]" + itm.TitleText() + "[-]");
+                s = s.Replace("&item", "[0000ff]" + itm.TitleText + "[-]");
             }
         }
         return s;

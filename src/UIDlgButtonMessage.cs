@@ -38,7 +38,7 @@ public class UIDlgButtonMessage : MonoBehaviour
     {
         if (mStarted && mHighlighted)
         {
-            OnHover(UIBaseCamera.IsHighlighted(gameObject));
+            OnHover(UICamera.IsHighlighted(gameObject));
         }
     }
 

@@ -1,11 +1,13 @@
 using UnityEngine;
 /// <summary>
-/// invalid is the last value, after the real layers.
+/// invalid follows the real layers; gui_screeans (the in-game GUI tree) and error came after it.
 /// </summary>
 internal enum UiLayer : int {
     canva = 0,
     screenbase = 1,
     hud = 2,
     dlgbutton = 3,
-    invalid = 4
+    invalid = 4,
+    gui_screeans = 5,
+    error = 6
 }

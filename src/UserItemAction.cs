@@ -13,7 +13,7 @@ internal class UserItemAction : Action
 		{
 			ItemCategory ex;
 			Item itm = Item.CreateFromDataOut((Dictionary<string, Object>)tbl["user_item"], out ex, ECategory.invalid);
-			World.Instance.Character.GetInventory().ayg(itm);
+			World.Instance.Character.GetInventory().AddBagItem(itm);
 		}
 
 		if (evnt != null)

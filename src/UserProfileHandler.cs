@@ -49,8 +49,8 @@ public class UserProfileHandler : MonoBehaviour
 	{
 		// Both subscriptions share one handler and must be undone in OnDestroy, or the static
 		// events keep calling a destroyed component.
-		ItemInventory.AddItemChanged(new EventHandler(this.HandlerItemChanged));
-		ItemInventory.AddGoldChanged(new EventHandler(this.HandlerItemChanged));
+		ItemInventory.AddBoostsChanged(new EventHandler(this.HandlerItemChanged));
+		ItemInventory.AddPotionsChanged(new EventHandler(this.HandlerItemChanged));
 		// The tooltip starts hidden; each UserProfileItem shows it on press.
 		this.itemInfoBaloon.gameObject.SetActiveRecursively(false);
 		if (this.LockSendMessage)
@@ -81,8 +81,8 @@ public class UserProfileHandler : MonoBehaviour
 	private void OnDestroy()
 	{
 		// Removal works with a fresh delegate because delegates compare by target and method.
-		ItemInventory.RemoveItemChanged(new EventHandler(this.HandlerItemChanged));
-		ItemInventory.RemoveGoldChanged(new EventHandler(this.HandlerItemChanged));
+		ItemInventory.RemoveBoostsChanged(new EventHandler(this.HandlerItemChanged));
+		ItemInventory.RemovePotionsChanged(new EventHandler(this.HandlerItemChanged));
 	}
 
 	/// <summary>
@@ -233,7 +233,7 @@ public class UserProfileHandler : MonoBehaviour
 				gameObject.transform.localPosition = Vector3.zero;
 				UISprite uISprite = NGUITools.AddWidget<UISprite>(gameObject);
 				uISprite.depth = 1;
-				uISprite.atlas = World.GetAtlas();
+				uISprite.atlas = World.GetIconAtlas();
 				uISprite.spriteName = "i_" + current.TextureName;
 				uISprite.gameObject.name = num.ToString().PadLeft(3, '0') + "Spr";
 				uISprite.MakePixelPerfect();
@@ -255,13 +255,13 @@ public class UserProfileHandler : MonoBehaviour
 	private void OnAttackClick()
 	{
 		// When the fight timer is not ready, the profile just closes and no fight starts.
-		if (!World.Instance.TimerServiceInstance.IsTimerReady(ETimer.fight_timer))
+		if (World.Instance.TimerServiceInstance.IsTimerRunning(ETimer.fight_timer))
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 			return;
 		}
 		// At least 1 gold is needed to attack.
-		if (World.GetPlayer().GetGold() < 1)
+		if (World.GetCharacter().GetGold() < 1)
 		{
 			Dlg.ShowDialogWindowNGUI(21);
 			return;
@@ -275,7 +275,7 @@ public class UserProfileHandler : MonoBehaviour
 
 	private void OnFriendsClick()
 	{
-		GameObject gameObject = World.LoadAndInstantiateTempObject("GUIInterface/GUIAddFriends", ScreenOptions.GetPlayerProfileHolder(), true, true);
+		GameObject gameObject = World.CreateDialogSnapped("GUIInterface/GUIAddFriends", ScreenOptions.GetPlayerProfileHolder(), true, true);
 		if (gameObject == null)
 		{
 			return;
@@ -290,7 +290,7 @@ public class UserProfileHandler : MonoBehaviour
 
 	private void OnSendClick()
 	{
-		GameObject gameObject = World.LoadAndInstantiateTempObject("GUIInterface/GUIChatMessage", ScreenOptions.GetTopLeftPlayerDataHolder(), true, true);
+		GameObject gameObject = World.CreateDialogSnapped("GUIInterface/GUIChatMessage", ScreenOptions.GetTopLeftPlayerDataHolder(), true, true);
 		if (gameObject == null)
 		{
 			return;

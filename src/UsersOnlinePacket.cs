@@ -2,7 +2,7 @@ internal class UsersOnlinePacket : Packet
 {
 	internal UsersOnlinePacket(int page)
 	{
-		m_form.anx("page", page);
+		m_form.AddParam("page", page);
 	}
 
 	internal override string GetAddUrl()

@@ -100,15 +100,15 @@ internal partial class VillageScreen : ScreenBase
 		
 		internal void LoadVillageScene(object state)
 		{
-			if (World.fxa() == null)
+			if (World.GetHudHandler() == null)
 			{
 				World.CreateDialog("GUIInterface/GUIHud", ScreenOptions.afu(), false);
 			}
 			else
 			{
-				World.fxa().dua(HudMode.avatar);
+				World.GetHudHandler().SetHudState(HudMode.avatar);
 			}
-			World.fxa().dug();
+			World.GetHudHandler().RefreshHud();
 			// The cached village UI is discarded when coming back from the mansion with the dirty
 			// flag set, forcing a fresh build below.
 			if (World.UiAnchorObject != null && World.IsScreenDirty && World.PreviousScreen == EScreenID.mansion)
@@ -204,7 +204,7 @@ internal partial class VillageScreen : ScreenBase
 				this.m_Char.m_BackUpChar = null;
 			}
 			// PreviousScreen ends up as village whichever branch runs.
-			if (World.PreviousScreen == EScreenID.none)
+			if (World.PreviousScreen == EScreenID.invalid)
 			{
 				World.PreviousScreen = EScreenID.village;
 			}
@@ -214,13 +214,21 @@ internal partial class VillageScreen : ScreenBase
 			this.amh(null, null);
 		}
 		
+		/// <summary>
+		/// Starts the village ambience on the looping FX source; OnDestroy stops it.
+		/// </summary>
+		private void amh(object sender, EventArgs e)
+		{
+			World.PlayFx2("loc_sfx_" + this.ScreenID.ToString());
+		}
+		
 		private void InitTutor()
 		{
 			// IsBlocked is set first so the tutorial step is re-checked only once per entry.
 			if (this.m_Char.InTutorial && World.IsTutorialStepInRange() && !this.m_Char.IsBlocked)
 			{
 				this.m_Char.IsBlocked = true;
-				uint num = World.Progression.aho();
+				uint num = World.Progression.GetStep();
 				// Checks the step before the current progression value.
 				World.CheckTutorialStep(num - 1u);
 			}

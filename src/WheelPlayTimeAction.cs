@@ -17,7 +17,7 @@ internal class WheelPlayTimeAction : Action
 			{
 				// The unboxing cast throws if the server sends this value as anything other than a
 				// boxed int.
-				World.fxa().wheel_last_play_time = (int)dictionary["wheel_last_play_time"];
+				World.GetCharacter().wheel_last_play_time = (int)dictionary["wheel_last_play_time"];
 			}
 		}
 		if (ev != null)

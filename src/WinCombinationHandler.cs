@@ -114,7 +114,7 @@ public class WinCombinationHandler : MonoBehaviour
 	private void OnClick()
 	{
 		// Any open popup closes first; a line with locale id 0 has no popup.
-		World.GetVillageLayer().BroadcastMessage("HideExPopup");
+		World.GetUiRootObject().BroadcastMessage("HideExPopup");
 		if (this.popupLocaleId == 0)
 		{
 			return;

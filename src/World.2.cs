@@ -30,11 +30,7 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator DragonResultHandle(DragonResult prm)
 	{
-		World.DragonResultState state = new World.DragonResultState();
-		state.Source = prm;
-		state.Holder = prm;
-		state.Owner = this;
-		return state;
+		return this.DragonBattleFinished(prm);
 	}
 
 	internal void ShowDragonReward(Dictionary<string, object> tbl)
@@ -86,7 +82,7 @@ public partial class World : MonoBehaviour
 		EScreenID scIDFull = World.GetCurrentScreen();
 		// This check runs only outside the tutorial and on the village or mansion screen. On any
 		// other screen the method returns false and leaves the dragon state as it is.
-		if (!World.GetMainCharacter().InTutorial && ScreenHandler.CurrentScreen != null && (scIDFull == EScreenID.village || scIDFull == EScreenID.mansion))
+		if (!World.GetCharacter().InTutorial && ScreenHandler.CurrentScreen != null && (scIDFull == EScreenID.village || scIDFull == EScreenID.mansion))
 		{
 			// Once the stored attack time has passed, the timer is reset to 0 and the dragon flag
 			// is cleared. This makes later calls do nothing until a new time is assigned.
@@ -102,16 +98,16 @@ public partial class World : MonoBehaviour
 					GameObject gameObject = World.CreateDialog("GUIInterface/GUIDragonIntro", ScreenOptions.DragonIntroPanel(), true);
 					gameObject.transform.localPosition = new Vector3(0f, 0f, -100f);
 				}
-				if (!World.GetMainCharacter().GetDragonActive())
+				if (!World.GetCharacter().GetDragonActive())
 				{
-					World.GetMainCharacter().SetDragonActive(true);
+					World.GetCharacter().SetDragonActive(true);
 				}
 				result = true;
 			}
 			else
 			{
 				World.DragonIntroTimer = 0;
-				World.GetMainCharacter().SetDragonActive(false);
+				World.GetCharacter().SetDragonActive(false);
 			}
 		}
 		return result;
@@ -119,77 +115,52 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator WaitWhileSpecificScreen(object obj)
 	{
-		World.ScreenWaitRoutine routine = new World.ScreenWaitRoutine();
-		routine.source = obj;
-		routine.spare = obj;
-		return routine;
+		return this._callback_onStartTaskWaitNotShop(obj);
 	}
 
 	private IEnumerator LoadLocaleByLink(object str)
 	{
-		World.LocaleLinkState state = new World.LocaleLinkState();
-		state.Source = str;
-		state.Holder = str;
-		state.Owner = this;
-		return state;
+		return this.loadLocaleByLink(str);
 	}
 
 	private IEnumerator ForceSetPass()
 	{
-		return new World.ForcePassRoutine();
+		return World.IRestartGame();
 	}
 
 	private IEnumerator WaitWhileUserInTutor(object obj)
 	{
-		World.BusyWaitRoutine routine = new World.BusyWaitRoutine();
-		routine.source = obj;
-		routine.spare = obj;
-		return routine;
+		return this._callback_onStartTaskWaitNotSplashScreen(obj);
 	}
 
 	private IEnumerator WaitClipLoad(object obj)
 	{
-		World.ClipLoadState state = new World.ClipLoadState();
-		state.Wrapped = obj;
-		state.Holder = obj;
-		return state;
+		return this._callbakPreloader(obj);
 	}
 
 	private IEnumerator LoadFileFromServer(object obj)
 	{
-		World.FileDownloadState state = new World.FileDownloadState();
-		state.Source = obj;
-		state.Holder = obj;
-		return state;
+		return World.DownloadFileFromServer(obj);
 	}
 
 	private IEnumerator CheckAllResources(object obj)
 	{
-		World.ResourceCheckState state = new World.ResourceCheckState();
-		state.Source = obj;
-		state.Holder = obj;
-		return state;
+		return this.waitForLoad(obj);
 	}
 
 	private IEnumerator FindElement(object val)
 	{
-		World.ElementSearchState state = new World.ElementSearchState();
-		state.Source = val;
-		state.Result = val;
-		return state;
+		return World.PerformActionTime(val);
 	}
 
 	private IEnumerator WaitForTime(object val)
 	{
-		World.DelayCallbackRoutine routine = new World.DelayCallbackRoutine();
-		routine.source = val;
-		routine.pending = val;
-		return routine;
+		return this._callbakDelay(val);
 	}
 
 	private IEnumerator CheckBalance(object val)
 	{
-		return new World.BalanceCheckState();
+		return this.CheckBalance();
 	}
 
 	internal static GameObject CreateDialog(string name_resource, string name_object, bool use_depth)
@@ -222,10 +193,7 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator MoneyChangeFunc(object obj)
 	{
-		World.MoneyChangeState state = new World.MoneyChangeState();
-		state.Source = obj;
-		state.Holder = obj;
-		return state;
+		return this.AnimateRewardChange(obj);
 	}
 
 	internal void EnqueuePack(object val)
@@ -236,18 +204,12 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator WaitIntroLoaded(object b)
 	{
-		World.FindObjectRoutine routine = new World.FindObjectRoutine();
-		routine.source = b;
-		routine.spare = b;
-		return routine;
+		return this._Coroutine_FindObjectByName(b);
 	}
 
 	private IEnumerator OnWaitTutorialObjectLoaded(object b)
 	{
-		World.TutorialObjectWaitState state = new World.TutorialObjectWaitState();
-		state.Source = b;
-		state.Holder = b;
-		return state;
+		return this.WaitForTutorialObject(b);
 	}
 
 	/// <summary>
@@ -783,7 +745,7 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator UnloadUnUsed()
 	{
-		return new World.UnloadState();
+		return this.UnloadUnusedAssets();
 	}
 
 	internal static string GetDiskSpaceMessage(int size)
@@ -818,19 +780,12 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator UpdateProgressLoad(WrapLinkData wl)
 	{
-		World.ProgressLoadState state = new World.ProgressLoadState();
-		state.Source = wl;
-		state.Holder = wl;
-		return state;
+		return this.DownloadNewProgress(wl);
 	}
 
 	private IEnumerator LoadByLink(WrapLinkData wl)
 	{
-		World.LinkLoadState state = new World.LinkLoadState();
-		state.Link = wl;
-		state.ResultLink = wl;
-		state.Owner = this;
-		return state;
+		return this.DownloadPack(wl);
 	}
 
 	private void SavePack(WrapLinkData wl, byte[] data)
@@ -961,11 +916,7 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator UnPack(WrapData e)
 	{
-		World.UnpackState state = new World.UnpackState();
-		state.Source = e;
-		state.Holder = e;
-		state.Owner = this;
-		return state;
+		return this.unpackResources(e);
 	}
 
 	private bool TryLoadPackFile(string path_pack, string name_lnk, ref float size_loaded, int size_total, int i, WrapData e)
@@ -989,11 +940,7 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator ResourceLoadCoroutineEx(object obj)
 	{
-		World.ResourceLoadState state = new World.ResourceLoadState();
-		state.Source = obj;
-		state.Holder = obj;
-		state.Owner = this;
-		return state;
+		return this.loadResources(obj);
 	}
 
 	internal void ShowDiskSpaceDialog(int size)
@@ -1013,10 +960,7 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator ObjectLoadAsync(object ob)
 	{
-		World.ObjectLoadState state = new World.ObjectLoadState();
-		state.Source = ob;
-		state.Holder = ob;
-		return state;
+		return World.LoadByLink(ob);
 	}
 
 	internal static string GetLocalizedBuildingName(string str)
@@ -1108,7 +1052,7 @@ public partial class World : MonoBehaviour
 			text = "CAVE";
 			break;
 		}
-		return !World.Progression.CanShowTutor(text);
+		return !World.Progression.IsFlagClear(text);
 	}
 
 	private static void OnTutorialCanceled(object sender, EventArgs e)
@@ -1137,7 +1081,7 @@ public partial class World : MonoBehaviour
 		}
 		// A locked progression or step 49 ends the tutorial. The end packet is sent only if the
 		// character was still in the tutorial, but the flag is always cleared.
-		if (World.Progression.IsLocked() || step == 49u)
+		if (World.Progression.IsFlagClear(TutorialFlag.NEW_SYSTEM) || step == 49u)
 		{
 			if (World.Instance.Character.InTutorial)
 			{
@@ -1152,7 +1096,7 @@ public partial class World : MonoBehaviour
 		}
 		// The handler is registered before the dialog is created. OnTutorialLoaded removes it
 		// again, so it fires once per step.
-		TutorialHandler.StepShowEvent(new EventHandler(World.OnTutorialLoaded));
+		TutorialHandler.OnStarted += new EventHandler(World.OnTutorialLoaded);
 		World.Instance.Character.InTutorial = true;
 		TutorialHandler.step = (int)step;
 		GameObject gameObject = World.CreateDialog("GUIInterface/tutorial", ScreenOptions.TutorialPanel(), false);
@@ -1160,7 +1104,7 @@ public partial class World : MonoBehaviour
 
 	internal static void OnTutorialLoaded(object sender, EventArgs e)
 	{
-		TutorialHandler.RemoveStepShowEvent(new EventHandler(World.OnTutorialLoaded));
+		TutorialHandler.OnStarted -= new EventHandler(World.OnTutorialLoaded);
 		TutorialHandler tutorialHandler = (TutorialHandler)sender;
 		World.IsLoginPending = true;
 		tutorialHandler.ShowTutorialButtonInNewVersion(TutorialHandler.step);

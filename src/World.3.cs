@@ -18,9 +18,9 @@ public partial class World : MonoBehaviour
 
 	private static bool IsScreenAllowed(EScreenID id)
 	{
-		if (GetCharacterInfo() == null)
+		if (GetCharacter() == null)
 			return true;
-		return GetCharacterInfo().CanOpenScreen(id);
+		return GetCharacter().CanOpenScreen(id);
 	}
 
 	internal static bool AllowButtonClick(object sender, EButton bt)
@@ -40,7 +40,7 @@ public partial class World : MonoBehaviour
 		if (id == EScreenID.intro || 
 		    id == EScreenID.craft_hero)
 		{
-			if (GetCharacterInfo() != null && !GetCharacterInfo().IsTemp)
+			if (GetCharacter() != null && !GetCharacter().IsTemp)
 				id = EScreenID.village;
 		}
 
@@ -93,7 +93,7 @@ public partial class World : MonoBehaviour
 		RequestedScreen = DefaultScreen;
 
 		if (DefaultScreen != EScreenID.invalid)
-			Instance.m_SpinnerHandler.SpinnerOn(DefaultScreen.ToString(), false);
+			Instance.m_SpinnerHandler.SetState(DefaultScreen.ToString(), false);
 
 		if (dt != null && DefaultScreen != EScreenID.battle_debriefing)
 			Instance.screenStack.Push(dt);
@@ -242,7 +242,7 @@ public partial class World : MonoBehaviour
 			if (ScreenHandler.CurrentScreen != null)
 			{
 				if (ScreenHandler.CurrentScreen.ScreenID != EScreenID.invalid)
-					Instance.m_SpinnerHandler.SpinnerOn(ScreenHandler.CurrentScreen.ScreenID.ToString(), false);
+					Instance.m_SpinnerHandler.SetState(ScreenHandler.CurrentScreen.ScreenID.ToString(), false);
 				
 				ScreenHandler.CurrentScreen.Destroy();
 				ScreenHandler.CurrentScreen = null;
@@ -486,7 +486,7 @@ public partial class World : MonoBehaviour
 		
 		if (ScreenScaler.GetScreenType() == EScreenTypes.screen400x240)
 		{
-			UIBaseLabel.DeltaScaleFont = 2;
+			UILabel.DeltaScaleFont = 2;
 			if (m_HeroFont != null)
 				m_HeroFont.GetComponent<UIFont>().horizontalSpacing = 0;
 		}
@@ -498,8 +498,8 @@ public partial class World : MonoBehaviour
 	
 		LocaleInit();
 
-		if (GetCurrentLevelObject() == null)
-			LevelLoad("GUIInterface/GUIHud", ScreenOptions.CreateDefault(), false);
+		if (GetHudHandler() == null)
+			CreateDialog("GUIInterface/GUIHud", ScreenOptions.CreateDefault(), false);
 	}
 	
 	private void SetAutorotation()
@@ -871,9 +871,9 @@ public partial class World : MonoBehaviour
 		
 		if (GUIQuestGameSelectorHandler.isActiveInstance)
 		{
-			bool ho = Progression.IsClassActive(TutorialFlag.MINIGAME_HO.ToString()) ;
-			bool pz = Progression.IsClassActive(TutorialFlag.MINIGAME_PZ.ToString());
-			bool b15 = Progression.IsClassActive(TutorialFlag.MINIGAME_15.ToString());
+			bool ho = Progression.IsFlagClear(TutorialFlag.MINIGAME_HO.ToString()) ;
+			bool pz = Progression.IsFlagClear(TutorialFlag.MINIGAME_PZ.ToString());
+			bool b15 = Progression.IsFlagClear(TutorialFlag.MINIGAME_15.ToString());
 			if (ho || pz || b15)
 			{
 				return false;

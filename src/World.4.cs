@@ -19,10 +19,10 @@ public partial class World : MonoBehaviour  {
 			return;
 		}
 		if (UseDebugLog) {
-			Debug.LogWarning("########  WORLD CreateEventWnd "+ev.m_Kind);
+			Debug.LogWarning("########  WORLD CreateEventWnd "+ev.Kind);
 		}
 
-		switch (ev.m_Kind) {
+		switch (ev.Kind) {
 			case EKind.ITEM_EXPIRED:
 				CreateEventWnd_ShowNews_ItemExpired(ev);
 				break;
@@ -49,11 +49,11 @@ public partial class World : MonoBehaviour  {
 				break;
 			case EKind.SHROOMS_CAVE_SUCCESS:
 				Dlg.ShowDialogWindowNGUI(25);
-				GetMenu().RemoveNotification(ENotificationType.mining);
+				GetHudHandler().RemoveNotification(ENotificationType.mining);
 				break;
 			case EKind.SHROOMS_CAVE_FAIL:
 				Dlg.ShowDialogWindowNGUI(26);
-				GetMenu().RemoveNotification(ENotificationType.mining);
+				GetHudHandler().RemoveNotification(ENotificationType.mining);
 				break;
 			case EKind.QUEST_SUCCESS:
 				CreateEventWnd_WaitWhileSpecificScreen_ShowNews_QuestWindow(ev);
@@ -64,13 +64,13 @@ public partial class World : MonoBehaviour  {
 				break;
 			
 			case EKind.GUARD_FINISHED:
-				GetMenu().RemoveNotification(ENotificationType.guard);
+				GetHudHandler().RemoveNotification(ENotificationType.guard);
 				Dictionary<string, string> pr= new Dictionary<string, string>();
 			
 				// Copies every param as text, keeping the first value for a key; "experience" is
 				// then filled with "0" when missing so the dialog always has a value to
 				// substitute.
-				foreach (KeyValuePair<string, object> par in ev.m_Params) {
+				foreach (KeyValuePair<string, object> par in ev.Data) {
 					if (!pr.ContainsKey(par.Key)) {
 						// A null param value would throw on ToString here.
 						pr.Add(par.Key, par.Value.ToString());
@@ -83,24 +83,24 @@ public partial class World : MonoBehaviour  {
 			case EKind.GIFT:
 				// The gift list is requested again so the inventory picks up the new gift; the
 				// dialog below is built from the event params, not from that reply.
-				ServerHandler.QueuePacketWithCallback(new GiftsPacket(true, new string[]{GetUser().m_UserID}), new EventHandler(CreateEventWnd_ShowIncomeGift));
-				GetMenu().RemoveNotification(ENotificationType.gift);
+				ServerHandler.QueuePacketWithCallback(new GiftsPacket(true, new string[]{GetCharacter().m_UserID}), new EventHandler(CreateEventWnd_ShowIncomeGift));
+				GetHudHandler().RemoveNotification(ENotificationType.gift);
 				string giftKey = string.Empty;
 				string giftFrom = string.Empty;
 				int giftTitle = 0;
-				if(ev.m_Params.ContainsKey("gift_key"))
+				if(ev.Data.ContainsKey("gift_key"))
 				{
-					giftKey=ev.m_Params["gift_key"].ToString();
+					giftKey=ev.Data["gift_key"].ToString();
 				}
-				if(ev.m_Params.ContainsKey("gift_title"))
+				if(ev.Data.ContainsKey("gift_title"))
 				{
 					// "gift_title" must be boxed as int; a missing title leaves 0 and that text id
 					// is looked up.
-					giftTitle=(int)ev.m_Params["gift_title"];
+					giftTitle=(int)ev.Data["gift_title"];
 				}
-				if(ev.m_Params.ContainsKey("from"))
+				if(ev.Data.ContainsKey("from"))
 				{
-					giftFrom=ev.m_Params["from"].ToString();
+					giftFrom=ev.Data["from"].ToString();
 				}
 				string giftText="[FEA388]"+giftFrom+"[-] "+Locale.GetText(1808)+" [FEA388]"+Locale.GetText(giftTitle)+"[-]";
 				
@@ -113,9 +113,9 @@ public partial class World : MonoBehaviour  {
 				paramGift.sound=EDialogSound.ui_pop_up;
 				// Only when the sender's ID is known does the dialog get a Profile button, with
 				// the ID as context for OnGiftProfileClick.
-				if(ev.m_Params.ContainsKey("from_id"))
+				if(ev.Data.ContainsKey("from_id"))
 				{
-					paramGift.Context=ev.m_Params["from_id"];
+					paramGift.Context=ev.Data["from_id"];
 					paramGift.Buttons=new ArrayList { EButton.Profile, EButton.Ok };
 					paramGift.ResultHandler=new ButtonResultHandler(OnGiftProfileClick);
 				}
@@ -126,18 +126,18 @@ public partial class World : MonoBehaviour  {
 				// offer; any completed purchase clears those packs and their balloon.
 				if(PriceRegistry.GetPrice(ConfigKey.money2_bonus_packs_first_pay)!=null){
 					PriceRegistry.ClearBonusPacks(); 
-					GetUIAnchor().BroadcastMessage("RemoveBonusBaloon",SendMessageOptions.DontRequireReceiver);	
+					m_UIAnchor.BroadcastMessage("RemoveBonusBaloon",SendMessageOptions.DontRequireReceiver);	
 				}
 				// Stops the balance polling coroutine, since the purchase event already reports
 				// the result.
 				Instance.StopCoroutine("CheckBalance");
 				// "money3" is read without a key check and unboxed as int, so the event must carry
 				// it as an int.
-				string ValShrooms=((int)ev.m_Params["money3"]).ToString();
-				if(ev.m_Params.ContainsKey("money3_bonus"))
+				string ValShrooms=((int)ev.Data["money3"]).ToString();
+				if(ev.Data.ContainsKey("money3_bonus"))
 				{
 					
-					int bonusShrooms=(int)ev.m_Params["money3_bonus"];
+					int bonusShrooms=(int)ev.Data["money3_bonus"];
 					// A bonus of zero or less is not shown; e.g. money3 = 500 and money3_bonus =
 					// 50 give the value text "500+50".
 					if(bonusShrooms>0)
@@ -170,13 +170,13 @@ public partial class World : MonoBehaviour  {
 				param2.sound=EDialogSound.ui_level_up;
 				param2.Caption=Locale.GetText(805);
 				
-				if(ev.m_Params.ContainsKey("level"))
+				if(ev.Data.ContainsKey("level"))
 				{
-					param2.Caption=param2.Caption.Replace("&new_lvl","[fea388]"+ev.m_Params["level"].ToString()+"[-]");	
+					param2.Caption=param2.Caption.Replace("&new_lvl","[fea388]"+ev.Data["level"].ToString()+"[-]");	
 				}
-				if(ev.m_Params.ContainsKey("money4"))
+				if(ev.Data.ContainsKey("money4"))
 				{
-					param2.Caption=param2.Caption.Replace("&value","[fea388]"+ev.m_Params["money4"].ToString()+"[-]");	
+					param2.Caption=param2.Caption.Replace("&value","[fea388]"+ev.Data["money4"].ToString()+"[-]");	
 				}
 	            Dlg.ShowDialogWindowNGUI(param2);
 				
@@ -192,8 +192,8 @@ public partial class World : MonoBehaviour  {
 				}
 				// The server may attach a command to a level-up; only "show_wheel" is handled by
 				// CommandProc, any other value does nothing.
-				if(ev.m_Params.ContainsKey("command")){
-					CommandProc((string) ev.m_Params["command"]);
+				if(ev.Data.ContainsKey("command")){
+					CommandProc((string) ev.Data["command"]);
 				}
 				break;
 			
@@ -204,22 +204,22 @@ public partial class World : MonoBehaviour  {
 				param3.sound=EDialogSound.ui_message;
 				param3.Caption=Locale.GetText(1318);
 				
-				if(ev.m_Params.ContainsKey("name"))
+				if(ev.Data.ContainsKey("name"))
 				{
-					param3.Caption=param3.Caption.Replace("&name","[fea388]"+ev.m_Params["name"].ToString()+"[-]");	
+					param3.Caption=param3.Caption.Replace("&name","[fea388]"+ev.Data["name"].ToString()+"[-]");	
 				}
-				if(ev.m_Params.ContainsKey("money2"))
+				if(ev.Data.ContainsKey("money2"))
 				{
-					param3.Caption=param3.Caption.Replace("&value",ev.m_Params["money2"].ToString());	
+					param3.Caption=param3.Caption.Replace("&value",ev.Data["money2"].ToString());	
 				}
 				Dlg.ShowDialogWindowNGUI(param3);
 				
 				break;
 			case EKind.GLOBAL_WON_MONEY1_JACKPOT:
-				if(ev.m_Params.ContainsKey("winner_id")){
+				if(ev.Data.ContainsKey("winner_id")){
 					// A jackpot broadcast for the player's own win is skipped here; both IDs are
 					// trimmed so stray whitespace does not break the match.
-					if(ev.m_Params["winner_id"].ToString().Trim()==World.Instance.Character.m_UserID.Trim())
+					if(ev.Data["winner_id"].ToString().Trim()==World.Instance.Character.m_UserID.Trim())
 						return;
 				}
 				WrapWndParams param4=new WrapWndParams();
@@ -228,7 +228,7 @@ public partial class World : MonoBehaviour  {
 				param4.sound=EDialogSound.ui_message;
 				param4.Caption=Locale.GetText(1315);
 				
-				if (GetUser().InTutorial) {
+				if (GetCharacter().InTutorial) {
 					param4.Buttons=new ArrayList { EButton.Ok };
 				} else {
 					// The attack button is withheld during the tutorial, leaving only Ok.
@@ -237,21 +237,21 @@ public partial class World : MonoBehaviour  {
 				
 				// Reads "username" without a key check, so an event lacking it throws before the
 				// dialog is shown; the ContainsKey test below only guards the caption.
-				param4.Context = ev.m_Params["username"];
+				param4.Context = ev.Data["username"];
            		param4.ResultHandler = new ButtonResultHandler(OnAttackClick);
-				if(ev.m_Params.ContainsKey("username"))
+				if(ev.Data.ContainsKey("username"))
 				{
-					param4.Caption=param4.Caption.Replace("&username","[fea388]"+ev.m_Params["username"].ToString()+"[-]");	
+					param4.Caption=param4.Caption.Replace("&username","[fea388]"+ev.Data["username"].ToString()+"[-]");	
 				}
-				if(ev.m_Params.ContainsKey("winning"))
+				if(ev.Data.ContainsKey("winning"))
 				{
-					param4.Caption=param4.Caption.Replace("&winning",ev.m_Params["winning"].ToString());	
+					param4.Caption=param4.Caption.Replace("&winning",ev.Data["winning"].ToString());	
 				}
 				Dlg.ShowDialogWindowNGUI(param4);
 				break;
 			case EKind.GLOBAL_WON_MONEY2_JACKPOT:
-				if(ev.m_Params.ContainsKey("winner_id")){
-					if(ev.m_Params["winner_id"].ToString().Trim()==World.Instance.Character.m_UserID.Trim())
+				if(ev.Data.ContainsKey("winner_id")){
+					if(ev.Data["winner_id"].ToString().Trim()==World.Instance.Character.m_UserID.Trim())
 						return;
 				}
 				WrapWndParams param5=new WrapWndParams();
@@ -259,32 +259,32 @@ public partial class World : MonoBehaviour  {
 				param5.Message=Locale.GetText(1292);
 				param5.sound=EDialogSound.ui_message;
 				param5.Caption=Locale.GetText(1315);
-				if(ev.m_Params.ContainsKey("username"))
+				if(ev.Data.ContainsKey("username"))
 				{
-					param5.Caption=param5.Caption.Replace("&username","[fea388]"+ev.m_Params["username"].ToString()+"[-]");	
+					param5.Caption=param5.Caption.Replace("&username","[fea388]"+ev.Data["username"].ToString()+"[-]");	
 				}
-				if(ev.m_Params.ContainsKey("winning"))
+				if(ev.Data.ContainsKey("winning"))
 				{
-					param5.Caption=param5.Caption.Replace("&winning",ev.m_Params["winning"].ToString());	
+					param5.Caption=param5.Caption.Replace("&winning",ev.Data["winning"].ToString());	
 				}
 				
 				Dlg.ShowDialogWindowNGUI(param5);
 				break;
 			case EKind.FRIENDSHIP_REQUEST:
-				GetMenu().RemoveNotification(ENotificationType.friend);
+				GetHudHandler().RemoveNotification(ENotificationType.friend);
 				
 				// Missing "user_id" or "id" fall back to 0. The request ID is passed as the window
 				// ID, and the user ID as context.
 				int user_id=0;
-				if(ev.m_Params.ContainsKey("user_id"))
+				if(ev.Data.ContainsKey("user_id"))
 				{
-					user_id=(int)ev.m_Params["user_id"];
+					user_id=(int)ev.Data["user_id"];
 				}
 				
 				int request_id=0;
-				if(ev.m_Params.ContainsKey("id"))
+				if(ev.Data.ContainsKey("id"))
 				{
-					request_id=(int)ev.m_Params["id"];
+					request_id=(int)ev.Data["id"];
 				}
 				
 				WrapWndParams param6=new WrapWndParams();
@@ -297,9 +297,9 @@ public partial class World : MonoBehaviour  {
 				param6.Message=Locale.GetText(1331);
 				param6.sound=EDialogSound.ui_message;
 				param6.Caption=Locale.GetText(1333);
-				if(ev.m_Params.ContainsKey("user_name"))
+				if(ev.Data.ContainsKey("user_name"))
 				{
-					param6.Caption=param6.Caption.Replace("&name","[fea388]"+ev.m_Params["user_name"].ToString()+"[-]");	
+					param6.Caption=param6.Caption.Replace("&name","[fea388]"+ev.Data["user_name"].ToString()+"[-]");	
 				}
 				Dlg.ShowDialogWindowNGUI(param6);
 				
@@ -312,16 +312,16 @@ public partial class World : MonoBehaviour  {
 				param7.Message=Locale.GetText(1334);
 				param7.sound=EDialogSound.ui_message;
 				param7.Caption=Locale.GetText(1335);
-				if(ev.m_Params.ContainsKey("user_name"))
+				if(ev.Data.ContainsKey("user_name"))
 				{
-					param7.Caption=param7.Caption.Replace("&name","[fea388]"+ev.m_Params["user_name"].ToString()+"[-]");
-					if(ev.m_Params.ContainsKey("user_id"))
+					param7.Caption=param7.Caption.Replace("&name","[fea388]"+ev.Data["user_name"].ToString()+"[-]");
+					if(ev.Data.ContainsKey("user_id"))
 					{
-						int friend_id=(int)ev.m_Params["user_id"];
+						int friend_id=(int)ev.Data["user_id"];
 						// Adds the new friend to the local list only when both name and ID are
 						// present and the ID is not already there.
 						if(! InfoBoardTools.myFriends.ContainsKey(friend_id))
-							InfoBoardTools.myFriends.Add(friend_id,ev.m_Params["user_name"].ToString()); 
+							InfoBoardTools.myFriends.Add(friend_id,ev.Data["user_name"].ToString()); 
 					}
 				}
 				Dlg.ShowDialogWindowNGUI(param7);
@@ -334,9 +334,9 @@ public partial class World : MonoBehaviour  {
 				param8.Message=Locale.GetText(1336);
 				param8.sound=EDialogSound.ui_message;
 				param8.Caption=Locale.GetText(1337);
-				if(ev.m_Params.ContainsKey("user_name"))
+				if(ev.Data.ContainsKey("user_name"))
 				{
-					param8.Caption=param8.Caption.Replace("&name","[fea388]"+ev.m_Params["user_name"].ToString()+"[-]");
+					param8.Caption=param8.Caption.Replace("&name","[fea388]"+ev.Data["user_name"].ToString()+"[-]");
 				}
 				Dlg.ShowDialogWindowNGUI(param8);
 				
@@ -345,7 +345,7 @@ public partial class World : MonoBehaviour  {
 			case EKind.MAIL_REQUIRED_CONFIRM:
 				// "time_left" is read without a key check; its value is shown after the colour
 				// tag.
-				ConfirmEmail(false,"[feb7b5]"+ev.m_Params["time_left"]);
+				ConfirmEmail(false,"[feb7b5]"+ev.Data["time_left"]);
 				break;
 			case EKind.YOU_INVITE:
 				WrapWndParams param9=new WrapWndParams();
@@ -353,9 +353,9 @@ public partial class World : MonoBehaviour  {
 				param9.Message=Locale.GetText(1510);
 				param9.sound=EDialogSound.ui_message;
 				param9.Caption=Locale.GetText(1341);
-				if(ev.m_Params.ContainsKey("user_name"))
+				if(ev.Data.ContainsKey("user_name"))
 				{
-					param9.Caption=param9.Caption.Replace("&name","[fea388]"+ev.m_Params["user_name"].ToString()+"[-]");
+					param9.Caption=param9.Caption.Replace("&name","[fea388]"+ev.Data["user_name"].ToString()+"[-]");
 				}
 				Dlg.ShowDialogWindowNGUI(param9);
 				break;
@@ -365,9 +365,9 @@ public partial class World : MonoBehaviour  {
 				param10.Message=Locale.GetText(1510);
 				param10.sound=EDialogSound.ui_message;
 				param10.Caption=Locale.GetText(1511);
-				if(ev.m_Params.ContainsKey("user_name"))
+				if(ev.Data.ContainsKey("user_name"))
 				{
-					param10.Caption=param10.Caption.Replace("&name","[fea388]"+ev.m_Params["user_name"].ToString()+"[-]");
+					param10.Caption=param10.Caption.Replace("&name","[fea388]"+ev.Data["user_name"].ToString()+"[-]");
 				}
 				Dlg.ShowDialogWindowNGUI(param10);
 				break;
@@ -378,13 +378,13 @@ public partial class World : MonoBehaviour  {
 				param11.Message=Locale.GetText(1510);
 				param11.sound=EDialogSound.ui_message;
 				param11.Caption=Locale.GetText(1340);
-				if(ev.m_Params.ContainsKey("referal_name"))
+				if(ev.Data.ContainsKey("referal_name"))
 				{
-					param11.Caption=param11.Caption.Replace("&name",ev.m_Params["referal_name"].ToString());
+					param11.Caption=param11.Caption.Replace("&name",ev.Data["referal_name"].ToString());
 				}
-				if(ev.m_Params.ContainsKey("money3"))
+				if(ev.Data.ContainsKey("money3"))
 				{
-					param11.Caption=param11.Caption.Replace("&money3",ev.m_Params["money3"].ToString());
+					param11.Caption=param11.Caption.Replace("&money3",ev.Data["money3"].ToString());
 				}
 				Dlg.ShowDialogWindowNGUI(param11);
 				break;
@@ -394,13 +394,13 @@ public partial class World : MonoBehaviour  {
 				param12.Message=Locale.GetText(1510);
 				param12.sound=EDialogSound.ui_message;
 				param12.Caption=Locale.GetText(1511);
-				if(ev.m_Params.ContainsKey("user_name"))
+				if(ev.Data.ContainsKey("user_name"))
 				{
-					param12.Caption=param12.Caption.Replace("&name",ev.m_Params["user_name"].ToString());
+					param12.Caption=param12.Caption.Replace("&name",ev.Data["user_name"].ToString());
 				}
-				if(ev.m_Params.ContainsKey("money3"))
+				if(ev.Data.ContainsKey("money3"))
 				{
-					param12.Caption=param12.Caption.Replace("&money3",ev.m_Params["money3"].ToString());
+					param12.Caption=param12.Caption.Replace("&money3",ev.Data["money3"].ToString());
 				}
 				Dlg.ShowDialogWindowNGUI(param12);
 				break;	
@@ -417,15 +417,15 @@ public partial class World : MonoBehaviour  {
 				// item counts as unsold and the returned text is used with an empty value.
 				string winner= "";
 				string value = "";
-				if(ev.m_Params.ContainsKey("money1"))
+				if(ev.Data.ContainsKey("money1"))
 				{
 					winner=Locale.GetText(1886);
-					value = ((int) ev.m_Params["money1"]).ToString();
+					value = ((int) ev.Data["money1"]).ToString();
 				}
-				else if(ev.m_Params.ContainsKey("money2"))
+				else if(ev.Data.ContainsKey("money2"))
 				{
 					winner=Locale.GetText(1887);
-					value =  ((int) ev.m_Params["money2"]).ToString();
+					value =  ((int) ev.Data["money2"]).ToString();
 				}
 				else
 				{
@@ -433,23 +433,23 @@ public partial class World : MonoBehaviour  {
 				}
 				
 				string buyerName="";
-				if(ev.m_Params.ContainsKey("buyer_name")){
-					buyerName = (string) ev.m_Params["buyer_name"];
+				if(ev.Data.ContainsKey("buyer_name")){
+					buyerName = (string) ev.Data["buyer_name"];
 				}
 				
 				string itemName="";
-				if(ev.m_Params.ContainsKey("item_title"))
+				if(ev.Data.ContainsKey("item_title"))
 				{
-					int itemTitle= (int)ev.m_Params["item_title"];	
+					int itemTitle= (int)ev.Data["item_title"];	
 					itemName=Locale.GetText(itemTitle);
 				}
 				
 				// The item's icon id is 100000 plus the item ID; e.g. item 42 gives 100042.
 				// Without an item ID, 147 is used.
 				int itemTextrure=147;
-				if(ev.m_Params.ContainsKey("item_id"))
+				if(ev.Data.ContainsKey("item_id"))
 				{
-					itemTextrure=100000+(int)ev.m_Params["item_id"];
+					itemTextrure=100000+(int)ev.Data["item_id"];
 				}
 	          
 				winner=winner.Replace("&name","[feb7b5]"+buyerName+"[-]").Replace("&item","[feb7b5]"+itemName+"[-]").Replace("&value",value);
@@ -463,9 +463,9 @@ public partial class World : MonoBehaviour  {
 				break;
 			case EKind.MARKET_ITEM_RETURNED:
 				string itemName2="";
-				if(ev.m_Params.ContainsKey("item_title"))
+				if(ev.Data.ContainsKey("item_title"))
 				{
-					int itemTitle2= (int)ev.m_Params["item_title"];	
+					int itemTitle2= (int)ev.Data["item_title"];	
 					itemName2=Locale.GetText(itemTitle2);
 				}
 				string fMessage= Locale.GetText(1888).Replace("&item","[feb7b5]"+itemName2+"[-]");
@@ -500,9 +500,9 @@ public partial class World : MonoBehaviour  {
 				string mess=Locale.GetText(1932);
 				// Checks for "key" but then reads "title", so an event with "key" but no "title"
 				// throws.
-				if(ev!=null && ev.m_Params.ContainsKey("key"))
+				if(ev!=null && ev.Data.ContainsKey("key"))
 				{
-					string title=Locale.GetText((int)ev.m_Params["title"]);
+					string title=Locale.GetText((int)ev.Data["title"]);
 					mess=mess.Replace("&name","[FEA388]"+title+"[-]");
 				}
 				param14.Caption=mess;
@@ -510,7 +510,7 @@ public partial class World : MonoBehaviour  {
 				Dlg.ShowDialogWindowNGUI(param14);
 				// The discount is cancelled after the notice is queued, whether or not a title was
 				// found.
-				GetUser().GetInventory().CancelDiscount();
+				GetCharacter().GetInventory().CancelDiscount();
 				break;
 		}
 	}
@@ -573,12 +573,12 @@ public partial class World : MonoBehaviour  {
 				}
 				// Moves the last wheel play back by 86400 seconds (one day), so the player counts
 				// as able to spin again; e.g. a server time of 1000000 stores 913600.
-				GetUser().wheel_last_play_time=(int) GetServerTime() - 86400;
+				GetCharacter().wheel_last_play_time=(int) GetServerTime() - 86400;
 				GameEvent ev =new GameEvent();
-				ev.m_Kind=EKind.CAN_PLAY_WHEEEL_OF_FORTUNE;
+				ev.Kind=EKind.CAN_PLAY_WHEEEL_OF_FORTUNE;
 				// The synthetic event carries no params; the wheel case reads none, so an empty
 				// parameter set is enough.
-				Instance.StartCoroutine("EventsEx",ev);
+				Instance.StartCoroutine("ProcessGameEvent",ev);
 				
 			}
 			break;
@@ -599,7 +599,7 @@ public partial class World : MonoBehaviour  {
 			}
 		}
 		
-		GetUser().GetInventory().AssignReceivedGifts(gifts, Instance.GiftsLoaded);
+		GetCharacter().GetInventory().UpdateGiftItems(gifts, Instance.GiftsLoaded);
 	}
 
 	/// <summary>
@@ -609,10 +609,10 @@ public partial class World : MonoBehaviour  {
 	/// </summary>
 	bool OnAttackClick(object sender, EButton b) {
 		if (b == EButton.Attack) {
-			if (!Instance.TimerServiceInstance.IsReady(ETimer.fight_timer)) {
+			if (Instance.TimerServiceInstance.IsTimerRunning(ETimer.fight_timer)) {
 				return true;
 			}
-			if (GetUser().GetGold() < 1) {
+			if (GetCharacter().GetGold() < 1) {
 				Dlg.ShowDialogWindowNGUI(21);
 				return true;
 			}
@@ -630,7 +630,7 @@ public partial class World : MonoBehaviour  {
 	/// Later and the lock flag travels as dialog context.
 	/// </summary>
 	internal static void ConfirmEmail(bool locked, string date) {
-		if (GetUser().InTutorial && !locked) {
+		if (GetCharacter().InTutorial && !locked) {
 			return;
 		}
 		string text = Locale.GetText(1460);
@@ -832,8 +832,8 @@ public partial class World : MonoBehaviour  {
 		
 		Dictionary<string,string> args = new Dictionary<string,string>();
 		string building = string.Empty;
-		if (ev.m_Params.ContainsKey("userbuilding")) {
-			building = (string)ev.m_Params["userbuilding"];
+		if (ev.Data.ContainsKey("userbuilding")) {
+			building = (string)ev.Data["userbuilding"];
 		}
 		args.Add("userbuilding", GetLocalizedBuildingName(building));
 		
@@ -846,7 +846,7 @@ public partial class World : MonoBehaviour  {
 	}
 	
 	void CreateEventWnd_ShowNews_ArenaWindow(GameEvent ev) {
-		GetMenu().RemoveNotification(ENotificationType.arena);
+		GetHudHandler().RemoveNotification(ENotificationType.arena);
 		if (UseDebugLog) {
 			Debug.LogWarning(" ########   ShowNewsArenaWindow");
 		}
@@ -854,11 +854,11 @@ public partial class World : MonoBehaviour  {
 		// "user_name" wins over "name" when both are present; with neither the literal "name" is
 		// shown.
 		string uname = "name";
-		if (ev.m_Params.ContainsKey("name")) {
-			uname = (string)ev.m_Params["name"];
+		if (ev.Data.ContainsKey("name")) {
+			uname = (string)ev.Data["name"];
 		}
-		if (ev.m_Params.ContainsKey("user_name")) {
-			uname = (string)ev.m_Params["user_name"];
+		if (ev.Data.ContainsKey("user_name")) {
+			uname = (string)ev.Data["user_name"];
 		}
 		
 		Dictionary<string,string> args = new Dictionary<string,string>();
@@ -868,10 +868,10 @@ public partial class World : MonoBehaviour  {
 	
 	void CreateEventWnd_ShowQuestWindow(UnityEngine.Object assigned, WrapAssignDelegate wd) {
 		GameEvent ev = (GameEvent)wd.m_Params;
-		GetMenu().RemoveNotification(ENotificationType.quest);
+		GetHudHandler().RemoveNotification(ENotificationType.quest);
 		// A result whose fight log ID equals the active count is already on screen and is skipped;
 		// the ID must be boxed as int.
-		if(ev.m_Params.ContainsKey("fight_log_id") && QuestBattleFieldHandler.activeCount == (int)ev.m_Params["fight_log_id"])
+		if(ev.Data.ContainsKey("fight_log_id") && QuestBattleFieldHandler.activeCount == (int)ev.Data["fight_log_id"])
 			return;
         if (UseDebugLog) {
 			Debug.Log(" + QuestHandle + ");
@@ -882,7 +882,7 @@ public partial class World : MonoBehaviour  {
 			if (UseDebugLog) {
 				Debug.Log(" + QuestHandle + 2");
 			}
-			AssignScreen(EScreenID.battlefield_quest, null, ev.m_Params);
+			AssignScreen(EScreenID.battlefield_quest, null, ev.Data);
 		} else {
 			if (UseDebugLog) {
 				Debug.Log(" + QuestHandle + 3");
@@ -891,14 +891,14 @@ public partial class World : MonoBehaviour  {
 				if (UseDebugLog) {
 					Debug.Log(" + QuestHandle + 4");
 				}
-				AssignScreen(EScreenID.battlefield_quest, null, ev.m_Params, true, true);
+				AssignScreen(EScreenID.battlefield_quest, null, ev.Data, true, true);
 			} else {
-				PendingQuestData = ev.m_Params;
+				PendingQuestData = ev.Data;
 				Dictionary<string,string> dict = new Dictionary<string, string>();
 				if (PendingQuestData.ContainsKey("quest_name")) {
 					dict.Add("questname", PendingQuestData["quest_name"].ToString());
 				}
-				if (GetUser().InTutorial) {
+				if (GetCharacter().InTutorial) {
 					Dlg.ShowDialogWindowNGUI(213, dict, null);
 				} else {
 					Dlg.ShowDialogWindowNGUI(115, dict, new ButtonResultHandler ( OnQuestSucceedClicked ));
@@ -959,7 +959,7 @@ public partial class World : MonoBehaviour  {
 		// GiftsLoaded is set before the gift request so the gift callback ends the chain; it is
 		// cleared once notifications are set up.
 		GiftsLoaded = new EventHandler(GiftsLastLoaded);
-		ServerHandler.QueuePacketWithCallback(new GiftsPacket(true, new string[]{GetUser().m_UserID}), new EventHandler(World.CreateEventWnd_ShowIncomeGift));
+		ServerHandler.QueuePacketWithCallback(new GiftsPacket(true, new string[]{GetCharacter().m_UserID}), new EventHandler(World.CreateEventWnd_ShowIncomeGift));
 	}
 	
 	void GiftsLastLoaded(object sender, EventArgs e) {

@@ -234,8 +234,8 @@ public partial class World : MonoBehaviour {
 			if( ( passTime.TotalHours >= 24 ) && GetDragonIntroTimer() == 0 ) {
 				if( EScreenID.game_dragon != GetCurrentScreen() ) {
 					GameEvent data = new GameEvent();
-					data.kind = EKind.CAN_PLAY_WHEEEL_OF_FORTUNE;
-					Instance.StartCoroutine( "EventsEx", data );
+					data.Kind = EKind.CAN_PLAY_WHEEEL_OF_FORTUNE;
+					Instance.StartCoroutine( "ProcessGameEvent", data );
 				}
 			}
 		}
@@ -271,7 +271,7 @@ public partial class World : MonoBehaviour {
 			// IsBlocked is set before the tutorial check so that a second login callback does not
 			// run the tutorial step twice.
 			Character.IsBlocked = true;
-			uint serverTimeStamp = (uint) Progression.GetTimeStamp();
+			uint serverTimeStamp = (uint) Progression.GetStep();
 			CheckTutorialStep( serverTimeStamp );
 		}
 		
@@ -287,7 +287,7 @@ public partial class World : MonoBehaviour {
 			CurrentState = AuthMode.invalid;
 		}
 
-		if( StartupScreen.Connection.Mode == AuthMode.invalid && !GetIsDragonIntroSeen() && Character.GetLevel() >= 2 && !GetIsTutorialActive() ) {
+		if( StartupScreen.Connection.Data == ShareChannel.mail && !GetIsDragonIntroSeen() && Character.GetLevel() >= 2 && !GetIsTutorialActive() ) {
 			// Characters created before this timestamp cutoff skip the dragon intro and the forced
 			// password change, and the skip is saved to prefs. Newer characters get the
 			// ForceSetPass coroutine.
@@ -815,13 +815,13 @@ public partial class World : MonoBehaviour {
 		StartObjectLoad( new ResourceEntry{ key = url, assign = wclb, name = name} );
 
 		//----------//
-		return GetDefaultTexture();
+		return GetPlaceholderTexture();
 	} //    end LoadTextureAsync
 
 	//----------------------------------------------------------//
 	public static UnityEngine.Texture2D LoadTextureAsync( string name, string url, bool from_web, bool unloaded ) {
 	//----------------------------------------------------------//
-		UnityEngine.Texture2D txr = GetDefaultTexture();
+		UnityEngine.Texture2D txr = GetPlaceholderTexture();
 
 		//----------//
 		StartObjectLoad( new ResourceEntry{ asset = txr, key = url} );

@@ -273,7 +273,7 @@ public partial class World : MonoBehaviour
 
     public void PlayButtonSound1(object sender)
     {
-        if (World.get_FartsSoundEnabled())
+        if (World.FartsSoundEnabled)
         {
             // The int Random.Range excludes its upper bound, so this picks "fart01" to "fart08".
             World.PlayFartFx("fart0" + Random.Range(1, 9).ToString());
@@ -409,7 +409,7 @@ public partial class World : MonoBehaviour
                 // The unboxing cast requires the stored value to be a boxed int. Only the
                 // first-place player refreshes their items.
                 winnerUserId = (int)pkt.m_table["first_place_id"];
-                if(World.fxa().m_UserID_int == winnerUserId)
+                if(World.GetCharacter().m_UserID_int == winnerUserId)
                     ServerHandler.QueuePacket(new PlayerItemsPacket());
             }
 

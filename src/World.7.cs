@@ -30,13 +30,13 @@ public partial class World : MonoBehaviour
 
         // Quest results on the quest screen are shown right away: all open dialogs are dropped
         // first so the result is not queued behind them.
-        if (push.auf == EKind.QUEST_FAIL || push.auf == EKind.QUEST_SUCCESS)
+        if (push.Kind == EKind.QUEST_FAIL || push.Kind == EKind.QUEST_SUCCESS)
         {
             if (World.GetCurrentScreen() == EScreenID.quest)
             {
                 World.GetCurrentScreenBase().RemoveAllDialogs();
                 Dlg.RemoveAllDialogs();
-                fxa(push);
+                CreateEventWnd(push);
                 yield break;
             }
         }
@@ -48,9 +48,9 @@ public partial class World : MonoBehaviour
             yield return new WaitForSeconds(1);
         }
 
-        if (push.auf == EKind.SUMMARY_EVENT)
+        if (push.Kind == EKind.SUMMARY_EVENT)
         {
-            Dictionary<string, object> data = push.aug;
+            Dictionary<string, object> data = push.Data;
             WrapWndParams mess = new WrapWndParams();
             mess.WindowId = 124;
             mess.IconName = "ib_minion";
@@ -281,11 +281,11 @@ public partial class World : MonoBehaviour
             // A last-visit-over-a-week event replaces the whole caption, discarding every other
             // line.
             if (haveLastEnterMoreThetWeek) mess.Caption = Locale.GetText(1723);
-            if(fxa().bwy) mess.Buttons = new ArrayList { EButton.Ok };
+            if(GetCharacter().InTutorial) mess.Buttons = new ArrayList { EButton.Ok };
             else mess.Buttons = new ArrayList { EButton.INFBOARD, EButton.Ok };
             // Gifts, or expired items whose key starts with "g_", trigger a refresh of the current
             // user's gifts.
-            if (haveGift) ServerHandler.QueuePacketWithCallback(new GiftsPacket(true, new string[] { World.fxa().m_UserID }), World.fzn);
+            if (haveGift) ServerHandler.QueuePacketWithCallback(new GiftsPacket(true, new string[] { World.GetCharacter().m_UserID }), World.CreateEventWnd_ShowIncomeGift);
             Dlg.ShowDialogWindowNGUI(mess);
             yield return 0;
 
@@ -295,7 +295,7 @@ public partial class World : MonoBehaviour
         // Quest results stop waiting on the active quest; every other kind waits for it to end.
         while (QuestHandler.isActive)
         {
-            if (!(push.auf == EKind.QUEST_FAIL || push.auf == EKind.QUEST_SUCCESS))
+            if (!(push.Kind == EKind.QUEST_FAIL || push.Kind == EKind.QUEST_SUCCESS))
                 yield return new WaitForSeconds(1);
             else
             {
@@ -318,21 +318,21 @@ public partial class World : MonoBehaviour
             MarketHandler.IsActive ||
             World.GetCurrentScreen() == EScreenID.game_dragon )
         {
-            if (push.auf == EKind.FIGHT_OPPONENT_DRAW || 
-                push.auf == EKind.FIGHT_OPPONENT_LOOSE || 
-                push.auf == EKind.FIGHT_OPPONENT_WON) World.fxa().dua(ENotificationType.arena);
+            if (push.Kind == EKind.FIGHT_OPPONENT_DRAW || 
+                push.Kind == EKind.FIGHT_OPPONENT_LOOSE || 
+                push.Kind == EKind.FIGHT_OPPONENT_WON) World.GetHudHandler().AddNotification(ENotificationType.arena);
 
-            if (push.auf == EKind.QUEST_FAIL || 
-                push.auf == EKind.QUEST_SUCCESS) World.fxa().dua(ENotificationType.quest);
+            if (push.Kind == EKind.QUEST_FAIL || 
+                push.Kind == EKind.QUEST_SUCCESS) World.GetHudHandler().AddNotification(ENotificationType.quest);
 
-            if (push.auf == EKind.GUARD_FINISHED) World.fxa().dua(ENotificationType.guard);
+            if (push.Kind == EKind.GUARD_FINISHED) World.GetHudHandler().AddNotification(ENotificationType.guard);
 
-            if (push.auf == EKind.SHROOMS_CAVE_FAIL || 
-                push.auf == EKind.SHROOMS_CAVE_SUCCESS) World.fxa().dua(ENotificationType.mining);
+            if (push.Kind == EKind.SHROOMS_CAVE_FAIL || 
+                push.Kind == EKind.SHROOMS_CAVE_SUCCESS) World.GetHudHandler().AddNotification(ENotificationType.mining);
 
-            if (push.auf == EKind.GIFT) World.fxa().dua(ENotificationType.gift);
+            if (push.Kind == EKind.GIFT) World.GetHudHandler().AddNotification(ENotificationType.gift);
 
-            if (push.auf == EKind.FRIENDSHIP_REQUEST) World.fxa().dua(ENotificationType.friend); 
+            if (push.Kind == EKind.FRIENDSHIP_REQUEST) World.GetHudHandler().AddNotification(ENotificationType.friend); 
         }
 
         while (ArenaBattleFieldHandler.IsActive ||
@@ -351,11 +351,11 @@ public partial class World : MonoBehaviour
             yield return new WaitForSeconds(1);
         }
 
-        if (push.auf == EKind.CAN_PLAY_WHEEEL_OF_FORTUNE)
+        if (push.Kind == EKind.CAN_PLAY_WHEEEL_OF_FORTUNE)
         {
-            // Wheel-of-fortune events also wait while the flag checked earlier on fxa() is set or
+            // Wheel-of-fortune events also wait while the flag checked earlier on GetCharacter() is set or
             // the dragon intro is running.
-            while (World.fxa() != null && World.fxa().bwy || DragonIntroHandler.isActive || World.GetCurrentScreen() == EScreenID.game_dragon)
+            while (World.GetCharacter() != null && World.GetCharacter().InTutorial || DragonIntroHandler.isActive || World.GetCurrentScreen() == EScreenID.game_dragon)
                 yield return new WaitForSeconds(1);
         }
         // The dragon states are checked again because they can start during the waits above.
@@ -363,7 +363,7 @@ public partial class World : MonoBehaviour
         {
             yield return new WaitForSeconds(1);
         }
-        fxa(push);
+        CreateEventWnd(push);
         yield return 0;
     }
 
@@ -422,11 +422,11 @@ public partial class World : MonoBehaviour
             // The screen is sampled before the 2-second wait, so the prompt may open on a screen
             // read up to 2 seconds earlier.
             yield return new WaitForSeconds(2f);
-            if (!World.fxa().bwy)
+            if (!World.GetCharacter().InTutorial)
                 if (screen == EScreenID.mansion || screen == EScreenID.village)
                 {
                     // The forced password change dialog opens only on the mansion or village
-                    // screen while the flag on fxa() is false. The routine then ends, so the
+                    // screen while the flag on GetCharacter() is false. The routine then ends, so the
                     // dialog opens at most once per run.
                     GameObject forcePassChange = World.CreateDialogSnapped("GUIInterface/GUIDlgForcePassChange", ScreenOptions.ade(), true, true);
                     forcePassChange.SendMessage("SetForcePass", SendMessageOptions.DontRequireReceiver);
@@ -439,7 +439,7 @@ public partial class World : MonoBehaviour
 
     #region single_audio_source
 
-    private IEnumerator LoadByLink(WrapLinkData wrp)
+    private IEnumerator DownloadPack(WrapLinkData wrp)
     {
         if (World.UseDebugLog)
         {
@@ -510,21 +510,21 @@ public partial class World : MonoBehaviour
                 {
                     wrp.Callback(wrp, null);
                 }
-                wrp.Owner.gkg.SetValue(wrp.Owner.gkg.Value + 1);
+                wrp.Owner.ProgressBar.SetValue(wrp.Owner.ProgressBar.Value + 1);
                 FileInfo fI = new FileInfo(string.Concat(wrp.PackPath, "/", wrp.LinkName));
                 // The saved file's size is added in megabytes (1048576 bytes each), so a
                 // 3145728-byte pack adds 3.0. The label truncates the running total, so 2.9 of 10
                 // shows as "2/10 Mb".
-                wrp.Owner.gjx += ((float)fI.Length) / 1048576f;
+                wrp.Owner.Speed += ((float)fI.Length) / 1048576f;
                 // When the expected total is zero, the label text is cleared instead of showing a
                 // fraction with a zero total.
-                if (wrp.Owner.gjy == 0)
+                if (wrp.Owner.Progress == 0)
                 {
-                    wrp.Owner.gkg.SetCustomText(string.Empty);
+                    wrp.Owner.ProgressBar.SetCustomText(string.Empty);
                 }
                 else
                 {
-                    wrp.Owner.gkg.SetCustomText(((int)wrp.Owner.gjx) + "/" + wrp.Owner.gjy + " Mb");
+                    wrp.Owner.ProgressBar.SetCustomText(((int)wrp.Owner.Speed) + "/" + wrp.Owner.Progress + " Mb");
                 }
             }
 
@@ -545,7 +545,7 @@ public partial class World : MonoBehaviour
 
         yield return 0;
     }
-    private static IEnumerator LoadFileFromServer(object source)
+    private static IEnumerator DownloadFileFromServer(object source)
     {
         WrapAssignDelegate wrapperDelegate = (WrapAssignDelegate)source;
         string url = (string)wrapperDelegate.m_Params;

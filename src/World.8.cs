@@ -128,7 +128,7 @@ public partial class World : MonoBehaviour
 								
 								// Atlas prefabs are kept as loaded; any other GameObject is
 								// cloned, so the scene holds its own instance.
-								if ( go.GetComponent< UIBaseAtlas >() == null )
+								if ( go.GetComponent< UIAtlas >() == null )
 									data.asset = Instantiate( go );
 								else
 									data.asset = go;

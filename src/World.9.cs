@@ -53,7 +53,7 @@ using UnityEngine;
 			while (foundObject == null)	{
 				// GameObject.Find returns only active objects, so an inactive canvas keeps this
 				// loop running.
-				foundObject = GameObject.Find(CommonConst.MAIN_CANVAS_NAME);
+				foundObject = GameObject.Find(ScreenOptions.GetGUICanvasName());
 				yield return new WaitForSeconds(.05f);
 			}
 			if (assignWrap != null && assignWrap.Callback != null)
@@ -137,6 +137,14 @@ using UnityEngine;
         internal ArrayList PendingLinks;
         internal bool IsLoading = false;
         internal UIProgressBarColored ProgressBar = null;
+        /// <summary>
+        /// Address the links are downloaded from; each link name is appended to it.
+        /// </summary>
+        internal string gka = string.Empty;
+        /// <summary>
+        /// Number of large files in the group, as text.
+        /// </summary>
+        internal string gkb = string.Empty;
 
         /// <summary>
         /// ArrayList.Remove drops only the first equal entry and does nothing if the string is

@@ -57,7 +57,7 @@ public partial class World : MonoBehaviour
 	internal GameObject m_UIRoot;
 
 	[SerializeField]
-	internal SpinnerHandler m_SpinnerHandler;
+	internal SpinnerHandler m_SpinnerHandler = new SpinnerHandler();
 
 	internal bool IsHudVisible;
 
@@ -78,6 +78,8 @@ public partial class World : MonoBehaviour
 	internal static Texture2D CachedIconTexture;
 
 	internal static World Instance;
+
+	private static ScreenManager Screens;
 
 	internal static QuestInfo CurrentQuest;
 
@@ -133,7 +135,7 @@ public partial class World : MonoBehaviour
 
 	private static Transform WorldRootTransform;
 
-	private UIBaseAtlas WindowsAtlasCache;
+	private UIAtlas WindowsAtlasCache;
 
 	[SerializeField]
 	public Transform Tooltip;
@@ -144,7 +146,7 @@ public partial class World : MonoBehaviour
 
 	public HolidayScreenHandler activeDragon;
 
-	internal static UIBaseAtlas IconAtlas;
+	internal static UIAtlas IconAtlas;
 
 	internal static UIRoot UiRoot;
 
@@ -538,12 +540,12 @@ public partial class World : MonoBehaviour
 	{
 		if (Instance.Character.GetGold() - it.Cost[0] < 0)
 		{
-			ShowMissingFangDialog(it.TitleText(), ico_);
+			ShowMissingFangDialog(it.TitleText, ico_);
 			return false;
 		}
 		if (Instance.Character.GetExperience() - it.Cost[1] < 0)
 		{
-			ShowMissingBatDialog(it.TitleText(), ico_);
+			ShowMissingBatDialog(it.TitleText, ico_);
 			return false;
 		}
 		return true;
@@ -635,35 +637,35 @@ public partial class World : MonoBehaviour
 		ServerTimeOffset = ServerTimeBase - (int)timeSpan.TotalSeconds;
 	}
 
-	internal static UIBaseAtlas GetWindowsAtlas()
+	internal static UIAtlas GetWindowsAtlas()
 	{
 		if (Instance != null)
 		{
 			if (Instance.WindowsAtlasCache == null)
 			{
-				Instance.WindowsAtlasCache = ((GameObject)Resources.Load("GUIData/Atlas/WindowsAtlas", typeof(GameObject))).GetComponent<UIBaseAtlas>();
+				Instance.WindowsAtlasCache = ((GameObject)Resources.Load("GUIData/Atlas/WindowsAtlas", typeof(GameObject))).GetComponent<UIAtlas>();
 			}
 			return Instance.WindowsAtlasCache;
 		}
-		return ((GameObject)Resources.Load("GUIData/Atlas/WindowsAtlas", typeof(GameObject))).GetComponent<UIBaseAtlas>();
+		return ((GameObject)Resources.Load("GUIData/Atlas/WindowsAtlas", typeof(GameObject))).GetComponent<UIAtlas>();
 	}
 
-	internal static UIBaseAtlas GetIconAtlas()
+	internal static UIAtlas GetIconAtlas()
 	{
 		if (IconAtlas == null)
 		{
-			IconAtlas = ((GameObject)Resources.Load("GUIData/Atlas/GUIAtlasIco", typeof(GameObject))).GetComponent<UIBaseAtlas>();
+			IconAtlas = ((GameObject)Resources.Load("GUIData/Atlas/GUIAtlasIco", typeof(GameObject))).GetComponent<UIAtlas>();
 		}
 		return IconAtlas;
 	}
 
-	internal static UIBaseFont GetFontComponent()
+	internal static UIFont GetFontComponent()
 	{
 		if (Instance == null)
 		{
 			return null;
 		}
-		return WorldRootTransform.GetComponent<UIBaseFont>();
+		return WorldRootTransform.GetComponent<UIFont>();
 	}
 
 	internal static GameObject GetUiRootObject()
@@ -721,7 +723,7 @@ public partial class World : MonoBehaviour
 			HudValue = value;
 			if (Instance != null && Instance.HudHandler != null)
 			{
-				Instance.HudHandler.UpdateHudValue(HudValue);
+				Instance.HudHandler.SetOnline(HudValue);
 			}
 		}
 	}
@@ -975,5 +977,37 @@ public partial class World : MonoBehaviour
 			return true;
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// Loads the texts of the language saved in the "Locale" pref (or the default one) before the
+	/// first views are created; StartupScreen.InitLocale settles the language later.
+	/// </summary>
+	private void LocaleInit()
+	{
+		Locale.m_Locale = PlayerPrefs.GetInt("Locale", Locale.m_Locale);
+	}
+
+	internal static ScreenManager GetScreenManager()
+	{
+		if (Screens == null)
+		{
+			Screens = new ScreenManager();
+		}
+		return Screens;
+	}
+
+	/// <summary>
+	/// The store the game was installed from, as the Android plugin reports it; empty without the
+	/// plugin.
+	/// </summary>
+	internal static string GetMarket()
+	{
+		string rlt = string.Empty;
+		if (CloneManager != null)
+		{
+			rlt = CloneManager.CallStatic<string>("GetMarket");
+		}
+		return rlt;
 	}
 }

@@ -289,7 +289,7 @@ partial class FightRecord
             m_Wall_lvl = value;
             if (m_side == TargetKind.self)
             {
-                World.GetCurrentUser().SetBuildingLevel(EBuildings.guild_wall.ToString(), value);
+                World.GetCharacter().SetBuildingLevel(EBuildings.guild_wall.ToString(), value);
             }
         }
     }
@@ -389,7 +389,7 @@ partial class FightRecord
         
 
         // m_Owner is only ever set to true here, when the creator id equals the current user's id.
-        if (data.CreatorId == World.GetCurrentUser().m_UserID_int)
+        if (data.CreatorId == World.GetCharacter().m_UserID_int)
         {
             data.m_Owner = true;
         }

@@ -306,6 +306,15 @@ class BuildingTables
         // A building with no min_level reports 0.
         return 0;
     }
+    internal static int GetMaxLevel(EBuildings bld)
+    {
+        if (maxLvls.ContainsKey(bld))
+        {
+            return maxLvls[bld];
+        }
+
+        return 0;
+    }
     /// <summary>
     /// A string value is a cost table parsed by ServerTbl. Any other value is treated as a
     /// dictionary, and only its min_level is read.
@@ -396,9 +405,9 @@ class MailConfirmEventAction : Action
                 // An empty string is passed when time_left is absent.
                 wrapData.Data.Add("time_left", endDateInResp);
                 wrapData.Kind = EKind.MAIL_REQUIRED_CONFIRM;
-                // The coroutine is started by name, so renaming EventsEx breaks this call without
+                // The coroutine is started by name, so renaming ProcessGameEvent breaks this call without
                 // a compile error.
-                World.Instance.StartCoroutine("EventsEx", wrapData);
+                World.Instance.StartCoroutine("ProcessGameEvent", wrapData);
             }
         }
         // The callback runs whether or not an event was handled.

@@ -1,0 +1,163 @@
+// The engine host's part: builds the boot scene, runs the frame loop and takes typed commands.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Host
+{
+	// Builds the boot scene's objects and wires World's fields, as the scene file does in the engine.
+	public static void Boot(string dataPath, string userPath)
+	{
+		Engine.Init(dataPath, userPath);
+
+		GameObject camera = new GameObject("Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>().orthographic = true;
+		camera.AddComponent<Camera2D>();
+
+		GameObject root = new GameObject("UIRoot");
+		root.AddComponent<UIRoot>();
+		GameObject anchor = Child(root, "Anchor");
+
+		GameObject transition = Child(root, "Transition");
+		transition.AddComponent<BoxCollider>();
+		transition.AddComponent<UISprite>();
+		transition.AddComponent<TransitionHandler>();
+
+		GameObject tooltip = Child(root, "Tooltip");
+		Child(tooltip, "Label").AddComponent<UILabel>();
+		tooltip.AddComponent<TooltipHandler>();
+
+		GameObject spinner = Child(root, "Spinner");
+		spinner.AddComponent<SpinnerHandler>();
+
+		GameObject font = Child(root, "HeroFont");
+		font.AddComponent<UIFont>();
+
+		GameObject world = new GameObject("world");
+		world.SetActive(false);
+		world.AddComponent<BoxCollider>();
+		World w = world.AddComponent<World>();
+		Set(w, "m_UIAnchor", anchor);
+		Set(w, "m_UIRoot", root);
+		Set(w, "m_SpinnerHandler", spinner.GetComponent<SpinnerHandler>());
+		Set(w, "m_HeroFont", font.transform);
+		Set(w, "m_Transition", transition.transform);
+		Set(w, "Tooltip", tooltip.transform);
+		Set(world.AddComponent<ServerHandler>(), "m_IntervalUpdate", 120);
+		world.SetActive(true);
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+	}
+
+	// Runs one typed command; returns false on quit.
+	public static bool Execute(string line, TextWriter output)
+	{
+		string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return true;
+		switch (words[0])
+		{
+			case "send":
+				GameObject target = words.Length > 2 ? GameObject.Find(words[1]) : null;
+				if (target == null)
+				{
+					output.WriteLine("no such object");
+					break;
+				}
+				string[] message = words[2].Split(' ', 2);
+				if (message.Length > 1)
+					target.SendMessage(message[0], message[1]);
+				else
+					target.SendMessage(message[0]);
+				Engine.Step();
+				break;
+			case "type":
+				UIInput input = words.Length > 1 && GameObject.Find(words[1]) != null ? GameObject.Find(words[1]).GetComponent<UIInput>() : null;
+				if (input == null)
+				{
+					output.WriteLine("no such input");
+					break;
+				}
+				input.text = words.Length > 2 ? words[2] : string.Empty;
+				Engine.Step();
+				break;
+			case "key":
+				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+				Engine.Step();
+				break;
+			case "wait":
+				Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+				break;
+			case "show":
+				output.Write(Show());
+				break;
+			case "quit":
+				Engine.Quit();
+				break;
+			default:
+				output.WriteLine("commands: send <object> <message> [argument], type <object> <text>, key <KeyCode>, wait <seconds>, show, quit");
+				break;
+		}
+		return !Engine.IsQuitting;
+	}
+
+	// The screen: the active objects as an indented tree, with each widget's state.
+	public static string Show()
+	{
+		StringBuilder text = new StringBuilder();
+		foreach (GameObject root in Engine.Roots)
+			Show(root, 0, text);
+		return text.ToString();
+	}
+
+	static void Show(GameObject go, int depth, StringBuilder text)
+	{
+		if (!go.activeSelf)
+			return;
+		text.Append(' ', depth * 2).Append(go.name);
+		UILabel label = go.GetComponent<UILabel>();
+		if (label != null)
+			text.Append(" label=\"").Append(label.text).Append('"');
+		UISprite sprite = go.GetComponent<UISprite>();
+		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+			text.Append(" sprite=").Append(sprite.spriteName);
+		UISlider slider = go.GetComponent<UISlider>();
+		if (slider != null)
+			text.Append(" slider=").Append(slider.sliderValue.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+		UICheckbox checkbox = go.GetComponent<UICheckbox>();
+		if (checkbox != null)
+			text.Append(checkbox.isChecked ? " checked" : " unchecked");
+		UIInput input = go.GetComponent<UIInput>();
+		if (input != null)
+			text.Append(" input=\"").Append(input.text).Append('"');
+		text.AppendLine();
+		for (int i = 0; i < go.transform.childCount; i++)
+			Show(go.transform.GetChild(i).gameObject, depth + 1, text);
+	}
+
+	public static void Main(string[] args)
+	{
+		string dataPath = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
+		Boot(dataPath, args.Length > 1 ? args[1] : null);
+		Engine.Run(1f);
+		string line;
+		while ((line = Console.ReadLine()) != null && Execute(line, Console.Out))
+		{
+		}
+		if (!Engine.IsQuitting)
+			Engine.Quit();
+	}
+}

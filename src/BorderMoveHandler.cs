@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The border of the mineral field in the mine view.
+/// </summary>
+public class BorderMoveHandler : MonoBehaviour
+{
+}
