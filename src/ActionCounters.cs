@@ -16,6 +16,15 @@ internal class ActionCounters
 	internal int ShotCount = 0;
 
 	/// <summary>
+	/// After a batch is sent, the batch's sums (damage dealt, health charges spent) start again.
+	/// </summary>
+	internal void Reset()
+	{
+		MeleeCount = 0;
+		ArrowCount = 0;
+	}
+
+	/// <summary>
 	/// Each processed hit lowers its counters by one, clamped at 0. Shot and fire hits also lower
 	/// WeaponCount, as do zero hits. Dragon hits lower EffectCount only.
 	/// </summary>

@@ -49,7 +49,7 @@ public class AnimationEventController : MonoBehaviour
                 // A zero hit shows "0" with no minus sign; other hits show something like "-12".
                 GenerateDmg(false, (_event.intParameter == 0?string.Empty:"-")+_event.intParameter.ToString());
 
-				if(_event.action!=EActionType.no)
+				if(_event.action!=EActionType.unknow)
 					GenerateAction(_event.action);
                 
             }
@@ -58,7 +58,7 @@ public class AnimationEventController : MonoBehaviour
 				ChangeBarValue(barOpponent, _event.intParameter);
                 GenerateDmg(true, (_event.intParameter == 0 ? string.Empty : "-") + _event.intParameter.ToString());
              	
-				if(_event.action!=EActionType.no)
+				if(_event.action!=EActionType.unknow)
 					GenerateAction(_event.action);
 
             }

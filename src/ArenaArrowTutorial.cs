@@ -140,4 +140,17 @@ partial class ArenaArrowTutorial : TBaseAction
 
         DestroyObject(m_gui_arrow);
     }
+
+    /// <summary>
+    /// Opening pulls the target building's collider to the step's depth (MerchArenaTutor);
+    /// ResetLocks sends ReSetZorderMerchArena to put it back.
+    /// </summary>
+    private void ToggleBuildingWindow(bool open)
+    {
+        m_open = open;
+        if (open)
+        {
+            World.GetUiRootObject().BroadcastMessage("SetZorderMerchArena", m_et.zOrder, SendMessageOptions.DontRequireReceiver);
+        }
+    }
 }

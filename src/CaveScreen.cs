@@ -46,7 +46,7 @@ internal class CaveScreen : ScreenBase
         this.m_CallFuncs.Add("InitAlchemy", new EventHandler(this.OnInitAlchemy));
         this.m_CallFuncs.Add("CloseAlchemy", new EventHandler(this.OnCloseAlchemy));
         World.GetHudHandler().SetHudState(HudMode.back);
-        // When the CAVE progression flag is set, tutorial step 31 is checked.
+        // While the CAVE progression flag is clear, tutorial step 31 is checked.
         if (World.Progression.IsFlagClear("CAVE"))
         {
             World.CheckTutorialStep(31u);

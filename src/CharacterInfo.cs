@@ -359,7 +359,7 @@ public class CharacterInfo
 		}
 		else {
 			if (World.Instance.activeDragon != null) {
-				World.Instance.activeDragon.dsi();
+				World.Instance.activeDragon.DestroyPrefabs();
 			}
 			World.Instance.activeDragon = null;
 		}
@@ -441,21 +441,21 @@ public class CharacterInfo
 	}
 	internal int GetLevel()
 	{
-		return m_Skils.dsb();
+		return m_Skils.GetSkillLevel(SkillID.level);
 	}
 	internal void SetLevel(int value)
 	{
 		// For the player's own loaded hero, the request listeners run and the price chain is
 		// queued before the new level is stored. Listeners of levelChangeRequested therefore still
 		// read the old level.
-		if (m_Skils.dsb() != value) {
+		if (m_Skils.GetSkillLevel(SkillID.level) != value) {
 			if (isPlayerLoaded && side == TargetKind.self) {
 				if (levelChangeRequested != null) {
 					levelChangeRequested(value);
 				}
 				ServerHandler.QueuePacketWithCallback(new PricesPacket(), new EventHandler(OnPricesLoaded));
 			}
-			m_Skils.dsc(value);
+			m_Skils.SetSkillLevel(SkillID.level, value);
 			if (levelChanged != null) {
 				levelChanged(value);
 			}
@@ -743,7 +743,7 @@ public class CharacterInfo
 			}
 			else {
 				foreach (KeyValuePair<SkillID, int> bonus in item.PercentBonuses) {
-					int baseValue = m_Skils.gmn(bonus.Key);
+					int baseValue = m_Skils.GetSkillLevel(bonus.Key);
 					int current = 0;
 					if (skills_data.ContainsKey(bonus.Key)) {
 						current = skills_data[bonus.Key];
@@ -836,7 +836,7 @@ public class CharacterInfo
 		List<StringListHolder> entries = GetSyncEntries();
 		string xml = "<s><v><p >";
 		for (int i = 0; i < entries.Count; i++) {
-			xml += entries[i].amr();
+			xml += entries[i].ToSyncXml();
 		}
 		xml += "<f></v></s>";
 		return xml;
@@ -1145,8 +1145,8 @@ public class CharacterInfo
 		// raised at the end instead. IsRandomizing is static, so it also silences other instances
 		// for that time.
 		IsRandomizing = true;
-		int bodyCount = AppearanceGenerator.anj();
-		int headCount = AppearanceGenerator.ank();
+		int bodyCount = AppearanceGenerator.GetBodyCount();
+		int headCount = AppearanceGenerator.GetHeadCount();
 		// Random.Range with ints excludes the upper bound, so race is 1 to 3 and gender is 1 to 2.
 		int random = UnityEngine.Random.Range(1, 4);
 		CurrRace = (ERace)random;
@@ -1528,11 +1528,11 @@ public class CharacterInfo
 	}
 	internal int GetNextLevelRemaining()
 	{
-		return m_Skils.dsa() - PreviousLevelExperience;
+		return m_Skils.GetExperience() - PreviousLevelExperience;
 	}
 	internal int GetSkillTotal()
 	{
-		return m_Skils.dsa();
+		return m_Skils.GetExperience();
 	}
 	internal int GetPartValue(ETypePart part)
 	{
@@ -1547,27 +1547,27 @@ public class CharacterInfo
 	}
 	internal int GetSkillBase()
 	{
-		return m_Skils.dsf();
+		return m_Skils.GetFreeSkillPoints();
 	}
 	internal void AddBoostBonus(SkillID id, int val)
 	{
-		int value = m_BoostBonusSkills.gmn(id);
+		int value = m_BoostBonusSkills.GetSkillLevel(id);
 		value += val;
-		m_BoostBonusSkills.dsd(id, value);
+		m_BoostBonusSkills.SetSkillLevel(id, value);
 		if (boostSkillChanged != null) {
 			boostSkillChanged(id, value);
 		}
 	}
 	internal void SetBoostBonus(SkillID id, int val)
 	{
-		m_BoostBonusSkills.dsd(id, val);
+		m_BoostBonusSkills.SetSkillLevel(id, val);
 		if (skillChanged != null) {
 			skillChanged(id, val);
 		}
 	}
 	internal void SetSkill(SkillID id, int val)
 	{
-		m_Skils.dsd(id, val);
+		m_Skils.SetSkillLevel(id, val);
 		if (skillChanged != null) {
 			skillChanged(id, val);
 		}
@@ -1577,7 +1577,7 @@ public class CharacterInfo
 		// The prompt fires only when this call moves the value from the range 1 to 13 up to 14 or
 		// more, the connection channel is 0, and neither the dragon intro nor the tutorial is
 		// active.
-		if (m_Skils.dsa() != 0 && m_Skils.dsa() < 14 && val >= 14 && (int)StartupScreen.Connection.Data == 0 && !World.GetIsDragonIntroSeen() && !World.GetIsTutorialActive()) {
+		if (m_Skils.GetExperience() != 0 && m_Skils.GetExperience() < 14 && val >= 14 && (int)StartupScreen.Connection.Data == 0 && !World.GetIsDragonIntroSeen() && !World.GetIsTutorialActive()) {
 			// Accounts created before this fixed timestamp skip the prompt and are marked as done
 			// in PlayerPrefs. Newer accounts start the ForceSetPass coroutine instead.
 			if (World.GetCharacter().created_at < 1359763200) {
@@ -1593,14 +1593,14 @@ public class CharacterInfo
 		}
 		// The value is stored after the check above, because that check compares against the
 		// previous value.
-		m_Skils.dse(val);
+		m_Skils.SetExperience(val);
 		if (experienceLevelChanged != null) {
 			experienceLevelChanged(val, NextLevelExperience);
 		}
 	}
 	internal int GetSkill(SkillID id)
 	{
-		return m_Skils.gmn(id);
+		return m_Skils.GetSkillLevel(id);
 	}
 	internal int GetBagSkill(SkillID id)
 	{
@@ -1608,7 +1608,7 @@ public class CharacterInfo
 	}
 	internal int GetBoostBonus(SkillID id)
 	{
-		return m_BoostBonusSkills.gmn(id);
+		return m_BoostBonusSkills.GetSkillLevel(id);
 	}
 	internal string FormatBoostBonusText(SkillID id)
 	{
@@ -1623,7 +1623,7 @@ public class CharacterInfo
 	}
 	internal string FormatBoostBonus(SkillID id)
 	{
-		int bonus = m_BoostBonusSkills.gmn(id);
+		int bonus = m_BoostBonusSkills.GetSkillLevel(id);
 		if (bonus == 0) {
 			return string.Empty;
 		}
@@ -1634,7 +1634,7 @@ public class CharacterInfo
 	}
 	internal int GetSkillWithLevel(SkillID id, int lvl)
 	{
-		return m_Skils.gmo(id, lvl);
+		return m_Skils.CalculateSkillValue(id, lvl);
 	}
 	void InitBuildings()
 	{
@@ -1755,11 +1755,11 @@ public class CharacterInfo
 	}
 	internal void PreviousAppearanceOption()
 	{
-		AppearanceGenerator.anf();
+		CycleBodyPrevious();
 	}
 	internal void NextAppearanceOption()
 	{
-		AppearanceGenerator.ang();
+		CycleBodyNext();
 	}
 	internal void ProcessDeferredData()
 	{
@@ -2275,7 +2275,7 @@ public class CharacterInfo
 			NextLevelExperience = val;
 			// A change to either level boundary re-sends the current value, so that listeners
 			// receive the new NextLevelExperience.
-			SetCombatPower(m_Skils.dsa());
+			SetCombatPower(m_Skils.GetExperience());
 		}
 	}
 	void ItemSetOnline(object o, bool from_vars)
@@ -2324,7 +2324,7 @@ public class CharacterInfo
 		int val = Convert.ToInt32(o);
 		if (PreviousLevelExperience != val) {
 			PreviousLevelExperience = val;
-			SetCombatPower(m_Skils.dsa());
+			SetCombatPower(m_Skils.GetExperience());
 		}
 	}
 	void ItemNewMessageCount(object o, bool from_vars)

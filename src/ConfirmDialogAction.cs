@@ -99,4 +99,12 @@ partial class ConfirmDialogAction : TBaseAction
     {
         m_Stop = true;
     }
+
+    /// <summary>
+    /// Showing or hiding the screen's dialogs ends the step.
+    /// </summary>
+    private void OnShowsDlgChanged(object sender, EventArgs e)
+    {
+        ResetLocks();
+    }
 }

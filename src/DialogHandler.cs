@@ -285,7 +285,7 @@ public class DialogHandler : MonoBehaviour
 			GuardResumePrice gBeer = (GuardResumePrice)PriceRegistry.GetPrice(ConfigKey.guard_resume_price);
 			// Needs strictly more shrooms than the price entry at index 1; otherwise dialog 94 is
 			// shown.
-			if(World.GetCurrentScreenBase().GetCharacter().GetShrooms() > gBeer.cost_[1])
+			if(World.GetCurrentScreenBase().GetCharacter().GetExperience() > gBeer.cost_[1])
 			{
 				// Away from the guard screen the resume uses a default of 8 hours.
 				int hours = 8;

@@ -35,7 +35,7 @@ public class DialogZombiHandler : MonoBehaviour
 
 		m_ItemDescText = Locale.GetText(1967).Replace("&item", _rare.TitleText);
 
-		m_WinNameText = log.Opponent_info.NameNGUI();
+		m_WinNameText = log.Opponent_info.GetPlayerName();
 		m_ItemImg.maxHeight = m_ItemImgBG.transform.localScale.y - 10f;
 		m_ItemImg.useMaxHeight = true;
 		m_ItemImg.m_UseAutoPixelPerfect = true;

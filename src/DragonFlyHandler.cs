@@ -124,7 +124,7 @@ public class DragonFlyHandler : MonoBehaviour
 		m_TweenValue.enabled = true;
 		m_Flame.Init(this.transform, m_AnimHandler.transform);
 		m_AI.m_DragonShot = new System.EventHandler(OnDragonShot);
-		m_AI.Init();
+		m_AI.Init(this);
 		// The ray in Update normalizes again, so this only keeps the stored value tidy.
 		m_ShadowDir.Normalize();
 	}

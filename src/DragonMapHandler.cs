@@ -461,7 +461,7 @@ public class DragonMapHandler : BaseScreenHandler
     {
         m_ToolTipReward.gameObject.SetActiveRecursively(false);
         m_RewardPanel.enabled = false;
-        m_Avatar.TextureName = World.Instance.Character.AppearanceGenerator.GetHeroIcon();
+        m_Avatar.TextureName = World.Instance.Character.GetAvatarName();
         m_AvatarBG.color = ColorManager.GetRaceColor(World.Instance.Character.CurrRace);
 
         IsDragonDead = false;
@@ -580,7 +580,7 @@ public class DragonMapHandler : BaseScreenHandler
 
     void OnUserRewardMoneyChanged(int[] money)
     {
-        m_RewardCount.text = Locale.GetText(1982) + PriceFormatter.Format(money);
+        m_RewardCount.text = Locale.GetText(1982) + PriceFormatter.FormatCost(money);
         mLabelTooltipReward.text = money[0].ToString();
         if (money[0] != 0 ||money[1] != 0)
         {
@@ -924,7 +924,7 @@ public class DragonMapHandler : BaseScreenHandler
             World.PlayFx("ui_drink");
         }
         BuyActionData bh = new BuyActionData();
-        bh.m_Purchased = bt;
+        bh.item = bt;
         // A purchase is sent at once as its own packet. m_Dict is cleared here, so any hits still
         // pending go out in this buy packet together with the purchase.
         m_Dict.Add(GetID(), bh);
@@ -1105,6 +1105,14 @@ public class DragonMapHandler : BaseScreenHandler
         CurrBoxNum++;
         if (CurrBoxNum == 0) CurrBoxNum++;
         return CurrBoxNum;
+    }
+
+    /// <summary>
+    /// A bomb in flight is kept with the dragon's shots, so that leaving the map removes it too.
+    /// </summary>
+    internal void AddEmitParticle(BombHandler bomb)
+    {
+        m_Shots.Add(bomb.gameObject);
     }
 
     internal void ExplessionBoom(BombHandler tr)

@@ -29,6 +29,32 @@ class DragonRatingData
     }
 
     /// <summary>
+    /// Told when the player's own row arrives while his bag has no free slot.
+    /// </summary>
+    internal static void AddRatingChanged(EventHandler value)
+    {
+        m_OnUpdateCraftMenu += value;
+    }
+
+    internal static void RemoveRatingChanged(EventHandler value)
+    {
+        m_OnUpdateCraftMenu -= value;
+    }
+
+    /// <summary>
+    /// Told each time the rating rows have been read.
+    /// </summary>
+    internal static void AddRatingLoaded(EventHandler value)
+    {
+        m_OnUpdateListStats += value;
+    }
+
+    internal static void RemoveRatingLoaded(EventHandler value)
+    {
+        m_OnUpdateListStats -= value;
+    }
+
+    /// <summary>
     /// A null or non-ArrayList sender leaves the previous data untouched. Each entry must be a
     /// Dictionary&lt;string, object&gt;. A repeated UserId makes Dictionary.Add throw, leaving both
     /// collections partly filled.
@@ -52,11 +78,11 @@ class DragonRatingData
             MembersById.Add(data.UserId, data);
 
             // The craft menu handler fires only for the current user's entry, and only when the
-            // expected wound is 0.
+            // bag has no free slot left.
             if (m_OnUpdateCraftMenu != null && data.UserId.ToString() == World.GetCharacter().m_UserID)
             {
-                int wound = World.GetCharacter().GetCraftMenu().GetExpectedWound(HeroBagFiltr.bag);
-                if (wound == 0)
+                int freeSlots = World.GetCharacter().GetInventory().CountFreeSlots(HeroBagFiltr.bag);
+                if (freeSlots == 0)
                     m_OnUpdateCraftMenu(null, null);
             }
         }

@@ -32,7 +32,7 @@ internal class DragonScreen : ScreenBase
 		
 		internal override bool IsUseDeviceBackBtn()
 		{
-			return DragonMapHandler.cli();
+			return DragonMapHandler.CanDragonShoot();
 		}
 		
 		internal override bool IsSendBlank()

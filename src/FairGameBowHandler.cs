@@ -143,7 +143,7 @@ public class FairGameBowHandler : BaseScreenHandler
         else
         {
             // Client-side price check only; the server can still refuse with BOW_NOT_ENOUGH_FUNDS.
-            if (World.GetCharacter().PriceForGame > World.GetMoney(EMoney.Gold2))
+            if (World.GetCharacter().PriceForGame > World.GetCharacter().GetSpareMoney())
             {
                 WrapWndParams wp2 = new WrapWndParams(S.NOT_ENOUGH_MONEY);
                 wp2.Message = Locale.GetText(S.POPUP_CAPTION_ERROR);

@@ -429,7 +429,7 @@ public abstract class GUIGameForgeHandler : BaseScreenHandler
         go.transform.position = lbl.transform.position;
         go.transform.localScale = Vector3.one;
         SlotMashinePopup s = go.AddComponent<SlotMashinePopup>();
-        s.InitEx(Locale.GetText(localeID), 60f);
+        s.Init(Locale.GetText(localeID), 60f);
     }
 
     void OnRes1Click(GameObject sender)

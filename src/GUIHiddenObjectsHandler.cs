@@ -419,7 +419,7 @@ public class GUIHiddenObjectsHandler : GUIQusetGameBase
         if (helpID != -1)
             return;
 
-        if (World.GetCharacter().GetShrooms() >= 1)
+        if (World.GetCharacter().GetExperience() >= 1)
         {
             Packet packet = new PayForHelpPacket();
             ServerHandler.QueuePacketWithCallback(packet, new EventHandler(OnSendBuyHOHelp));

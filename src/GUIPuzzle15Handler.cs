@@ -252,7 +252,7 @@ public class GUIPuzzle15Handler : GUIQusetGameBase
         bgPuzzles.transform.localPosition = new Vector3(-400 + puzzleRect.x, 240-puzzleRect.y, 5);
 		
 		// Only these districts get the white backing under the tiles.
-		if (World.CurrentQuest != null && (World.CurrentQuest.currentDistrict == 15 || World.CurrentQuest.currentDistrict == 5 || World.CurrentQuest.currentDistrict == 8))
+		if (World.CurrentQuest != null && (World.CurrentQuest.CostumeIDForCurrentDecor == 15 || World.CurrentQuest.CostumeIDForCurrentDecor == 5 || World.CurrentQuest.CostumeIDForCurrentDecor == 8))
 		{
 			bgWhite.transform.localScale = new Vector3(puzzleRect.width, puzzleRect.height, 0);
 			bgWhite.transform.localPosition = new Vector3(-400 + puzzleRect.x, 240-puzzleRect.y, 4.5f);

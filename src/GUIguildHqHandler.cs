@@ -94,8 +94,8 @@ public class GUIguildHqHandler : BaseScreenHandler
 	{
 		// A flag picked in the flag editor but not yet saved takes precedence over the guild's
 		// stored flag.
-		if (FlagEditorController.newFlagName != string.Empty)
-			guildFlag.ApplyFlag(FlagEditorController.newFlagName);
+		if (FlagEditorController.m_SavedFlagDesignId != string.Empty)
+			guildFlag.ApplyFlag(FlagEditorController.m_SavedFlagDesignId);
 		else
 			guildFlag.ApplyFlag(World.UiLayerController.Flag);
 

@@ -37,7 +37,7 @@ public class GiftBoxHandler : MonoBehaviour
 	{
 		boxCollider				= gameObject.GetComponent<BoxCollider>();
 		
-		if (World.Instance.InTutorial)
+		if (World.GetCharacter().InTutorial)
 		{
 			gameObject.SetActiveRecursively(false);
 			return;
@@ -55,8 +55,8 @@ public class GiftBoxHandler : MonoBehaviour
 		
 		// Only the local player's box follows inventory cloak updates; OnDestroy removes the same
 		// subscription.
-		if (curr_player.m_UserID == World.Instance.m_UserID)
-			World.Instance.GetInventory().evtUpdateGiftsOnCloak	+= OnFilled;
+		if (curr_player.m_UserID == World.GetCharacter().m_UserID)
+			World.GetCharacter().GetInventory().evtUpdateGiftsOnCloak	+= OnFilled;
 	}
 	
 	internal void TriggerClick()
@@ -162,8 +162,8 @@ public class GiftBoxHandler : MonoBehaviour
 		curr_player.GetInventory().UpdateGiftItems(gifts, handler);
 		
 		// MAIN PLAYER
-		if (curr_player.m_UserID == World.Instance.m_UserID)
-			World.Instance.GetInventory().UpdateGiftItems(gifts, null);
+		if (curr_player.m_UserID == World.GetCharacter().m_UserID)
+			World.GetCharacter().GetInventory().UpdateGiftItems(gifts, null);
 		
 		// UPDATE VISUAL
 		SetPlayer(curr_player);
@@ -177,7 +177,7 @@ public class GiftBoxHandler : MonoBehaviour
 		// Re-enables clicking that onClick disabled.
 		boxCollider.isTrigger	= false;
 		
-		if (curr_player.m_UserID == World.Instance.m_UserID)
+		if (curr_player.m_UserID == World.GetCharacter().m_UserID)
 		{
 			// The local player gets the own-gifts window; anyone else gets the viewer window.
 			m_window				= World.CreateDialogSnapped("GUIInterface/GUIGifts/GUIGiftMainUser", ScreenOptions.GetDefault(), true, true);
@@ -204,8 +204,8 @@ public class GiftBoxHandler : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		if (World.Instance != null && curr_player != null && curr_player.m_UserID == World.Instance.m_UserID)
-			World.Instance.GetInventory().evtUpdateGiftsOnCloak	-= OnFilled;
+		if (World.GetCharacter() != null && curr_player != null && curr_player.m_UserID == World.GetCharacter().m_UserID)
+			World.GetCharacter().GetInventory().evtUpdateGiftsOnCloak	-= OnFilled;
 		
 		if (m_window != null)	Destroy(m_window);
 	}
@@ -241,7 +241,7 @@ public class GiftBoxHandler : MonoBehaviour
 		// After a successful use, the local player's gifts are reloaded.
 		if (sender == null)
 		{
-			Packet p	= new GiftsPacket(true, new string[1]{World.Instance.m_UserID});
+			Packet p	= new GiftsPacket(true, new string[1]{World.GetCharacter().m_UserID});
 			ServerHandler.QueuePacketWithCallback(p, new EventHandler(onCharEquipments));
 		}
 	}

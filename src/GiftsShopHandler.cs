@@ -57,7 +57,7 @@ public class GiftsShopHandler : MonoBehaviour
 	{
 		// Only items marked bad by the server get a tinted background, and all others stay fully
 		// transparent.
-		if (it.Server == ValidationResult.unknown)
+		if (it.Server == ValidationResult.invalid)
 		{
 			return new Color(0f, 0f, 0f, 0f);
 		}

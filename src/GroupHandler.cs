@@ -82,7 +82,7 @@ public class GroupHandler : MonoBehaviour
 			// so the array must hold at least count entries.
 			if (index < m_CountMonstrs)
 			{
-				m_Monstrs[index].AddDiedHandler(MonstrDied);
+				m_Monstrs[index].Killed += MonstrDied;
 			}
 			else
 			{

@@ -141,7 +141,7 @@ public class GuildCreateHandler : MonoBehaviour
 
 	private void OnCreateClick()
 	{
-		if (World.GetCharacter().GetShrooms() < createPriceShrooms)
+		if (World.GetCharacter().GetExperience() < createPriceShrooms)
 		{
 			Dlg.ShowDialogWindowNGUI(211);
 			return;

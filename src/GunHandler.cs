@@ -360,7 +360,7 @@ public class GunHandler : MonoBehaviour, IShot
 
 				// Firing needs the map to allow it, the aim to be within the corridor and the
 				// dragon to be alive; otherwise the gun just returns to rest.
-				if (m_MapHandler.CanFire() && m_ShootCorridor && m_MapHandler.m_DragonFly.m_AI.get_CurrHealth() > 0)
+				if (m_MapHandler.CanFire() && m_ShootCorridor && m_MapHandler.m_DragonFly.m_AI.CurrHealth > 0)
 				{
 					Shot(m_MapHandler.m_CurrSelectedBomb);
 				}
@@ -393,7 +393,7 @@ public class GunHandler : MonoBehaviour, IShot
 	{
 		if (World.GetCharacter().ResourceStore.CountTrajectory > 0)
 		{
-			m_MapHandler.battleStats.trajectory += 1;
+			m_MapHandler.battleStats.WeaponCount += 1;
 
 			// The correction flag is cleared around the stock write and set again afterwards; the
 			// same happens for the bomb stock below.
@@ -421,8 +421,8 @@ public class GunHandler : MonoBehaviour, IShot
 			if (id == 1)
 				World.PlayFx("mg_dragon_shot_fire");
 
-			boomb.weaponItem = new HitData();
-			boomb.weaponItem.m_weapon = (AttackKind)id;
+			boomb.m_Bomb = new HitData();
+			boomb.m_Bomb.m_weapon = (AttackKind)id;
 			boomb.m_OnDestroy += m_MapHandler.OnBombExploded;
 			boomb.Init(m_MapHandler.transform, getForce() * getStartForce(), EGameType.dragon);
 			m_MapHandler.AddEmitParticle(boomb);
@@ -438,10 +438,10 @@ public class GunHandler : MonoBehaviour, IShot
 			item.m_weapon = (AttackKind)id;
 			for (int i = 0; i < bombs.Length; ++i)
 			{
-				bombs[i].weaponItem = item;
+				bombs[i].m_Bomb = item;
 				bombs[i].m_OnDestroy += m_MapHandler.OnBombExploded;
-				bombs[i].m_MapId = id_g;
-				bombs[i].isTrajectory = true;
+				bombs[i].m_groudID = id_g;
+				bombs[i].m_FirstClick = true;
 
 				// Each child gets a random extra force of up to 50% and a small random direction
 				// change, so the pieces spread apart.
@@ -464,7 +464,7 @@ public class GunHandler : MonoBehaviour, IShot
 		// Decr bomb
 		if (m_MapHandler.m_CurrSelectedBomb == 1)
 		{
-			m_MapHandler.battleStats.bomb_1 += 1;
+			m_MapHandler.battleStats.FireCount += 1;
 
 			m_MapHandler.m_UseCorrectionB1 = false;
 
@@ -475,7 +475,7 @@ public class GunHandler : MonoBehaviour, IShot
 
 		if (m_MapHandler.m_CurrSelectedBomb == 2)
 		{
-			m_MapHandler.battleStats.bomb_2 += 1;
+			m_MapHandler.battleStats.ShotCount += 1;
 
 			m_MapHandler.m_UseCorrectionB2 = false;
 

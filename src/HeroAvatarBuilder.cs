@@ -32,6 +32,35 @@ internal class HeroAvatarBuilder
 			return this.bodyParts[gender][race][this.character.GetBody()].m_Background;
 		}
 		
+		internal int GetBodyCount()
+		{
+			return this.CountParts(ETypePart.Body);
+		}
+		
+		internal int GetHeadCount()
+		{
+			return this.CountParts(ETypePart.Head);
+		}
+		
+		/// <summary>
+		/// Parts of that type made for the hero's gender and race; none before Init.
+		/// </summary>
+		private int CountParts(ETypePart type)
+		{
+			int count = 0;
+			if (this.parts != null)
+			{
+				foreach (HeroPartInfo part in this.parts)
+				{
+					if (part.m_TypePart == type && part.m_Gender == this.character.CurrGender && part.m_Race == this.character.CurrRace)
+					{
+						count++;
+					}
+				}
+			}
+			return count;
+		}
+		
 		internal string BuildHeadName(EGender gender, ERace race)
 		{
 			// Body index is padded to two digits, and human becomes "hum": body 3 for a female

@@ -132,7 +132,7 @@ public class HeroCreateHandler : BaseScreenHandler
         IsUseBackBtn = true;
         HeroActivityPaneHandler.ActivityFinished -= this.OnActivityFinished;
         if (World.GetCharacter() != null)
-            World.GetCharacter().RemoveLookChangedListener(this.OnLookChanged);
+            World.GetCharacter().RemoveAppearanceChanged(this.OnLookChanged);
         if (heroAnimation != null)
         {
             if (Camera.mainCamera != null)
@@ -148,8 +148,8 @@ public class HeroCreateHandler : BaseScreenHandler
 
         if (World.Instance != null && World.Instance.Character != null)
         {
-            World.Instance.Character.RemoveGenderChangedListener(new GenderCallback(OnGenderChanged));
-            World.Instance.Character.RemoveNameChangedListener(new NameCallback(OnNameChanged));
+            World.Instance.Character.RemoveGenderChanged(new GenderCallback(OnGenderChanged));
+            World.Instance.Character.RemovePlayerNameChanged(new NameCallback(OnNameChanged));
         }
         Destroy (confirmDialog);
     }
@@ -271,7 +271,7 @@ public class HeroCreateHandler : BaseScreenHandler
         if (!isCreateMode)
             return;
 
-        Dictionary<string, object> todo = World.Instance.Character.RaceSkillConfig;
+        Dictionary<string, object> todo = World.Instance.Character.ServerData;
 
         List<int> hum = new List<int>();
         string key = 1.ToString();
@@ -332,18 +332,18 @@ public class HeroCreateHandler : BaseScreenHandler
         }
         else
         {
-            maxSkillValue = World.Instance.Character.GetMaxSkill();
+            maxSkillValue = World.Instance.Character.m_Skils.GetHighestSkillLevel();
         }
     }
 
     private void OnPrev()
     {
-        World.Instance.Character.ShowPrevLook();
+        World.Instance.Character.PreviousAppearanceOption();
     }
 
     private void OnNext()
     {
-        World.Instance.Character.ShowNextLook();
+        World.Instance.Character.NextAppearanceOption();
     }
 
     internal void ApplySkillsToWorld()
@@ -373,7 +373,7 @@ public class HeroCreateHandler : BaseScreenHandler
             requestNewName = false;
         }
 
-        World.Instance.Character.RandomizeLook(requestNewName, this.OnRandomLookReceived);
+        World.Instance.Character.CreateCharacter(requestNewName, this.OnRandomLookReceived);
         ApplySkillsToWorld();
         RefreshSelection();
     }
@@ -466,12 +466,12 @@ public class HeroCreateHandler : BaseScreenHandler
                 }
             }
 
-            if (World.Instance.Character != null && !World.Instance.Character.NeedsHeroCreation)
+            if (World.Instance.Character != null && World.Instance.Character.CurrentScreen != EScreenID.craft_hero)
             {
                 Destroy(loginHandler.gameObject);
                 loginHandler = null;
 
-                EScreenID scr = World.Instance.Character.LastScreen;
+                EScreenID scr = World.Instance.Character.CurrentScreen;
                 if (scr == EScreenID.craft_hero)
                     scr = EScreenID.village;
                 if (scr == EScreenID.init)
@@ -597,7 +597,7 @@ public class HeroCreateHandler : BaseScreenHandler
     {
         World.Instance.m_SpinnerHandler.SetState("EDIT_HERO", true);
         World.RegisterLoadedAssetKey("EDIT_HERO");
-        Packet packet = new ChangeSkinPacket(name, World.Instance.Character.CurrRace, World.Instance.Character.CurrGender, World.Instance.Character.GetPartIndex(ETypePart.Head), World.Instance.Character.GetPartIndex(ETypePart.Body));
+        Packet packet = new ChangeSkinPacket(name, World.Instance.Character.CurrRace, World.Instance.Character.CurrGender, World.Instance.Character.GetPartValue(ETypePart.Head), World.Instance.Character.GetPartValue(ETypePart.Body));
         ServerHandler.QueuePacketWithCallback(packet, this.OnSkinChanged);
     }
 
@@ -629,7 +629,7 @@ public class HeroCreateHandler : BaseScreenHandler
 
     private bool HasChanges()
     {
-        if (World.Instance.Character.m_BackUpChar.UserBodyIndex != World.Instance.Character.GetBodyIndex())
+        if (World.Instance.Character.m_BackUpChar.UserBodyIndex != World.Instance.Character.GetBody())
         {
             return true;
         }
@@ -732,14 +732,14 @@ public class HeroCreateHandler : BaseScreenHandler
         base.Start();
         heroAnimation = new SpriteAnimationWrapper(World.Instance.Character, new Rect(8.5f, 10, 25, 72.91666f), transform);
         suggestedName =
-        nameInput.text = World.Instance.Character.GetHeroName();
+        nameInput.text = World.Instance.Character.GetPlayerName();
         nameInput.maxChars = 15;
         raceSkills = new Dictionary<ERace,List<int>>();
         if (m_InputInvite != null)
             m_InputInvite.SetDefaultText(Locale.GetText(Locale.I.activity_WriteCode));
         InitData();
 
-        if (World.GetCharacter().IsBusy())
+        if (World.GetCharacter().IsAnyTimerRunning())
         {
             SetActivityMode(true);
 
@@ -760,9 +760,9 @@ public class HeroCreateHandler : BaseScreenHandler
         RefreshSelection();
         World.ToggleTransition(false);
 
-        World.Instance.Character.AddGenderChangedListener(new GenderCallback(OnGenderChanged));
-        World.Instance.Character.AddNameChangedListener(new NameCallback(OnNameChanged));
-        World.Instance.Character.AddLookChangedListener(this.OnLookChanged);
+        World.Instance.Character.AddGenderChanged(new GenderCallback(OnGenderChanged));
+        World.Instance.Character.AddPlayerNameChanged(new NameCallback(OnNameChanged));
+        World.Instance.Character.AddAppearanceChanged(this.OnLookChanged);
     }
 
     private void OnLookChanged(object sender, EventArgs e)
@@ -920,7 +920,7 @@ public class HeroCreateHandler : BaseScreenHandler
         if (e == EButton.Back)
         {
             UIDisableObject go = gameObject.GetComponent<UIDisableObject>();
-            if (!World.GetCharacter().IsBusy())
+            if (!World.GetCharacter().IsAnyTimerRunning())
             {
                 go.DisableElements(false);
             }
@@ -1044,7 +1044,7 @@ public class HeroCreateHandler : BaseScreenHandler
         bool guest = nick == currName;
         UIDisableObject go = gameObject.GetComponent<UIDisableObject>();
         go.DisableElements(true);
-        Packet hc = new RegisterPlayerPacket(nameInput.text, World.Instance.Character.CurrRace, World.Instance.Character.CurrGender, World.Instance.Character.GetPartIndex(ETypePart.Head), World.Instance.Character.GetPartIndex(ETypePart.Body), currName, password, guest, invitation, invite);
+        Packet hc = new RegisterPlayerPacket(nameInput.text, World.Instance.Character.CurrRace, World.Instance.Character.CurrGender, World.Instance.Character.GetPartValue(ETypePart.Head), World.Instance.Character.GetPartValue(ETypePart.Body), currName, password, guest, invitation, invite);
         ServerHandler.QueuePacketWithCallback(hc, new EventHandler(this.OnHeroCreated));
     }
 

@@ -138,7 +138,7 @@ public class HeroHandler : BaseScreenHandler
 					if (i.ReciveEquipTypes.Contains(item_.PlaceHolder))
 					{
 						
-						EEquipState state_ = World.GetCharacter().CanPutOn(item_);
+						EEquipState state_ = World.GetCharacter().GetEquipState(item_);
 						
 						// Проверяем на требования по уровню героя
 						if (state_ == EEquipState.req_level)
@@ -157,21 +157,21 @@ public class HeroHandler : BaseScreenHandler
 						
 						
 						// проверяем на применение библиотеки, которая действует сразу
-						if (World.GetCharacter().GetItemInventory().ContainsCompositeMagic(item_.Key))
+						if (World.GetCharacter().GetInventory().HasPotionEffect(item_.Key))
 						{
 							ItemInventory.PlayNotEquipSound();
 							return;
 						}
 						
 						// check on library that act immidiatedly
-						if (item_.PlaceHolder == EPlaceHolder.boost && World.GetCharacter().GetItemInventory().isCurrentCompositeBoost(item_.Key))
+						if (item_.PlaceHolder == EPlaceHolder.boost && World.GetCharacter().GetInventory().IsBoostActive(item_.Key))
 						{
 							ItemInventory.PlayNotEquipSound();
 							return;
 						}
 						
 						// Rings are refused while the current screen is the biome screen.
-						if (Item.IsRing(item_) && World.GetCharacter() != null && World.GetCharacter().GetCurrentScreenID() == World.GetCharacter().GetBiome())
+						if (Item.IsRing(item_) && World.GetCharacter() != null && World.GetCharacter().GetLife() == World.GetCharacter().GetMaxLife())
 						{
 							ItemInventory.PlayDeniedSound();
 							return;
@@ -220,7 +220,7 @@ public class HeroHandler : BaseScreenHandler
 					// Проверяем hasSlot - показатель наличия пустого слота в инвенатре в зависимости от placeholder предмета
 					int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
 					
-					int counter_ = World.GetCharacter().GetItemInventory().FindFreeSlot(slotsCount_, item_);
+					int counter_ = World.GetCharacter().GetInventory().FindFreeSlot(slotsCount_, item_);
 					
 					SlotHandler hasSlot = null;
 					// With no free bag slot, the item may swap with a bag item of the same
@@ -239,7 +239,7 @@ public class HeroHandler : BaseScreenHandler
 							if (buffer[i].SlotItem != null && buffer[i].SlotItem.item != null && buffer[i].SlotItem.item.PlaceHolder == item_.PlaceHolder)
 							{
 								// Проверяем на требования по уровню с учетом статистик
-								EEquipState state_ = World.GetCharacter().CanPutOn(buffer[i].SlotItem.item);
+								EEquipState state_ = World.GetCharacter().GetEquipState(buffer[i].SlotItem.item);
 								
 								if (state_ == EEquipState.req_level)
 								{
@@ -324,11 +324,11 @@ public class HeroHandler : BaseScreenHandler
 					
 					int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
 					
-					int counter_ = World.GetCharacter().GetItemInventory().FindFreeSlot(slotsCount_, v.m_item);
+					int counter_ = World.GetCharacter().GetInventory().FindFreeSlot(slotsCount_, v.m_item);
 					
 					if (counter_ != -1)
 					{
-						World.GetCharacter().GetItemInventory().PlaceItem(v.m_item, ItemLocation.bag, counter_);
+						World.GetCharacter().GetInventory().PlaceItem(v.m_item, ItemLocation.bag, counter_);
 					}
 				}
 			}
@@ -401,11 +401,11 @@ public class HeroHandler : BaseScreenHandler
 	{
 		int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
 					
-		int counter_ = World.GetCharacter().GetItemInventory().FindFreeSlot(slotsCount_, st.Item);
+		int counter_ = World.GetCharacter().GetInventory().FindFreeSlot(slotsCount_, st.Item);
 		
 		if (counter_ != -1)
 		{
-			World.GetCharacter().GetItemInventory().MoveItem(st.Item, ItemLocation.bag, counter_);
+			World.GetCharacter().GetInventory().PlaceItem(st.Item, ItemLocation.bag, counter_);
 			
 			InitHeroItems(FilterFlags.all);
 		}
@@ -415,7 +415,7 @@ public class HeroHandler : BaseScreenHandler
 	protected override void Start()
 	{
 		
-		MarketBuyHandler.add_m_UpdateEvnts(OnTowerRefresh);
+		MarketBuyHandler.m_UpdateEvnts += OnTowerRefresh;
 		
 		BoostPanelHandler.add_m_UpdateBoost(OnTowerRefreshPotions);
 		
@@ -426,7 +426,7 @@ public class HeroHandler : BaseScreenHandler
 		
 		m_HeroPortraitHandler = new SpriteAnimationWrapper( World.GetCharacter(), new Rect( 9.5f, 18.80832f, 25f, 72.91666f), base.transform  );
 
-		GiftBoxHandler.add_m_Event(onClickGiftBox);
+		GiftBoxHandler.m_Event += onClickGiftBox;
 		
 		if (giftBoxHero != null)
 		{
@@ -528,7 +528,7 @@ public class HeroHandler : BaseScreenHandler
 				
 				// The dialog path subscribes the reload listener as well, and
 				// OnItemUseDialogClosed unsubscribes it if the dialog closes first.
-				World.GetCharacter().AddItemsLoadedListener(OnItemsReloaded);
+				World.GetCharacter().AddItemsLoaded(OnItemsReloaded);
 				ItemInventory.ShowNamedDialog(info);
 			}
 			
@@ -549,7 +549,7 @@ public class HeroHandler : BaseScreenHandler
 		World.RegisterLoadedAssetKey("LOCK_OnItemsFromServer");
 		World.Instance.m_SpinnerHandler.SetState("LOCK_OnItemsFromServer", true);
 		
-		World.GetCharacter().AddItemsLoadedListener(OnItemsReloaded);
+		World.GetCharacter().AddItemsLoaded(OnItemsReloaded);
 		ServerHandler.QueuePacketWithCallback(new PlayerItemsPacket(), OnPlayerItemsLoaded);
 	}
 	
@@ -557,7 +557,7 @@ public class HeroHandler : BaseScreenHandler
 	{
 		// Unsubscribes before the destroyed-object check, so the listener never stays registered
 		// after the screen is gone.
-		World.GetCharacter().RemoveItemsLoadedListener(OnItemsReloaded);
+		World.GetCharacter().RemoveItemsLoaded(OnItemsReloaded);
 		
 		if (this == null)
 			return;
@@ -692,7 +692,7 @@ public class HeroHandler : BaseScreenHandler
 						info.item = its_hero.Item;
 					}
 					
-					World.GetCharacter().AddItemsLoadedListener(OnItemsReloaded);
+					World.GetCharacter().AddItemsLoaded(OnItemsReloaded);
 					ItemInventory.ShowNamedDialog(info);
 				}
 				
@@ -720,7 +720,7 @@ public class HeroHandler : BaseScreenHandler
 	
 	private void OnItemUseDialogClosed(object sender, EventArgs e)
 	{
-		World.GetCharacter().RemoveItemsLoadedListener(OnItemsReloaded);
+		World.GetCharacter().RemoveItemsLoaded(OnItemsReloaded);
 		InitItems();
 	}
 	
@@ -789,7 +789,7 @@ public class HeroHandler : BaseScreenHandler
 			m_AppliedMagicPotions = new Dictionary<string, ValueItem>();
 		}
 		
-		List<Item> bagItems = World.GetCharacter().GetItemInventory().GetItems(ItemLocation.bag, ItemHolders.bag);
+		List<Item> bagItems = World.GetCharacter().GetInventory().GetItems(ItemLocation.bag, ItemHolders.bag);
 		
 		List<ValueItem> equipItems = new List<ValueItem>();
 		List<ValueItem> magicItems = new List<ValueItem>();
@@ -878,7 +878,7 @@ public class HeroHandler : BaseScreenHandler
 			}
 		}
 		
-		World.Instance.Character.TakeOffItem(it.item);
+		World.Instance.Character.AddBagItem(it.item);
 		UpdateHero();
 	}
 	
@@ -897,11 +897,11 @@ public class HeroHandler : BaseScreenHandler
 		
 		if (ei.m_takeOff == null && ei.m_takeOn != null)
 		{
-			World.GetCharacter().PutOnItem(ei.m_takeOn.item);
+			World.GetCharacter().RemoveItem(ei.m_takeOn.item);
 		}
 		else if (ei.m_takeOff != null && ei.m_takeOn == null)
 		{
-			World.GetCharacter().TakeOffItem(ei.m_takeOff.item);
+			World.GetCharacter().AddBagItem(ei.m_takeOff.item);
 		}
 		else if (ei.m_takeOff != null && ei.m_takeOn != null)
 		{
@@ -910,8 +910,8 @@ public class HeroHandler : BaseScreenHandler
 				Debug.LogError("REMOVE---" + ei.m_takeOff.item.Key + " equip=" + ei.m_takeOn.item.Key);
 			}
 			
-			World.GetCharacter().TakeOffItem(ei.m_takeOff.item);
-			World.GetCharacter().PutOnItem(ei.m_takeOn.item);
+			World.GetCharacter().AddBagItem(ei.m_takeOff.item);
+			World.GetCharacter().RemoveItem(ei.m_takeOn.item);
 		}
 		
 		m_SkillHandler.ClusterCurrentSkills();
@@ -965,7 +965,7 @@ public class HeroHandler : BaseScreenHandler
 			
 			if (!alreadyPresent)
 			{
-				alreadyPresent = World.GetCharacter().GetItemInventory().GetItems(ItemLocation.bag, ItemHolders.bag).Contains(v.m_item);
+				alreadyPresent = World.GetCharacter().GetInventory().GetItems(ItemLocation.bag, ItemHolders.bag).Contains(v.m_item);
 			}
 			
 			if (!alreadyPresent)
@@ -975,7 +975,7 @@ public class HeroHandler : BaseScreenHandler
 				if (v.m_item.PrimaryHolder == ItemHolders.bag && v.m_item.SecondaryHolder == ItemHolders.bag)
 				{
 					int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
-					int counter_ = World.GetCharacter().GetItemInventory().FindFreeSlot(slotsCount_, v.m_item);
+					int counter_ = World.GetCharacter().GetInventory().FindFreeSlot(slotsCount_, v.m_item);
 					
 					// With no free bag slot the item stays tracked but is not moved, and the
 					// refresh at the end of the method is skipped.
@@ -984,7 +984,7 @@ public class HeroHandler : BaseScreenHandler
 						return;
 					}
 					
-					World.GetCharacter().GetItemInventory().MoveItem(v.m_item, ItemLocation.bag, counter_);
+					World.GetCharacter().GetInventory().PlaceItem(v.m_item, ItemLocation.bag, counter_);
 				}
 			}
 		}
@@ -1066,7 +1066,7 @@ public class HeroHandler : BaseScreenHandler
 			}
 		}
 		
-		if (World.GetCharacter().GetItemInventory().ContainsCompositeMagic(it.item.Key))
+		if (World.GetCharacter().GetInventory().HasPotionEffect(it.item.Key))
 		{
 			ItemInventory.PlayNotEquipSound();
 			return;
@@ -1257,7 +1257,7 @@ public class HeroHandler : BaseScreenHandler
 				if (i.ReciveEquipTypes.Contains(m_ItemCurrent.item.PlaceHolder))
 				{
 					// Проверяем на требования по уровню героя
-					EEquipState state_ = World.GetCharacter().CanPutOn(m_ItemCurrent.item);
+					EEquipState state_ = World.GetCharacter().GetEquipState(m_ItemCurrent.item);
 				
 					if (state_ == EEquipState.req_level)
 					{
@@ -1276,20 +1276,20 @@ public class HeroHandler : BaseScreenHandler
 					
 					
 					// проверяем на применение библиотеки, которая действует сразу
-					if (World.GetCharacter().GetItemInventory().ContainsCompositeMagic(m_ItemCurrent.item.Key))
+					if (World.GetCharacter().GetInventory().HasPotionEffect(m_ItemCurrent.item.Key))
 					{
 						ItemInventory.PlayNotEquipSound();
 						return;
 					}
 					
 					// check on library that act immidiatedly
-					if (World.GetCharacter().GetItemInventory().isCurrentCompositeBoost(m_ItemCurrent.item.Key))
+					if (World.GetCharacter().GetInventory().IsBoostActive(m_ItemCurrent.item.Key))
 					{
 						ItemInventory.PlayNotEquipSound();
 						return;
 					}
 					
-					if (m_ItemCurrent.item.PlaceHolder == EPlaceHolder.potions && !Item.IsPotion(m_ItemCurrent.item) && World.GetCharacter() != null && World.GetCharacter().GetCurrentScreenID() == World.GetCharacter().GetBiome())
+					if (m_ItemCurrent.item.PlaceHolder == EPlaceHolder.potions && !Item.IsPotion(m_ItemCurrent.item) && World.GetCharacter() != null && World.GetCharacter().GetLife() == World.GetCharacter().GetMaxLife())
 					{
 						ItemInventory.PlayDeniedSound();
 						return;
@@ -1299,7 +1299,7 @@ public class HeroHandler : BaseScreenHandler
 					// CheckRest runs for every item except discounts and boosts.
 					if (!(m_ItemCurrent.item.PlaceHolder == EPlaceHolder.discounts || m_ItemCurrent.item.PlaceHolder == EPlaceHolder.boost))
 					{
-						World.GetCharacter().GetItemInventory().CheckRest(m_ItemCurrent.item);
+						World.GetCharacter().GetInventory().CheckRest(m_ItemCurrent.item);
 					}
 					
 					hh.Inventory = i;
@@ -1341,16 +1341,16 @@ public class HeroHandler : BaseScreenHandler
 	
 	private void OnDestroy()
 	{
-		GiftBoxHandler.remove_m_Event(onClickGiftBox);
+		GiftBoxHandler.m_Event -= onClickGiftBox;
 		
 		// The gift box handler is removed first, because the remaining cleanup needs the gameflow
 		// and is skipped when it is already gone.
 		if (World.GetCharacter() == null)
 			return;
 		
-		World.GetCharacter().GetItemInventory().m_TempDiscount = null;
+		World.GetCharacter().GetInventory().m_TempDiscount = null;
 		
-		MarketBuyHandler.remove_m_UpdateEvnts(OnTowerRefresh);
+		MarketBuyHandler.m_UpdateEvnts -= OnTowerRefresh;
 		BoostPanelHandler.remove_m_UpdateBoost(OnTowerRefreshPotions);
 
 		HeroActivityPaneHandler.m_OnCloseEvent -= OnCloseHeroDescriptions;
@@ -1417,7 +1417,7 @@ public class HeroHandler : BaseScreenHandler
 		// Boost panel		
 		UISprite[] buffer = m_BoostPanel.GetComponentsInChildren<UISprite>();
 		
-		List<Item> magNFoo = World.GetCharacter().GetItemInventory().GetBoostItems();
+		List<Item> magNFoo = World.GetCharacter().GetInventory().GetBoostItems();
 		
 		// Boost sprites are filled in order; a sprite past the last boost hides its parent button.
 		for( int i = 0; i < buffer.Length; i++)
@@ -1591,7 +1591,7 @@ public class HeroHandler : BaseScreenHandler
 		if (item.item.SecondaryHolder != ItemHolders.hero)
 		{
 			// Проверяем на требования по уровню героя
-			EEquipState state_ = World.GetCharacter().CanPutOn(item.item);
+			EEquipState state_ = World.GetCharacter().GetEquipState(item.item);
 			
 			help_state = state_ == EEquipState.possible;
 		}

@@ -53,6 +53,14 @@ public class HolidayScreenHandler : MonoBehaviour
     }
 
     /// <summary>
+    /// The dragon has come: its decorations go up on the current screen.
+    /// </summary>
+    internal void StartDragon()
+    {
+        ShowScreen(World.GetCurrentScreen(), World.Instance.m_UIAnchor.transform);
+    }
+
+    /// <summary>
     /// Without a custom sound, the given name is always kept. replaceSound wins over
     /// replaceSoundRandom.
     /// </summary>

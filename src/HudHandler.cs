@@ -309,7 +309,7 @@ public class HudHandler : MonoBehaviour
 		if (World.GetCharacter().IsTemp)
 			return;
 
-		var path = World.Instance.Character.AppearanceGenerator.getLocalOrImage();
+		var path = World.Instance.Character.GetAvatarName();
 		if (this.avatarTexture.TextureName != path)
 		{
 			this.avatarTexture.TextureName = path;

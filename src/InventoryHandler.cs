@@ -222,7 +222,7 @@ public class InventoryHandler : MonoBehaviour
     {
         SlotHandler newSp = null;
         var mySlots = GetInventorySlots();
-        int count = World.Instance.Character.GetSlotCount(mItemHolder);
+        int count = World.Instance.Character.GetBagCapacity(mItemHolder);
 
         if (World.UseDebugLog) UnityEngine.Debug.Log("slotsCount---- " + count + " " + mySlots.Length + " " + mItemHolder);
 
@@ -280,7 +280,7 @@ public class InventoryHandler : MonoBehaviour
             {
                 needMerch = false;
                 var slots = GetInventorySlots();
-                int count = World.Instance.Character.GetSlotCount(mItemHolder);
+                int count = World.Instance.Character.GetBagCapacity(mItemHolder);
                 bool dlg = false;
                 bool no_clist = false;
                 // The scan stops at the first empty slot with fail, and at the first equippable
@@ -317,7 +317,7 @@ public class InventoryHandler : MonoBehaviour
                                     // After the swap the former bag item is placed in the data
                                     // inventory within the bag's slot count; -1 means no free
                                     // index and no placement happens.
-                                    int sec_dir_index = World.GetCharacter().GetSlotCount(ItemHolders.bag);
+                                    int sec_dir_index = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
 
                                     int free_item = World.GetCharacter().GetInventory().FindFreeSlot(sec_dir_index, slot.SlotItem.item);
                                     if (free_item != -1)
@@ -373,12 +373,12 @@ public class InventoryHandler : MonoBehaviour
         {
             // The data-side move uses the first free bag index. If none is free, only the visual
             // state below changes.
-            int sec_dir_index = World.GetCharacter().GetSlotCount(ItemHolders.bag);
+            int sec_dir_index = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
 
             int free_item = World.GetCharacter().GetInventory().FindFreeSlot(sec_dir_index, _item.item);
             if (free_item != -1)
             {
-                World.GetCharacter().MoveItem(_item.item, ItemLocation.bag, free_item);
+                World.GetCharacter().PlaceItem(_item.item, ItemLocation.bag, free_item);
             }
         }
         _item.CurrHolder = ItemHolders.bag;
@@ -415,7 +415,7 @@ public class InventoryHandler : MonoBehaviour
                 var disc_it = (ItemHolder)par;
                 if (!World.GetCharacter().GetInventory().ContainsItem(disc_it.Handler.item))
                 {
-                    int index = World.GetCharacter().GetSlotCount(ItemHolders.bag);
+                    int index = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
                     int free_item = World.GetCharacter().GetInventory().FindFreeSlot(index, disc_it.Handler.item);
                     if (free_item != -1)
                     {
@@ -516,7 +516,7 @@ public class InventoryHandler : MonoBehaviour
                     {
                         // Plain healing potions are refused at full health, so they are not
                         // wasted.
-                        if (World.GetCharacter() != null && World.GetCharacter().GetHealth() == World.GetCharacter().GetMaxHealth())
+                        if (World.GetCharacter() != null && World.GetCharacter().GetLife() == World.GetCharacter().GetMaxLife())
                         {
                             ItemInventory.ShowFullHealthDialog();
                             return TransitionResult.fail;
@@ -567,7 +567,7 @@ public class InventoryHandler : MonoBehaviour
                     pp.m_takeOn = slot.SlotItem;
                     gameObject.SendMessageUpwards("EquipIsChanged", pp);
 
-                    int sec_dir_index = World.GetCharacter().GetSlotCount(ItemHolders.bag);
+                    int sec_dir_index = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
 
                     int free_item = World.GetCharacter().GetInventory().FindFreeSlot(sec_dir_index, _oldSlot.SlotItem.item);
                     if (free_item != -1)
@@ -580,7 +580,7 @@ public class InventoryHandler : MonoBehaviour
                 _item.CurrHolder = ItemHolders.hero;
                 // The equip index is derived as PlaceHolder - 1 (a PlaceHolder of 3 goes to index
                 // 2).
-                World.GetCharacter().MoveItem(_item.item, ItemLocation.equip, (int)_item.item.PlaceHolder - 1);
+                World.GetCharacter().PlaceItem(_item.item, ItemLocation.equip, (int)_item.item.PlaceHolder - 1);
                 
                 gameObject.SendMessageUpwards("AddHero", _item);
                 break;
@@ -773,12 +773,12 @@ public class InventoryHandler : MonoBehaviour
             slot = _slot;
         }
         //перемещаем
-        int sec_dir_index = World.GetCharacter().GetSlotCount(ItemHolders.bag);
+        int sec_dir_index = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
 
         int free_item = World.GetCharacter().GetInventory().FindFreeSlot(sec_dir_index, _item.item);
         if (free_item != -1)
         {
-            World.GetCharacter().MoveItem(_item.item, ItemLocation.bag, free_item);
+            World.GetCharacter().PlaceItem(_item.item, ItemLocation.bag, free_item);
         }
         _item.CurrHolder = ItemHolders.bag;
         gameObject.SendMessageUpwards("AddHero", _item);
@@ -973,7 +973,7 @@ public class InventoryHandler : MonoBehaviour
         }
         else
         {
-            if (World.GetCharacter().TradeLocked)
+            if (World.GetCharacter().IsBlocked)
             {
                 return TransitionResult.fail;
             }
@@ -1320,13 +1320,13 @@ public class InventoryHandler : MonoBehaviour
     /// </summary>
     internal bool HasEnoughResources(Item it)
     {
-        if (World.Instance.Character.GetCoins() - it.Cost[0] < 0)
+        if (World.Instance.Character.GetGold() - it.Cost[0] < 0)
         {
             __NotEnoughCoins(it.TitleText, true);
             return false;
         }
 
-        if (World.Instance.Character.GetGems() - it.Cost[1] < 0)
+        if (World.Instance.Character.GetExperience() - it.Cost[1] < 0)
         {
             __NotEnoughGems(it.TitleText, true);
             return false;
@@ -1339,13 +1339,13 @@ public class InventoryHandler : MonoBehaviour
     /// </summary>
     private bool isCoinsEnough(Item item, bool from_merch)
     {
-        if (World.Instance.Character.GetCoins() < 0)
+        if (World.Instance.Character.GetGold() < 0)
         {
             __NotEnoughCoins(item.TitleText, from_merch);
             return false;
         }
 
-        if (World.Instance.Character.GetGems() < 0)
+        if (World.Instance.Character.GetExperience() < 0)
         {
             __NotEnoughGems(item.TitleText, from_merch);
             return false;
@@ -1364,7 +1364,7 @@ public class InventoryHandler : MonoBehaviour
             // These three keys are refused at full health. Other potions are not checked here.
             bool process_result_ = (_item.item.Key == "p_005") ||
 (_item.item.Key == "p_006") || (_item.item.Key == "p_007");
-            if (process_result_ && World.GetCharacter().GetHealth() == World.Instance.Character.GetMaxHealth())
+            if (process_result_ && World.GetCharacter().GetLife() == World.Instance.Character.GetMaxHealth())
             {
                 ItemInventory.ShowFullHealthDialog();
                 return EReasone.full_health;

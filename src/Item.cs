@@ -919,7 +919,7 @@ public class Item
         tooltip.description = string.Empty;
         tooltip.name = name;
         // A merchant view shows the buy price; otherwise it shows the sell price.
-        tooltip.cost = Locale.GetText(610) + PriceFormatter.Format(merch ? this.Cost : this.SaleCost);
+        tooltip.cost = Locale.GetText(610) + PriceFormatter.FormatCost(merch ? this.Cost : this.SaleCost);
 
         if (this.DescriptionId == 0)
         {

@@ -19,7 +19,11 @@ internal abstract class LoginCommand
 		m_ScreenInit = init;
 	}
 
+	/// <summary>
+	/// The login reply goes back to the start screen, which opens the first screen.
+	/// </summary>
 	protected virtual void OnInitResult(object sender, EventArgs e)
 	{
+		m_ScreenInit.OnLoginResult(sender, e);
 	}
 }

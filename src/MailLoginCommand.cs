@@ -9,8 +9,8 @@ partial class MailLoginCommand : LoginCommand
     }
 
     /// <summary>
-    /// With a blank saved password this logs in by mail with an empty password and uses
-    /// OnMailInitResult.
+    /// With a blank saved password this logs in by mail with an empty password (a guest login,
+    /// which gives a temporary character).
     /// </summary>
     public override void Process()
     {
@@ -21,7 +21,7 @@ partial class MailLoginCommand : LoginCommand
         {
             init_mail = mail;
             init_pass = string.Empty;
-            ServerHandler.QueuePacketWithCallback(new LoginPacket(init_mail, init_pass), new EventHandler(OnMailInitResult));
+            ServerHandler.QueuePacketWithCallback(new LoginPacket(init_mail, init_pass), new EventHandler(OnInitResult));
         }
         else
         {

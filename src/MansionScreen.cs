@@ -126,7 +126,7 @@ internal partial class MansionScreen : ScreenBase
 		this.akw(state);
 		World.PreviousScreen = EScreenID.mansion;
 		ResourceHandler.eqp(EScreenID.mansion);
-		// Step 34 is checked only when both the MANSION and TUTOR_CANCEL flags are set.
+		// Step 34 is checked only while both the MANSION and TUTOR_CANCEL flags are clear.
 		if (World.Progression.IsFlagClear("MANSION"))
 		{
 			if (World.Progression.IsFlagClear(TutorialFlag.TUTOR_CANCEL.ToString()))

@@ -252,7 +252,7 @@ public class MarketBuyHandler : MonoBehaviour
 			enable = mask[1] != 0;
 		}
 
-		string valuestr = PriceFormatter.GetStringValues(mask);
+		string valuestr = PriceFormatter.FormatCost(mask);
 		string text = Locale.GetText(1668).Replace("&item_name", "[feb7b5]" + item.TitleText + "[-]");
 		if(enable) 	
 		{
@@ -280,11 +280,11 @@ public class MarketBuyHandler : MonoBehaviour
 			if(m_ChkGold.isChecked)
 			{
 				if(World.GetCharacter().GetGold() < SlotHandler.selectedSlot.SlotItem.item.Cost[0])	{World.ShowMissingFangDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText, IbDialogKind.ib_alch_dealer.ToString());return;}
-				if(World.GetCharacter().GetShrooms() < SlotHandler.selectedSlot.SlotItem.item.Cost[1]) {World.ShowMissingBatDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText, IbDialogKind.ib_alch_dealer.ToString());return;}
+				if(World.GetCharacter().GetExperience() < SlotHandler.selectedSlot.SlotItem.item.Cost[1]) {World.ShowMissingBatDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText, IbDialogKind.ib_alch_dealer.ToString());return;}
 			}
 			else
 			{
-				if(World.GetCharacter().GetShrooms() < SlotHandler.selectedSlot.SlotItem.item.Cost[1])	{World.ShowMissingBatDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText, IbDialogKind.ib_alch_dealer.ToString());return;}
+				if(World.GetCharacter().GetExperience() < SlotHandler.selectedSlot.SlotItem.item.Cost[1])	{World.ShowMissingBatDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText, IbDialogKind.ib_alch_dealer.ToString());return;}
 				if(World.GetCharacter().GetGold() < SlotHandler.selectedSlot.SlotItem.item.Cost[0]) {World.ShowMissingFangDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText, IbDialogKind.ib_alch_dealer.ToString());return;}
 			}
 

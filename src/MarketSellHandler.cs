@@ -61,7 +61,7 @@ public class MarketSellHandler : MonoBehaviour {
 	void OnEndUnlockTime()
 	{
 		m_Button.IsEnable = false;
-		m_TakeOffSelDesc.text = Locale.GetText( "market_lock_on_sale" );
+		m_TakeOffSelDesc.text = Locale.GetText(Locale.I.market_lock_on_sale );
 	}
 	
 	void Start()
@@ -120,7 +120,7 @@ public class MarketSellHandler : MonoBehaviour {
 						
 						// Gold is used only when the item can be sold for the first currency and
 						// gold is chosen; every other case shows the second currency.
-						Ecurrency l_currency = l_slots[k].SlotItem.item.market_can_be_sold_for_money1 && l_goldChecked ? Ecurrency.GOLD:Ecurrency.SHROO;
+						Ecurrency l_currency = l_slots[k].SlotItem.item.market_can_be_sold_for_money1 && l_goldChecked ? Ecurrency.gold:Ecurrency.shrooms;
 						
 						ShowNewItemToggleClicked(l_slots[k].SlotItem, l_currency);
 						
@@ -214,20 +214,20 @@ public class MarketSellHandler : MonoBehaviour {
 			if(mList!=null)
 				mList.Init(it.item, MarketItemTimer.EMarketItemTimerType.progress, this, it.GetParentSlot());
 			
-			string l_testStr = PriceFormatter.FormattedDataMoneyStr(it.item.Cost);
-			m_LabelEstablishedCost.text =  Locale.GetText("market_cost")+" "+ l_testStr;
+			string l_testStr = PriceFormatter.FormatCost(it.item.Cost);
+			m_LabelEstablishedCost.text =  Locale.GetText(Locale.I.market_cost)+" "+ l_testStr;
 			
 			// Take-off is allowed only while UnblockTime is positive; otherwise the item stays
 			// locked on sale.
 			if (it.item.UnblockTime > 0)
 			{
 				m_TakeOffSell.IsEnable = true;
-				m_TakeOffSelDesc.text = Locale.GetText("market_time_title_item_for_remove");
+				m_TakeOffSelDesc.text = Locale.GetText(Locale.I.market_time_title_item_for_remove);
 			}
 			else
 			{
 				m_TakeOffSell.IsEnable = false;
-				m_TakeOffSelDesc.text = Locale.GetText("market_lock_on_sale");
+				m_TakeOffSelDesc.text = Locale.GetText(Locale.I.market_lock_on_sale);
 			}
 			
 			SlotHandler l_slot = it.GetParentSlot();
@@ -319,7 +319,7 @@ public class MarketSellHandler : MonoBehaviour {
 			
 			 m_selecetdOneToggle = true;
 			
-			m_AvNameToggles.text = Locale.GetText("sell_item_common_average_title")+","+Locale.GetText("market_average_avaliable_to_sell_for_this_currency").Replace("&value", l_price);
+			m_AvNameToggles.text = Locale.GetText(Locale.I.sell_item_common_average_title)+","+Locale.GetText(Locale.I.market_average_avaliable_to_sell_for_this_currency).Replace("&value", l_price);
 		}
 	}
 	
@@ -346,8 +346,8 @@ public class MarketSellHandler : MonoBehaviour {
 			l_averageOut[0] = 0;
 		}
 		
-		string l_averageSell =  PriceFormatter.FormattedDataMoneyStr(l_averageOut);
-		m_ItemSellAverage.text = Locale.GetText("market_average_cost_title").Replace("&item_name"," \n [feb7b5]\"" + it.item.TitleText + "\"[-]") + " \n " + l_averageSell ;
+		string l_averageSell =  PriceFormatter.FormatCost(l_averageOut);
+		m_ItemSellAverage.text = Locale.GetText(Locale.I.market_average_cost_title).Replace("&item_name"," \n [feb7b5]\"" + it.item.TitleText + "\"[-]") + " \n " + l_averageSell ;
 	}
 	
 	/// <summary>
@@ -363,7 +363,7 @@ public class MarketSellHandler : MonoBehaviour {
 		//selected start show items
 		int[] l_averageOut =  new int[2];
 		
-		if(curr == Ecurrency.GOLD)
+		if(curr == Ecurrency.gold)
 		{
 			l_averageOut[0] = it.item.AverageCost[0];
 			l_averageOut[1] = 0;
@@ -374,8 +374,8 @@ public class MarketSellHandler : MonoBehaviour {
 			l_averageOut[0] = 0;
 		}
 	
-		string l_averageSell = PriceFormatter.FormattedDataMoneyStr(l_averageOut);
-		m_ItemSellAverage.text = Locale.GetText("market_average_cost_title").Replace("&item_name",  " \n [feb7b5]\"" + it.item.TitleText + "\"[-]") + " \n " + l_averageSell ;
+		string l_averageSell = PriceFormatter.FormatCost(l_averageOut);
+		m_ItemSellAverage.text = Locale.GetText(Locale.I.market_average_cost_title).Replace("&item_name",  " \n [feb7b5]\"" + it.item.TitleText + "\"[-]") + " \n " + l_averageSell ;
 	}
 	
 	/// <summary>

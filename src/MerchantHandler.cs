@@ -921,7 +921,7 @@ public class MerchantHandler : BaseScreenHandler {
                 ReleaseUiAndRefresh(null, null);
                 break;
             case EButton.Yes:
-                UIDisableObject ud_2 = World.GetCharacter().GetComponent<UIDisableObject>();
+                UIDisableObject ud_2 = gameObject.GetComponent<UIDisableObject>();
                 ud_2.DisableElements(true);
                 // The battle check is removed during the deal so that a battle end does not show a
                 // second confirm mid-request.
@@ -979,7 +979,7 @@ public class MerchantHandler : BaseScreenHandler {
                 World.GoBackScreen();
                 break;
             case EButton.Yes:
-                UIDisableObject ud = World.GetCharacter().GetComponent<UIDisableObject>();
+                UIDisableObject ud = gameObject.GetComponent<UIDisableObject>();
                 ud.DisableElements(true);
                 World.RemoveBattleEndedListener(new ConditionCheck(CanLeaveScreen));
                 StartTransaction(new EventHandler(OnExitTransactionDone), null);
@@ -994,7 +994,7 @@ public class MerchantHandler : BaseScreenHandler {
         if(this == null)
             return;
 
-        UIDisableObject ud = World.GetCharacter().GetComponent<UIDisableObject>();
+        UIDisableObject ud = gameObject.GetComponent<UIDisableObject>();
         ud.DisableElements(false);
         RequestItems(new EventHandler(OnRefreshDone));
     }
@@ -1014,7 +1014,7 @@ public class MerchantHandler : BaseScreenHandler {
 
         RequestItems(new EventHandler(OnExitRefreshed));
 
-        UIDisableObject ud = World.GetCharacter().GetComponent<UIDisableObject>();
+        UIDisableObject ud = gameObject.GetComponent<UIDisableObject>();
         ud.DisableElements(false);
     }
 
@@ -1025,7 +1025,7 @@ public class MerchantHandler : BaseScreenHandler {
     internal void OnBoostTransactionClosed(object sender, EventArgs e) {
         RequestItems(null);
 
-        UIDisableObject ud = World.GetCharacter().GetComponent<UIDisableObject>();
+        UIDisableObject ud = gameObject.GetComponent<UIDisableObject>();
         ud.DisableElements(false);
     }
 
@@ -1332,7 +1332,7 @@ public class MerchantHandler : BaseScreenHandler {
                 }
                 break;
             case EButton.Yes:
-                UIDisableObject ud = World.GetCharacter().GetComponent<UIDisableObject>();
+                UIDisableObject ud = gameObject.GetComponent<UIDisableObject>();
                 ud.DisableElements(true);
                 World.RemoveBattleEndedListener(new ConditionCheck(CanLeaveScreen));
                 if(sender != null && sender is ItemEntry) {
@@ -2195,7 +2195,7 @@ public class MerchantHandler : BaseScreenHandler {
         Transaction.IsTransaction = false;
         World.Instance.m_SpinnerHandler.SetState("TRANSACTION", false);
         NewItemsPrice cp = (NewItemsPrice)PriceRegistry.GetPrice(ConfigKey.shop_new_items_price);
-        string cost = PriceFormatter.FormatCostValue(cp.cost_new_items);
+        string cost = PriceFormatter.FormatCost(cp.cost_new_items);
         Dictionary<string, string> locParams = new Dictionary<string, string>();
         locParams.Add("value", cost + "[-]");
         Dlg.ShowDialogWindowNGUI(70, locParams, new ButtonResultHandler(OnMsgResultNewItems));
@@ -2647,7 +2647,7 @@ public class MerchantHandler : BaseScreenHandler {
         Merchant.RemoveListener(new EventHandler(OnMerchantItemsLoaded));
 
         if(World.GetCharacter() != null) {
-            UIDisableObject ud = World.GetCharacter().GetComponent<UIDisableObject>();
+            UIDisableObject ud = gameObject.GetComponent<UIDisableObject>();
             ud.DisableElements(false);
         }
     }

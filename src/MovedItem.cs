@@ -1,7 +1,11 @@
 using System;
-using System.Collections.Generic;
-using UnityEngine;
 
-public class MovedItem
+/// <summary>
+/// The merchant item a tutorial step asks the player to move: its category and its slot there.
+/// </summary>
+[Serializable]
+internal class MovedItem
 {
+	public ItemCategory m_Filtr;
+	public int slot_index;
 }

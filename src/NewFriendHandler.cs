@@ -52,7 +52,7 @@ public class NewFriendHandler : MonoBehaviour
 			return;
 		}
 		// The player's own login is refused, ignoring case and surrounding spaces.
-		if (labelName.text.ToUpper().Trim() == World.Instance.Character.GetLogin().ToUpper().Trim())
+		if (labelName.text.ToUpper().Trim() == World.Instance.Character.GetPlayerName().ToUpper().Trim())
 		{
 			Dlg.ShowDialogWindowNGUI(new WrapWndParams(1358)
 			{

@@ -300,6 +300,11 @@ class ScreenOptions
 		return "GUILoginDlg_new";
 	}
 
+	internal static string Loader()
+	{
+		return "GUILoader";
+	}
+
 	internal static string Market()
 	{
 		return "GUIMarketBase";

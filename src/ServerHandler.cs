@@ -655,7 +655,7 @@ class ServerHandler : MonoBehaviour
 					if (value is bool)
 					{
 						World.SetDragonIntroTimer(0);
-						World.GetCharacter().dragon_status.Damage = 0;
+						World.GetCharacter().ResourceStore.Damage = 0;
 						World.GetHudHandler().AddNotification(ENotificationType.dragon);
 					}
 					else if (value is int)
@@ -674,7 +674,7 @@ class ServerHandler : MonoBehaviour
 						}
 						else
 						{
-							if (World.GetCharacter().dragon_status.Damage > 0)
+							if (World.GetCharacter().ResourceStore.Damage > 0)
 							{
 								World.SetDragonIntroTimer(send_time);
 								if (World.GetCurrentScreen() != EScreenID.game_dragon)
@@ -687,7 +687,7 @@ class ServerHandler : MonoBehaviour
 							{
 								World.GetHudHandler().AddNotification(ENotificationType.dragon);
 								World.SetDragonIntroTimer(0);
-								World.GetCharacter().dragon_status.Damage = 0;
+								World.GetCharacter().ResourceStore.Damage = 0;
 							}
 						}
 					}

@@ -52,7 +52,7 @@ public class SlotHandler : MonoBehaviour
         {
             // Only a failed level requirement marks the item disabled; other equip states count as
             // met.
-            EEquipState eequipState = World.Instance.Character.ItemHaveMinRequire(this.itemHandler.item);
+            EEquipState eequipState = World.Instance.Character.GetEquipState(this.itemHandler.item);
             this.itemEnabled = (eequipState != EEquipState.req_level);
         }
         else

@@ -440,7 +440,7 @@ public class SlotMashineHandler : BaseScreenHandler
 	void UpdateTextMoneyButton()
 	{
 		labelBet.text = Locale.GetText(1272) + " " + (scroll_type==Currency.gold ? ColorManager.GetColorHTML(EColor.gold) : ColorManager.GetColorHTML(EColor.shrooms)) + World.GetText(moneyStep) + "[-]" + (scroll_type==Currency.gold ? " [i:i_gold]" : " [i:i_shroo]");
-		World.GetCharacter().BroadcastMessage("SetBet", (object)moneyStep);
+		gameObject.BroadcastMessage("SetBet", (object)moneyStep);
 	}
 
 	void RefreshTokensLabel()
@@ -615,7 +615,7 @@ public class SlotMashineHandler : BaseScreenHandler
 	{
 		World.IsLanguageLoaded = true;
 		labelWin.text = string.Empty; // сброс сообщения о выйгрыше!
-		World.GetCharacter().BroadcastMessage( "ResetWinCombination" ); // Сброс светящихся комбинаций
+		gameObject.BroadcastMessage( "ResetWinCombination" ); // Сброс светящихся комбинаций
 		ResetStopButtons();
 		
 		RefreshBlockSlotPanel(false);
@@ -658,7 +658,7 @@ public class SlotMashineHandler : BaseScreenHandler
 		// destroyed component compare equal to null.
 		if (this == null) return;
 		// Запрос успешно отработал
-		World.GetCharacter().BroadcastMessage( "ResetWinCombination" ); // Сброс светящихся комбинаций
+		gameObject.BroadcastMessage( "ResetWinCombination" ); // Сброс светящихся комбинаций
 		World.PlayFx( "cash" );
 		// Must be zero before the replay below, otherwise SlotWindowClicked would swallow the
 		// replayed click again.
@@ -923,7 +923,7 @@ public class SlotMashineHandler : BaseScreenHandler
 		}
 		else
 		{   
-			World.GetCharacter().BroadcastMessage( "SetWinCombination", (object) WinCombination );
+			gameObject.BroadcastMessage( "SetWinCombination", (object) WinCombination );
 			ShowMessageWin();
 			
 			if(canMiniBonusGame)
@@ -1034,7 +1034,7 @@ public class SlotMashineHandler : BaseScreenHandler
 	private void ResetWin()
     {
 		labelWin.UpdateLocale();
-		World.GetCharacter().BroadcastMessage( "ResetWinCombination" ); 
+		gameObject.BroadcastMessage( "ResetWinCombination" ); 
     }
 	
 	/// <summary>
@@ -1064,7 +1064,7 @@ public class SlotMashineHandler : BaseScreenHandler
 		gamblingHandler.ResetGamblingToZero();
 		gamblingHandler.DestroyDoubleSound();
 		
-		World.GetCharacter().BroadcastMessage( "ResetWinCombination" );
+		gameObject.BroadcastMessage( "ResetWinCombination" );
 		currentWinCount = 0;
 		ShowMessageWin();
 		

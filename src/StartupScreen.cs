@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 partial class StartupScreen : ScreenBase
@@ -33,6 +35,8 @@ partial class StartupScreen : ScreenBase
 	RegisterOrLoginHandler registerOrLogin;
 
 	FlagHolder startFlags;
+
+	bool guestLogin;
 
 	internal StartupScreen()
 	{
@@ -241,5 +245,179 @@ partial class StartupScreen : ScreenBase
 		}
 		BundleVersionPacket b = new BundleVersionPacket();
 		ServerHandler.QueuePacketWithCallback(b, new EventHandler(this.OnBundleVersion));
+	}
+
+	/// <summary>
+	/// Once the resources have been loaded in this run, a new start screen goes straight to the
+	/// login.
+	/// </summary>
+	bool TryResume()
+	{
+		if (!World.IsBootComplete)
+		{
+			return false;
+		}
+		this.loaderObject = World.CreateDialog("GUIInterface/GUILoader", ScreenOptions.Loader(), false);
+		this.ShowLoader(InitSource.init);
+		this.Login();
+		return true;
+	}
+
+	/// <summary>
+	/// The start: bundle list, then the resource check and download, then the login.
+	/// </summary>
+	void StartLoading()
+	{
+		this.loaderObject = World.CreateDialog("GUIInterface/GUILoader", ScreenOptions.Loader(), false);
+		this.InitLocale();
+		this.ShowLoader(InitSource.load);
+		this.RequestBundleVersion(this.startFlags);
+	}
+
+	/// <summary>
+	/// The reply is a list of "name;path" bundle entries. The cached resources are checked next; a
+	/// cache with a bundle missing sends an empty update time, so every pack is offered again.
+	/// </summary>
+	void OnBundleVersion(object sender, EventArgs e)
+	{
+		ArrayList bundles = sender as ArrayList;
+		if (bundles != null)
+		{
+			foreach (object entry in bundles)
+			{
+				ResourcesProc.RegisterBundlesFromText((string)entry);
+			}
+		}
+		WrapAssignDelegate check = new WrapAssignDelegate(new AssignDelegate(this.OnResourcesChecked), new TextHolder2());
+		World.Instance.StartCoroutineByName("CheckAllResources", check);
+	}
+
+	void OnResourcesChecked(UnityEngine.Object assigned, WrapAssignDelegate wd)
+	{
+		string lud = ((TextHolder2)wd.m_Params).Text;
+		ServerHandler.QueuePacketWithCallback(new CheckResourcesPacket(lud), new EventHandler(this.OnResourceLinks));
+	}
+
+	/// <summary>
+	/// LinkListAction hands over the update time as sender and the links as LinkListData; without
+	/// links the cache is up to date. New packs are downloaded into the cache and unpacked there,
+	/// and the update time is written to last_update.txt afterwards.
+	/// </summary>
+	void OnResourceLinks(object sender, EventArgs e)
+	{
+		// The reply may hold both models ("init;link"); only the first answer counts.
+		if (this.isReady)
+		{
+			return;
+		}
+		this.isReady = true;
+		LinkListData links = e as LinkListData;
+		if (links == null || links.m_links == null || links.m_links.Count == 0)
+		{
+			this.OnResourcesReady(null, null);
+			return;
+		}
+		StartupScreen.linkData = links;
+		WrapData data = new WrapData();
+		data.Links = links.m_links;
+		data.PendingLinks = new ArrayList(links.m_links);
+		data.Total = links.m_Size;
+		data.gka = links.m_BaseUrl;
+		data.Description = (string)sender;
+		data.ProgressBar = this.progressBar;
+		data.Completed = new EventHandler(this.OnResourcesReady);
+		World.Instance.LoadResourceAsync(data);
+	}
+
+	/// <summary>
+	/// The bundles in the cache are registered, then ResourcesProc (which removes itself after one
+	/// load) waits for the cache to be ready.
+	/// </summary>
+	void OnResourcesReady(object sender, EventArgs e)
+	{
+		if (File.Exists(ResourcesProc.GetCachedDirectory() + "/" + ResourcesProc.GetBundleListFileName()))
+		{
+			ResourcesProc.LoadBundleListFromFile();
+		}
+		this.resources = new GameObject("ResourcesProc").AddComponent<ResourcesProc>();
+		WrapData data = new WrapData();
+		data.Completed = new EventHandler(this.OnBundlesLoaded);
+		this.resources.InitBundles(data);
+	}
+
+	void OnBundlesLoaded(object sender, EventArgs e)
+	{
+		World.IsBootComplete = true;
+		this.ShowLoader(InitSource.init);
+		this.Login();
+	}
+
+	/// <summary>
+	/// A saved mail and password log in at once; without them the mail login asks for a guest
+	/// (temporary) character.
+	/// </summary>
+	void Login()
+	{
+		LoginCommand command;
+		if (World.GetSavedUserMail().Trim() != string.Empty && World.GetSavedPassword().Trim() != string.Empty)
+		{
+			command = new AutoLoginCommand(this);
+		}
+		else
+		{
+			command = new MailLoginCommand(this);
+		}
+		command.Process();
+	}
+
+	/// <summary>
+	/// Logs in again with a password the device plugin hands over.
+	/// </summary>
+	internal void LoginWithPassword(string pass, EventHandler done)
+	{
+		EventHandler callback = (done != null) ? done : new EventHandler(this.OnLoginResult);
+		ServerHandler.QueuePacketWithCallback(new LoginPacket(World.GetSavedUserMail(), pass), callback);
+	}
+
+	/// <summary>
+	/// A refused login is followed by a guest login, whose temporary character gets hero creation,
+	/// where the login dialog is offered.
+	/// </summary>
+	internal void OnLoginResult(object sender, EventArgs e)
+	{
+		// Resource links sent along with the login reply are no login result.
+		if (e is LinkListData)
+		{
+			return;
+		}
+		if (sender is ServerErrorResponse && !this.guestLogin)
+		{
+			this.guestLogin = true;
+			ServerHandler.QueuePacketWithCallback(new LoginPacket(World.GetUserMail(), string.Empty), new EventHandler(this.OnLoginResult));
+		}
+		else if (sender is ServerErrorResponse || World.IsTempUser())
+		{
+			StartupScreen.OpenScreen(EScreenID.craft_hero);
+		}
+		else
+		{
+			StartupScreen.OpenScreen(World.Instance.Character.CurrentScreen);
+		}
+	}
+
+	/// <summary>
+	/// Hero creation (and the intro) open at once. Any other screen is a saved character's: its
+	/// items, buildings and gifts load first, then the last screen (pref "LastScreen") opens.
+	/// </summary>
+	internal static void OpenScreen(EScreenID id)
+	{
+		if (id == EScreenID.craft_hero || id == EScreenID.intro)
+		{
+			World.AssignScreenSimple(id);
+		}
+		else
+		{
+			World.Instance.GoToLastScreen(id);
+		}
 	}
 }

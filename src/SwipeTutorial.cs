@@ -99,4 +99,15 @@ internal partial class SwipeTutorial : TBaseAction
 
         DestroyObject(m_gui_swipe);
     }
+
+    /// <summary>
+    /// The step ends when the panorama reaches the target location.
+    /// </summary>
+    private void OnDraggablePanelLocationChanged(int location)
+    {
+        if (location == lastLocation)
+        {
+            m_Stop = true;
+        }
+    }
 }

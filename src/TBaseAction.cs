@@ -218,8 +218,15 @@ abstract class TBaseAction: UnityEngine.MonoBehaviour
     }
 
 
+    /// <summary>
+    /// The actions pull their own elements forward; the callback tells them the step has started.
+    /// </summary>
     protected void BringToFront(ElementTutorial et, EventHandler e)
     {
+        if (e != null)
+        {
+            e(this, null);
+        }
     }
 
     private void OnWaitDone(UnityEngine.Object assigned, WrapAssignDelegate wd)

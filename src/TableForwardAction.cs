@@ -6,7 +6,7 @@ internal class TableForwardAction : Action
 {
 	internal TableForwardAction(Dictionary<string, object> tbl, EventHandler ev)
 	{
-		// Hands the table to the resource store. ev is never called.
-		World.GetCharacter().ResourceStore.Update(tbl);
+		// Hands the dragon prices to the resource store. ev is never called.
+		World.GetCharacter().ResourceStore.UpdatePrices(tbl);
 	}
 }

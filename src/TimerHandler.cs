@@ -67,8 +67,8 @@ public class TimerHandler : MonoBehaviour
                 break;
             default:
                 {
-                    // The label updates while IsTimerExpired returns true for this type; once it
-                    // returns false, the timer is removed.
+                    // The label updates while the timer of this type runs; once it
+                    // stops, the timer is removed.
                     if (World.Instance.TimerServiceInstance.IsTimerRunning(timerType))
                     {
                         label.text = World.Instance.TimerServiceInstance.GetRemainingTimeText(timerType);

@@ -398,7 +398,7 @@ public class TowerGunHandler : MonoBehaviour
 	{
         if(World.GetCharacter().ResourceStore.CountTrajectory > 0)
         {
-            m_MapHandler.dragonStats.TrajectoriesUsed++;
+            m_MapHandler.battleStats.WeaponCount++;
             World.GetCharacter().ResourceStore.CountTrajectory--;
         }
 		Vector3 upPoint = UpPoint;
@@ -423,8 +423,8 @@ public class TowerGunHandler : MonoBehaviour
 			BombHandler[] componentsInChildren = transform.GetComponentsInChildren<BombHandler>();
 			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
-				componentsInChildren[i].m_Level = iD;
-				componentsInChildren[i].isShotbal = true;
+				componentsInChildren[i].m_groudID = iD;
+				componentsInChildren[i].m_FirstClick = true;
 				float num = DownForce * UnityEngine.Random.Range(1f, 1.5f);
 				Vector3 vector = GetCurentDir();
 				vector.x += UnityEngine.Random.Range(-0.05f, 0.05f);
@@ -436,12 +436,12 @@ public class TowerGunHandler : MonoBehaviour
         ResetGun();
 	    if(m_MapHandler.m_CurrSelectedBomb == 1)
         {
-            m_MapHandler.dragonStats.Bomb1Used++;
+            m_MapHandler.battleStats.FireCount++;
             World.GetCharacter().ResourceStore.Bomb1--;
         }
         if(m_MapHandler.m_CurrSelectedBomb == 2)
         {
-            m_MapHandler.dragonStats.Bomb2Used++;
+            m_MapHandler.battleStats.ShotCount++;
             World.GetCharacter().ResourceStore.Bomb2--;
         }
 	}

@@ -106,7 +106,7 @@ class TTapScreenOrTopEls : TBaseAction
         SlotMashineHandler.onBetChanged = null;
     }
     /// <summary>
-    /// The GUI camera may lack a SetEnable receiver. The HUD call uses the default options and also
+    /// The UI root may lack a SetEnable receiver. The HUD call uses the default options and also
     /// passes m_NotDisableElementNames.
     /// </summary>
     void disableUI( bool disable)

@@ -231,5 +231,11 @@ partial class TutorialArrowAction : TBaseAction
         m_Stop = true;
     }
 
-	
+    /// <summary>
+    /// The step has started once its elements are in front.
+    /// </summary>
+    private void OnBroughtToFront(object sender, System.EventArgs e)
+    {
+        StartDone();
+    }
 }

@@ -35,4 +35,27 @@ partial class TutorialWaitAction : TBaseAction
 	{
 		this.m_Stop = true;
 	}
+
+	/// <summary>
+	/// With WaitScreen set the target is shown once the step's screen is current.
+	/// </summary>
+	private void OnQuestUpdated(object sender, EventArgs e)
+	{
+		if (this.waitDone || World.GetCurrentScreen() != this.m_et.m_ScreenID)
+		{
+			return;
+		}
+		this.waitDone = true;
+		this.ShowTarget();
+		base.StartDone();
+	}
+
+	/// <summary>
+	/// Pulls the target elements to the step's depth, as SwipeTutorial does.
+	/// </summary>
+	private void ShowTarget()
+	{
+		this.arrowShown = true;
+		World.GetUiRootObject().BroadcastMessage("TutorialSet_ZOrderCollider", this.m_et.zOrder, SendMessageOptions.DontRequireReceiver);
+	}
 }

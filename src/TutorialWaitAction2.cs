@@ -68,4 +68,27 @@ internal partial class TutorialWaitAction2 : TBaseAction
 	private GameObject beo;
 
 	private ArrayList bep;
+
+	/// <summary>
+	/// While locked the rest of the UI and this step's tap catcher are off; the catcher comes back
+	/// a second later (ber), so a tap right at the start does not end the step.
+	/// </summary>
+	private void beq(bool locked)
+	{
+		Options options = new Options();
+		options.enabled = !locked;
+		World.GetUiRootObject().SendMessage("SetEnable", options, SendMessageOptions.DontRequireReceiver);
+		if (base.collider != null)
+		{
+			base.collider.enabled = !locked;
+		}
+	}
+
+	private void ber(UnityEngine.Object assigned, WrapAssignDelegate wd)
+	{
+		if (this != null && base.collider != null)
+		{
+			base.collider.enabled = true;
+		}
+	}
 }

@@ -70,4 +70,31 @@ partial class WaitTutorialAction : TBaseAction {
     {
         m_Stop = true;
     }
+
+    /// <summary>
+    /// With WaitScreen set the step starts once its screen is current.
+    /// </summary>
+    void UpdateState(object sender, System.EventArgs e)
+    {
+        if (World.GetCurrentScreen() != m_et.m_ScreenID)
+            return;
+        World.RemoveQuestUpdatedListener(UpdateState);
+        UpdateState();
+        StartDone();
+    }
+
+    /// <summary>
+    /// Takes over the wait event of the current screen, which may have been built after Init.
+    /// </summary>
+    void UpdateState()
+    {
+        if (m_et.WaitEvent == string.Empty || m_SubscribedToep)
+            return;
+        CallbackWrap cb = World.GetCurrentScreenBase().GetCallBackWrap(m_et.WaitEvent);
+        if (cb != null)
+        {
+            cb.Handler = new GUIJalrizo.ElementBase.ClickEventDelegate(OnStopStepTutorEx);
+            m_SubscribedToep = true;
+        }
+    }
 }

@@ -581,7 +581,7 @@ public partial class World : MonoBehaviour
 		DragonTimer.Start();
 		
 		IsRefreshing = true;
-		GetHud().SetMode(HudMode.hide);
+		GetHudHandler().SetHudState(HudMode.hide);
 		ServerHandler.QueuePacket(new ConfigPacket());
 	}
 
@@ -853,7 +853,7 @@ public partial class World : MonoBehaviour
 			return false;
 		}
 		
-		if (CaveDlgHandler.m_IsDlg)
+		if (CaveDlgHandler.IsBusy)
 		{
 			return false;
 		}

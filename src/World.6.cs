@@ -114,7 +114,7 @@ public partial class World : MonoBehaviour
         if (World.GetCurrentScreen() == EScreenID.init && newPass.Trim() != string.Empty)
         {
             Dlg.RemoveDialog(666);
-            (World.GetCurrentScreenBase() as StartupScreen).avx(newPass, null);
+            (World.GetCurrentScreenBase() as StartupScreen).LoginWithPassword(newPass, null);
         }
 
         // Clearing it on the Android side keeps CheckNewPass from reading the same password again.

@@ -66,13 +66,13 @@ public partial class World : MonoBehaviour
 	IEnumerator	WaitForNews( NewsData loader )
 	{
 		// Checks once a second until the camera is locked or the loader reports ready.
-		while ( !IsCameraLocked && !loader.atc() )
+		while ( !IsCameraLocked && !loader.IsShown() )
 		{
 			yield return new WaitForSeconds( 1f );
 		}
 
 		if ( loader != null )
-			loader.atb();
+			loader.Show();
 
 		yield return 0;
 	}

@@ -688,9 +688,9 @@ public partial class World : MonoBehaviour
 
 	internal static void SendHudState(HudMode state)
 	{
-		if (GetCharacter() != null)
+		if (GetHudHandler() != null)
 		{
-			GetCharacter().SetHudMode(state);
+			GetHudHandler().SetHudState(state);
 		}
 	}
 
@@ -1003,11 +1003,11 @@ public partial class World : MonoBehaviour
 	/// </summary>
 	internal static string GetMarket()
 	{
-		string rlt = string.Empty;
+		string rlt = null;
 		if (CloneManager != null)
 		{
 			rlt = CloneManager.CallStatic<string>("GetMarket");
 		}
-		return rlt;
+		return rlt ?? string.Empty;
 	}
 }

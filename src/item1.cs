@@ -191,7 +191,7 @@ class BuildingRules
     /// </summary>
     internal static bool CanAfford(EBuildings building)
     {
-        int lvl = World.Instance.Character.GetLevel(building);
+        int lvl = World.Instance.Character.GetBuildingLevel(building);
 
         TableManager.TableData money = TableManager.GetCostData(building);
         List<string> row = money.Table[lvl];
@@ -479,5 +479,33 @@ partial class WaitForWinLoseAction : TBaseAction
     internal override void ResetLocks()
     {
         m_Stop = true;
+    }
+
+    /// <summary>
+    /// With WaitScreen set the step starts once its screen is current.
+    /// </summary>
+    void UpdateBattleState(object sender, EventArgs e)
+    {
+        if (World.GetCurrentScreen() != m_et.m_ScreenID)
+            return;
+        World.RemoveQuestUpdatedListener(UpdateBattleState);
+        UpdateBattleState();
+        StartDone();
+    }
+
+    /// <summary>
+    /// Takes over the battle's win/lose event of the current screen, which may have been built
+    /// after Init.
+    /// </summary>
+    void UpdateBattleState()
+    {
+        if (m_et.WaitEvent == string.Empty || m_SubscribedToep)
+            return;
+        CallbackWrap cb = World.GetCurrentScreenBase().GetCallBackWrap(m_et.WaitEvent);
+        if (cb != null)
+        {
+            cb.Handler = new ElementBase.ClickEventDelegate(OnStopStepTutorEx);
+            m_SubscribedToep = true;
+        }
     }
 }

@@ -132,6 +132,14 @@ partial class LinkGroupKey
         return _vers;       
     }
 
+    /// <summary>
+    /// The four numbers as one value, the first of the version string in the highest byte.
+    /// </summary>
+    internal int GetIntValue()
+    {
+        return (_nums[3] << 24) | (_nums[2] << 16) | (_nums[1] << 8) | _nums[0];
+    }
+
     public static bool operator >(LinkGroupKey a, LinkGroupKey b)
     {
         return a.GetIntValue() > b.GetIntValue();

@@ -7,6 +7,7 @@ partial class NewsData
     private string icon;
     private System.Collections.ArrayList buttons;
     private bool m_fromInfBoard;
+    private bool shown;
     /// <summary>
     /// Fields keep their defaults (empty strings, kind -1) when keys are missing. Parsing may show
     /// the dialog straight away.
@@ -151,8 +152,30 @@ partial class NewsData
             }
         }
     }
+    /// <summary>
+    /// A news item needs its kind to be shown.
+    /// </summary>
+    private bool CheckValid()
+    {
+        return kind != -1;
+    }
+    internal bool IsShown()
+    {
+        return shown;
+    }
+    /// <summary>
+    /// Shows the news once; the news coroutine calls it when the game is ready for it.
+    /// </summary>
+    internal void Show()
+    {
+        if (!shown && CheckValid())
+        {
+            Init();
+        }
+    }
     private void Init()
     {
+        shown = true;
         WrapWndParams temp = new WrapWndParams();
         temp.Message = Locale.GetText(1087);
         temp.Caption = title + "\n\n " + long_description;
@@ -166,7 +189,7 @@ partial class NewsData
         {
             // In coming-soon mode the server's buttons are replaced by a single Ok. This happens
             // only when at least one button was parsed.
-            if (World.Instance.Character.IsComingSoonEnabled)
+            if (World.Instance.Character.InTutorial)
             {
                 buttons = new System.Collections.ArrayList() { EButton.Ok };
             }

@@ -2,8 +2,8 @@ using UnityEngine;
 
 namespace GUIJalrizo {
 	/// <summary>
-	/// Colours of the message box buttons: the green Ok in green, refusals in red, the rest plain;
-	/// a pressed button is a quarter darker.
+	/// Colours of the message box buttons: the green Ok in green, the others untinted; a pressed
+	/// button is a quarter darker.
 	/// </summary>
 	class DialogButtonManager
 	{
@@ -15,18 +15,7 @@ namespace GUIJalrizo {
 
 		internal static ButtonStyle GetButtonStyle(EButton button)
 		{
-			Color normal = Color.white;
-			switch (button)
-			{
-			case EButton.Ok_Green:
-				normal = Color.green;
-				break;
-			case EButton.Cancel:
-			case EButton.No:
-			case EButton.Reject:
-				normal = Color.red;
-				break;
-			}
+			Color normal = button == EButton.Ok_Green ? Color.green : Color.white;
 			ButtonStyle style = new ButtonStyle();
 			style.ButtonColorNormal = normal;
 			style.ButtonColorPressed = new Color(normal.r * 0.75f, normal.g * 0.75f, normal.b * 0.75f, normal.a);
