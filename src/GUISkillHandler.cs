@@ -1,7 +1,15 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine;
-
-public class GUISkillHandler : MonoBehaviour
+/// <summary>
+/// The hero's own skills on the hero and merchant screens: each value with what the boosts add.
+/// </summary>
+public class GUISkillHandler : SkillHandler
 {
+	internal void ClusterCurrentSkills()
+	{
+		CharacterInfo hero = World.GetCharacter();
+		for (int i = 0; i < m_Values.Length; i++)
+		{
+			SkillID id = (SkillID)(i + 1);
+			m_Values[i].text = hero.GetSkill(id) + " " + hero.FormatBoostBonusText(id);
+		}
+	}
 }

@@ -1062,7 +1062,7 @@ public class MerchantHandler : BaseScreenHandler {
             World.GetCharacter().SetGold(World.GetCharacter().GetGold() - it.item.SaleCost[0]);
             World.GetCharacter().SetExperience(World.GetCharacter().GetExperience() - it.item.SaleCost[1]);
         }
-        m_SkillHandler.RestoreSkills();
+        m_SkillHandler.ClusterCurrentSkills();
         SetLabelSumma();
     }
 
@@ -1117,7 +1117,7 @@ public class MerchantHandler : BaseScreenHandler {
             World.GetCharacter().SetGold(World.GetCharacter().GetGold() + it.item.Cost[0]);
             World.GetCharacter().SetExperience(World.GetCharacter().GetExperience() + it.item.Cost[1]);
         }
-        m_SkillHandler.RestoreSkills();
+        m_SkillHandler.ClusterCurrentSkills();
         SetLabelSumma();
     }
 
@@ -1194,7 +1194,7 @@ public class MerchantHandler : BaseScreenHandler {
             ei.m_takeOff = null;
             gameObject.SendMessageUpwards("EquipIsChanged", ei);
         }
-        m_SkillHandler.RestoreSkills();
+        m_SkillHandler.ClusterCurrentSkills();
         SetLabelSumma();
     }
 
@@ -1422,7 +1422,7 @@ public class MerchantHandler : BaseScreenHandler {
 
     void OnSkillsRefresh(object sender, EventArgs e) {
         if(this != null && m_SkillHandler != null)
-            m_SkillHandler.RestoreSkills();
+            m_SkillHandler.ClusterCurrentSkills();
     }
 
     /// <summary>
@@ -1531,7 +1531,7 @@ public class MerchantHandler : BaseScreenHandler {
                         if(idItem != -1)
                             World.GetCharacter().GetInventory().PlaceItem(item, ItemLocation.bag, idItem);
                     }
-                    m_SkillHandler.RestoreSkills();
+                    m_SkillHandler.ClusterCurrentSkills();
                     SetLabelSumma();
                     ItemInventory.ShowItemUnavailableDialog();
                     InitHeroItems();
@@ -1614,7 +1614,7 @@ public class MerchantHandler : BaseScreenHandler {
             // A null sender means the use worked, so the item is consumed locally before the
             // server list arrives.
             World.GetCharacter().GetInventory().DetachItem(m_CurrentEntry.Item);
-            m_SkillHandler.RestoreSkills();
+            m_SkillHandler.ClusterCurrentSkills();
             SetLabelSumma();
             World.GetCharacter().AddItemsLoaded(new EventHandler(OnItemsLoadedAfterUse));
             ServerHandler.QueuePacketWithCallback(new PlayerItemsPacket(), new EventHandler(OnItemsRefreshed));
@@ -1623,7 +1623,7 @@ public class MerchantHandler : BaseScreenHandler {
 
     void OnItemsRefreshed(object sender, EventArgs e) {
         InitHeroItems();
-        m_SkillHandler.RestoreSkills();
+        m_SkillHandler.ClusterCurrentSkills();
     }
 
     void OnItemsLoadedAfterUse(object sender, EventArgs e) {
@@ -1639,7 +1639,7 @@ public class MerchantHandler : BaseScreenHandler {
     void RefreshHero() {
         if(!World.GetCharacter().IsAnyTimerRunning()) {
             visualLayerAndMapMediator.PutInCharacterOnMap();
-            m_SkillHandler.RestoreSkills();
+            m_SkillHandler.ClusterCurrentSkills();
         }
         SetLabelSumma();
     }
@@ -1708,7 +1708,7 @@ public class MerchantHandler : BaseScreenHandler {
         }
         
         HideEmptyLbl(false);
-        m_SkillHandler.RestoreSkills();
+        m_SkillHandler.ClusterCurrentSkills();
         World.ToggleTransition(false);
     }
 
@@ -2074,7 +2074,7 @@ public class MerchantHandler : BaseScreenHandler {
                         buy_cost[1] += item.Cost[1];
                     }
                 }
-                m_SkillHandler.RestoreSkills();
+                m_SkillHandler.ClusterCurrentSkills();
                 SetLabelSumma();
 
                 ItemInventory.ShowItemUnavailableDialog();
@@ -2605,7 +2605,7 @@ public class MerchantHandler : BaseScreenHandler {
             m_CharInfo.AddBagItem(ei.m_takeOff.item);
             World.GetCharacter().RemoveItem(ei.m_takeOn.item);
         }
-        m_SkillHandler.RestoreSkills();
+        m_SkillHandler.ClusterCurrentSkills();
         if(isSelectHero) {
             visualLayerAndMapMediator.PutInCharacterOnMap();
         }
