@@ -307,7 +307,7 @@ public class AlchemyGameController : BaseScreenHandler
             if (!essenceItems[i].IsBlocked)
             {
                 // Only the first unblocked essence item is used.
-                World.GetCharacter().UseItem(essenceItems[i]);
+                World.GetCharacter().RemoveItem(essenceItems[i]);
                 int essence = World.GetCharacter().GetInventory().GetEssenceCount();
                 this.LabelEssence.text = essence + " [i:i_essence]";
                 break;
@@ -937,8 +937,8 @@ public class AlchemyGameController : BaseScreenHandler
                 }
             }
         }
-        // fAllowed stays false until the shroom animation ends or the screen is destroyed.
-        World.GetCharacter().fAllowed = false;
+        // IsDataReady stays false until the shroom animation ends or the screen is destroyed.
+        World.GetCharacter().IsDataReady = false;
         // The move log gathered during the round is sent; the server reply decides the reward.
         Packet packet = new AlchemyPlayPacket(itemsWay);
         ServerHandler.QueuePacketWithCallback(packet, new EventHandler(this.OnGetAlchemyResult));
@@ -988,7 +988,7 @@ public class AlchemyGameController : BaseScreenHandler
         {
             // The balance before the reward is saved so OnChangeShroomWon can show it counting up
             // from there.
-            levelClear = World.GetCharacter().GetMoney2();
+            levelClear = World.GetCharacter().GetExperience();
             World.PlayFx("sfx_synthesize");
 
             UISlider tempSlider = Colba.GetComponent<UISlider>();
@@ -1068,15 +1068,15 @@ public class AlchemyGameController : BaseScreenHandler
             this.LabelShrooms.text = "+" + val.ToString() + "[i:i_shroo]";
         // Money is set to the saved base plus the current tween value, so the final step lands on
         // base plus the full reward.
-        World.GetCharacter().SetMoney2(levelClear + val);
+        World.GetCharacter().SetExperience(levelClear + val);
     }
 
     void OnEndShroomAnimation()
     {
         if (World.UseDebugLog)
-            UnityEngine.Debug.LogWarning("World.m_Char.LateUpdateUser()");
-        World.GetCharacter().fAllowed = true;
-        World.GetCharacter().LateUpdateUser();
+            UnityEngine.Debug.LogWarning("World.m_Char.ProcessDeferredData()");
+        World.GetCharacter().IsDataReady = true;
+        World.GetCharacter().ProcessDeferredData();
         if (gameSheknul > 0)
         {
             WrapWndParams winParams = new WrapWndParams(1658)
@@ -1203,10 +1203,10 @@ public class AlchemyGameController : BaseScreenHandler
 
     void OnDestroy()
     {
-        // Static flags outlive this screen, so they and fAllowed are reset here.
+        // Static flags outlive this screen, so they and IsDataReady are reset here.
         AlchemyGameController.gameProcess = false;
         if (World.GetCharacter() != null)
-            World.GetCharacter().fAllowed = true;
+            World.GetCharacter().IsDataReady = true;
         Del10Seconds();
     }
 

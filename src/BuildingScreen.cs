@@ -22,6 +22,8 @@ internal partial class BuildingScreen
 
 	private int locationFrom;
 
+	private bool closing;
+
 	internal BuildingScreen(EScreenID ScreenID, EventHandler eh, int location_from, ConditionCheck removed_event)
 	{
 		locationFrom = -1;
@@ -54,14 +56,14 @@ internal partial class BuildingScreen
 			World.GetHudHandler().SetHudState(HudMode.back);
 			World.GetHudHandler().BackPressed += OnBack;
 		}
-		CharacterUpdateAction.FirstLoaded = aot;
+		CharacterUpdateAction.FirstLoaded = OnBuildingLoaded;
 		screenId = ScreenID;
 		upWindow = World.CreateDialog("GUIInterface/GUIUpWnd", ScreenOptions.adp(), true).GetComponent<UpdateWndHandler>();
-		upWindow.fqi = aos();
+		upWindow.fqi = building;
 		upWindow.fqj = string.Empty;
 		upWindow.fqk = string.Empty;
 		upWindow.fqp = this;
-		api(this, null);
+		OnBuildingLoaded(this, null);
 	}
 
 	internal int GetHelpID()
@@ -104,8 +106,41 @@ internal partial class BuildingScreen
 		OnBack(null, null);
 	}
 
+	/// <summary>
+	/// True from the moment the screen starts closing.
+	/// </summary>
+	internal bool IsCloseStart()
+	{
+		return closing;
+	}
+
+	/// <summary>
+	/// The upgrade window shows the building's name and level, again each time the levels load.
+	/// </summary>
+	private void OnBuildingLoaded(object sender, EventArgs e)
+	{
+		upWindow.fqj = World.GetBuildingName(building);
+		upWindow.fqk = World.Instance.Character.GetBuildingLevel(building).ToString();
+	}
+
+	/// <summary>
+	/// The upgrade animation plays in front of the interface.
+	/// </summary>
+	private static void OnUpgradeAnimationLoaded(UnityEngine.Object assigned, WrapAssignDelegate wd)
+	{
+		if (assigned == null)
+		{
+			return;
+		}
+		GameObject animation = (GameObject)assigned;
+		animation.transform.parent = World.Instance.m_UIAnchor.transform;
+		animation.transform.localScale = Vector3.one;
+		animation.transform.localPosition = new Vector3(0f, 0f, -100f);
+	}
+
 	private void OnBack(object sender, EventArgs e)
 	{
+		closing = true;
 		if (World.GetHudHandler() != null)
 		{
 			World.GetHudHandler().SetHudState(HudMode.avatar);
@@ -173,7 +208,7 @@ internal partial class BuildingScreen
 			wndParams.Values.Add("m_lvl", lvl.ToString());
 		}
 		Dlg.ShowDialogWindowNGUI(wndParams);
-		WrapAssignDelegate assignDelegate = new WrapAssignDelegate(aor, null);
+		WrapAssignDelegate assignDelegate = new WrapAssignDelegate(OnUpgradeAnimationLoaded, null);
 		ResourceHandler.Load("guiupgradeanimation", assignDelegate);
 	}
 

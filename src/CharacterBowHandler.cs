@@ -13,7 +13,7 @@ public class CharacterBowHandler : MonoBehaviour
     void Awake()
     {
         if(World.Instance != null && World.GetCharacter() != null)
-            SetAtlas(World.GetCharacter().GetLobbyAtlas());
+            SetAtlas(World.GetCharacter().GetAtlasSpriteName());
 
         else Init();
     }

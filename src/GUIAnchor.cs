@@ -14,15 +14,15 @@ public class GUIAnchor : MonoBehaviour
         Vector3 mLocalPosition = base.transform.localPosition;
         // A non-480 height offsets top and bottom anchors by half the difference. For example,
         // height 560 moves bottom down 40 and top up 40.
-        if (World.GetCharacter().GetComponent<UIRoot>().manualHeight != 480f)
+        if (World.UiRoot.manualHeight != 480f)
         {
             if (this.verticalAnchor == EGUIAnchorVertical.bottom)
             {
-                mLocalPosition.y += (480f - World.GetCharacter().GetComponent<UIRoot>().manualHeight) / 2f;
+                mLocalPosition.y += (480f - World.UiRoot.manualHeight) / 2f;
             }
             if (this.verticalAnchor == EGUIAnchorVertical.top)
             {
-                mLocalPosition.y -= (480f - World.GetCharacter().GetComponent<UIRoot>().manualHeight) / 2f;
+                mLocalPosition.y -= (480f - World.UiRoot.manualHeight) / 2f;
             }
         }
         else

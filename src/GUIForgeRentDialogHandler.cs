@@ -34,9 +34,9 @@ public class GUIForgeRentDialogHandler : MonoBehaviour
 		// A button is enabled only when the balance is strictly greater than the cost. Having
 		// exactly 30 gold leaves the 30 gold button disabled, even though the purchase check below
 		// would allow it.
-		buttonRent1.IsEnable = (World.GetCharacter().Gold > costGold1);
-		buttonRent2.IsEnable = (World.GetCharacter().Gold > costGold2);
-		buttonRent3.IsEnable = (World.GetCharacter().SroshCoins > costShroo);
+		buttonRent1.IsEnable = (World.GetCharacter().GetGold() > costGold1);
+		buttonRent2.IsEnable = (World.GetCharacter().GetGold() > costGold2);
+		buttonRent3.IsEnable = (World.GetCharacter().GetExperience() > costShroo);
 	}
 
 	void OnBackClick()
@@ -67,7 +67,7 @@ public class GUIForgeRentDialogHandler : MonoBehaviour
 	/// </summary>
 	void ShowNotEnoughtDialogOrSuccess(int costGold, int costShroo)
 	{
-		if(costGold > World.GetCharacter().Gold)
+		if(costGold > World.GetCharacter().GetGold())
 		{
 			WrapWndParams dialogParams = new WrapWndParams(2054);
 			dialogParams.IconName = "ib_forge_smith_angry";
@@ -80,7 +80,7 @@ public class GUIForgeRentDialogHandler : MonoBehaviour
 			};
 			Dlg.ShowDialogWindowNGUI(dialogParams);
 		}
-		else if(costShroo > World.GetCharacter().SroshCoins)
+		else if(costShroo > World.GetCharacter().GetExperience())
 		{
 			
 			WrapWndParams dialogParams = new WrapWndParams(2055);

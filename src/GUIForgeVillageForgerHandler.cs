@@ -48,7 +48,7 @@ public class GUIForgeVillageForgerHandler : BaseScreenHandler
 		buttonUpgrade.IsLockDisable = false;
 		// The upgrade cost is Cost[1] in mushroom coins, and as with rent the balance must be
 		// strictly greater.
-		buttonUpgrade.IsEnable = (items[focus_i].Cost[1] < World.GetCharacter().SroshCoins);
+		buttonUpgrade.IsEnable = (items[focus_i].Cost[1] < World.GetCharacter().GetExperience());
 	}
 
 	void OnPrevItemClick()
@@ -69,7 +69,7 @@ public class GUIForgeVillageForgerHandler : BaseScreenHandler
 	/// </summary>
 	void OnUpgradeClick()
 	{
-		if(items[focus_i].Cost[1] > World.GetCharacter().SroshCoins)
+		if(items[focus_i].Cost[1] > World.GetCharacter().GetExperience())
 		{
 			WrapWndParams dialogParams = new WrapWndParams(2053);
 			dialogParams.IconName = "ib_forge_smith_angry";

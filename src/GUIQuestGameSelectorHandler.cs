@@ -140,7 +140,7 @@ public class GUIQuestGameSelectorHandler : MonoBehaviour {
 			{
 				WrapWndParams wndParams = new WrapWndParams(2051);
 				wndParams.Message = Locale.GetText(1656);
-				wndParams.Caption = Locale.GetText(World.GetCharacter().gmd().axi() ? 2092 : 2051);
+				wndParams.Caption = Locale.GetText(World.GetCharacter().GetInventory().CountFreeSlots(HeroBagFiltr.bag) == 0 ? 2092 : 2051);
 				ArrayList buttons = new ArrayList();
 				buttons.Add(EButton.Ok);
 				wndParams.Buttons = buttons;

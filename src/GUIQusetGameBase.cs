@@ -16,7 +16,7 @@ public abstract class GUIQusetGameBase : MonoBehaviour
 	internal QuestMiniGame questMiniGame;
 	public GameObject revardIcon;
 
-	internal bool canplay;
+	internal bool canplay = true;
 	internal bool game = true;
 	protected float timer;
 	protected bool timerEnable;
@@ -154,6 +154,7 @@ public abstract class GUIQusetGameBase : MonoBehaviour
 		canplay = false;
 		game = false;
 		timerEnable = false;
+		World.Instance.TimerServiceInstance.RemoveTimer(ETimer.minigame_timer);
 		ClearState();
 		if (!win)
 		{

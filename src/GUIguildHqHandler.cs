@@ -117,7 +117,7 @@ public class GUIguildHqHandler : BaseScreenHandler
 		}
 
 		// Орг ранг ниже заместителя, можно только смотреть название/описание
-		if (!World.UiLayerController.isHigherThenMembers())
+		if (!World.UiLayerController.IsLeader())
 		{
 			inputGuildName.transform.GetComponent<BoxCollider>().isTrigger = true;
 			inputGuildDescription.transform.GetComponent<BoxCollider>().isTrigger = true;

@@ -25,6 +25,14 @@ public class GamblingHandler : MonoBehaviour
 	private float m_TimeLeft;
 	private int m_Doubles;
 
+	private void Start()
+	{
+		if (!m_IsOpen)
+		{
+			gamblingPanel.gameObject.SetActiveRecursively(false);
+		}
+	}
+
 	internal void OpenMiniGame()
 	{
 		gamblingPanel.gameObject.SetActiveRecursively(true);

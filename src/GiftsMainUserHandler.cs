@@ -157,8 +157,8 @@ public class GiftsMainUserHandler : MonoBehaviour
 			return;
 		}
 		
-		// Rebuilds the list whenever the inventory changes, and OnDestroy unsubscribes again.
-		World.GetCharacter().GetInventory().AddItemsChanged(_char_info_change);
+		// Rebuilds the list whenever the gifts change, and OnDestroy unsubscribes again.
+		World.GetCharacter().GetInventory().evtUpdateGiftsOnCloak += _char_info_change;
 		 
 		m_Main = main;
 		m_char_info = _char_info;
@@ -255,7 +255,7 @@ public class GiftsMainUserHandler : MonoBehaviour
 
 		if (World.GetCharacter() != null)
 		{
-			World.GetCharacter().GetInventory().RemoveItemsChanged(_char_info_change);
+			World.GetCharacter().GetInventory().evtUpdateGiftsOnCloak -= _char_info_change;
 		}
 	}
 

@@ -191,14 +191,14 @@ public class GuildCreateHandler : MonoBehaviour
 			return;
 		var guildCreate = (FightRecord)sender;
 		// Only the player who created the guild gets the leader status and the success dialog.
-		if (guildCreate.userid == World.GetCharacter().m_UserID_int)
+		if (guildCreate.CreatorId == World.GetCharacter().m_UserID_int)
 		{
-			World.GetCharacter().SetGuildLeader(guildCreate.userid);
+			World.GetCharacter().SetGuildId(guildCreate.Id);
 			
 			if (guildCreatedHandler != null)
 				guildCreatedHandler(null, null);
 			Dictionary<string, string> dict = new Dictionary<string, string>();
-			dict.Add("name", guildCreate.guildName);
+			dict.Add("name", guildCreate.Name);
 			Dlg.ShowDialogWindowNGUI(212, dict, null);
 			Packet packet = new GetGuildUpgradeDataPacket();
 			ServerHandler.QueuePacket(packet);

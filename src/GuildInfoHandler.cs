@@ -51,14 +51,14 @@ public class GuildInfoHandler : MonoBehaviour
 			return;
 
 		guildProfile = (FightRecord)sender;
-		guildFlag.ApplyFlag(guildProfile.flag);
-		labelHeader.text = guildProfile.clanName;
-		guildDescription.text = guildProfile.description;
-		labelFame.text = "[i:i_glory] " + guildProfile.glory.ToString();
-		labelMembersCount.text = "[i:i_s_members] " + guildProfile.membersCount.ToString();
+		guildFlag.ApplyFlag(guildProfile.Flag);
+		labelHeader.text = guildProfile.Name;
+		guildDescription.text = guildProfile.Description;
+		labelFame.text = "[i:i_glory] " + guildProfile.Score.ToString();
+		labelMembersCount.text = "[i:i_s_members] " + guildProfile.MembersCount.ToString();
 
 		// Запрос лидера
-		Packet packet = new GuildDetailRequest(guildProfile.userLeadId.ToString());
+		Packet packet = new GuildDetailRequest(guildProfile.CreatorId.ToString());
 		// The leader's name and profile need a second request, keyed by the leader id taken from
 		// the guild profile.
 		ServerHandler.QueuePacketWithCallback(packet, OnLoadLiderInfoComplite);
@@ -123,7 +123,7 @@ public class GuildInfoHandler : MonoBehaviour
 	private void OnSendRequestClick()
 	{
 		// This assumes the guild profile has already loaded. Before that, guildProfile is null.
-		Packet packet = new SendGuildRequestPacket(guildProfile.clanId);
+		Packet packet = new SendGuildRequestPacket(guildProfile.Id);
 		ServerHandler.QueuePacketWithCallback(packet, OnClanRequestCreated);
 	}
 

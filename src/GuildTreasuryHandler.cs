@@ -120,11 +120,11 @@ public class GuildTreasuryHandler : BaseScreenHandler
 		UICheckbox.SetActiveInGroup(periodGroupShrooms, periodShrooms);
 
 		editLabelCurrentGold.text = Locale.GetText(1873) + " " + ColorManager.GetColorNGUI(EColor.gold)
-			+ guildInfo.moneyCount.ToString()
+			+ guildInfo.Money1.ToString()
 			+ "[-] [i:i_gold]";
 
 		editLabelCurrentShrooms.text = Locale.GetText(1873) + " " + ColorManager.GetColorNGUI(EColor.shrooms)
-			+ guildInfo.mushroomsCount.ToString()
+			+ guildInfo.Money2.ToString()
 			+ "[-] [i:i_shroo]";
 
 		editInputGold.text = defaultGoldInput.ToString();

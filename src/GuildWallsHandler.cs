@@ -84,8 +84,8 @@ public class GuildWallsHandler : BaseScreenHandler
 
     private void OnUpgradeClick()
     {
-        // The upgrade request is sent only when the building rules allow the wall upgrade.
-        if (BuildingRules.IsMustUpgrade(EBuildings.guild_wall))
+        // The upgrade request is sent only when the guild can afford the wall upgrade.
+        if (BuildingRules.CanAfford(EBuildings.guild_wall))
         {
             Packet packet = new GuildUpgradeRequest(EBuildings.guild_wall);
             ServerHandler.QueuePacketWithCallback(packet, OnResultComplite);

@@ -24,14 +24,14 @@ public class HeroActivityPaneHandler : MonoBehaviour
 			return;
 		}
 
-		m_Reason.text = World.GetCharacter().GetQuestReason();
+		m_Reason.text = World.GetCharacter().GetTimerLabel();
 	}
 
 	void Update()
 	{
 		// An empty or null time means the quest is over: listeners are told once and the pane
 		// removes itself.
-		string time = World.GetCharacter().GetQuestTime();
+		string time = World.GetCharacter().GetTimerDetails();
 		if (string.IsNullOrEmpty(time))
 		{
 			if (OnClose != null)

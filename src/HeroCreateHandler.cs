@@ -130,7 +130,7 @@ public class HeroCreateHandler : BaseScreenHandler
     private void OnDestroy()
     {
         IsUseBackBtn = true;
-        HeroActivityPaneHandler.ActivityFinished -= this.OnActivityFinished;
+        HeroActivityPaneHandler.OnClose -= this.OnActivityFinished;
         if (World.GetCharacter() != null)
             World.GetCharacter().RemoveAppearanceChanged(this.OnLookChanged);
         if (heroAnimation != null)
@@ -749,7 +749,7 @@ public class HeroCreateHandler : BaseScreenHandler
             anPane.transform.localScale = Vector3.one;
 
             var activityPane = anPane.GetComponent<HeroActivityPaneHandler>();
-            HeroActivityPaneHandler.ActivityFinished += OnActivityFinished;
+            HeroActivityPaneHandler.OnClose += OnActivityFinished;
             heroAnimation.ShowBusyPose();
         }
         else
@@ -785,7 +785,7 @@ public class HeroCreateHandler : BaseScreenHandler
 
     private void OnActivityFinished(object sender, EventArgs e)
     {
-        HeroActivityPaneHandler.ActivityFinished -= this.OnActivityFinished;
+        HeroActivityPaneHandler.OnClose -= this.OnActivityFinished;
         SetActivityMode(false);
         heroAnimation.Refresh();
     }

@@ -121,7 +121,7 @@ public class HeroHandler : BaseScreenHandler
 					return;
 				}
 				
-				if (World.GetCharacter().isActivityProgress())
+				if (World.GetCharacter().IsAnyTimerRunning())
 				{
 					return;
 				}
@@ -195,7 +195,7 @@ public class HeroHandler : BaseScreenHandler
 							{
 								// The equip slot index is the placeholder value minus one, so the
 								// enum order must match the slot order.
-								World.GetCharacter().ModifyItem(item_, ItemLocation.equip, (int)item_.PlaceHolder - 1);
+								World.GetCharacter().PlaceItem(item_, ItemLocation.equip, (int)item_.PlaceHolder - 1);
 							}
 							
 							base.gameObject.BroadcastMessage("ClearSelected");
@@ -218,7 +218,7 @@ public class HeroHandler : BaseScreenHandler
 				if (this.m_BagHandler.ReciveEquipTypes.Contains(item_.PlaceHolder))
 				{
 					// Проверяем hasSlot - показатель наличия пустого слота в инвенатре в зависимости от placeholder предмета
-					int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
+					int slotsCount_ = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
 					
 					int counter_ = World.GetCharacter().GetInventory().FindFreeSlot(slotsCount_, item_);
 					
@@ -289,7 +289,7 @@ public class HeroHandler : BaseScreenHandler
 					// occupied slot is left to the drop logic.
 					if (e.Slot.SlotItem.TryDropTo(hpp) && counter_ != -1)
 					{
-						World.GetCharacter().ModifyItem(item_, ItemLocation.bag, counter_);
+						World.GetCharacter().PlaceItem(item_, ItemLocation.bag, counter_);
 		
 						UpdateHero();
 					}
@@ -322,7 +322,7 @@ public class HeroHandler : BaseScreenHandler
 					// Перемещаем в сумку
 					screenChanged = true;
 					
-					int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
+					int slotsCount_ = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
 					
 					int counter_ = World.GetCharacter().GetInventory().FindFreeSlot(slotsCount_, v.m_item);
 					
@@ -399,7 +399,7 @@ public class HeroHandler : BaseScreenHandler
 	
 	private void ReturnBoostHero(ItemEntry st)
 	{
-		int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
+		int slotsCount_ = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
 					
 		int counter_ = World.GetCharacter().GetInventory().FindFreeSlot(slotsCount_, st.Item);
 		
@@ -417,12 +417,12 @@ public class HeroHandler : BaseScreenHandler
 		
 		MarketBuyHandler.m_UpdateEvnts += OnTowerRefresh;
 		
-		BoostPanelHandler.add_m_UpdateBoost(OnTowerRefreshPotions);
+		BoostPanelHandler.m_UpdateBoost += OnTowerRefreshPotions;
 		
 		base.Start ();
-		World.GetCharacter().BroadcastMessage("HeroScreen", SendMessageOptions.DontRequireReceiver);
+		World.UiRoot.BroadcastMessage("HeroScreen", SendMessageOptions.DontRequireReceiver);
 
-		World.GetCharacter().AddEventListener(OnSkillFullListClick, ContainerChangeKind.ContainsEquipChanged);
+		World.GetCharacter().AddItemsListener(OnSkillFullListClick, ContainerChangeKind.ContainsEquipChanged);
 		
 		m_HeroPortraitHandler = new SpriteAnimationWrapper( World.GetCharacter(), new Rect( 9.5f, 18.80832f, 25f, 72.91666f), base.transform  );
 
@@ -433,15 +433,15 @@ public class HeroHandler : BaseScreenHandler
 			giftBoxHero.SetPlayer(World.GetCharacter());
 		}
 		
-		if (World.GetCharacter().isActivityProgress())
+		if (World.GetCharacter().IsAnyTimerRunning())
 		{
 			GameObject go = World.CreateDialog("GUIInterface/GUIHeroInActivityPanel", ScreenOptions.GetDefault(), false);
 			go.transform.parent = base.transform;
 			go.transform.localScale = Vector3.one;
 			
-			HeroActivityPaneHandler.m_OnCloseEvent += OnCloseHeroDescriptions;
+			HeroActivityPaneHandler.OnClose += OnCloseHeroDescriptions;
 			
-			m_HeroPortraitHandler.BeInActivityParam();
+			m_HeroPortraitHandler.ShowBusyPose();
 			
 			giftBoxHero.gameObject.SetActiveRecursively(false);
 			m_HeroSlots.gameObject.SetActiveRecursively(false);
@@ -449,21 +449,21 @@ public class HeroHandler : BaseScreenHandler
 		}
 		else
 		{
-			m_HeroPortraitHandler.BeNotInActivityParam();
+			m_HeroPortraitHandler.ShowIdlePose();
 		}
 		
 		
 		
 		
-		m_HeroName.text = World.GetCharacter().GetHeroName();
+		m_HeroName.text = World.GetCharacter().GetPlayerName();
 		
 		OnHeroInvTabClick(0);
 		
 		OnHeroTabClick(0);
 	
 		m_Level.text = World.GetCharacter().GetLevel().ToString();
-		m_Expprogress.SetMaxValue(World.GetCharacter().GetExperienceNextLevel());
-		m_Expprogress.SetValue(World.GetCharacter().GetExperienceCurrent());
+		m_Expprogress.SetMaxValue(World.GetCharacter().GetLevelProgress());
+		m_Expprogress.SetValue(World.GetCharacter().GetNextLevelRemaining());
 		
 		World.ToggleTransition(false);
 
@@ -473,7 +473,7 @@ public class HeroHandler : BaseScreenHandler
 	
 	private void OnCloseHeroDescriptions(object sender, EventArgs e)
 	{		
-		HeroActivityPaneHandler.m_OnCloseEvent -= OnCloseHeroDescriptions;
+		HeroActivityPaneHandler.OnClose -= OnCloseHeroDescriptions;
 		
 		m_HeroPortraitHandler.Refresh();
 		
@@ -974,7 +974,7 @@ public class HeroHandler : BaseScreenHandler
 				
 				if (v.m_item.PrimaryHolder == ItemHolders.bag && v.m_item.SecondaryHolder == ItemHolders.bag)
 				{
-					int slotsCount_ = World.GetCharacter().GetCountOfSlots(ItemHolders.bag);
+					int slotsCount_ = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
 					int counter_ = World.GetCharacter().GetInventory().FindFreeSlot(slotsCount_, v.m_item);
 					
 					// With no free bag slot the item stays tracked but is not moved, and the
@@ -1182,14 +1182,14 @@ public class HeroHandler : BaseScreenHandler
 		
 		NGUITools.SetActiveTransform(HeroTabs, id); // HeroTabs - page of equip and page of skils
 		
-		if (World.GetCharacter().isActivityProgress())
+		if (World.GetCharacter().IsAnyTimerRunning())
 		{
 			m_HeroSlots.gameObject.SetActiveRecursively(false);
 			m_BtnEquipLbl.transform.parent.GetComponent<UIButtonColored>().IsEnable = false;
 		}
 		
 		// From sign of activity
-		if (id == 0 && World.GetCharacter().isActivityProgress())
+		if (id == 0 && World.GetCharacter().IsAnyTimerRunning())
 		{
 			giftBoxHero.gameObject.SetActiveRecursively(false);
 		}
@@ -1209,7 +1209,7 @@ public class HeroHandler : BaseScreenHandler
 			UpperTabs[1].isSelected = false;
 			
 			
-			if (World.GetCharacter().isActivityProgress())
+			if (World.GetCharacter().IsAnyTimerRunning())
 			{
 				m_HeroSlots.gameObject.SetActiveRecursively(false);
 			}
@@ -1238,7 +1238,7 @@ public class HeroHandler : BaseScreenHandler
 	private void OnHeroInvTabClick(int id) // коммутация inventory bag == sumka or inventory heroes
 	{
 		NGUITools.SetActiveTransform(HeroInvTabs, id);
-		World.GetCharacter().BroadcastMessage("ClearSelected");
+		World.UiRoot.BroadcastMessage("ClearSelected");
 		HideEmptyLbl(false);
 		
 		m_BtnEquipLbl.transform.parent.GetComponent<UIButtonColored>().IsEnable = false;
@@ -1351,13 +1351,13 @@ public class HeroHandler : BaseScreenHandler
 		World.GetCharacter().GetInventory().m_TempDiscount = null;
 		
 		MarketBuyHandler.m_UpdateEvnts -= OnTowerRefresh;
-		BoostPanelHandler.remove_m_UpdateBoost(OnTowerRefreshPotions);
+		BoostPanelHandler.m_UpdateBoost -= OnTowerRefreshPotions;
 
-		HeroActivityPaneHandler.m_OnCloseEvent -= OnCloseHeroDescriptions;
+		HeroActivityPaneHandler.OnClose -= OnCloseHeroDescriptions;
 		
 		if (World.GetCharacter() != null && m_HeroPortraitHandler != null)
 		{
-			World.GetCharacter().RemoveEventListener(OnSkillFullListClick, ContainerChangeKind.ContainsEquipChanged);
+			World.GetCharacter().RemoveItemsListener(OnSkillFullListClick, ContainerChangeKind.ContainsEquipChanged);
 			
 			Camera.mainCamera.SendMessage("ResetCamera2D");
 			m_HeroPortraitHandler.Delete();
@@ -1387,7 +1387,7 @@ public class HeroHandler : BaseScreenHandler
 	
 	private void PickupItemsFromState()
 	{
-		List<Item> sl = World.GetCharacter().GetEquippedItems();
+		List<Item> sl = World.GetCharacter().GetBagItems();
 		foreach (Item item in sl)
 		{
 			if (item != null && RootHeroInventory != null)
@@ -1417,7 +1417,7 @@ public class HeroHandler : BaseScreenHandler
 		// Boost panel		
 		UISprite[] buffer = m_BoostPanel.GetComponentsInChildren<UISprite>();
 		
-		List<Item> magNFoo = World.GetCharacter().GetInventory().GetBoostItems();
+		List<Item> magNFoo = World.GetCharacter().GetInventory().GetItems();
 		
 		// Boost sprites are filled in order; a sprite past the last boost hides its parent button.
 		for( int i = 0; i < buffer.Length; i++)
@@ -1441,7 +1441,7 @@ public class HeroHandler : BaseScreenHandler
 	/// </summary>
 	private void UpdateInventoryAs(Transform trans, ItemHolders fltr)
 	{
-		int slotsCount_ = World.GetCharacter().GetCountOfSlots(fltr);
+		int slotsCount_ = World.GetCharacter().GetBagCapacity(fltr);
 
 		
 		
@@ -1555,7 +1555,7 @@ public class HeroHandler : BaseScreenHandler
 		if (item.CurrHolder != ItemHolders.hero)
 		{	
 			m_ItemCurrent = item;
-			if (World.GetCharacter().isActivityProgress())
+			if (World.GetCharacter().IsAnyTimerRunning())
 			{
 				m_BtnEquipLbl.transform.parent.GetComponent<UIButtonColored>().IsEnable = false;
 			}
@@ -1596,7 +1596,7 @@ public class HeroHandler : BaseScreenHandler
 			help_state = state_ == EEquipState.possible;
 		}
 		
-		if (World.GetCharacter().isActivityProgress())
+		if (World.GetCharacter().IsAnyTimerRunning())
 		{
 			m_BtnEquipLbl.transform.parent.GetComponent<UIButtonColored>().IsEnable = false;
 		}

@@ -1364,7 +1364,7 @@ public class InventoryHandler : MonoBehaviour
             // These three keys are refused at full health. Other potions are not checked here.
             bool process_result_ = (_item.item.Key == "p_005") ||
 (_item.item.Key == "p_006") || (_item.item.Key == "p_007");
-            if (process_result_ && World.GetCharacter().GetLife() == World.Instance.Character.GetMaxHealth())
+            if (process_result_ && World.GetCharacter().GetLife() == World.Instance.Character.GetMaxLife())
             {
                 ItemInventory.ShowFullHealthDialog();
                 return EReasone.full_health;

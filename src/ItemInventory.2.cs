@@ -249,6 +249,22 @@ partial class ItemInventory
 		return list;
 	}
 
+	/// <summary>
+	/// Essences in the bag that can be used now (not blocked).
+	/// </summary>
+	internal int GetEssenceCount()
+	{
+		int count = 0;
+		foreach (Item item in BagSlots)
+		{
+			if (item != null && item.PlaceHolder == EPlaceHolder.essence && !item.IsBlocked)
+			{
+				count++;
+			}
+		}
+		return count;
+	}
+
 	internal bool HasBoost(string key)
 	{
 		return boostItems.ContainsKey(key);
@@ -337,6 +353,14 @@ partial class ItemInventory
 		{
 			RemoveFromArray(BagSlots, it, false);
 		}
+	}
+
+	/// <summary>
+	/// The item leaves the bag for the hero: its bag slot is free again.
+	/// </summary>
+	internal void CheckRest(Item it)
+	{
+		RemoveFromArray(BagSlots, it, false);
 	}
 
 	/// <summary>

@@ -288,7 +288,7 @@ public class MarketBuyHandler : MonoBehaviour
 				if(World.GetCharacter().GetGold() < SlotHandler.selectedSlot.SlotItem.item.Cost[0]) {World.ShowMissingFangDialog(SlotHandler.selectedSlot.SlotItem.item.TitleText, IbDialogKind.ib_alch_dealer.ToString());return;}
 			}
 
-			int bag_ID = World.GetCharacter().GetContainerId(ItemHolders.bag);
+			int bag_ID = World.GetCharacter().GetBagCapacity(ItemHolders.bag);
 			// -1 means the bag has no slot that fits this item.
 			int emptySlot = World.GetCharacter().GetInventory().FindFreeSlot(bag_ID, SlotHandler.selectedSlot.SlotItem.item);
 			if(emptySlot == -1)

@@ -165,7 +165,7 @@ public class MarketHandler : MonoBehaviour
     /// </summary>
     void SetInvSlots(Transform trans, ItemHolders fltr, HeroBagFiltr bagFiltr)
     {
-        int slotsNumber = World.GetCharacter().SlotsNumber(fltr);
+        int slotsNumber = World.GetCharacter().GetBagCapacity(fltr);
         bool tmpBool = trans.gameObject.active;
         if (!tmpBool) trans.gameObject.SetActiveRecursively(true);
 

@@ -131,7 +131,7 @@ public class MerchantHandler : BaseScreenHandler {
     void ClearTransaction() {
         m_HeroItems.Clear();
         World.GetCharacter().GetInventory().ClearTempItems();
-        visualLayerAndMapMediator.PutInCharacterOnMap();
+        visualLayerAndMapMediator.Refresh();
         InitHeroItems();
         InitInventory();
     }
@@ -1638,7 +1638,7 @@ public class MerchantHandler : BaseScreenHandler {
 
     void RefreshHero() {
         if(!World.GetCharacter().IsAnyTimerRunning()) {
-            visualLayerAndMapMediator.PutInCharacterOnMap();
+            visualLayerAndMapMediator.Refresh();
             m_SkillHandler.ClusterCurrentSkills();
         }
         SetLabelSumma();
@@ -1671,7 +1671,7 @@ public class MerchantHandler : BaseScreenHandler {
         base.Start();
         Merchant.AddListener(new EventHandler(OnMerchantItemsLoaded));
 
-        World.GetCharacter().BroadcastMessage("MerchantScreen", SendMessageOptions.DontRequireReceiver);
+        World.UiRoot.BroadcastMessage("MerchantScreen", SendMessageOptions.DontRequireReceiver);
 
         // Running deal total. Index 0 tracks gold and index 1 tracks experience, matching Cost[0]
         // and Cost[1]. Buying subtracts and selling adds. For example, buying an item costing
@@ -1700,11 +1700,11 @@ public class MerchantHandler : BaseScreenHandler {
             pos.y = -50;
             tr.localPosition = pos;
 
-            HeroActivityPaneHandler.m_UpdateEvnts += OnHeroActivityDone;
+            HeroActivityPaneHandler.OnClose += OnHeroActivityDone;
 
-            visualLayerAndMapMediator.DeactivatePet();
+            visualLayerAndMapMediator.ShowBusyPose();
         } else {
-            visualLayerAndMapMediator.ActivatePet();
+            visualLayerAndMapMediator.ShowIdlePose();
         }
         
         HideEmptyLbl(false);
@@ -1720,14 +1720,14 @@ public class MerchantHandler : BaseScreenHandler {
     }
 
     void OnHeroActivityDone(object sender, EventArgs e) {
-        HeroActivityPaneHandler.m_UpdateEvnts -= OnHeroActivityDone;
+        HeroActivityPaneHandler.OnClose -= OnHeroActivityDone;
         if(this == null)
             return;
 
         RootHeroInventory.gameObject.SetActiveRecursively(true);
         InitInventory();
 
-        visualLayerAndMapMediator.PutInCharacterOnMap();
+        visualLayerAndMapMediator.Refresh();
     }
 
     void UpdateItemsByQuest() {
@@ -1972,7 +1972,7 @@ public class MerchantHandler : BaseScreenHandler {
             return;
 
         RefreshAllItems(null, null);
-        visualLayerAndMapMediator.PutInCharacterOnMap();
+        visualLayerAndMapMediator.Refresh();
     }
 
     /// <summary>
@@ -2237,7 +2237,7 @@ public class MerchantHandler : BaseScreenHandler {
     /// m_CharInfo must be set before RefreshAllItems, which reads it.
     /// </summary>
     internal void Init() {
-        World.GetCharacter().SetHudMode(HudMode.back);
+        World.SendHudState(HudMode.back);
 
         m_CharInfo = World.GetCharacter();
 
@@ -2304,7 +2304,7 @@ public class MerchantHandler : BaseScreenHandler {
         }
         #endregion
 
-        World.GetCharacter().BroadcastMessage("ClearSelected");
+        World.UiRoot.BroadcastMessage("ClearSelected");
         HideEmptyLbl(false);
     }
 
@@ -2607,7 +2607,7 @@ public class MerchantHandler : BaseScreenHandler {
         }
         m_SkillHandler.ClusterCurrentSkills();
         if(isSelectHero) {
-            visualLayerAndMapMediator.PutInCharacterOnMap();
+            visualLayerAndMapMediator.Refresh();
         }
     }
 
@@ -2630,7 +2630,7 @@ public class MerchantHandler : BaseScreenHandler {
 
         MarketBuyHandler.m_UpdateEvnts -= OnMarketUpdated;
         BoostPanelHandler.m_UpdateBoost -= OnBoostUpdate;
-        HeroActivityPaneHandler.m_UpdateEvnts -= OnHeroActivityDone;
+        HeroActivityPaneHandler.OnClose -= OnHeroActivityDone;
 
         Transaction.IsTransaction = false;
         if(World.Instance != null && World.Instance.m_SpinnerHandler != null)

@@ -77,6 +77,10 @@ internal partial class QuestScreen : ScreenBase
     /// </summary>
     private void ajy(object sender, EventArgs e)
     {
+        if (sender is System.Collections.Generic.Dictionary<string, object>)
+        {
+            World.CurrentQuest = QuestUtils.ParseQuest((System.Collections.Generic.Dictionary<string, object>)sender);
+        }
         if (World.CurrentQuest != null)
         {
             this.ajz();

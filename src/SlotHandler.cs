@@ -184,7 +184,7 @@ public class SlotHandler : MonoBehaviour
                 if ((double)this.blockedCurrTime > 1.0)
                 {
                     this.blockedCurrTime = 0f;
-                    if (!this.itemHandler.item.isBlocked)
+                    if (!this.itemHandler.item.IsBlocked)
                     {
                         this.isBlocked = false;
                         Transform transform = this.SlotItem.gameObject.transform.FindChild(ScreenOptions.Str_lock_img());
@@ -327,9 +327,9 @@ public class SlotHandler : MonoBehaviour
                 " ",
                 this.itemHandler.CurrHolder,
                 " ",
-                this.itemHandler.item.Idx,
+                this.itemHandler.item.Uid,
                 " ",
-                this.itemHandler.item.RCost
+                this.itemHandler.item.Cost
             }));
         }
         // Tells the owning hero or merchant container that the item left it.

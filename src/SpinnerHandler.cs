@@ -1,10 +1,11 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Busy spinners kept by key: each caller turns its own key on while it waits and off again, and a
 /// key that is on locks the event of that name.
 /// </summary>
-class SpinnerHandler
+public class SpinnerHandler : MonoBehaviour
 {
 	private List<string> m_Keys = new List<string>();
 

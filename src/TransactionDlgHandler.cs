@@ -29,7 +29,7 @@ public class TransactionDlgHandler : MonoBehaviour
 
 	private void Start()
 	{
-		if (World.GetCharacter().IsViewOnly)
+		if (World.GetCharacter().InTutorial)
 		{
 			GetComponent<UIDisableObject>().SendMessage("DisableElements", true);
 		}

@@ -79,12 +79,12 @@ using UnityEngine;
 		}
 
 		/// <summary>
-		/// Polls every 100 ms until the splash screen flag on Instance.Character clears, then calls
+		/// Polls every 100 ms until the tutorial flag on Instance.Character clears, then calls
 		/// Callback.
 		/// </summary>
 		private IEnumerator _callback_onStartTaskWaitNotSplashScreen(object source) {
 			WrapAssignDelegate assignWrap = (WrapAssignDelegate)source;
-			while (Instance.Character.isSplashScreenShow) {
+			while (Instance.Character.InTutorial) {
 				yield return new WaitForSeconds(0.1f);
 			}
 			if (assignWrap != null && assignWrap.Callback != null)

@@ -57,7 +57,7 @@ public partial class World : MonoBehaviour
 	internal GameObject m_UIRoot;
 
 	[SerializeField]
-	internal SpinnerHandler m_SpinnerHandler = new SpinnerHandler();
+	internal SpinnerHandler m_SpinnerHandler;
 
 	internal bool IsHudVisible;
 

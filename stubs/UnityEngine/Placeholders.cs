@@ -290,6 +290,14 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
+		public Mesh sharedMesh { get; set; }
+	}
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices { get; set; }
+		public Vector2[] uv { get; set; }
+		public int[] triangles { get; set; }
 	}
 
 	public class ParticleRenderer : Renderer

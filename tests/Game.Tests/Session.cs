@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// One run of the game as the host joins it, against the server stand-in on a free loopback port.
+public sealed class Session : IDisposable
+{
+	public readonly GameServerStub.GameServer Server = new GameServerStub.GameServer();
+	readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	public Session()
+	{
+		Server.Start(0);
+		string repo = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(repo, "Game.csproj")))
+			repo = Path.GetDirectoryName(repo);
+		Copy(Path.Combine(repo, "Resources"), Path.Combine(data, "Resources"));
+		// The server address is a setting: the config file, written with the game's own save code.
+		Engine.Init(data);
+		GameConfig config = (GameConfig)Activator.CreateInstance(typeof(GameConfig), true);
+		config.m_Debug = true;
+		config.ActiveHost = "local";
+		config.Hosts["local"] = Server.Host;
+		config.SaveForGame();
+		Start();
+	}
+
+	// Starts (or restarts) the game with the prefs left by the last run.
+	public void Start()
+	{
+		Host.Boot(data, Path.Combine(data, "PlayerData"));
+		Run("wait 5");
+	}
+
+	public string Run(string command)
+	{
+		StringWriter output = new StringWriter();
+		Host.Execute(command, output);
+		return output.ToString();
+	}
+
+	public string Screen => Host.Show();
+
+	static void Copy(string from, string to)
+	{
+		Directory.CreateDirectory(to);
+		foreach (string file in Directory.GetFiles(from))
+			File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+		foreach (string dir in Directory.GetDirectories(from))
+			Copy(dir, Path.Combine(to, Path.GetFileName(dir)));
+	}
+
+	public void Dispose()
+	{
+		if (!Engine.IsQuitting)
+			Engine.Quit();
+		Server.Stop();
+		Directory.Delete(data, true);
+	}
+}
