@@ -70,11 +70,11 @@ public class TimersHandler : MonoBehaviour
             clone.transform.localPosition = TimeTimer.localPosition;
             count++;
         }
-        // Ingredient and essence boost lists, plus the guard boost when present, are appended to
+        // Ingredient and essence boost lists, plus the applied discount when present, are appended to
         // one list and shown in that order.
         List<Item> Effects = World.GetCharacter().GetInventory().GetItemsWithStats();
         Effects.AddRange(World.GetCharacter().GetInventory().GetIngridientBoostEssens());
-        Item PBoost = World.GetCharacter().GetInventory().GetGuardBoost();
+        Item PBoost = World.GetCharacter().GetInventory().AppliedDiscount;
         if (PBoost != null)
         {
             Effects.Add(PBoost);
