@@ -515,6 +515,16 @@ public class CharacterInfo
 			}
 		}
 	}
+	// The fair reads the player's standing through World.UserFortuneInfo(): luck, fights and the archery price.
+	internal int Lucky { get { return GetSkill(SkillID.luck); } }
+	internal int Kills { get { return fights; } }
+	internal int PriceForGame { get; private set; }
+
+	void ItemSetArcherPrice(object o, bool from_vars)
+	{
+		PriceForGame = Convert.ToInt32(o);
+	}
+
 	internal int GetGold()
 	{
 		return curr_money1;
@@ -1721,6 +1731,7 @@ public class CharacterInfo
 		AddToPlayerParams("active", new ObjectVarsCallback(SetActive));
 		AddToPlayerParams("magic_book", new ObjectVarsCallback(ItemMagicBook));
 		AddToPlayerParams("fights", new ObjectVarsCallback(ItemFights));
+		AddToPlayerParams("archer_price", new ObjectVarsCallback(ItemSetArcherPrice));
 		AddToPlayerParams("max_fights", new ObjectVarsCallback(ItemMaxFights));
 		AddToPlayerParams("max_available_fights", new ObjectVarsCallback(ItemMaxAvailableFights));
 		AddToPlayerParams("is_online", new ObjectVarsCallback(ItemSetOnline));

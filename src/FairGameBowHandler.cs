@@ -127,7 +127,7 @@ public class FairGameBowHandler : BaseScreenHandler
     {
         WrapWndParams wp = new WrapWndParams(S.POPUP_TITLE_FAIR_MG);
         wp.Message = Locale.GetText(S.POPUP_CAPTION_FAIR_MG);
-        wp.Caption = Locale.GetText(S.POPUP_TITLE_FAIR_MG) + "\n" + Locale.GetText(S.POPUP_TEXT_FAIR_MG).Replace("&value", "[ebb31b]"+World.GetCharacter().PriceForGame.ToString()+"[-]");
+        wp.Caption = Locale.GetText(S.POPUP_TITLE_FAIR_MG) + "\n" + Locale.GetText(S.POPUP_TEXT_FAIR_MG).Replace("&value", "[ebb31b]"+World.UserFortuneInfo().PriceForGame.ToString()+"[-]");
         wp.IconName = "ib_fairgirl";
         wp.Buttons = new ArrayList() { EButton.Start, EButton.Back };
         wp.ResultHandler = OnStartAcceptClick;
@@ -143,7 +143,7 @@ public class FairGameBowHandler : BaseScreenHandler
         else
         {
             // Client-side price check only; the server can still refuse with BOW_NOT_ENOUGH_FUNDS.
-            if (World.GetCharacter().PriceForGame > World.GetCharacter().GetSpareMoney())
+            if (World.UserFortuneInfo().PriceForGame > World.GetCharacter().GetSpareMoney())
             {
                 WrapWndParams wp2 = new WrapWndParams(S.NOT_ENOUGH_MONEY);
                 wp2.Message = Locale.GetText(S.POPUP_CAPTION_ERROR);

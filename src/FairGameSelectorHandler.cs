@@ -66,7 +66,7 @@ public class FairGameSelectorHandler : BaseScreenHandler
     private void OnShellClick()
     {
         // The shell game needs Lucky of at least 6.
-        if (World.GetCharacter().Lucky < 6)
+        if (World.UserFortuneInfo().Lucky < 6)
         {
             return;
         }
@@ -97,7 +97,7 @@ public class FairGameSelectorHandler : BaseScreenHandler
         {
             return;
         }
-        if (World.GetCharacter().Kills < 1)
+        if (World.UserFortuneInfo().Kills < 1)
         {
             WrapWndParams wp2 = new WrapWndParams(S.FAIR_MG_NOT_OPENED_TEXT);
             wp2.Message = Locale.GetText(S.FAIR_MG_NOT_OPENED_CAPTION);

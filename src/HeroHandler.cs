@@ -1694,4 +1694,15 @@ public class HeroHandler : BaseScreenHandler
 	{
 		OnBack(false);
 	}
+
+	// The boost panel is the hero screen's popup; a dialog over the screen is its window.
+	internal bool HasOpenPopup()
+	{
+		return m_BoostPanel != null && m_BoostPanel.gameObject.activeSelf;
+	}
+
+	internal bool HasOpenWindow()
+	{
+		return Dlg.ContainsOpenedDialogs();
+	}
 }

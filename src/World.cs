@@ -677,6 +677,11 @@ public partial class World : MonoBehaviour
 		return Instance.m_UIRoot;
 	}
 
+	internal static CharacterInfo UserFortuneInfo()
+	{
+		return GetCharacter();
+	}
+
 	internal static CharacterInfo GetCharacter()
 	{
 		if (Instance != null)
