@@ -46,7 +46,12 @@ public static class Host
 		Set(w, "m_HeroFont", font.transform);
 		Set(w, "m_Transition", transition.transform);
 		Set(w, "Tooltip", tooltip.transform);
-		Set(world.AddComponent<ServerHandler>(), "m_IntervalUpdate", 120);
+		ServerHandler server = world.AddComponent<ServerHandler>();
+		Set(server, "m_IntervalUpdate", 120);
+		// Simulated time waits while a request is out and its reply has not come back.
+		FieldInfo sending = typeof(ServerHandler).GetField("IS_COMM_SEND_NOW", BindingFlags.Instance | BindingFlags.NonPublic);
+		FieldInfo replies = typeof(ServerHandler).GetField("page_loaded", BindingFlags.Static | BindingFlags.NonPublic);
+		Engine.Busy = () => (bool)sending.GetValue(server) && ((System.Collections.ICollection)replies.GetValue(null)).Count == 0;
 		world.SetActive(true);
 	}
 

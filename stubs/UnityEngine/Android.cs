@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: the Java bridge of Android, on a machine with no Android device (no call reaches anything; values come back as their type's default).
+// Part of the stand-in for the Unity engine: the Java bridge of Android, on a machine with no Android device (no call reaches anything: an object comes back blank, an array empty, any other value as its type's default).
 using System;
 
 namespace UnityEngine
@@ -13,15 +13,24 @@ namespace UnityEngine
 		{
 		}
 
-		public T Call<T>(string methodName, params object[] args) => default;
+		public T Call<T>(string methodName, params object[] args) => Blank<T>();
 
 		public void CallStatic(string methodName, params object[] args)
 		{
 		}
 
-		public T CallStatic<T>(string methodName, params object[] args) => default;
-		public T Get<T>(string fieldName) => default;
-		public T GetStatic<T>(string fieldName) => default;
+		public T CallStatic<T>(string methodName, params object[] args) => Blank<T>();
+		public T Get<T>(string fieldName) => Blank<T>();
+		public T GetStatic<T>(string fieldName) => Blank<T>();
+
+		internal static T Blank<T>()
+		{
+			if (typeof(T) == typeof(AndroidJavaObject))
+				return (T)(object)new AndroidJavaObject(string.Empty);
+			if (typeof(T).IsArray)
+				return (T)(object)Array.CreateInstance(typeof(T).GetElementType(), 0);
+			return default;
+		}
 		public IntPtr GetRawObject() => IntPtr.Zero;
 
 		public void Dispose()
@@ -38,6 +47,6 @@ namespace UnityEngine
 
 	public static class AndroidJNIHelper
 	{
-		public static T ConvertFromJNIArray<T>(IntPtr array) => default;
+		public static T ConvertFromJNIArray<T>(IntPtr array) => AndroidJavaObject.Blank<T>();
 	}
 }

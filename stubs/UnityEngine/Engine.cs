@@ -52,6 +52,9 @@ namespace UnityEngine
 		}
 
 		// The key is down (and released) during the next frame.
+		// Set by the host: true while the game awaits a reply that its own transport fetches.
+		public static Func<bool> Busy;
+
 		public static void PressKey(KeyCode key)
 		{
 			Input.next.Add(key);
@@ -61,9 +64,12 @@ namespace UnityEngine
 		public static void Run(float seconds)
 		{
 			int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
+			DateTime limit = DateTime.UtcNow + HttpTimeout;
 			for (int i = 0; i < frames && !IsQuitting; i++)
 			{
 				WWW.AwaitPending(HttpTimeout);
+				while (Busy != null && Busy() && DateTime.UtcNow < limit)
+					System.Threading.Thread.Sleep(5);
 				Step();
 			}
 		}
