@@ -30,7 +30,7 @@ namespace GameServerStub
 		NO_REFERER_WITH_THIS_INVITE_CODE = 11101,
 	}
 
-	public class GameServer
+	public partial class GameServer
 	{
 		delegate Dictionary<string, object> Command(Account user, NameValueCollection form);
 
@@ -74,7 +74,23 @@ namespace GameServerStub
 				{ "player/blank/", (u, f) => Vars("current_user", UserTable(u)) },
 				{ "player/logout/", (u, f) => Logout(u) },
 			};
+			// Each area of the game adds its commands in a file of its own.
+			AddHeroCommands();
+			AddMarketCommands();
+			AddTavernCommands();
+			AddArenaCommands();
+			AddFairCommands();
+			AddDragonCommands();
+			AddSocialCommands();
 		}
+
+		partial void AddHeroCommands();
+		partial void AddMarketCommands();
+		partial void AddTavernCommands();
+		partial void AddArenaCommands();
+		partial void AddFairCommands();
+		partial void AddDragonCommands();
+		partial void AddSocialCommands();
 
 		/// <summary>
 		/// Listens on 127.0.0.1:port (a free port when port is 0) and returns the port.

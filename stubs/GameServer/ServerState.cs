@@ -9,7 +9,7 @@ namespace GameServerStub
 	/// One account with its one character. Password is the md5 (hex) the client posts; Token is
 	/// the session the client sends back as ?hs=.
 	/// </summary>
-	public class Account
+	public partial class Account
 	{
 		public int Id;
 		public string Mail = "";
@@ -84,7 +84,7 @@ namespace GameServerStub
 		}
 	}
 
-	public class ServerState
+	public partial class ServerState
 	{
 		public const int ScreenCraftHero = 10, ScreenVillage = 25;
 		// NEW_SYSTEM with step 0, as the client reads tutorial_step (it takes one off the low byte).
