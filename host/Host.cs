@@ -11,6 +11,8 @@ public static class Host
 	public static void Boot(string dataPath, string userPath)
 	{
 		Engine.Init(dataPath, userPath);
+		// The launch parameter a web page hands the player: players log in by mail and password.
+		StartupScreen.AuthType = "web";
 
 		GameObject camera = new GameObject("Camera");
 		camera.tag = "MainCamera";

@@ -73,6 +73,7 @@ namespace GameServerStub
 				{ "player/gifts/", (u, f) => Other(u, f, a => Vars("gifts", Wrap(a.Gifts))) },
 				{ "player/blank/", (u, f) => Vars("current_user", UserTable(u)) },
 				{ "player/logout/", (u, f) => Logout(u) },
+				{ "shop/items/", (u, f) => Vars("merchant", new List<object>()) },
 			};
 			// Each area of the game adds its commands in a file of its own.
 			AddHeroCommands();

@@ -152,7 +152,8 @@ namespace GameServerStub
 		/// </summary>
 		public Account Guest(string key, string device)
 		{
-			Account a = Accounts.FirstOrDefault(x => x.GuestKey == key);
+			// An account that has been given a password is no guest's any more: it takes its password.
+			Account a = Accounts.FirstOrDefault(x => x.GuestKey == key && x.Password == "");
 			if (a == null)
 			{
 				a = NewAccount(device);

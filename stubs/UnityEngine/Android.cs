@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: the Java bridge of Android, on a machine with no Android device (no call reaches anything: an object comes back blank, an array empty, any other value as its type's default).
+// Part of the stand-in for the Unity engine: the Java bridge of Android, on a machine with no Android device (no call reaches anything: an object comes back blank, a string or an array empty, any other value as its type's default).
 using System;
 
 namespace UnityEngine
@@ -27,6 +27,8 @@ namespace UnityEngine
 		{
 			if (typeof(T) == typeof(AndroidJavaObject))
 				return (T)(object)new AndroidJavaObject(string.Empty);
+			if (typeof(T) == typeof(string))
+				return (T)(object)string.Empty;
 			if (typeof(T).IsArray)
 				return (T)(object)Array.CreateInstance(typeof(T).GetElementType(), 0);
 			return default;

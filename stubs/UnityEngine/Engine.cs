@@ -104,13 +104,15 @@ namespace UnityEngine
 				Quit();
 		}
 
-		// OnApplicationQuit to every active object, then PlayerPrefs are written; the host stops on IsQuitting.
+		// OnApplicationQuit to every active object, then PlayerPrefs are written and the requests sent on the way
+		// out are let go; the host stops on IsQuitting.
 		public static void Quit()
 		{
 			if (IsQuitting)
 				return;
 			Broadcast("OnApplicationQuit", null);
 			PlayerPrefs.Save();
+			WWW.AwaitPending(HttpTimeout);
 			IsQuitting = true;
 		}
 
