@@ -29,17 +29,26 @@ public sealed class Session : IDisposable
 		Start();
 	}
 
-	// Starts (or restarts) the game with the prefs left by the last run.
-	public void Start()
+	// Starts (or restarts) the game with the prefs left by the last run in that folder.
+	public void Start(string prefs = "PlayerData")
 	{
-		Host.Boot(data, Path.Combine(data, "PlayerData"));
+		Host.Boot(data, Path.Combine(data, prefs));
 		Run("wait 5");
 	}
 
-	public string Run(string command)
+	// A new player registers on hero creation, makes an elf with a generated name and lands in the village.
+	public void NewHero(string mail = "anna@mail.test", string password = "secret12")
+	{
+		Run("send ButtonLogin OnClick", "send TabRegister OnClick", "type InputMail " + mail, "type InputPass " + password,
+			"send ButtonRegister OnClick", "wait 3", "send Elf OnClick", "send BTN_Random OnClick", "wait 2",
+			"send ButtonDone OnClick", "wait 2", "send ButtonNameOk OnClick", "wait 5");
+	}
+
+	public string Run(params string[] commands)
 	{
 		StringWriter output = new StringWriter();
-		Host.Execute(command, output);
+		foreach (string command in commands)
+			Host.Execute(command, output);
 		return output.ToString();
 	}
 
