@@ -18,6 +18,8 @@ public static class Host
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>().orthographic = true;
 		camera.AddComponent<Camera2D>();
+		// The battle's clips send their events to the main camera's controller.
+		camera.AddComponent<AnimationEventController>();
 
 		GameObject root = new GameObject("UIRoot");
 		root.AddComponent<UIRoot>();

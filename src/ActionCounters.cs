@@ -16,11 +16,13 @@ internal class ActionCounters
 	internal int ShotCount = 0;
 
 	/// <summary>
-	/// After a batch is sent, the batch's sums (damage dealt, health charges spent) start again.
+	/// After a batch is sent, the batch's sums (damage dealt, damage taken, health charges spent)
+	/// start again.
 	/// </summary>
 	internal void Reset()
 	{
 		MeleeCount = 0;
+		MagicCount = 0;
 		ArrowCount = 0;
 	}
 

@@ -15,6 +15,17 @@ internal class GotoSubScene : MonoBehaviour
     public bool m_SavePrev = true;
 
     public bool m_Dialog = false;
+
+    /// <summary>
+    /// A tap on the building opens its screen; with m_SavePrev the screen left is kept for Back.
+    /// </summary>
+    private void OnClick()
+    {
+        if (m_Use)
+        {
+            World.AssignScreen(m_Screen, m_SavePrev ? new ScreenState() : null, null, m_Dialog, m_DestroyPrev);
+        }
+    }
 }
 
 /// <summary>

@@ -27,7 +27,8 @@ public class MiningHandler : MonoBehaviour
 
 	private void OnMiningCancelled(object sender, EventArgs e)
 	{
-		if (this == null || sender == null)
+		// The reply's player update calls back with no sender; a refusal comes as an error.
+		if (this == null || sender is ServerErrorResponse)
 		{
 			return;
 		}

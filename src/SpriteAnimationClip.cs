@@ -353,8 +353,9 @@ public class SpriteAnimationClip : ScriptableObject
                 {
                     // Clearing atlas lets the next callback pass the null check above.
                     this.atlas = null;
-                    this.Reload();
+                    // Counted before the reload, whose callback may come at once.
                     this.atlasRetryCount++;
+                    this.Reload();
                     return;
                 }
             }

@@ -582,7 +582,7 @@ public partial class World : MonoBehaviour
 		
 		IsRefreshing = true;
 		GetHudHandler().SetHudState(HudMode.hide);
-		ServerHandler.QueuePacket(new ConfigPacket());
+		ServerHandler.QueuePacketWithCallback(new ConfigPacket(), new EventHandler(OnTowerCostsRequested));
 	}
 
 	void LoadAudioSettings()

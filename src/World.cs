@@ -446,6 +446,9 @@ public partial class World : MonoBehaviour
 		if (DragonIntroTimer == 0 && value != 0 && !GetCharacter().InTutorial && ScreenHandler.CurrentScreen != null && ScreenHandler.CurrentScreen.IsPossibleScreenForDragonIntro())
 		{
 			DragonIntroTimer = value;
+			// The dragon has come: on the village it shows its intro, once per visit.
+			bool showed = false;
+			Instance.TryShowDragonIntro(ref showed);
 		}
 		if (DragonIntroTimer != 0 && value == 0)
 		{

@@ -25,7 +25,7 @@ namespace GUIJalrizo {
 
 		private GameObject m_Object;
 
-		private bool m_Visible;
+		private bool m_Visible = true;
 
 		private bool m_Playing;
 
@@ -81,15 +81,26 @@ namespace GUIJalrizo {
 			}
 		}
 
+		/// <summary>
+		/// Plays the clip on the clip's object from its first frame (the frame passed is kept).
+		/// </summary>
 		internal void Start(int frame)
 		{
 			m_Frame = frame;
 			m_Playing = true;
+			if (m_Object != null && SpriteClip != null)
+			{
+				(m_Object.GetComponent<SpriteAnimation>() ?? m_Object.AddComponent<SpriteAnimation>()).Play(SpriteClip);
+			}
 		}
 
 		internal void Stop()
 		{
 			m_Playing = false;
+			if (m_Object != null && m_Object.GetComponent<SpriteAnimation>() != null)
+			{
+				m_Object.GetComponent<SpriteAnimation>().Stop();
+			}
 		}
 
 		/// <summary>

@@ -18,7 +18,9 @@ namespace GameServerStub
 	/// </summary>
 	public enum ErrorCode
 	{
+		GLOBAL_NOT_ENOUGH_MONEY1 = 10000,
 		GLOBAL_NOT_ENOUGH_MONEY2 = 10001,
+		GLOBAL_NOT_ENOUGH_MONEY4 = 10002,
 		GLOBAL_USER_NOT_FOUND = 10013,
 		AUTHORIZATION_NEED_TO_LOG_IN = 11002,
 		AUTHORIZATION_LOGIN_IS_BUSY = 11004,
@@ -27,7 +29,28 @@ namespace GameServerStub
 		AUTHORIZATION_PLAYING_FROM_OTHER_DEVICE = 11015,
 		AUTHORIZATION_USER_NOT_EXISTS = 11016,
 		AUTHORIZATION_PASSWORD_REQUIRED = 11018,
+		USER_ALREADY_HAVE_REFERER = 11100,
 		NO_REFERER_WITH_THIS_INVITE_CODE = 11101,
+		INVITE_CODE_CANT_BE_BLANK = 11102,
+		MINI_GAME_WHEEL_WAIT_1_DAY = 13750,
+		SHOP_THING_MAX_LEVEL_REACHED = 12000,
+		GLOBAL_IN_ACTIVITY = 10012,
+		GUARD_USE_TIME_MORE_THAN_AVAILABLE = 12500,
+		ACTIVITY_SHROOMS_CAVE_LOW_LEVEL = 12510,
+		ACTIVITY_QUEST_NOT_ENOUGH_ENERGY = 12520,
+		ACTIVITY_IN_FIGHT_ACTIVITY = 12530,
+		ACTIVITY_MATCH3_HAS_NO_ESSENCE = 12550,
+		FIGHT_CANT_FIGHT = 13000,
+		FIGHT_OPPONENT_IS_TOO_WEAK = 13005,
+		FIGHT_OPPONENT_IS_TOO_STRONG = 13006,
+		FIGHT_OPPONENT_IN_ACTIVITY = 13008,
+		FIGHT_CANT_FIGHT_NO_FIGHTS = 13010,
+		FRIENDSHIP_REQUEST_ALREADY_SENT = 13201,
+		FRIENDSHIP_REQUEST_ALREADY_FRIENDS = 13202,
+		PASSWORD_RESTORE_WRONG_MAIL = 13450,
+		CHAT_NEWBIE_SHUT = 13470,
+		CHAT_IGNORE_USER_NOT_EXISTS = 13471,
+		CHAT_IGNORE_USER_ALREADY_IN_LIST = 13472,
 	}
 
 	public partial class GameServer
@@ -46,6 +69,9 @@ namespace GameServerStub
 		{
 			GameServer server = new GameServer();
 			server.Start(args.Length > 0 ? int.Parse(args[0]) : 8080);
+			// A second argument "dragon": the dragon is in the sky from the start.
+			if (args.Length > 1 && args[1] == "dragon")
+				server.State.SummonDragon();
 			Console.WriteLine("game server stand-in at " + server.Host);
 			Thread.Sleep(Timeout.Infinite);
 		}
@@ -74,6 +100,8 @@ namespace GameServerStub
 				{ "player/blank/", (u, f) => Vars("current_user", UserTable(u)) },
 				{ "player/logout/", (u, f) => Logout(u) },
 				{ "shop/items/", (u, f) => Vars("merchant", new List<object>()) },
+				// Each area puts its entries into State.Prices (key -> the table its PriceBase reads).
+				{ "player/prices/", (u, f) => Vars("prices", State.Prices) },
 			};
 			// Each area of the game adds its commands in a file of its own.
 			AddHeroCommands();
@@ -189,7 +217,9 @@ namespace GameServerStub
 			}
 			if (user == null)
 				return Error(State.Sessions.ContainsKey(hs) ? ErrorCode.AUTHORIZATION_PLAYING_FROM_OTHER_DEVICE : ErrorCode.AUTHORIZATION_NEED_TO_LOG_IN);
-			return own[path](user, form);
+			Dictionary<string, object> reply = own[path](user, form);
+			TakeEvents(user, reply, "last_events");
+			return reply;
 		}
 
 		// A top-level key gets its table applied as a whole; keys inside "vars" are updates (and the
@@ -271,6 +301,7 @@ namespace GameServerStub
 			};
 			if (user.IsTemp)
 				init["races"] = State.RacesTable();
+			LoginNews(user, init);
 			return Top("init", init);
 		}
 
@@ -323,9 +354,9 @@ namespace GameServerStub
 		{
 			if (State.NameTaken(form["name"], user))
 				return Error(ErrorCode.AUTHORIZATION_LOGIN_IS_BUSY);
-			if (user.Shrooms < State.ChangeSkinPrice)
-				return Error(ErrorCode.GLOBAL_NOT_ENOUGH_MONEY2);
-			user.Shrooms -= State.ChangeSkinPrice;
+			if (user.Gold < State.ChangeSkinPrice)
+				return Error(ErrorCode.GLOBAL_NOT_ENOUGH_MONEY1);
+			user.Gold -= State.ChangeSkinPrice;
 			SetLook(user, form);
 			return Top("current_user", UserTable(user));
 		}

@@ -60,8 +60,14 @@ namespace GameServerStub
 				user["locale"] = Locale;
 			if (RefererId != 0)
 				user["referer_id"] = RefererId;
+			AddArenaFields(user);
+			AddFairFields(user);
 			return user;
 		}
+
+		// Fields an area adds to the "user" table (its fights, timers...), written in the area's file.
+		partial void AddArenaFields(Dictionary<string, object> user);
+		partial void AddFairFields(Dictionary<string, object> user);
 
 		/// <summary>
 		/// The "userbuildings" table CharacterInfo.LoadBuildingLevels reads; a treasury at level 0
@@ -96,12 +102,14 @@ namespace GameServerStub
 			{ 1, new[] { 5, 5, 5, 5, 5 } }, { 2, new[] { 7, 6, 3, 6, 3 } }, { 3, new[] { 4, 3, 7, 4, 7 } },
 		};
 		public int StartGold = 100, StartShrooms = 10, StartEnergy = 100;
-		// The prices table's change_skin_price, in money2 (shrooms).
+		// The prices table's change_skin_price: the client reads it as money2 and checks it against gold, so gold it takes.
 		public int ChangeSkinPrice = 10;
 		public int MarketMinLevel = 3;
 		public int ResourcesTime = Now;
 
 		public List<Account> Accounts = new List<Account>();
+		// The "prices" table player/prices/ answers; each area adds its entries.
+		public Dictionary<string, object> Prices = new Dictionary<string, object>();
 		// Every session token handed out -> its account id; only the account's latest one is live.
 		public Dictionary<string, int> Sessions = new Dictionary<string, int>();
 		Random random = new Random();

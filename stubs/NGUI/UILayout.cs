@@ -102,7 +102,8 @@ public class UITable : MonoBehaviour
 
 /// <summary>
 /// A panel paged into screens numbered from maxStep down to minStep. The current screen is shared
-/// (mCurrentScreen); LocationChanged(screen) follows every change. eventReceiver gets
+/// (mCurrentScreen); LocationChanged(screen) follows every change on the next frame, when the panel
+/// has moved there. eventReceiver gets
 /// functionName("start") when a drag starts and functionName("end") when a drag or move ends.
 /// </summary>
 public class UIDraggablePanel : IgnoreTimeScale
@@ -116,6 +117,7 @@ public class UIDraggablePanel : IgnoreTimeScale
 	public int maxStep;
 	bool mSkipDrag;
 	bool mDragging;
+	bool mMoving;
 
 	public int CurrentScreen
 	{
@@ -123,8 +125,15 @@ public class UIDraggablePanel : IgnoreTimeScale
 		set
 		{
 			mCurrentScreen = value;
-			if (LocationChanged != null) LocationChanged(value);
+			mMoving = true;
 		}
+	}
+
+	void Update()
+	{
+		if (!mMoving) return;
+		mMoving = false;
+		if (LocationChanged != null) LocationChanged(mCurrentScreen);
 	}
 
 	void Start()

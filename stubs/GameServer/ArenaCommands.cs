@@ -1,0 +1,382 @@
+// Stands in for the game's server: the arena, the oracle, guard duty, the shrooms cave and alchemy.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+
+namespace GameServerStub
+{
+	public partial class Account
+	{
+		public int Fights = 5, MaxFights = 5;
+		// Unix time the rest after a fight ends (ServerState.FightRest seconds after it).
+		public int FightTill;
+		// The opponent the last search found (a zombie when FoundZombie).
+		public int FoundId;
+		public bool FoundZombie;
+		public int Wins, Losses;
+		// Guard duty: when it ends, its hours, and the hours served today (ServerState.GuardDay).
+		public int GuardTill, GuardHours, GuardServed, GuardDay;
+		// The shrooms cave: which mine (1..3) runs until when.
+		public int CaveTill, CaveMine;
+
+		partial void AddArenaFields(Dictionary<string, object> user)
+		{
+			user["fights"] = Fights;
+			user["max_fights"] = MaxFights;
+			user["max_available_fights"] = MaxFights;
+			int rest = Math.Max(0, FightTill - ServerState.Now);
+			user["fight_timer"] = rest;
+			user["fight_timer_length"] = rest > 0 ? ServerState.FightRest : 0;
+			rest = Math.Max(0, GuardTill - ServerState.Now);
+			user["guard_timer"] = rest;
+			user["guard_timer_length"] = rest > 0 ? GuardHours * 3600 : 0;
+			rest = Math.Max(0, CaveTill - ServerState.Now);
+			user["shrooms_cave_timer"] = rest;
+			user["shrooms_cave_timer_length"] = rest > 0 ? ServerState.Mines[CaveMine - 1][1] * 3600 : 0;
+		}
+	}
+
+	public partial class ServerState
+	{
+		public const int FightRest = 600, ForecastPrice = 2, ZombieGold = 5, ZombieShrooms = 1, EatShroomPrice = 1;
+		public const int GuardPay = 10, GuardMaxHours = 8, GuardResumePrice = 2;
+		// Each mine: gold price, hours, shrooms found, chance in percent; and the level mining opens at.
+		public static readonly int[][] Mines = { new[] { 20, 1, 2, 90 }, new[] { 50, 2, 5, 75 }, new[] { 100, 4, 10, 60 } };
+		public const int MiningLevel = 5;
+		static readonly string[] BotNames = { "Grimbold", "Ulla", "Thrak", "Morwen" };
+		static readonly int[] BotLevels = { 1, 2, 3, 8 };
+
+		/// <summary>
+		/// The other heroes of the arena; a world with none gets a few standing heroes.
+		/// </summary>
+		public List<Account> Fighters(Account self)
+		{
+			if (!Accounts.Any(a => a.Name != "" && BotNames.Contains(a.Name)))
+				for (int i = 0; i < BotNames.Length; i++)
+				{
+					Account bot = NewAccount("");
+					bot.Name = BotNames[i];
+					bot.Race = 1 + i % 3;
+					MakeHero(bot);
+					bot.Level = BotLevels[i];
+					for (int s = 0; s < 5; s++)
+						bot.Skills[s] += 2 * (bot.Level - 1);
+					bot.Life = bot.MaxLife;
+					bot.Gold = 40 * bot.Level;
+				}
+			return Accounts.Where(a => a != self && !a.IsTemp).ToList();
+		}
+
+		/// <summary>
+		/// The fight state the client reads for an opponent of that level.
+		/// </summary>
+		public static string Strength(Account self, int level)
+		{
+			if (level < self.Level - 5)
+				return "too_weak";
+			if (level > self.Level + 5)
+				return "too_strong";
+			return level < self.Level ? "weak" : level > self.Level ? "strong" : "equal";
+		}
+	}
+
+	public partial class GameServer
+	{
+		partial void AddArenaCommands()
+		{
+			State.Prices["search_opponent_prices"] = new Dictionary<string, object>
+			{
+				{ "weak", Cost(1, 0) }, { "equal", Cost(1, 0) }, { "strong", Cost(1, 0) },
+				{ "zombie", Cost(ServerState.ZombieGold, ServerState.ZombieShrooms) },
+			};
+			State.Prices["forecast_price"] = Cost(0, ServerState.ForecastPrice);
+			// The screens' blank request brings the prices too: the client asks for them itself only
+			// when a loaded hero's level changes.
+			Command blank = own["player/blank/"];
+			own["player/blank/"] = (u, f) => WithPrices(blank(u, Settle(u, f)));
+			own.Add("fight/find/", (u, f) => Find(u, f));
+			own.Add("fight/attack/", (u, f) => Attack(u, State.ById(Int(f["id"])), u.FoundZombie ? null : State.ById(u.FoundId)));
+			own.Add("fight/attack_zombie/", (u, f) => u.FoundZombie ? Attack(u, Zombie(u), null) : Error(ErrorCode.FIGHT_CANT_FIGHT));
+			own.Add("fight/eat_shroom/", (u, f) => EatShroom(u));
+			own.Add("fight/forecast/", (u, f) => Forecast(u, State.ById(Int(f["id"]))));
+			State.Prices["guard_reward_per_unit"] = ServerState.GuardPay;
+			State.Prices["guard_resume_price"] = Cost(0, ServerState.GuardResumePrice);
+			own.Add("guard/start/", (u, f) => Guard(Settle(u, f), Int(f["hours"]), false));
+			own.Add("guard/resume_guarding/", (u, f) => Guard(Settle(u, f), Int(f["hours"]), true));
+			own.Add("guard/cancel/", (u, f) => CancelGuard(Settle(u, f)));
+			Dictionary<string, object> mines = new Dictionary<string, object>();
+			for (int i = 0; i < ServerState.Mines.Length; i++)
+				mines[(i + 1).ToString()] = new Dictionary<string, object> { { "price", Cost(ServerState.Mines[i][0], 0) }, { "chance_add", 0 } };
+			State.Prices["shrooms_cave_instances"] = mines;
+			own.Add("shrooms_cave/start/", (u, f) => StartMine(Settle(u, f), Int(f["id"])));
+			own.Add("shrooms_cave/timer/", (u, f) => Vars("current_user", UserTable(Settle(u, f))));
+			own.Add("shrooms_cave/cancel/", (u, f) => CancelMine(Settle(u, f)));
+		}
+
+		Dictionary<string, object> WithPrices(Dictionary<string, object> reply)
+		{
+			if (reply.ContainsKey("vars") && reply["vars"] is Dictionary<string, object> vars)
+				vars["prices"] = State.Prices;
+			return reply;
+		}
+
+		static Dictionary<string, object> Cost(int gold, int shrooms)
+		{
+			return Top("price", new Dictionary<string, object> { { "money1", gold }, { "money2", shrooms } });
+		}
+
+		/// <summary>
+		/// A search costs 1 gold (a zombie its gold and shrooms) and names the opponent with its
+		/// level's state, skills and items.
+		/// </summary>
+		Dictionary<string, object> Find(Account user, NameValueCollection form)
+		{
+			string type = form["type"] ?? "random";
+			bool zombie = type == "zombie";
+			int gold = zombie ? ServerState.ZombieGold : 1, shrooms = zombie ? ServerState.ZombieShrooms : 0;
+			if (user.Gold < gold || user.Shrooms < shrooms)
+				return Error(ErrorCode.GLOBAL_NOT_ENOUGH_MONEY2);
+			List<Account> all = State.Fighters(user);
+			Account found;
+			if (zombie)
+				found = Zombie(user);
+			else if (type == "name")
+				found = all.FirstOrDefault(a => string.Equals(a.Name, form["name"]?.Trim(), StringComparison.OrdinalIgnoreCase));
+			else
+			{
+				List<Account> fit = all.Where(a => ServerState.Strength(user, a.Level) == type
+					|| type == "random" && !ServerState.Strength(user, a.Level).StartsWith("too_")).ToList();
+				found = fit.Count == 0 ? null : fit[random.Next(fit.Count)];
+			}
+			if (found == null)
+				return Error(ErrorCode.GLOBAL_USER_NOT_FOUND);
+			user.Gold -= gold;
+			user.Shrooms -= shrooms;
+			user.FoundId = found.Id;
+			user.FoundZombie = zombie;
+			Dictionary<string, object> opponent = found.ToUser();
+			opponent["is_online"] = found.Token != "";
+			return Top("vars", new Dictionary<string, object>
+			{
+				{ "state", zombie ? "equal" : ServerState.Strength(user, found.Level) }, { "opponent", Top("user", opponent) },
+				{ "opponent_items", Top("user_items", Wrap(found.Items)) }, { "current_user", UserTable(user) },
+			});
+		}
+
+		readonly Random random = new Random();
+
+		/// <summary>
+		/// The zombie the player meets: a hero of his level whose skills are a little lower.
+		/// </summary>
+		static Account Zombie(Account user)
+		{
+			Account z = new Account { Id = -user.Id, Name = "Zombie", Race = 4, Level = user.Level, IsTemp = false };
+			for (int s = 0; s < 5; s++)
+				z.Skills[s] = Math.Max(1, user.Skills[s] - 1);
+			z.Life = z.MaxLife;
+			return z;
+		}
+
+		/// <summary>
+		/// A fight against the opponent last found: one fight and the rest after it; rounds until one
+		/// falls (at most 10, then the one hurt least wins). The winner takes a tenth of the loser's
+		/// gold (at least 1) and experience by the loser's level.
+		/// </summary>
+		Dictionary<string, object> Attack(Account user, Account opponent, Account found)
+		{
+			if (opponent == null || found != null && opponent != found && opponent.Id != found.Id)
+				return Error(ErrorCode.FIGHT_CANT_FIGHT);
+			if (user.Fights <= 0)
+				return Error(ErrorCode.FIGHT_CANT_FIGHT_NO_FIGHTS);
+			if (user.FightTill > ServerState.Now)
+				return Error(ErrorCode.ACTIVITY_IN_FIGHT_ACTIVITY);
+			string strength = ServerState.Strength(user, opponent.Level);
+			if (opponent.Race != 4 && strength.StartsWith("too_"))
+				return Error(strength == "too_weak" ? ErrorCode.FIGHT_OPPONENT_IS_TOO_WEAK : ErrorCode.FIGHT_OPPONENT_IS_TOO_STRONG);
+			Dictionary<string, object> userTable = user.ToUser(), opponentTable = opponent.ToUser();
+			int[] life = { user.Life, opponent.Life };
+			Account[] side = { user, opponent };
+			List<object> rounds = new List<object>();
+			for (int r = 0; r < 10 && life[0] > 0 && life[1] > 0; r++)
+			{
+				int a = r % 2, d = 1 - a;
+				bool dodge = random.Next(100) < 3 * side[d].Skills[2];
+				bool crit = !dodge && random.Next(100) < 3 * side[a].Skills[4];
+				int damage = dodge ? 0 : Math.Max(1, side[a].Skills[0] * 2 - side[d].Skills[1] + random.Next(3)) * (crit ? 2 : 1);
+				damage = Math.Min(damage, life[d]);
+				life[d] -= damage;
+				rounds.Add(new Dictionary<string, object>
+				{
+					{ "attacker_id", side[a].Id }, { "damage", damage }, { "action", dodge ? "dodge" : crit ? "critical_attack" : "attack" },
+				});
+			}
+			bool won = life[1] <= 0 || life[0] > 0 && user.Life - life[0] < opponent.Life - life[1];
+			Account winner = won ? user : opponent, loser = won ? opponent : user;
+			int gold = Math.Min(loser.Gold, Math.Max(1, loser.Gold / 10));
+			int experience = won ? 5 * loser.Level : 1;
+			loser.Gold -= gold;
+			winner.Gold += gold;
+			user.Experience += experience;
+			while (user.Experience >= ServerState.ExperienceFor(user.Level + 1))
+				user.Level++;
+			user.Life = Math.Max(0, life[0]);
+			if (opponent.Race != 4)
+				opponent.Life = Math.Max(opponent.MaxLife / 2, life[1]);
+			user.Fights--;
+			user.FightTill = ServerState.Now + ServerState.FightRest;
+			if (won)
+				user.Wins++;
+			else
+				user.Losses++;
+			user.FoundZombie = false;
+			Dictionary<string, object> log = new Dictionary<string, object>
+			{
+				{ "id", ++fightLogs }, { "user", userTable }, { "user_items", Wrap(user.Items) }, { "opponent", opponentTable },
+				{ "opponent_items", Wrap(opponent.Items) }, { "winner_id", winner.Id }, { "rounds", rounds },
+				{ "money1", won ? gold : -gold }, { "experience", experience },
+			};
+			return new Dictionary<string, object> { { "fight_log", log }, { "current_user", UserTable(user) } };
+		}
+
+		int fightLogs;
+
+		/// <summary>
+		/// Ends the account's guard duty whose time is up: the pay for its hours, told by a
+		/// GUARD_FINISHED event (kind 9).
+		/// </summary>
+		Account Settle(Account user, NameValueCollection form)
+		{
+			return Settle(user);
+		}
+
+		Account Settle(Account user)
+		{
+			if (user.GuardTill != 0 && user.GuardTill <= ServerState.Now)
+			{
+				int pay = user.GuardHours * ServerState.GuardPay;
+				user.Gold += pay;
+				user.GuardTill = 0;
+				State.AddEvent(user, 9, new Dictionary<string, object> { { "money1", pay }, { "hours", user.GuardHours } });
+			}
+			if (user.CaveTill != 0 && user.CaveTill <= ServerState.Now)
+			{
+				int[] mine = ServerState.Mines[user.CaveMine - 1];
+				bool found = random.Next(100) < mine[3];
+				if (found)
+					user.Shrooms += mine[2];
+				user.CaveTill = 0;
+				// SHROOMS_CAVE_SUCCESS (5) with the shrooms found, or SHROOMS_CAVE_FAIL (6).
+				State.AddEvent(user, found ? 5 : 6, new Dictionary<string, object> { { "money2", found ? mine[2] : 0 } });
+			}
+			return user;
+		}
+
+		bool Busy(Account user)
+		{
+			return user.CaveTill != 0;
+		}
+
+		/// <summary>
+		/// Mining in one of the three mines for its gold, from level 5, with some energy and
+		/// nothing else running.
+		/// </summary>
+		Dictionary<string, object> StartMine(Account user, int id)
+		{
+			if (id < 1 || id > ServerState.Mines.Length)
+				return Error(ErrorCode.GLOBAL_IN_ACTIVITY);
+			if (user.Level < ServerState.MiningLevel)
+				return Error(ErrorCode.ACTIVITY_SHROOMS_CAVE_LOW_LEVEL);
+			if (Busy(user) || user.GuardTill != 0)
+				return Error(ErrorCode.GLOBAL_IN_ACTIVITY);
+			int[] mine = ServerState.Mines[id - 1];
+			if (user.Gold < mine[0])
+				return Error(ErrorCode.GLOBAL_NOT_ENOUGH_MONEY1);
+			if (user.Energy <= 0)
+				return Error(ErrorCode.ACTIVITY_QUEST_NOT_ENOUGH_ENERGY);
+			user.Gold -= mine[0];
+			user.CaveMine = id;
+			user.CaveTill = ServerState.Now + mine[1] * 3600;
+			return Vars("current_user", UserTable(user));
+		}
+
+		Dictionary<string, object> CancelMine(Account user)
+		{
+			if (!Busy(user))
+				return Error(ErrorCode.GLOBAL_IN_ACTIVITY);
+			user.CaveTill = 0;
+			return Vars("current_user", UserTable(user));
+		}
+
+		/// <summary>
+		/// Guard duty for 1 to 8 hours, at most 8 a day; resumed for its shroom price. Nothing else
+		/// may run meanwhile.
+		/// </summary>
+		Dictionary<string, object> Guard(Account user, int hours, bool resume)
+		{
+			int today = ServerState.Now / 86400;
+			if (user.GuardDay != today)
+			{
+				user.GuardDay = today;
+				user.GuardServed = 0;
+			}
+			if (user.GuardTill != 0 || user.FightTill > ServerState.Now || Busy(user))
+				return Error(ErrorCode.GLOBAL_IN_ACTIVITY);
+			if (hours < 1 || hours + user.GuardServed > ServerState.GuardMaxHours)
+				return Top("vars", new Dictionary<string, object>
+				{
+					{ "errorID", (int)ErrorCode.GUARD_USE_TIME_MORE_THAN_AVAILABLE }, { "guard_max_time", ServerState.GuardMaxHours }, { "time_left", user.GuardServed },
+				});
+			if (resume)
+			{
+				if (user.Shrooms < ServerState.GuardResumePrice)
+					return Error(ErrorCode.GLOBAL_NOT_ENOUGH_MONEY2);
+				user.Shrooms -= ServerState.GuardResumePrice;
+			}
+			user.GuardServed += hours;
+			user.GuardHours = hours;
+			user.GuardTill = ServerState.Now + hours * 3600;
+			return Vars("current_user", UserTable(user));
+		}
+
+		Dictionary<string, object> CancelGuard(Account user)
+		{
+			if (user.GuardTill == 0)
+				return Error(ErrorCode.GLOBAL_IN_ACTIVITY);
+			user.GuardServed -= Math.Max(0, user.GuardTill - ServerState.Now) / 3600;
+			user.GuardTill = 0;
+			return Vars("current_user", UserTable(user));
+		}
+
+		/// <summary>
+		/// A shroom ends the rest after a fight, and gives a fight back to a player who has none.
+		/// </summary>
+		Dictionary<string, object> EatShroom(Account user)
+		{
+			if (user.Shrooms < ServerState.EatShroomPrice)
+				return Error(ErrorCode.GLOBAL_NOT_ENOUGH_MONEY2);
+			user.Shrooms -= ServerState.EatShroomPrice;
+			user.FightTill = 0;
+			if (user.Fights <= 0)
+				user.Fights = 1;
+			return Vars("current_user", UserTable(user));
+		}
+
+		/// <summary>
+		/// The oracle foretells the player's chance to win, in percent, from both sides' skills.
+		/// </summary>
+		Dictionary<string, object> Forecast(Account user, Account opponent)
+		{
+			if (opponent == null)
+				return Error(ErrorCode.GLOBAL_USER_NOT_FOUND);
+			if (user.Fights <= 0)
+				return Error(ErrorCode.FIGHT_CANT_FIGHT_NO_FIGHTS);
+			if (user.Shrooms < ServerState.ForecastPrice)
+				return Error(ErrorCode.FIGHT_OPPONENT_IN_ACTIVITY);
+			user.Shrooms -= ServerState.ForecastPrice;
+			double mine = user.Skills.Sum() + user.Life / 10.0, theirs = opponent.Skills.Sum() + opponent.Life / 10.0;
+			// A list of tables: each key is routed, the forecast beside the player's new balance.
+			return Top("vars", new List<object> { Top("forecast_result", (int)Math.Round(100 * mine / (mine + theirs))), Top("user", user.ToUser()) });
+		}
+	}
+}

@@ -1,0 +1,154 @@
+using System.Linq;
+using GameServerStub;
+using UnityEngine;
+using Xunit;
+
+public class DragonTests
+{
+	// The dragon's intro ends, dialog 247 offers the fight, and its first button opens the battle map.
+	static void EnterBattle(Session game)
+	{
+		game.Run("send Skip OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+	}
+
+	// A bomb from the gun meets a part of the dragon: the gun's press and release, then the trigger the
+	// part's collider would give (the stand-in engine simulates no physics, and views carry no tags).
+	static void Shoot(Session game, string part, string tag)
+	{
+		GameObject cannon = GameObject.Find("Cannon");
+		cannon.SendMessage("ActivateGun");
+		cannon.SendMessage("OnPress", true);
+		cannon.SendMessage("OnPress", false);
+		GameObject bomb = GameObject.Find("Bomb0(Clone)");
+		GameObject target = GameObject.Find("Dragon/Body/" + part);
+		target.tag = tag;
+		bomb.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
+		game.Run("wait 2");
+	}
+
+	[Fact]
+	public void DragonArrivesIsFoughtAndBeatenWithAReward()
+	{
+		using (Session game = new Session())
+		{
+			game.Server.State.DragonHealth = 60;
+			Dragon dragon = game.Server.State.SummonDragon();
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			Assert.Contains("GUIDragonIntro", game.Screen);
+			EnterBattle(game);
+			Assert.Contains("DragonName label=\"" + dragon.Name + "\"", game.Screen);
+			Assert.Contains("Bar slider=1", game.Screen);
+
+			// A bomb in the head: the dragon's health bar falls.
+			Shoot(game, "Head", "dragon_head");
+			Assert.Contains("Label label=\"50%\"", game.Screen);
+			// Three fireballs (the dragon's animation sends OnDragonFireBall) hit the hero; once more
+			// than answers_pack actions wait, they go to the server in one attack with the bomb.
+			int life = hero.Life;
+			for (int i = 0; i < 3; i++)
+				game.Run("send GUIDragon OnDragonFireBall 1", "wait 3");
+			int damage = (hero.MaxLife + game.Server.State.DamagePercentToUser - 1) / game.Server.State.DamagePercentToUser;
+			Assert.Equal(life - 2 * damage, hero.Life);
+			Assert.Equal(30, dragon.DamageBy[hero.Id]);
+			Assert.Contains("Life slider=" + ((float)(life - 3 * damage) / hero.MaxLife).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture), game.Screen);
+			// The top five shows the hero with his damage.
+			game.Run("send Top/Rating OnClick", "wait 2");
+			Assert.Contains("GUIDragonRating", game.Screen);
+			Assert.Contains("UserName label=\"" + hero.Name + "\"", game.Screen);
+			game.Run("send GUIDragonRating/ButtonBack OnClick", "wait 1");
+
+			// The second bomb beats it: the map closes with the exit, the outro plays and the reward shows.
+			Shoot(game, "Head", "dragon_head");
+			game.Run("wait 10");
+			Assert.True(dragon.Over);
+			Assert.Equal(0, dragon.Health);
+			Assert.Equal(60, dragon.DamageBy[hero.Id]);
+			Assert.Equal(life - 3 * damage, hero.Life);
+			Assert.Equal(100 + 30, hero.Gold);
+			Assert.Equal(10 + 50, hero.Shrooms);
+			string screen = game.Screen;
+			Assert.Contains("GUIVillage", screen);
+			Assert.DoesNotContain("GUIDragon\n", screen);
+			Assert.Contains("GUIPopupDragonReward", screen);
+			Assert.Contains("Reward label=\"", screen);
+		}
+	}
+
+	[Fact]
+	public void TooLittleHealthKeepsThePlayerOut()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			game.Run("key Escape", "key Escape", "wait 1");
+			hero.Life = 1;
+			game.Server.State.SummonDragon();
+			// Back in the game, the login brings the hero's life and the village the dragon; the intro
+			// ends with no fight offered.
+			game.Start();
+			Assert.Contains("GUIDragonIntro", game.Screen);
+			game.Run("send Skip OnClick", "wait 1");
+			Assert.DoesNotContain("GUIDialog", game.Screen);
+			Assert.DoesNotContain("GUIDragon\n", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void BuyingCostsExperienceAndLeavingSendsTheExit()
+	{
+		using (Session game = new Session())
+		{
+			game.Server.State.SummonDragon();
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			hero.Experience = 15;
+			EnterBattle(game);
+			// A fire bomb costs 20 experience: its buy button does nothing; a shield charge (10) is bought.
+			game.Run("send Left/Bomb1 OnClick", "send TooltipLeft/ButtonBuy OnClick", "wait 2");
+			Assert.Equal(3, hero.Bomb1);
+			Assert.Equal(15, hero.Experience);
+			game.Run("send Right/Shield OnClick", "wait 1");
+			game.Run("send TooltipRight/ButtonBuy OnClick", "wait 2");
+			Assert.Equal(1, hero.Shell);
+			Assert.Equal(5, hero.Experience);
+			Assert.Contains("Count label=\"1\"", game.Screen);
+			// The shield takes the next fireball; leaving sends it with the exit.
+			int life = hero.Life;
+			game.Run("send GUIDragon OnDragonFireBall 1", "wait 3", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 3");
+			Assert.Contains("GUIVillage", game.Screen);
+			Assert.Equal(0, hero.Shell);
+			Assert.Equal(life, hero.Life);
+		}
+	}
+
+	[Fact]
+	public void RatingOfAPastDragonPagesToThePlayersPlace()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			ServerState state = game.Server.State;
+			Account hero = state.Accounts.Single();
+			Dragon past = state.SummonDragon();
+			for (int i = 1; i <= 24; i++)
+			{
+				Account a = state.NewAccount("d" + i);
+				a.Name = "Fighter" + i;
+				past.DamageBy[a.Id] = i < 22 ? 1000 - i : 900 - i;
+			}
+			past.DamageBy[hero.Id] = 950;
+			state.EndDragon(true);
+			// The info board's dragon event opens the rating window for its dragon_id.
+			World.CreateDialogSnapped("GUIInterface/GUIDragonRatingInf", ScreenOptions.DragonRatingInf(), true, true).GetComponent<DragonRatingInfHandler>().Init(past.Id);
+			game.Run("wait 2");
+			Assert.Contains("UserName label=\"Fighter1\"", game.Screen);
+			Assert.DoesNotContain("UserName label=\"" + hero.Name + "\"", game.Screen);
+			game.Run("send GUIDragonRatingInf OnWhereIClick", "wait 2");
+			Assert.Contains("UserName label=\"" + hero.Name + "\"", game.Screen);
+			Assert.Contains("Num label=\"22\"", game.Screen);
+			Assert.DoesNotContain("UserName label=\"Fighter1\"", game.Screen);
+		}
+	}
+}

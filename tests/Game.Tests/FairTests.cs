@@ -1,0 +1,178 @@
+using System.Linq;
+using GameServerStub;
+using Xunit;
+using Xunit.Abstractions;
+
+// The shroom dealer, the slot machine and the fair's games, played through the host's scene.
+public class FairTests
+{
+	readonly ITestOutputHelper log;
+
+	public FairTests(ITestOutputHelper log)
+	{
+		this.log = log;
+	}
+
+	static bool DialogOpen(int id)
+	{
+		return Dlg.DialogListNGUI.ContainsKey(id) && Dlg.DialogListNGUI[id] != null;
+	}
+
+	[Fact]
+	public void GoldForShroomsTwiceThenTooFewShrooms()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonBuyGold OnClick", "send ButtonAddGold OnClick", "wait 2");
+			Assert.True(DialogOpen(98));
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send ButtonAddGold OnClick", "wait 2");
+			Assert.Equal(110, hero.Gold);
+			Assert.Equal(8, hero.Shrooms);
+			Assert.Contains("Label_gold label=\"110\"", game.Screen);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick");
+			hero.Shrooms = 0;
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send Bld_shrooms OnClick", "wait 2", "send ButtonBuyGold OnClick", "send ButtonAddGold OnClick", "wait 2");
+			log.WriteLine(game.Screen);
+			Assert.True(DialogOpen(117));
+			Assert.Equal(110, hero.Gold);
+		}
+	}
+
+	[Fact]
+	public void BuyingShroomsAddsNothingUntilTheStoreReportsAPurchase()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			string console = game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonBuyShrooms OnClick", "send ButtonGoogle OnClick", "wait 2", "send ButtonBuy OnClick", "wait 2");
+			log.WriteLine(console);
+			log.WriteLine(game.Screen);
+			Assert.Equal(10, hero.Shrooms);
+			World.Instance.checkPurchaseInApp3("{\"productId\":\"shrooms_15\",\"purchaseToken\":\"t1\"}\nsignature");
+			game.Run("wait 2");
+			Assert.Equal(10 + 150 + 10, hero.Shrooms);
+			World.Instance.checkPurchaseInApp3("{\"productId\":\"shrooms_15\",\"purchaseToken\":\"t1\"}\nsignature");
+			game.Run("wait 2");
+			Assert.Equal(170, hero.Shrooms);
+			Assert.Contains("Label_shrooms label=\"170\"", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void InviteLinksAndAFriendsInviteCode()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			Account friend = game.Server.State.NewAccount("other");
+			friend.Name = "Bruni";
+			game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonEarn OnClick", "send ButtonOther OnClick", "wait 2", "send InviteAll/ButtonByEmail OnClick", "wait 1");
+			log.WriteLine(game.Screen);
+			Assert.True(DialogOpen(1310));
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send ButtonEnterCode OnClick", "send ButtonOk OnClick", "wait 1");
+			Assert.Contains("GUIInviteCodeDialog", game.Screen);
+			game.Run("type InputCode NOSUCH", "send ButtonOk OnClick", "wait 2");
+			Assert.True(DialogOpen(215));
+			Assert.Equal(0, hero.RefererId);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send ButtonEnterCode OnClick", "type InputCode " + friend.InviteCode, "send ButtonOk OnClick", "wait 2");
+			Assert.Equal(friend.Id, hero.RefererId);
+			Assert.Equal(friend.Id, World.GetCharacter().referer_id);
+			game.Run("send ButtonEnterCode OnClick", "type InputCode " + friend.InviteCode, "send ButtonOk OnClick", "wait 2");
+			Assert.True(DialogOpen(216));
+		}
+	}
+
+	// A hero of level 2 (the tavern's slot machine wants it) at the slot machine; the reels draw rolls.
+	static Account AtSlotMachine(Session game, params int[] rolls)
+	{
+		game.NewHero();
+		Account hero = game.Server.State.Accounts.Single();
+		hero.Level = 2;
+		foreach (int r in rolls)
+			game.Server.State.Rolls.Enqueue(r);
+		game.Run("send Bld_tavern OnClick", "wait 2", "send SlotMachine OnClick", "wait 2");
+		return hero;
+	}
+
+	[Fact]
+	public void SlotMachineSpinsLosesWinsAndPaysOut()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = AtSlotMachine(game, 8, 8, 8, 3, 3, 3, 1, 1, 1);
+			Assert.Contains("LabelJackpot label=\"100[-][i:i_gold]\"", game.Screen);
+			Assert.Contains("LabelTokens label=\"[i:i_token] 20\"", game.Screen);
+			game.Run("send ButtonSpin OnClick", "wait 0.1", "send Stop1 OnClick", "send Stop2 OnClick", "send Stop3 OnClick", "wait 1");
+			log.WriteLine(game.Screen);
+			Assert.Contains("Symbol sprite=slot_9", game.Screen);
+			Assert.Equal(99, hero.Gold);
+			game.Run("send ButtonSpin OnClick", "wait 3");
+			Assert.Contains("LabelWin label=\" [e9b93d]20[-] [i:i_gold]\"", game.Screen);
+			Assert.Equal(98, hero.Gold);
+			game.Run("wait 6");
+			Assert.Equal(118, hero.Gold);
+			Assert.Contains("Label_gold label=\"118\"", game.Screen);
+			game.Run("send CheckShrooms OnClick", "send ButtonSpin OnClick", "wait 3");
+			Assert.Equal(9, hero.Shrooms);
+			Assert.Equal(17, hero.Tokens);
+			game.Run("send comb_04 OnClick");
+			Assert.Contains("popup", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void SlotMachineWithoutTokensOrGoldLocksTheSpin()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			hero.Tokens = 0;
+			hero.Gold = 0;
+			hero.Level = 2;
+			game.Run("send Bld_tavern OnClick", "wait 2", "send SlotMachine OnClick", "wait 2");
+			Assert.Contains("LabelNoTokens", game.Screen);
+			Assert.True(UnityEngine.GameObject.Find("ButtonSpin").collider.isTrigger);
+		}
+	}
+
+	[Fact]
+	public void DoubleOrNothingDoublesThenLoses()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = AtSlotMachine(game, 3, 3, 3, 0, 1);
+			game.Run("send ButtonSpin OnClick", "wait 3", "send ButtonGamble OnClick", "wait 1");
+			Assert.Equal(40, hero.SlotWin);
+			Assert.Contains("LabelWin label=\" [e9b93d]40[-] [i:i_gold]\"", game.Screen);
+			Assert.Contains("LabelMultiplier label=\"x4\"", game.Screen);
+			game.Run("send ButtonGamble OnClick", "wait 1");
+			Assert.DoesNotContain("ButtonGamble", game.Screen);
+			Assert.Contains("LabelWin label=\" [e9b93d]0[-] [i:i_gold]\"", game.Screen);
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2");
+			Assert.Equal(99, hero.Gold);
+		}
+	}
+
+	[Fact]
+	public void Explore()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			hero.Level = 2;
+			foreach (int r in new[] { 8, 8, 8, 3, 3, 3 })
+				game.Server.State.Rolls.Enqueue(r);
+			log.WriteLine(game.Run("send Bld_tavern OnClick", "wait 2", "send SlotMachine OnClick", "wait 2", "show"));
+			log.WriteLine(game.Run("send ButtonSpin OnClick", "wait 3", "show"));
+			log.WriteLine("=====" + hero.Gold + " " + hero.Shrooms+" "+hero.Tokens);
+			log.WriteLine(game.Run("send ButtonSpin OnClick", "wait 3", "show"));
+			log.WriteLine("=====" + hero.Gold + " " + hero.Shrooms+" "+hero.Tokens);
+		}
+	}
+}
