@@ -758,6 +758,7 @@ public class DragonMapHandler : BaseScreenHandler
             MTimerToQuit = -10f;
             battleStats.CountProcessActions(m_Dict);
             ServerHandler.QueuePacketWithCallback(new DragonAttackPacket(m_Dict), OnHelthReady);
+            m_Dict.Clear();
             battleStats.Reset();
             IsDragonDead = true;
             StartCoroutine("ToPrevScreen");

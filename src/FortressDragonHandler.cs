@@ -302,6 +302,8 @@ public class DragonRatingInfHandler : MonoBehaviour
 	private void AddItem(RankingRow rd, int index)
 	{
 		GameObject _obj = (GameObject)Instantiate (m_Template.gameObject);
+		// The template is kept hidden (Awake); its rows are shown.
+		_obj.SetActiveRecursively(true);
 		// Zero-padded names such as 007Item keep the table sorted by rank.
 		_obj.name = index.ToString().PadLeft(3, '0') + "Item";
 		_obj.transform.parent = m_Table.transform;

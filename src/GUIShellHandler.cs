@@ -64,7 +64,7 @@ public class GUIShellHandler : MonoBehaviour
 		{
 			return;
 		}
-		if (sender == null)
+		if (sender == null || sender is ServerErrorResponse)
 		{
 			buttonStart.isEnabled = true;
 			return;

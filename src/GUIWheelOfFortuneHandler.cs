@@ -56,6 +56,19 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
 		{
 			return;
 		}
+		// Before its day is out the server refuses the spin: the time left until the next one shows.
+		if (sender is ServerErrorResponse)
+		{
+			int left = World.GetCharacter().wheel_last_play_time + 86400 - (int)World.GetServerTime();
+			WrapWndParams wait = new WrapWndParams();
+			wait.Message = Locale.GetText(1896);
+			wait.Caption = TimeSpan.FromSeconds(Mathf.Max(left, 0)).ToString(@"hh\:mm\:ss");
+			wait.IconName = "ib_fairgirl";
+			wait.sound = EDialogSound.ui_negative;
+			wait.ResultHandler = new ButtonResultHandler(OnPrizeClosed);
+			Dlg.ShowDialogWindowNGUI(wait);
+			return;
+		}
 		World.WheelData = (WheelOfFortuneData)sender;
 		World.GetCharacter().wheel_last_play_time = (int)World.GetServerTime();
 		for (int i = 0; i < sectorLabels.Length; i++)

@@ -147,6 +147,7 @@ partial class HeroScreen : ScreenBase
 	{
 		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIHero", ScreenOptions.GetDefault(), false);
 		this.heroHandler = this.m_ScreenGameObject.GetComponent<HeroHandler>();
+		this.heroHandler.Init();
 		World.AddBattleEndedListener(new ConditionCheck(this.HandleBattleEnded));
 	}
 

@@ -45,4 +45,11 @@ public class UITabButton : MonoBehaviour
 		if (enabled && isEnable)
 			SetSelected();
 	}
+
+	// A press selects the tab too (InventoryHandler.TabButtonOn switches tabs this way).
+	void OnPress(bool pressed)
+	{
+		if (pressed)
+			OnClick();
+	}
 }

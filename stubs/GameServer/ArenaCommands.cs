@@ -94,7 +94,7 @@ namespace GameServerStub
 			// The screens' blank request brings the prices too: the client asks for them itself only
 			// when a loaded hero's level changes.
 			Command blank = own["player/blank/"];
-			own["player/blank/"] = (u, f) => WithPrices(blank(u, Settle(u, f)));
+			own["player/blank/"] = (u, f) => WithPrices(blank(Settle(u, f), f));
 			own.Add("fight/find/", (u, f) => Find(u, f));
 			own.Add("fight/attack/", (u, f) => Attack(u, State.ById(Int(f["id"])), u.FoundZombie ? null : State.ById(u.FoundId)));
 			own.Add("fight/attack_zombie/", (u, f) => u.FoundZombie ? Attack(u, Zombie(u), null) : Error(ErrorCode.FIGHT_CANT_FIGHT));

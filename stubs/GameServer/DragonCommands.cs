@@ -118,6 +118,7 @@ namespace GameServerStub
 			own.Add("dragon/exit/", (u, f) => DragonAttack(u, f["hits"], false));
 			own.Add("dragon/top5/", (u, f) => Vars("top5", Top5()));
 			own.Add("dragon/rating/", (u, f) => DragonRating(u, Int(f["dragon_id"]), Math.Max(1, Int(f["page"]))));
+			AddGuildCommands();
 			// Each answer of these tells of the dragon: here, gone, and the result of a visit.
 			foreach (string path in new[] { "player/blank/", "dragon/index/", "dragon/attack/", "dragon/exit/" })
 			{
@@ -306,6 +307,226 @@ namespace GameServerStub
 			if (mine >= 0)
 				rating["user_place"] = new Dictionary<string, object> { { "position", mine + 1 }, { "page", mine / per + 1 } };
 			return Vars("dragon_rating", rating);
+		}
+	}
+
+	/// <summary>
+	/// A guild: its leader (creator), members, the players who asked to join, its buildings and treasury.
+	/// </summary>
+	public class Guild
+	{
+		public int Id, CreatorId, HqLvl, WallLvl, BarrackLvl, Money1, Money2;
+		public string Name = "", Description = "", Flag = "";
+		public bool IsSummon = true;
+		public List<int> Members = new List<int>();
+		public List<int> Requests = new List<int>();
+	}
+
+	public partial class Account
+	{
+		public int GuildId;
+
+		partial void AddGuildFields(Dictionary<string, object> user)
+		{
+			user["guild_id"] = GuildId;
+		}
+	}
+
+	public partial class ServerState
+	{
+		public List<Guild> Guilds = new List<Guild>();
+		public int GuildCreatePrice = 10, GuildMinLevel = 10, GuildMaxLevel = 5;
+		// Columns of each guild building's table between "level" and its cost (DefenceTable, PointsTable, UnitsTable).
+		static readonly Dictionary<string, Func<int, int[]>> GuildColumns = new Dictionary<string, Func<int, int[]>>
+		{
+			{ "guild_wall", l => new[] { 5 * l } },
+			{ "guild_hq", l => new[] { 10 * (l + 1), 100 * (l + 1) } },
+			{ "guild_barrack", l => new[] { 2 * (l + 1) } },
+		};
+
+		/// <summary>
+		/// What raising a guild building from level to level + 1 costs the treasury: money1, money2.
+		/// </summary>
+		public int[] GuildCost(string building, int level)
+		{
+			int scale = building == "guild_hq" ? 1000 : building == "guild_wall" ? 500 : 400;
+			return new[] { scale * (level + 1), scale / 100 * (level + 1) };
+		}
+
+		/// <summary>
+		/// The "guild_buildings" config tables: one line a level, its columns, then the cost of the
+		/// next level ("-" at the top).
+		/// </summary>
+		public Dictionary<string, object> GuildBuildingTables()
+		{
+			return GuildColumns.ToDictionary(b => b.Key, b => (object)string.Join("\n", Enumerable.Range(0, GuildMaxLevel + 1).Select(l =>
+				string.Join(";", new[] { l.ToString() }.Concat(b.Value(l).Select(v => v.ToString()))
+					.Concat(l < GuildMaxLevel ? GuildCost(b.Key, l).Select(v => v.ToString()) : new[] { "-", "-" })))));
+		}
+
+		public Guild GuildById(int id)
+		{
+			return Guilds.FirstOrDefault(g => g.Id == id);
+		}
+
+		public Guild GuildByName(string name)
+		{
+			return Guilds.FirstOrDefault(g => string.Equals(g.Name, name, StringComparison.OrdinalIgnoreCase));
+		}
+
+		/// <summary>
+		/// A new guild led by its creator.
+		/// </summary>
+		public Guild NewGuild(Account creator, string name, string description, string flag)
+		{
+			Guild g = new Guild { Id = Guilds.Count + 1, CreatorId = creator.Id, Name = name, Description = description ?? "", Flag = flag ?? "" };
+			g.Members.Add(creator.Id);
+			creator.GuildId = g.Id;
+			Guilds.Add(g);
+			return g;
+		}
+	}
+
+	public partial class GameServer
+	{
+		static readonly System.Text.RegularExpressions.Regex GuildName = new System.Text.RegularExpressions.Regex("^[a-zA-Z0-9]{3,15}$");
+
+		void AddGuildCommands()
+		{
+			own.Add("guild/list/", (u, f) => Vars("guild_list", State.Guilds.Select(g => (object)Top("guild", GuildTable(g))).ToList()));
+			own.Add("guild/create/", (u, f) => GuildCreate(u, f));
+			own.Add("guild/get_guild/", (u, f) => GetGuild(u, f));
+			own.Add("guild/get_upgrade_data/", (u, f) => u.GuildId == 0 ? Error(ErrorCode.GUILD_USER_NOT_IN_GUILD) : Vars("guild", GuildTable(State.GuildById(u.GuildId))));
+			own.Add("guild/update/", (u, f) => GuildUpdate(u, f));
+			own.Add("guild/upgrade/", (u, f) => GuildUpgrade(u, f["building"]));
+			own.Add("guild/send_guild_request/", (u, f) => GuildRequest(u, State.GuildById(Int(f["guild_id"]))));
+			own.Add("guild/accept_guild_request/", (u, f) => GuildAccept(u, State.ById(Int(f["id"]))));
+		}
+
+		/// <summary>
+		/// The "guild" table FightRecord.Create reads.
+		/// </summary>
+		static Dictionary<string, object> GuildTable(Guild g)
+		{
+			return new Dictionary<string, object>
+			{
+				{ "id", g.Id }, { "name", g.Name }, { "description", g.Description }, { "flag", g.Flag }, { "creator_id", g.CreatorId },
+				{ "members_count", g.Members.Count }, { "members_max_count", 10 + 5 * g.BarrackLvl }, { "is_summon", g.IsSummon },
+				{ "active_war", false }, { "war_points", 0 }, { "war_points_per_our", 10 * (g.HqLvl + 1) },
+				{ "hq_lvl", g.HqLvl }, { "wall_lvl", g.WallLvl }, { "barrack_lvl", g.BarrackLvl }, { "money1", g.Money1 }, { "money2", g.Money2 },
+			};
+		}
+
+		/// <summary>
+		/// A name of 3 to 15 letters or digits no other guild has, from a player of the minimum level
+		/// in no guild, who pays the price in experience (as GuildCreateHandler checks).
+		/// </summary>
+		Dictionary<string, object> GuildCreate(Account u, NameValueCollection f)
+		{
+			string name = f["name"] ?? "";
+			if (u.GuildId != 0)
+				return Error(ErrorCode.GUILD_ALREADY_IN_GUILD);
+			if (u.Level < State.GuildMinLevel)
+				return Error(ErrorCode.GUILD_LOW_LEVEL_FOR_CREATION);
+			if (!GuildName.IsMatch(name) || State.GuildByName(name) != null)
+				return Error(ErrorCode.GUILD_NAME_IS_BUSY);
+			if (u.Experience < State.GuildCreatePrice)
+				return Error(ErrorCode.GLOBAL_NOT_ENOUGH_MONEY2);
+			u.Experience -= State.GuildCreatePrice;
+			return Vars("guild", GuildTable(State.NewGuild(u, name, f["desc"], f["flag"])));
+		}
+
+		/// <summary>
+		/// The guild of the posted id, or of the name, or the player's own.
+		/// </summary>
+		Dictionary<string, object> GetGuild(Account u, NameValueCollection f)
+		{
+			Guild g = f["name"] != null ? State.GuildByName(f["name"]) : State.GuildById(string.IsNullOrEmpty(f["id"]) ? u.GuildId : Int(f["id"]));
+			if (g == null)
+				return Error(u.GuildId == 0 && f["name"] == null && string.IsNullOrEmpty(f["id"]) ? ErrorCode.GUILD_USER_NOT_IN_GUILD : ErrorCode.GUILD_NOT_EXISTS);
+			return Vars("guild", GuildTable(g));
+		}
+
+		/// <summary>
+		/// The leader renames his guild, or changes its description or flag.
+		/// </summary>
+		Dictionary<string, object> GuildUpdate(Account u, NameValueCollection f)
+		{
+			Guild g = State.GuildById(u.GuildId);
+			if (g == null)
+				return Error(ErrorCode.GUILD_USER_NOT_IN_GUILD);
+			if (g.CreatorId != u.Id)
+				return Error(ErrorCode.GUILD_UPDATE_PERMISSION_NOT_ALLOW);
+			string name = f["name"] ?? "";
+			Guild other = State.GuildByName(name);
+			if (!GuildName.IsMatch(name) || (other != null && other != g))
+				return Error(ErrorCode.GUILD_NAME_IS_BUSY);
+			g.Name = name;
+			g.Description = f["desc"] ?? "";
+			g.Flag = f["flag"] ?? g.Flag;
+			return Vars("guild", GuildTable(g));
+		}
+
+		/// <summary>
+		/// Raises a guild building a level, paid from the guild's treasury.
+		/// </summary>
+		Dictionary<string, object> GuildUpgrade(Account u, string building)
+		{
+			Guild g = State.GuildById(u.GuildId);
+			if (g == null)
+				return Error(ErrorCode.GUILD_USER_NOT_IN_GUILD);
+			int level = building == "guild_hq" ? g.HqLvl : building == "guild_wall" ? g.WallLvl : building == "guild_barrack" ? g.BarrackLvl : -1;
+			if (level < 0 || level >= State.GuildMaxLevel)
+				return Vars("guild", GuildTable(g));
+			int[] cost = State.GuildCost(building, level);
+			if (g.Money1 < cost[0])
+				return Error(ErrorCode.GLOBAL_NOT_ENOUGH_MONEY1);
+			if (g.Money2 < cost[1])
+				return Error(ErrorCode.GLOBAL_NOT_ENOUGH_MONEY2);
+			g.Money1 -= cost[0];
+			g.Money2 -= cost[1];
+			if (building == "guild_hq")
+				g.HqLvl++;
+			else if (building == "guild_wall")
+				g.WallLvl++;
+			else
+				g.BarrackLvl++;
+			return Vars("guild", GuildTable(g));
+		}
+
+		/// <summary>
+		/// A player in no guild asks to join one that takes requests; the answer is his "user".
+		/// </summary>
+		Dictionary<string, object> GuildRequest(Account u, Guild g)
+		{
+			if (g == null)
+				return Error(ErrorCode.GUILD_NOT_EXISTS);
+			if (u.GuildId != 0)
+				return Error(ErrorCode.GUILD_ALREADY_IN_GUILD);
+			if (g.Requests.Contains(u.Id))
+				return Error(ErrorCode.GUILD_REQUEST_ALREADY_SENT);
+			g.Requests.Add(u.Id);
+			return Vars("user", u.ToUser());
+		}
+
+		/// <summary>
+		/// The leader takes a player who asked to join into his guild.
+		/// </summary>
+		Dictionary<string, object> GuildAccept(Account u, Account player)
+		{
+			Guild g = State.GuildById(u.GuildId);
+			if (g == null)
+				return Error(ErrorCode.GUILD_USER_NOT_IN_GUILD);
+			if (g.CreatorId != u.Id)
+				return Error(ErrorCode.GUILD_UPDATE_PERMISSION_NOT_ALLOW);
+			if (player == null || !g.Requests.Contains(player.Id))
+				return Error(ErrorCode.GLOBAL_USER_NOT_FOUND);
+			if (player.GuildId != 0)
+				return Error(ErrorCode.GUILD_ALREADY_IN_GUILD);
+			g.Requests.Remove(player.Id);
+			g.Members.Add(player.Id);
+			player.GuildId = g.Id;
+			return Vars("guild", GuildTable(g));
 		}
 	}
 }

@@ -105,15 +105,30 @@ namespace GameServerStub
 			return Vars("errorID", code);
 		}
 
-		// The player's answer; a lot whose time ran out unsold has gone back to the bag (MARKET_ITEM_RETURNED).
+		// The player's answer (a lot that ran out meanwhile has gone back to its bag).
 		Dictionary<string, object> UserReply(Account u)
 		{
-			foreach (Dictionary<string, object> lot in u.Items.Where(i => Flag(i, "blocked") && Num(i, "block_end_time") < ServerState.Now))
-			{
-				Unlist(lot);
-				State.AddEvent(u, 40);
-			}
+			Expire();
 			return Top("current_user", UserTable(u));
+		}
+
+		// A lot whose time ran out unsold goes back to its owner's bag, who is told (MARKET_ITEM_RETURNED).
+		void Expire()
+		{
+			foreach (Account a in State.Accounts)
+				foreach (Dictionary<string, object> lot in a.Items.Where(i => Flag(i, "blocked") && Num(i, "block_end_time") < ServerState.Now))
+				{
+					Unlist(lot);
+					State.AddEvent(a, 40);
+				}
+		}
+
+		// The market's packets hand their raw reply to their callback, which reads no events: the player's
+		// waiting events stay for the next reply.
+		static Dictionary<string, object> KeepEvents(Dictionary<string, object> reply)
+		{
+			reply["last_events"] = new List<object>();
+			return reply;
 		}
 
 		static List<int> Ids(NameValueCollection f)
@@ -266,22 +281,23 @@ namespace GameServerStub
 
 		Dictionary<string, object> Market(Account u, string cat)
 		{
-			return Vars("market", Lots(u, cat));
+			Expire();
+			return KeepEvents(Vars("market", Lots(u, cat)));
 		}
 
 		Dictionary<string, object> BuyLot(Account u, int id)
 		{
 			Account seller = State.Accounts.FirstOrDefault(a => a != u && a.Items.Any(i => (int)i["id"] == id && Flag(i, "blocked")));
 			if (seller == null)
-				return Fail(LotNotFound);
+				return KeepEvents(Fail(LotNotFound));
 			Dictionary<string, object> lot = Find(seller, id);
 			int gold = Num(lot, "price_money1"), shrooms = Num(lot, "price_money2");
 			if (u.Gold < gold)
-				return Fail(NotEnoughMoney1);
+				return KeepEvents(Fail(NotEnoughMoney1));
 			if (u.Shrooms < shrooms)
-				return Fail(NotEnoughMoney2);
+				return KeepEvents(Fail(NotEnoughMoney2));
 			if (BagCount(u) + 1 > ServerState.BagSize(u))
-				return Fail(NoSpace);
+				return KeepEvents(Fail(NoSpace));
 			u.Gold -= gold;
 			u.Shrooms -= shrooms;
 			seller.Gold += gold;
@@ -292,10 +308,10 @@ namespace GameServerStub
 			State.AddEvent(seller, 37, sold);
 			Unlist(lot);
 			u.Items.Add(lot);
-			return Top("vars", new Dictionary<string, object>
+			return KeepEvents(Top("vars", new Dictionary<string, object>
 			{
 				{ "user_item", Top("user_item", lot) }, { "market", Lots(u, null) }, { "current_user", UserTable(u) },
-			});
+			}));
 		}
 
 		// Back to a plain bag item at its earlier price.
@@ -333,7 +349,8 @@ namespace GameServerStub
 			item["start_block_time"] = now;
 			item["unblock_time"] = now + State.TakeBackSeconds;
 			item["block_end_time"] = now + State.LotSeconds;
-			return Top("vars", new Dictionary<string, object> { { "user_item", Top("user_item", item) } });
+			// The bag comes back whole, so the listed item replaces its unlisted copy on the client.
+			return Top("vars", Top("user_items", Wrap(u.Items)));
 		}
 
 		Dictionary<string, object> TakeBack(Account u, int id)

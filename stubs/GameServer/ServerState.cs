@@ -62,12 +62,16 @@ namespace GameServerStub
 				user["referer_id"] = RefererId;
 			AddArenaFields(user);
 			AddFairFields(user);
+			AddTavernFields(user);
+			AddGuildFields(user);
 			return user;
 		}
 
 		// Fields an area adds to the "user" table (its fights, timers...), written in the area's file.
 		partial void AddArenaFields(Dictionary<string, object> user);
 		partial void AddFairFields(Dictionary<string, object> user);
+		partial void AddTavernFields(Dictionary<string, object> user);
+		partial void AddGuildFields(Dictionary<string, object> user);
 
 		/// <summary>
 		/// The "userbuildings" table CharacterInfo.LoadBuildingLevels reads; a treasury at level 0
@@ -289,7 +293,7 @@ namespace GameServerStub
 			};
 			return new Dictionary<string, object>
 			{
-				{ "languages", languages }, { "default_language", "en" }, { "market_min_level", MarketMinLevel }, { "buildings", buildings },
+				{ "languages", languages }, { "default_language", "en" }, { "market_min_level", MarketMinLevel }, { "buildings", buildings }, { "guild_buildings", GuildBuildingTables() },
 			};
 		}
 	}

@@ -9,6 +9,7 @@ namespace GameServerStub
 	public partial class Account
 	{
 		public List<int> Ignored = new List<int>();
+		public int ResetMails;
 		public List<Dictionary<string, object>> Feedback = new List<Dictionary<string, object>>();
 	}
 
@@ -31,6 +32,8 @@ namespace GameServerStub
 			own.Add("chat/add_to_ignore/", (u, f) => Ignore(u, Int(f["ignored_id"])));
 			own.Add("chat/del_from_ignore/", (u, f) => { u.Ignored.Remove(Int(f["ignored_id"])); return Vars("current_user", UserTable(u)); });
 			own.Add("feedback/post_message/", (u, f) => PostFeedback(u, f["message"] ?? ""));
+			open.Add("player/reset_password/", (u, f) => ResetPassword(f["mail"]));
+			own.Add("player/login_or_register_mail/", (u, f) => { if (!string.IsNullOrEmpty(f["password"])) u.Password = f["password"]; return Vars("current_user", UserTable(u)); });
 			own.Add("feedback/get_messages/", (u, f) => Vars("feedback", Wrap("support", u.Feedback)));
 		}
 
@@ -95,6 +98,16 @@ namespace GameServerStub
 				return Error(ErrorCode.CHAT_IGNORE_USER_ALREADY_IN_LIST);
 			u.Ignored.Add(id);
 			return Vars("current_user", UserTable(u));
+		}
+
+		// A mail with an account gets its reset letter (counted here); an unknown mail is refused.
+		Dictionary<string, object> ResetPassword(string mail)
+		{
+			Account a = State.ByMail(mail);
+			if (a == null)
+				return Error(ErrorCode.PASSWORD_RESTORE_WRONG_MAIL);
+			a.ResetMails++;
+			return Vars("sent", true);
 		}
 
 		Dictionary<string, object> PostFeedback(Account u, string text)

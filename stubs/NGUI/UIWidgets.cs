@@ -152,6 +152,12 @@ public class UITexture : UIWidget
 		set { mTextureName = value; mLoad = true; }
 	}
 
+	// A texture named in the view loads once it is in the scene.
+	void Start()
+	{
+		if (!string.IsNullOrEmpty(mTextureName)) mLoad = true;
+	}
+
 	void Update()
 	{
 		if (!mLoad) return;

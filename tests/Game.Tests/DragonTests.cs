@@ -5,10 +5,22 @@ using Xunit;
 
 public class DragonTests
 {
+	// A new session is a new start of the game: the dragon's static state of an earlier session goes.
+	static Session NewSession()
+	{
+		World.DragonIntroTimer = 0;
+		DragonMapHandler.IsInstanceActive = false;
+		DragonIntroHandler.isActive = false;
+		DragonOutroHandler.OutroActive = false;
+		return new Session();
+	}
+
 	// The dragon's intro ends, dialog 247 offers the fight, and its first button opens the battle map.
 	static void EnterBattle(Session game)
 	{
-		game.Run("send Skip OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+		game.Run("send Skip OnClick", "wait 1");
+		Dlg.DialogListNGUI[247].transform.Find("Buttons/Button1").gameObject.SendMessage("OnClick");
+		game.Run("wait 3");
 	}
 
 	// A bomb from the gun meets a part of the dragon: the gun's press and release, then the trigger the
@@ -29,7 +41,7 @@ public class DragonTests
 	[Fact]
 	public void DragonArrivesIsFoughtAndBeatenWithAReward()
 	{
-		using (Session game = new Session())
+		using (Session game = NewSession())
 		{
 			game.Server.State.DragonHealth = 60;
 			Dragon dragon = game.Server.State.SummonDragon();
@@ -71,14 +83,14 @@ public class DragonTests
 			Assert.Contains("GUIVillage", screen);
 			Assert.DoesNotContain("GUIDragon\n", screen);
 			Assert.Contains("GUIPopupDragonReward", screen);
-			Assert.Contains("Reward label=\"", screen);
+			Assert.Contains("Reward label=\"[i:i_s_gold] [e9b93d]30[-]  [i:i_s_shroo] [dc66c2]50[-]\"", screen);
 		}
 	}
 
 	[Fact]
 	public void TooLittleHealthKeepsThePlayerOut()
 	{
-		using (Session game = new Session())
+		using (Session game = NewSession())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
@@ -90,7 +102,7 @@ public class DragonTests
 			game.Start();
 			Assert.Contains("GUIDragonIntro", game.Screen);
 			game.Run("send Skip OnClick", "wait 1");
-			Assert.DoesNotContain("GUIDialog", game.Screen);
+			Assert.False(Dlg.DialogListNGUI.ContainsKey(247));
 			Assert.DoesNotContain("GUIDragon\n", game.Screen);
 		}
 	}
@@ -98,7 +110,7 @@ public class DragonTests
 	[Fact]
 	public void BuyingCostsExperienceAndLeavingSendsTheExit()
 	{
-		using (Session game = new Session())
+		using (Session game = NewSession())
 		{
 			game.Server.State.SummonDragon();
 			game.NewHero();
@@ -126,7 +138,7 @@ public class DragonTests
 	[Fact]
 	public void RatingOfAPastDragonPagesToThePlayersPlace()
 	{
-		using (Session game = new Session())
+		using (Session game = NewSession())
 		{
 			game.NewHero();
 			ServerState state = game.Server.State;

@@ -106,11 +106,11 @@ public class FairTests
 			Account hero = AtSlotMachine(game, 8, 8, 8, 3, 3, 3, 1, 1, 1);
 			Assert.Contains("LabelJackpot label=\"100[-][i:i_gold]\"", game.Screen);
 			Assert.Contains("LabelTokens label=\"[i:i_token] 20\"", game.Screen);
-			game.Run("send ButtonSpin OnClick", "wait 0.1", "send Stop1 OnClick", "send Stop2 OnClick", "send Stop3 OnClick", "wait 1");
-			log.WriteLine(game.Screen);
-			Assert.Contains("Symbol sprite=slot_9", game.Screen);
+			// The third reel runs 18 steps after the reply unless stopped: Stop3 ends it after 3.
+			game.Run("send ButtonSpin OnClick", "wait 1", "send Stop3 OnClick", "wait 0.4");
+			Assert.Contains("Reel3\n          Symbol sprite=slot_9", game.Screen);
 			Assert.Equal(99, hero.Gold);
-			game.Run("send ButtonSpin OnClick", "wait 3");
+			game.Run("wait 2", "send ButtonSpin OnClick", "wait 3");
 			Assert.Contains("LabelWin label=\" [e9b93d]20[-] [i:i_gold]\"", game.Screen);
 			Assert.Equal(98, hero.Gold);
 			game.Run("wait 6");
@@ -159,20 +159,67 @@ public class FairTests
 	}
 
 	[Fact]
-	public void Explore()
+	public void FairOpensTheGamesTheHerosLuckAllows()
 	{
 		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			hero.Level = 2;
-			foreach (int r in new[] { 8, 8, 8, 3, 3, 3 })
-				game.Server.State.Rolls.Enqueue(r);
-			log.WriteLine(game.Run("send Bld_tavern OnClick", "wait 2", "send SlotMachine OnClick", "wait 2", "show"));
-			log.WriteLine(game.Run("send ButtonSpin OnClick", "wait 3", "show"));
-			log.WriteLine("=====" + hero.Gold + " " + hero.Shrooms+" "+hero.Tokens);
-			log.WriteLine(game.Run("send ButtonSpin OnClick", "wait 3", "show"));
-			log.WriteLine("=====" + hero.Gold + " " + hero.Shrooms+" "+hero.Tokens);
+			hero.Skills[4] = 3;
+			game.Run("send Bld_fair OnClick", "wait 2", "send ButtonGames OnClick", "wait 2", "send Shell OnClick", "wait 2");
+			Assert.Contains("GUIFairGames", game.Screen);
+			game.Run("send Archery OnClick", "wait 2");
+			Assert.Contains("GUIGameBow", game.Screen);
+			hero.Skills[4] = 7;
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send Shell OnClick", "wait 2");
+			Assert.Contains("GUIShell", game.Screen);
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonChallenges OnClick", "wait 2");
+			Assert.Contains("GUIFairChallenges", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void ThimblesWinThenLose()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			hero.Skills[4] = 7;
+			game.Server.State.Rolls.Enqueue(1);
+			game.Server.State.Rolls.Enqueue(0);
+			game.Run("send Bld_fair OnClick", "wait 2", "send ButtonGames OnClick", "wait 2", "send Shell OnClick", "wait 2");
+			Assert.Contains("LabelBet label=\"[i:i_gold] 10\"", game.Screen);
+			game.Run("send Shell2 OnClick", "wait 1");
+			Assert.Equal(100, hero.Gold);
+			game.Run("send ButtonStart OnClick", "wait 3", "send Shell2 OnClick", "wait 2");
+			Assert.Equal(110, hero.Gold);
+			Assert.Contains("Ball sprite=ball", game.Screen);
+			game.Run("send ButtonStart OnClick", "wait 3", "send Shell3 OnClick", "wait 2");
+			Assert.Equal(100, hero.Gold);
+			Assert.DoesNotContain("Ball", game.Screen);
+			Assert.Contains("Label_gold label=\"100\"", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void WheelOfFortuneOfferedAtLoginSpinsOnceADay()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			game.Server.State.Rolls.Enqueue(2);
+			game.Run("key Escape", "wait 1", "key Escape", "wait 1");
+			game.Start();
+			game.Run("wait 2", "send GUIDialog/Buttons/Button1 OnClick", "wait 2", "send ButtonSpin OnClick", "wait 6");
+			Assert.Contains("Sector1\n          Texture\n          Sprite sprite=i_gold\n          Label label=\"250\"", game.Screen);
+			Assert.Contains("Text label=\"[i:i_gold] 250\"", game.Screen);
+			Assert.Equal(350, hero.Gold);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 2", "send Bld_fair OnClick", "wait 2", "send ButtonGames OnClick", "wait 2", "send Fortune OnClick", "wait 2", "send ButtonSpin OnClick", "wait 2");
+			log.WriteLine(game.Screen);
+			Assert.Contains("Text label=\"23:59:", game.Screen);
+			Assert.Equal(350, hero.Gold);
 		}
 	}
 }

@@ -14,8 +14,8 @@ public class HeroTests
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
 			// The middle page's right arrows: merchant, mansion, market.
-			string o = game.Run("send RightArrows/Button2 OnClick", "wait 2");
-			Assert.True(game.Screen.Contains("GUIMansion"), o + World.GetCurrentScreen() + UIDraggablePanel.mCurrentScreen);
+			game.Run("send RightArrows/Button2 OnClick", "wait 2");
+			Assert.Contains("GUIMansion", game.Screen);
 			Assert.Equal(EScreenID.mansion, World.GetCurrentScreen());
 			// The screen switch sent the idle ping from the new screen.
 			Assert.Equal((int)EScreenID.mansion, hero.ScreenId);
@@ -34,7 +34,7 @@ public class HeroTests
 			// A drag to the right page rebinds the arrows there: the right Button3 is the tavern.
 			GameObject.Find("VillagePanorama").GetComponent<UIDraggablePanel>().SetCurrentScreen(1);
 			game.Run("wait 1", "send RightArrows/Button3 OnClick", "wait 2");
-			Assert.True(EScreenID.tavern == World.GetCurrentScreen(), game.Screen);
+			Assert.Equal(EScreenID.tavern, World.GetCurrentScreen());
 		}
 	}
 
@@ -67,6 +67,63 @@ public class HeroTests
 			hero.Shrooms = 10;
 			game.Run("send ButtonBack OnClick", "wait 2", "send tower OnClick", "wait 2");
 			Assert.Equal(EScreenID.tower, World.GetCurrentScreen());
+		}
+	}
+	[Fact]
+	public void EditHeroFromTheDealerChangesTheLookForGoldAndRefusesWithoutIt()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonEditHero OnClick", "wait 2");
+			Assert.Equal(EScreenID.hero_edit, World.GetCurrentScreen());
+			game.Run("send Orc OnClick", "send Male OnClick", "wait 2", "type InputName Grumak", "send ButtonDone OnClick", "wait 3");
+			// The edit code sends the typed name in lower case.
+			Assert.Equal("grumak", hero.Name);
+			Assert.Equal(2, hero.Race);
+			Assert.Equal("m", hero.Gender);
+			Assert.Equal(100 - game.Server.State.ChangeSkinPrice, hero.Gold);
+			Assert.Contains("Label_gold label=\"" + hero.Gold + "\"", game.Screen);
+			Assert.NotNull(Dlg.GetDialogWnd(73));
+			// Ok goes back to the dealer, and the hero keeps the new name.
+			game.Run("send Button1 OnClick", "wait 2");
+			Assert.Equal(EScreenID.shrooms, World.GetCurrentScreen());
+			Assert.Equal("grumak", World.Instance.Character.GetPlayerName());
+			// With less gold than the price the client shows dialog 57 and sends nothing.
+			hero.Gold = game.Server.State.ChangeSkinPrice - 1;
+			game.Run("send ButtonEditHero OnClick", "wait 2", "send Female OnClick", "wait 2", "send ButtonDone OnClick", "wait 2");
+			Assert.NotNull(Dlg.GetDialogWnd(57));
+			Assert.Equal("m", hero.Gender);
+			Assert.Equal(game.Server.State.ChangeSkinPrice - 1, hero.Gold);
+		}
+	}
+	[Fact]
+	public void HeroScreenEquipsFromTheBagAndUsesItOnTheServer()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			hero.Items.Add(game.Server.State.NewItem("weapon", ServerState.Catalogue["weapon"][0]));
+			hero.Items.Add(game.Server.State.NewItem("weapon", ServerState.Catalogue["weapon"][2]));
+			// The items come with the next login.
+			game.Run("key Escape", "key Escape");
+			game.Start();
+			game.Run("send GUIHud OnClickHero", "wait 2");
+			Assert.Equal(EScreenID.hero, World.GetCurrentScreen());
+			string screen = game.Screen;
+			Assert.Contains("Bag1", screen);
+			// A double click on the first bag slot puts the sword on the hero; leaving sends it.
+			var err = new System.IO.StringWriter(); System.Console.SetError(err);
+			game.Run("send Bag1 OnClick", "send Bag1 OnClick", "wait 1");
+			Assert.True(false, err + game.Screen);
+			game.Run("send ButtonBack OnClick", "wait 3");
+			Assert.True((bool)hero.Items[0]["in_use"], game.Screen);
+			// The second sword needs level 3: dialog 16, and it stays in the bag.
+			game.Run("send GUIHud OnClickHero", "wait 2", "send Bag1 OnClick", "send Bag1 OnClick", "wait 1");
+			Assert.NotNull(Dlg.GetDialogWnd(16));
+			Assert.False((bool)hero.Items[1]["in_use"]);
 		}
 	}
 }

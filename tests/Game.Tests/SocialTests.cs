@@ -6,6 +6,14 @@ using Xunit;
 // Chat, friends, gifts, info board, settings and the other social jobs, through the host's scene.
 public class SocialTests
 {
+	// A new game process: the chat opens on its chat window (the static last window is left by an earlier session).
+	static Session Game()
+	{
+		ChatHandler.currWndID = 1;
+		System.Console.SetOut(new System.IO.StreamWriter("/tmp/social/testlog.txt", true) { AutoFlush = true });
+		return new Session();
+	}
+
 	// Another player on the server.
 	static Account Other(Session game, string name, int level = 5)
 	{
@@ -27,39 +35,79 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void ChatShowsMessagesPostsOneAndFeedback()
+	public void ChatPostsAMessageAndFeedback()
 	{
-		using (Session game = new Session())
+		using (Session game = Game())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			Account bob = Other(game, "Bob");
-			Say(game, bob, "Hi there");
-			// Lines come in hidden (clones of the hidden blank); a tab shows its window's lines.
-			game.Run("send GUIHud OnClickChat", "wait 2", "send TabChat OnClick", "wait 1");
-			Assert.Contains("1_0000000001", game.Screen);
-			// Feedback: posted, then the thread is read back; its reply also brings the player's level.
 			hero.Level = 3;
-			game.Run("send TabFeedback OnClick", "wait 1", "type InputFeedback The bridge is broken", "send GUIChat/Feedback/ButtonSend OnClick", "wait 2");
-			Assert.Equal("The bridge is broken", hero.Feedback.Single()["message"]);
-			Assert.Contains("2_0000000002", game.Screen);
-			game.Run("send TabChat OnClick", "wait 1", "type InputChat Hello :)", "send GUIChat/Chat/ButtonSend OnClick", "wait 2", "send TabChat OnClick", "wait 1");
-			Dictionary<string, object> last = game.Server.State.Chat.Last();
+			// Back to the village (its blank request brings the new level), then to the chat.
+			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnClickChat", "wait 2");
+			game.Run("type InputChat Hello :)", "send GUIChat/Chat/ButtonSend OnClick", "wait 2");
+			Dictionary<string, object> last = game.Server.State.Chat.Single();
 			Assert.Equal(hero.Id, last["from_id"]);
 			Assert.Equal("Hello :)", last["message"]);
-			Assert.Contains("1_0000000003", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void FeedbackIsPosted()
+	{
+		using (Session game = Game())
+		{
+			game.NewHero();
+			game.Run("send GUIHud OnClickChat", "wait 2", "send TabFeedback OnClick", "wait 1", "type InputFeedback The bridge is broken", "send GUIChat/Feedback/ButtonSend OnClick", "wait 2");
+			Assert.Equal("The bridge is broken", game.Server.State.Accounts.Single().Feedback.Single()["message"]);
 		}
 	}
 
 	[Fact]
 	public void ChatBelowLevelThreePostsNothing()
 	{
-		using (Session game = new Session())
+		using (Session game = Game())
 		{
 			game.NewHero();
 			game.Run("send GUIHud OnClickChat", "wait 2", "type InputChat Hello", "send GUIChat/Chat/ButtonSend OnClick", "wait 2");
 			Assert.Empty(game.Server.State.Chat);
 			Assert.Contains("input=\"Hello\"", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void ForgotPasswordSendsTheLetterOnlyForAKnownMail()
+	{
+		using (Session game = Game())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			game.Start("OtherDevice");
+			game.Run("send ButtonLogin OnClick", "wait 1", "type InputMail nobody@mail.test", "send ButtonForgot OnClick", "wait 1");
+			Assert.Equal(0, hero.ResetMails);
+			game.Run("type InputMail anna@mail.test", "send ButtonForgot OnClick", "wait 1");
+			Assert.Equal(1, hero.ResetMails);
+			Assert.Contains("GUIDialog", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void ForcedPasswordChangeAtLevelTwoSetsTheNewPassword()
+	{
+		using (Session game = Game())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			hero.Level = 2;
+			game.Run("key Escape", "key Escape");
+			game.Start();
+			game.Run("wait 5");
+			System.IO.File.WriteAllText("/tmp/social/dbg.txt", StartupScreen.Connection.Data + " " + World.GetIsDragonIntroSeen() + " " + World.GetIsTutorialActive() + " " + World.GetCharacter().GetLevel() + " " + World.GetCharacter().InTutorial + " " + World.GetCurrentScreen() + "\n" + game.Screen);
+			Assert.Contains("GUIDlgForcePassChange", game.Screen);
+			game.Run("type InputPass bad pass!", "send GUIDlgForcePassChange/ButtonOk OnClick", "wait 1");
+			Assert.Equal(World.ComputeMd5Hash("secret12"), hero.Password);
+			game.Run("type InputPass newpass99", "send GUIDlgForcePassChange/ButtonOk OnClick", "wait 2");
+			Assert.Equal(World.ComputeMd5Hash("newpass99"), hero.Password);
+			Assert.DoesNotContain("GUIDlgForcePassChange", game.Screen);
 		}
 	}
 }

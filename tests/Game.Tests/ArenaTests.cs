@@ -1,0 +1,196 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameServerStub;
+using Xunit;
+
+public class ArenaTests
+{
+	static Account Hero(Session game)
+	{
+		return game.Server.State.Accounts.First(a => a.Mail == "anna@mail.test");
+	}
+
+	// A new hero in the village, then the building's screen.
+	static Account Enter(Session game, string building)
+	{
+		ArenaHandler.AutoSearchByName = false;
+		ArenaHandler.AutoSearchName = string.Empty;
+		game.NewHero();
+		game.Run("send Bld_" + building + " OnClick", "wait 3");
+		return Hero(game);
+	}
+
+	static string Dialog(Session game)
+	{
+		string screen = game.Screen;
+		int at = screen.IndexOf("GUIDialog");
+		return at < 0 ? "" : screen.Substring(at);
+	}
+
+	[Fact]
+	public void ArenaFindsOpponentsByStrengthNameAndZombie()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = Enter(game, "arena");
+			// The arena opens with a random opponent in reach; a search costs a gold.
+			Assert.Contains("LabelLevelRace label=\"Level ", game.Screen);
+			Assert.Equal(99, hero.Gold);
+			Account found = game.Server.State.ById(hero.FoundId);
+			Assert.Contains("LabelOppName label=\"" + found.Name + "\"", game.Screen);
+			Assert.Contains("Attack label=\"[" + (found.Skills[0] > hero.Skills[0] ? "ff0000" : "00ff00") + "]" + found.Skills[0] + "[-]\"", game.Screen);
+
+			// A level-1 hero has no weaker opponent: the search finds none and costs nothing.
+			game.Run("send Weak OnClick", "send ButtonFind OnClick", "wait 2");
+			Assert.Contains("LabelNotOpponent label=\"No opponent found\"", game.Screen);
+			Assert.Equal(99, hero.Gold);
+			game.Run("send Strong OnClick", "send ButtonFind OnClick", "wait 2");
+			Assert.Contains("OppType sprite=b_i_strong", game.Screen);
+			Assert.True(game.Server.State.ById(hero.FoundId).Level > hero.Level);
+
+			// By name: an unknown name finds no one; Morwen (level 8) is too strong to attack.
+			game.Run("send TabName OnClick", "type InputName Nobody", "send ButtonFind OnClick", "wait 2");
+			Assert.Contains("LabelNotOpponent label=\"No opponent found\"", game.Screen);
+			game.Run("type InputName morwen", "send ButtonFind OnClick", "wait 2");
+			Assert.Contains("LabelOppName label=\"Morwen\"", game.Screen);
+			game.Run("send ButtonAttack OnClick", "wait 2");
+			Assert.Contains("Text label=\"This opponent is too strong: level 8\"", Dialog(game));
+			Assert.Equal(0, hero.Wins + hero.Losses);
+
+			// The zombie costs its gold and shroom.
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send TabZombie OnClick", "send ButtonFind OnClick", "wait 2");
+			Assert.Contains("LabelLevelRace label=\"Level 1 Zombie\"", game.Screen);
+			Assert.Contains("Label_shrooms label=\"9\"", game.Screen);
+			Assert.Equal(97 - ServerState.ZombieGold, hero.Gold);
+		}
+	}
+
+	[Fact]
+	public void AttackPlaysTheFightShowsTheDebriefingAndEatsAShroomToFightAgain()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = Enter(game, "arena");
+			string opponent = game.Server.State.ById(hero.FoundId).Name;
+			game.Run("send ButtonAttack OnClick", "wait 2");
+			Assert.Contains("GUIArenaBattle", game.Screen);
+			Assert.Contains("LabelName label=\"" + opponent + "\"", game.Screen);
+			// The rounds play on the life bars, then the debriefing tells the result and reward.
+			game.Run("wait 20");
+			string screen = game.Screen;
+			Assert.Contains("LabelHeader label=\"" + (hero.Wins == 1 ? "Victory" : "Defeat") + "\"", screen);
+			Assert.Contains("Label_gold label=\"" + hero.Gold + "\"", screen);
+			Assert.Contains("Icon sprite=i_gold", screen);
+			Assert.Equal(4, hero.Fights);
+
+			// Back in the arena the hero still rests after the fight: a shroom lets him fight at once.
+			game.Run("send ButtonArena OnClick", "wait 3", "send ButtonAttack OnClick", "wait 2");
+			Assert.Contains("eat a shroom to fight now?", Dialog(game));
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			Assert.Contains("GUIArenaBattle", game.Screen);
+			Assert.Equal(9, hero.Shrooms);
+			Assert.Equal(3, hero.Fights);
+			Assert.Equal(2, hero.Wins + hero.Losses);
+		}
+	}
+
+	[Fact]
+	public void OracleForetellsTheChanceOrOffersAPotionAtLowHealth()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = Enter(game, "arena");
+			game.Run("send ButtonOracle OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			Assert.Matches("Your chance to win: [0-9]+%", Dialog(game));
+			Assert.Equal(10 - ServerState.ForecastPrice, hero.Shrooms);
+
+			// Below 3% of his life the hero is sent to a potion or the merchant instead.
+			hero.Life = 1;
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send GUIHud OnClickBack", "wait 3", "send Bld_arena OnClick", "wait 3",
+				"send ButtonOracle OnClick", "wait 1");
+			Assert.Contains("Text label=\"Your health is too low to fight\"", Dialog(game));
+			Assert.Contains("Label label=\"Use a potion\"", Dialog(game));
+			Assert.Equal(10 - ServerState.ForecastPrice, hero.Shrooms);
+		}
+	}
+
+	[Fact]
+	public void AttackFromAJackpotOpensTheArenaSearchingThatName()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = Hero(game);
+			game.Server.State.Fighters(hero);
+			Account winner = game.Server.State.Accounts.First(a => a.Name == "Thrak");
+			// GLOBAL_WON_MONEY1_JACKPOT (24), as the slot machine tells every player.
+			game.Server.State.AddEvent(hero, 24, new Dictionary<string, object> { { "username", winner.Name }, { "winner_id", winner.Id }, { "winning", 500 } });
+			game.Run("send Bld_guard OnClick", "wait 3", "send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			Assert.Contains("GUIArena", game.Screen);
+			Assert.Contains("LabelOppName label=\"Thrak\"", game.Screen);
+			Assert.Equal(winner.Id, hero.FoundId);
+		}
+	}
+
+	[Fact]
+	public void GuardStartsShowsItsTimerCancelsAndPaysWithARenewal()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = Enter(game, "guard");
+			game.Run("send GuardSlider SetCurrentStepMsg 2");
+			Assert.Contains("[F4C340]3[-] hours for [F4C340]" + 3 * ServerState.GuardPay + "[-]", game.Screen);
+			game.Run("send ButtonGuard OnClick", "wait 3");
+			Assert.Contains("GUIGuarding", game.Screen);
+			Assert.Matches("LabelTime label=\"0[23]:[0-5][0-9]:[0-5][0-9]\"", game.Screen);
+			Assert.Equal(3, hero.GuardHours);
+			game.Run("send ButtonCancel OnClick", "wait 3");
+			Assert.Contains("GUIGuard", game.Screen);
+			Assert.DoesNotContain("GUIGuarding", game.Screen);
+			Assert.Equal(0, hero.GuardTill);
+
+			// One hour, then its time is up: the village's update brings dialog 40 with the pay.
+			game.Run("send ButtonGuard OnClick", "wait 3");
+			hero.GuardTill = ServerState.Now - 1;
+			game.Run("send GUIHud OnClickBack", "wait 3");
+			Assert.Contains("Guard duty done: " + ServerState.GuardPay + " gold", Dialog(game));
+			Assert.Equal(100 + ServerState.GuardPay, hero.Gold);
+			// Renewing away from the guard asks for 8 more hours, more than today's rest.
+			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 3");
+			Assert.Contains("You can guard 7 more hours today", Dialog(game));
+			Assert.Equal(0, hero.GuardTill);
+		}
+	}
+
+	[Fact]
+	public void CaveMinesForItsPriceCancelsAndTellsTheFind()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = Hero(game);
+			hero.Level = ServerState.MiningLevel;
+			hero.Gold = 60;
+			game.Run("send Bld_cave OnClick", "wait 3", "send Mining OnClick", "wait 1");
+			Assert.Contains("LabelCost label=\"Small mine: 20 gold\"", game.Screen);
+			// The rich mine costs more than the hero has.
+			game.Run("send Mine3 OnClick", "wait 2");
+			Assert.Contains("Not enough gold for this mine", Dialog(game));
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send Mine1 OnClick", "wait 3");
+			Assert.Matches("LabelTimer label=\"0[01]:[0-5][0-9]:[0-5][0-9]\"", game.Screen);
+			Assert.Equal(40, hero.Gold);
+			Assert.Equal(1, hero.CaveMine);
+			game.Run("send ButtonCancel OnClick", "wait 3");
+			Assert.Contains("GUImining", game.Screen);
+			Assert.Equal(0, hero.CaveTill);
+
+			// Mining again; when its time is up the cave's update tells what was found.
+			game.Run("send Mining OnClick", "wait 1", "send Mine1 OnClick", "wait 3");
+			hero.CaveTill = ServerState.Now - 1;
+			game.Run("send GUIHud OnClickBack", "wait 3", "send Bld_cave OnClick", "wait 3");
+			bool found = hero.Shrooms > 10;
+			Assert.Contains(found ? "your shrooms are in" : "The mine gave nothing", Dialog(game));
+			Assert.Contains("Label_shrooms label=\"" + hero.Shrooms + "\"", game.Screen);
+		}
+	}
+}

@@ -1,0 +1,127 @@
+using System.Linq;
+using GameServerStub;
+using Xunit;
+
+public class TavernTests
+{
+	// A new hero who has done the tutorials starts the game again (the events of a session
+	// show once its login is complete) and walks from the village into the tavern.
+	static Account ToTavern(Session game, int energy = -1)
+	{
+		game.NewHero();
+		Account hero = game.Server.State.Accounts.Single();
+		hero.TutorialStep = "3355442945";
+		if (energy >= 0)
+			hero.Energy = energy;
+		game.Run("key Escape", "wait 1", "key Escape", "wait 1");
+		game.Start();
+		game.Run("send Bld_tavern OnClick", "wait 2");
+		Assert.Contains("GUITavern", game.Screen);
+		return hero;
+	}
+
+	// The stranger's offers, each with a jigsaw for its mini-game.
+	static void OfferJigsaws(Session game, Account hero)
+	{
+		hero.Quests = game.Server.State.NewQuests(hero);
+		foreach (System.Collections.Generic.Dictionary<string, object> quest in hero.Quests)
+			((System.Collections.Generic.Dictionary<string, object>)quest["minigame"])["type"] = 2024;
+	}
+
+	[Fact]
+	public void TavernHotspotsLeadToTheBartenderAndKeepTheSlotMachineFromLevelOne()
+	{
+		using (Session game = new Session())
+		{
+			ToTavern(game);
+			Assert.Contains("tavern_s_bartender_clip", game.Screen);
+			game.Run("send SlotMachine OnClick", "wait 1");
+			Assert.Contains("The slot machine opens at level", game.Screen);
+			Assert.Contains("GUITavern", game.Screen);
+			game.Run("send Bartender OnClick", "wait 2");
+			Assert.Contains("GUITavernBartender", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void BartenderSellsADrinkForEnergyAndRefusesAtFullEnergy()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = ToTavern(game);
+			game.Run("send Bartender OnClick", "wait 2");
+			Assert.Contains("LabelCost label=\" [dc66c2]1[-]", game.Screen);
+			game.Run("send Drinks OnClick", "send ButtonDrink OnClick", "wait 2");
+			Assert.Equal(8, hero.Shrooms);
+			Assert.Equal(ServerState.MaxEnergy, hero.Energy);
+			Assert.Contains("Label_shrooms label=\"8\"", game.Screen);
+			game.Run("send ButtonDrink OnClick", "wait 2");
+			Assert.Contains("Your energy is full", game.Screen);
+			Assert.Equal(8, hero.Shrooms);
+		}
+	}
+
+	[Fact]
+	public void StrangerOffersQuestsAndStartsOneWithItsRewardWheel()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = ToTavern(game);
+			OfferJigsaws(game, hero);
+			game.Run("send Stranger OnClick", "wait 2");
+			Assert.Contains("LabelName label=\"" + hero.Quests[0]["name"] + "\"", game.Screen);
+			game.Run("send ButtonNext OnClick");
+			Assert.Contains("LabelName label=\"" + hero.Quests[1]["name"] + "\"", game.Screen);
+			game.Run("send ButtonPrev OnClick", "send ButtonStart OnClick", "wait 1");
+			Assert.Same(hero.Quests[0], hero.Quest);
+			Assert.Equal(game.Server.State.StartEnergy - 10, hero.Energy);
+			Assert.Contains("GUIQuestGameSelector", game.Screen);
+			Assert.Contains("Icon sprite=minigame_jigsaw_swap", game.Screen);
+			game.Run("wait 4");
+			Assert.Contains("GUIQuestStartMinigameDialog", game.Screen);
+			game.Run("send ButtonDismiss OnClick", "wait 1");
+			Assert.DoesNotContain("GUIQuestGameSelector", game.Screen);
+			Assert.Contains("LabelSkipPrice label=\"2\"", game.Screen);
+			game.Run("send ButtonCancel OnClick", "wait 2");
+			Assert.Null(hero.Quest);
+			Assert.DoesNotContain("GUIQuest", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void SkippedQuestEndsInItsFightAndTheDebriefing()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = ToTavern(game);
+			OfferJigsaws(game, hero);
+			game.Run("send Stranger OnClick", "wait 2", "send ButtonStart OnClick", "wait 5", "send ButtonDismiss OnClick", "wait 1");
+			string name = (string)hero.Quest["name"];
+			int gold = hero.Gold;
+			game.Run("send ButtonSkip OnClick", "wait 3");
+			Assert.Null(hero.Quest);
+			Assert.Equal(8, hero.Shrooms);
+			System.Collections.Generic.Dictionary<string, object> log = game.Server.State.QuestLogs.Values.Single();
+			Assert.Equal(gold + (int)log["money1"], hero.Gold);
+			Assert.Contains("GUIQuestBattle", game.Screen);
+			Assert.Contains("LabelNameOpponent label=\"" + name + "\"", game.Screen);
+			game.Run("send ButtonSkip OnClick", "wait 1");
+			Assert.Contains("LabelReward label=\"[t:i_gold] [e9b93d]" + log["money1"] + "[-]", game.Screen);
+			game.Run("send ButtonOk OnClick", "wait 2");
+			Assert.Contains("GUITavern", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void TooLittleEnergyKeepsTheQuestFromStarting()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = ToTavern(game, 5);
+			game.Run("send Stranger OnClick", "wait 2", "send ButtonStart OnClick", "wait 2");
+			Assert.Contains("Not enough energy for this quest", game.Screen);
+			Assert.Null(hero.Quest);
+			Assert.Equal(5, hero.Energy);
+		}
+	}
+}
