@@ -15,10 +15,7 @@ public sealed class Session : IDisposable
 	public Session()
 	{
 		Server.Start(0);
-		string repo = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(repo, "Game.csproj")))
-			repo = Path.GetDirectoryName(repo);
-		Copy(Path.Combine(repo, "Resources"), Path.Combine(data, "Resources"));
+		Copy(Path.Combine(Repository(), "Resources"), Path.Combine(data, "Resources"));
 		// The server address is a setting: the config file, written with the game's own save code.
 		Engine.Init(data);
 		GameConfig config = (GameConfig)Activator.CreateInstance(typeof(GameConfig), true);
@@ -53,6 +50,12 @@ public sealed class Session : IDisposable
 	}
 
 	public string Screen => Host.Show();
+
+	// The checkout this file was built from.
+	static string Repository([System.Runtime.CompilerServices.CallerFilePath] string source = "")
+	{
+		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
+	}
 
 	static void Copy(string from, string to)
 	{
