@@ -285,6 +285,8 @@ public class AlchemyGameController : BaseScreenHandler
         this.checkSoundTime1 = checkSoundTime2;
         this.gameFinishTime = DateTime.Now;
         World.Instance.TimerServiceInstance.SetTimer(ETimer.alchemy_timer, checkSoundTime2, checkSoundTime2, new EventHandler(AlchemyeGame_Tick));
+        // The round is on: GameOver ends it once.
+        AlchemyGameController.isGame = true;
         this.PlaySoundGudok = true;
         // Essence is spent locally only after the server has accepted the start.
         this.ConsumeEssence();

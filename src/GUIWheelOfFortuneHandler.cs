@@ -62,7 +62,8 @@ public class GUIWheelOfFortuneHandler : MonoBehaviour
 			int left = World.GetCharacter().wheel_last_play_time + 86400 - (int)World.GetServerTime();
 			WrapWndParams wait = new WrapWndParams();
 			wait.Message = Locale.GetText(1896);
-			wait.Caption = TimeSpan.FromSeconds(Mathf.Max(left, 0)).ToString(@"hh\:mm\:ss");
+			TimeSpan time = TimeSpan.FromSeconds(Mathf.Max(left, 0));
+			wait.Caption = string.Format("{0:00}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds);
 			wait.IconName = "ib_fairgirl";
 			wait.sound = EDialogSound.ui_negative;
 			wait.ResultHandler = new ButtonResultHandler(OnPrizeClosed);

@@ -373,7 +373,10 @@ partial class ItemInventory
 			return;
 		}
 		RemoveFromArray(EquipSlots, it, true);
-		int slot = FindFreeSlot(characterInfo.GetBagCapacity(ItemHolders.bag), it);
+		// The server's new copy of an item already in the bag (the same id) takes that item's slot.
+		int slot = Array.FindIndex(BagSlots, b => b != null && b.Uid == it.Uid && it.Uid != "0");
+		if (slot == -1)
+			slot = FindFreeSlot(characterInfo.GetBagCapacity(ItemHolders.bag), it);
 		if (slot != -1)
 		{
 			it.SecondaryHolder = ItemHolders.bag;

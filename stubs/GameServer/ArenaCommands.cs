@@ -19,6 +19,8 @@ namespace GameServerStub
 		public int GuardTill, GuardHours, GuardServed, GuardDay;
 		// The shrooms cave: which mine (1..3) runs until when.
 		public int CaveTill, CaveMine;
+		// The alchemy game being played: its columns of pieces, bottom first.
+		public string[] AlchemyField;
 
 		partial void AddArenaFields(Dictionary<string, object> user)
 		{
@@ -43,7 +45,11 @@ namespace GameServerStub
 		public const int GuardPay = 10, GuardMaxHours = 8, GuardResumePrice = 2;
 		// Each mine: gold price, hours, shrooms found, chance in percent; and the level mining opens at.
 		public static readonly int[][] Mines = { new[] { 20, 1, 2, 90 }, new[] { 50, 2, 5, 75 }, new[] { 100, 4, 10, 60 } };
-		public const int MiningLevel = 5;
+		public const int MiningLevel = 5, AlchemyLevel = 7;
+		// The alchemy board (6 wide, 12 high, of which the lowest 6 rows are played), its pieces and
+		// the pieces a won shroom takes.
+		public const int AlchemyWidth = 6, AlchemyHeight = 12, AlchemyRows = 6, AlchemyDepth = 100, PiecesPerShroom = 3;
+		public const string AlchemyPieces = "abcde";
 		static readonly string[] BotNames = { "Grimbold", "Ulla", "Thrak", "Morwen" };
 		static readonly int[] BotLevels = { 1, 2, 3, 8 };
 
@@ -112,6 +118,8 @@ namespace GameServerStub
 			own.Add("shrooms_cave/start/", (u, f) => StartMine(Settle(u, f), Int(f["id"])));
 			own.Add("shrooms_cave/timer/", (u, f) => Vars("current_user", UserTable(Settle(u, f))));
 			own.Add("shrooms_cave/cancel/", (u, f) => CancelMine(Settle(u, f)));
+			own.Add("shrooms_cave/alchemy/", (u, f) => Alchemy(u));
+			own.Add("shrooms_cave/alchemy_play/", (u, f) => AlchemyPlay(u, f["moves"] ?? ""));
 		}
 
 		Dictionary<string, object> WithPrices(Dictionary<string, object> reply)
@@ -298,6 +306,97 @@ namespace GameServerStub
 			user.CaveMine = id;
 			user.CaveTill = ServerState.Now + mine[1] * 3600;
 			return Vars("current_user", UserTable(user));
+		}
+
+		/// <summary>
+		/// An alchemy game for an essence from the bag, from level 7: a field of random pieces, each
+		/// column bottom first, deeper than the board so that it refills.
+		/// </summary>
+		Dictionary<string, object> Alchemy(Account user)
+		{
+			if (user.Level < ServerState.AlchemyLevel)
+				return Error(ErrorCode.ACTIVITY_MATCH3_LOW_LEVEL);
+			Dictionary<string, object> essence = user.Items.FirstOrDefault(i => (string)i["category"] == "essence" && !(i.ContainsKey("blocked") && (bool)i["blocked"]));
+			if (essence == null)
+				return Error(ErrorCode.ACTIVITY_MATCH3_HAS_NO_ESSENCE);
+			user.Items.Remove(essence);
+			user.AlchemyField = Enumerable.Range(0, ServerState.AlchemyWidth).Select(x => new string(Enumerable.Range(0, ServerState.AlchemyDepth)
+				.Select(y => ServerState.AlchemyPieces[random.Next(ServerState.AlchemyPieces.Length)]).ToArray())).ToArray();
+			return Vars("alchemy", new Dictionary<string, object>
+			{
+				{ "items", ServerState.AlchemyPieces }, { "game_field", string.Join(";", user.AlchemyField) },
+				{ "fw", ServerState.AlchemyWidth }, { "fh", ServerState.AlchemyDepth },
+			});
+		}
+
+		/// <summary>
+		/// Plays the posted swaps ("x1y1x2y2;...") on the game's field as the client does: a swap of
+		/// neighbours that makes a line of three or more clears it, the pieces above fall and the
+		/// column refills from the field; cleared pieces score, every 3 a shroom.
+		/// </summary>
+		Dictionary<string, object> AlchemyPlay(Account user, string moves)
+		{
+			if (user.AlchemyField == null)
+				return Error(ErrorCode.ACTIVITY_MATCH3_HAS_NO_ESSENCE);
+			string[] field = user.AlchemyField;
+			user.AlchemyField = null;
+			int w = ServerState.AlchemyWidth, h = ServerState.AlchemyHeight;
+			char[,] board = new char[w, h];
+			int[] next = new int[w];
+			for (int x = 0; x < w; x++)
+				for (next[x] = 0; next[x] < h; next[x]++)
+					board[x, next[x]] = field[x][next[x]];
+			int cleared = 0;
+			foreach (string move in moves.Split(';', StringSplitOptions.RemoveEmptyEntries))
+			{
+				if (move.Length != 4 || !move.All(char.IsDigit))
+					continue;
+				int x1 = move[0] - '0', y1 = move[1] - '0', x2 = move[2] - '0', y2 = move[3] - '0';
+				if (x1 >= w || x2 >= w || y1 >= ServerState.AlchemyRows || y2 >= ServerState.AlchemyRows || Math.Abs(x1 - x2) + Math.Abs(y1 - y2) != 1)
+					continue;
+				(board[x1, y1], board[x2, y2]) = (board[x2, y2], board[x1, y1]);
+				int found;
+				while ((found = Clear(board, field, next)) > 0)
+					cleared += found;
+			}
+			int won = cleared / ServerState.PiecesPerShroom;
+			user.Shrooms += won;
+			return Top("vars", new List<object>
+			{
+				Top("alchemy_result", new Dictionary<string, object> { { "alchemy_score", cleared }, { "won_money2", Top("money2", won) } }),
+				Top("user", user.ToUser()),
+			});
+		}
+
+		// Clears the lines of three or more in the played rows, lets the pieces above fall and
+		// refills the columns from the field; gives the pieces cleared.
+		static int Clear(char[,] board, string[] field, int[] next)
+		{
+			int w = board.GetLength(0), h = board.GetLength(1), rows = ServerState.AlchemyRows;
+			bool[,] line = new bool[w, h];
+			for (int a = 0; a < rows; a++)
+				for (int b = 0; b + 2 < rows; b++)
+				{
+					if (a < w && board[a, b] == board[a, b + 1] && board[a, b] == board[a, b + 2])
+						line[a, b] = line[a, b + 1] = line[a, b + 2] = true;
+					if (b + 2 < w && board[b, a] == board[b + 1, a] && board[b, a] == board[b + 2, a])
+						line[b, a] = line[b + 1, a] = line[b + 2, a] = true;
+				}
+			int count = 0;
+			for (int x = 0; x < w; x++)
+			{
+				List<char> rest = new List<char>();
+				for (int y = 0; y < h; y++)
+					if (line[x, y])
+						count++;
+					else
+						rest.Add(board[x, y]);
+				while (rest.Count < h)
+					rest.Add(next[x] < field[x].Length ? field[x][next[x]++] : ' ');
+				for (int y = 0; y < h; y++)
+					board[x, y] = rest[y];
+			}
+			return count;
 		}
 
 		Dictionary<string, object> CancelMine(Account user)

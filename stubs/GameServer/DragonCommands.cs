@@ -25,9 +25,8 @@ namespace GameServerStub
 	{
 		// The player's stock in the dragon battle: bombs of fire and shot, shield charges, trajectories, health charges.
 		public int Bomb1 = 3, Bomb2 = 2, Shell, Trajectory = 5, HealthCharges;
-		// Dragon results not yet handed to the client ("dragon_result"), and the info board's dragon events.
+		// Dragon results not yet handed to the client ("dragon_result").
 		public List<Dictionary<string, object>> DragonResults = new List<Dictionary<string, object>>();
-		public List<Dictionary<string, object>> DragonEvents = new List<Dictionary<string, object>>();
 		public int DragonGoneTold;
 	}
 
@@ -70,8 +69,8 @@ namespace GameServerStub
 		}
 
 		/// <summary>
-		/// Ranks the fighters by damage; a beaten dragon gives each the gold of half his damage,
-		/// the first places shrooms and the first its item. Each fighter gets the result and an event.
+		/// Ranks the fighters by damage; a beaten dragon gives each the gold of half his damage and
+		/// the first places shrooms. Each fighter gets the result and an info board event.
 		/// </summary>
 		public void EndDragon(bool won)
 		{
@@ -93,8 +92,8 @@ namespace GameServerStub
 					{ "first_place_id", ranking[0].Key }, { "item", d.Item }, { "total_users", ranking.Count }, { "total_money", total },
 				};
 				a.DragonResults.Add(result);
-				Dictionary<string, object> ev = new Dictionary<string, object>(result) { { "created_at", Now } };
-				a.DragonEvents.Add(ev);
+				// The info board's event (its link opens the dragon's rating); the result itself comes as "dragon_result".
+				a.EventLog.Add(new Dictionary<string, object>(result) { { "id", NextMessageId++ }, { "created_at", Now } });
 			}
 		}
 

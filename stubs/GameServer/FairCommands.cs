@@ -305,10 +305,10 @@ namespace GameServerStub
 			return Top("current_user", UserTable(u));
 		}
 
-		// A shroom for every 100 points of a started game.
+		// A shroom for every 50 points of a started game.
 		Dictionary<string, object> FinishArcher(Account u, NameValueCollection f)
 		{
-			int prize = u.ArcherStarted ? Math.Max(Int(f["score"]), 0) / 100 : 0;
+			int prize = u.ArcherStarted ? Math.Max(Int(f["score"]), 0) / 50 : 0;
 			u.ArcherStarted = false;
 			u.Shrooms += prize;
 			return WithUser(u, "archer_result", Top("money2", prize));

@@ -18,6 +18,7 @@ namespace GameServerStub
 	/// </summary>
 	public enum ErrorCode
 	{
+		WRONG_SKILL_NAME = 5,
 		GLOBAL_NOT_ENOUGH_MONEY1 = 10000,
 		GLOBAL_NOT_ENOUGH_MONEY2 = 10001,
 		GLOBAL_NOT_ENOUGH_MONEY4 = 10002,
@@ -50,6 +51,7 @@ namespace GameServerStub
 		ACTIVITY_BARTENDER_HAVE_MAX_ENERGY = 12525,
 		ACTIVITY_IN_FIGHT_ACTIVITY = 12530,
 		ACTIVITY_MATCH3_HAS_NO_ESSENCE = 12550,
+		ACTIVITY_MATCH3_LOW_LEVEL = 12551,
 		FIGHT_CANT_FIGHT = 13000,
 		FIGHT_OPPONENT_IS_TOO_WEAK = 13005,
 		FIGHT_OPPONENT_IS_TOO_STRONG = 13006,
@@ -228,7 +230,7 @@ namespace GameServerStub
 			if (user == null)
 				return Error(State.Sessions.ContainsKey(hs) ? ErrorCode.AUTHORIZATION_PLAYING_FROM_OTHER_DEVICE : ErrorCode.AUTHORIZATION_NEED_TO_LOG_IN);
 			Dictionary<string, object> reply = own[path](user, form);
-			TakeEvents(user, reply, "last_events");
+			AfterCommand(user, reply);
 			return reply;
 		}
 

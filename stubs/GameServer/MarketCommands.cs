@@ -272,6 +272,7 @@ namespace GameServerStub
 		// The lots of the market: other players' items put for sale, the cheapest of each key in each currency.
 		List<object> Lots(Account u, string cat)
 		{
+			Expire();
 			IEnumerable<Dictionary<string, object>> lots = State.Accounts.Where(a => a != u).SelectMany(a => a.Items)
 				.Where(i => Flag(i, "blocked") && (string.IsNullOrEmpty(cat) || (string)i["category"] == cat));
 			return lots.GroupBy(i => (string)i["key"] + (Num(i, "price_money1") > 0 ? "/1" : "/2"))
@@ -281,7 +282,6 @@ namespace GameServerStub
 
 		Dictionary<string, object> Market(Account u, string cat)
 		{
-			Expire();
 			return KeepEvents(Vars("market", Lots(u, cat)));
 		}
 
@@ -305,6 +305,7 @@ namespace GameServerStub
 			seller.Items.Remove(lot);
 			Dictionary<string, object> sold = Top(gold > 0 ? "money1" : "money2", gold > 0 ? gold : shrooms);
 			sold["buyer_name"] = u.Name;
+			sold["item_id"] = id;
 			State.AddEvent(seller, 37, sold);
 			Unlist(lot);
 			u.Items.Add(lot);
@@ -349,8 +350,7 @@ namespace GameServerStub
 			item["start_block_time"] = now;
 			item["unblock_time"] = now + State.TakeBackSeconds;
 			item["block_end_time"] = now + State.LotSeconds;
-			// The bag comes back whole, so the listed item replaces its unlisted copy on the client.
-			return Top("vars", Top("user_items", Wrap(u.Items)));
+			return Vars("user_item", item);
 		}
 
 		Dictionary<string, object> TakeBack(Account u, int id)

@@ -100,6 +100,9 @@ namespace UnityEngine
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject copy = CopyTree(source, null, map);
+			// A clone of a template hidden with SetActiveRecursively(false) comes out shown, as the game's lists expect.
+			if (!source.activeSelfValue)
+				copy.SetActiveRecursively(true);
 			foreach (KeyValuePair<Object, Object> pair in map)
 				if (pair.Key is Component k)
 					CopyFields(k, (Component)pair.Value, map);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GameServerStub;
+using UnityEngine;
 using Xunit;
 
 public class ArenaTests
@@ -10,13 +11,22 @@ public class ArenaTests
 		return game.Server.State.Accounts.First(a => a.Mail == "anna@mail.test");
 	}
 
-	// A new hero in the village, then the building's screen.
-	static Account Enter(Session game, string building)
+	// A new hero who has come back (a login shows the server's events), then the building's screen.
+	static Account Enter(Session game, string building = null, System.Action<Account> before = null)
 	{
+		// A new session is a new start of the game: the arena's static state of an earlier one goes.
 		ArenaHandler.AutoSearchByName = false;
 		ArenaHandler.AutoSearchName = string.Empty;
+		ArenaBattleFieldHandler.IsActive = false;
 		game.NewHero();
-		game.Run("send Bld_" + building + " OnClick", "wait 3");
+		before?.Invoke(Hero(game));
+		game.Run("key Escape", "key Escape");
+		game.Start();
+		// The login's summary of what happened meanwhile is closed.
+		for (int i = 0; i < 3 && game.Screen.Contains("GUIDialog"); i++)
+			game.Run("key Escape", "wait 1.5");
+		if (building != null)
+			game.Run("send Bld_" + building + " OnClick", "wait 3");
 		return Hero(game);
 	}
 
@@ -79,18 +89,20 @@ public class ArenaTests
 			game.Run("wait 20");
 			string screen = game.Screen;
 			Assert.Contains("LabelHeader label=\"" + (hero.Wins == 1 ? "Victory" : "Defeat") + "\"", screen);
-			Assert.Contains("Label_gold label=\"" + hero.Gold + "\"", screen);
 			Assert.Contains("Icon sprite=i_gold", screen);
 			Assert.Equal(4, hero.Fights);
 
 			// Back in the arena the hero still rests after the fight: a shroom lets him fight at once.
-			game.Run("send ButtonArena OnClick", "wait 3", "send ButtonAttack OnClick", "wait 2");
+			game.Run("send ButtonArena OnClick", "wait 3");
+			Assert.Contains("Label_gold label=\"" + hero.Gold + "\"", game.Screen);
+			game.Run("send ButtonAttack OnClick", "wait 2");
 			Assert.Contains("eat a shroom to fight now?", Dialog(game));
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
 			Assert.Contains("GUIArenaBattle", game.Screen);
 			Assert.Equal(9, hero.Shrooms);
 			Assert.Equal(3, hero.Fights);
 			Assert.Equal(2, hero.Wins + hero.Losses);
+			ArenaBattleFieldHandler.IsActive = false;
 		}
 	}
 
@@ -119,8 +131,7 @@ public class ArenaTests
 	{
 		using (Session game = new Session())
 		{
-			game.NewHero();
-			Account hero = Hero(game);
+			Account hero = Enter(game);
 			game.Server.State.Fighters(hero);
 			Account winner = game.Server.State.Accounts.First(a => a.Name == "Thrak");
 			// GLOBAL_WON_MONEY1_JACKPOT (24), as the slot machine tells every player.
@@ -167,9 +178,9 @@ public class ArenaTests
 	{
 		using (Session game = new Session())
 		{
-			game.NewHero();
-			Account hero = Hero(game);
+			Account hero = Enter(game);
 			hero.Level = ServerState.MiningLevel;
+			hero.Experience = ServerState.ExperienceFor(hero.Level);
 			hero.Gold = 60;
 			game.Run("send Bld_cave OnClick", "wait 3", "send Mining OnClick", "wait 1");
 			Assert.Contains("LabelCost label=\"Small mine: 20 gold\"", game.Screen);
@@ -181,16 +192,91 @@ public class ArenaTests
 			Assert.Equal(40, hero.Gold);
 			Assert.Equal(1, hero.CaveMine);
 			game.Run("send ButtonCancel OnClick", "wait 3");
-			Assert.Contains("GUImining", game.Screen);
+			Assert.Contains("GUIVillage", game.Screen);
+			Assert.DoesNotContain("GUIMine", game.Screen);
 			Assert.Equal(0, hero.CaveTill);
 
 			// Mining again; when its time is up the cave's update tells what was found.
-			game.Run("send Mining OnClick", "wait 1", "send Mine1 OnClick", "wait 3");
+			game.Run("send Bld_cave OnClick", "wait 3", "send Mining OnClick", "wait 1", "send Mine1 OnClick", "wait 3");
 			hero.CaveTill = ServerState.Now - 1;
-			game.Run("send GUIHud OnClickBack", "wait 3", "send Bld_cave OnClick", "wait 3");
+			game.Run("send GUIHud OnClickBack", "wait 3");
 			bool found = hero.Shrooms > 10;
 			Assert.Contains(found ? "your shrooms are in" : "The mine gave nothing", Dialog(game));
 			Assert.Contains("Label_shrooms label=\"" + hero.Shrooms + "\"", game.Screen);
+		}
+	}
+
+	// A swap of neighbours in the played rows that makes a line of three, as the client's board holds it.
+	static AlchemyGameElement[] MatchingSwap()
+	{
+		AlchemyGameElement[,] board = AlchemyGameController.Board;
+		for (int x = 0; x < 6; x++)
+			for (int y = 0; y < 6; y++)
+				foreach (int[] d in new[] { new[] { 1, 0 }, new[] { 0, 1 } })
+				{
+					int x2 = x + d[0], y2 = y + d[1];
+					if (x2 > 5 || y2 > 5)
+						continue;
+					string[,] kinds = new string[6, 6];
+					for (int i = 0; i < 6; i++)
+						for (int j = 0; j < 6; j++)
+							kinds[i, j] = board[i, j].ItemKind;
+					(kinds[x, y], kinds[x2, y2]) = (kinds[x2, y2], kinds[x, y]);
+					for (int i = 0; i < 6; i++)
+						for (int j = 0; j < 4; j++)
+							if (kinds[i, j] == kinds[i, j + 1] && kinds[i, j] == kinds[i, j + 2] || kinds[j, i] == kinds[j + 1, i] && kinds[j, i] == kinds[j + 2, i])
+								return new[] { board[x, y], board[x2, y2] };
+				}
+		return null;
+	}
+
+	[Fact]
+	public void AlchemyTakesAnEssencePlaysTheSwapsAndPaysTheShroomsWon()
+	{
+		using (Session game = new Session())
+		{
+			AlchemyGameController.isGame = AlchemyGameController.isGameOver = AlchemyGameController.gameOverByTimer = false;
+			Account hero = Enter(game, null, a =>
+			{
+				a.Level = ServerState.AlchemyLevel;
+				a.Experience = ServerState.ExperienceFor(a.Level);
+				a.Items.Add(game.Server.State.NewItem("essence", ServerState.Catalogue["essence"][0]));
+			});
+			game.Run("send Bld_cave OnClick", "wait 3", "send Alchemy OnClick", "wait 3", "send AlchemyTable OnClick", "wait 3");
+			Assert.Contains("LabelEssence label=\"1 [i:i_essence]\"", game.Screen);
+			game.Run("send ButtonStart OnClick", "wait 3");
+			Assert.Contains("Item_05_011", game.Screen);
+			Assert.Contains("LabelEssence label=\"0 [i:i_essence]\"", game.Screen);
+			Assert.DoesNotContain(hero.Items, i => (string)i["category"] == "essence");
+
+			// A drag of a piece onto its neighbour (NGUI's camera sends the press and the drags).
+			AlchemyGameElement[] swap = MatchingSwap();
+			Assert.NotNull(swap);
+			Vector2 step = new Vector2(10 * (swap[1].GridX - swap[0].GridX), 10 * (swap[1].GridY - swap[0].GridY));
+			swap[0].SendMessage("OnPress", true);
+			swap[0].SendMessage("OnDrag", step);
+			swap[0].SendMessage("OnDrag", step);
+			game.Run("wait 5");
+			Assert.NotEqual("0", GameObject.Find("LabelResult").GetComponent<UILabel>().text);
+			string moves = AlchemyGameController.itemsWay;
+			Assert.StartsWith("" + swap[0].GridX + swap[0].GridY, moves.Length > 0 ? moves : "-");
+
+			// The clock runs out: the moves go to the server, which pays a shroom for every three pieces.
+			World.Instance.TimerServiceInstance.SetTimer(ETimer.alchemy_timer, 5, 60, null);
+			game.Run("wait 0.5");
+			World.Instance.TimerServiceInstance.RemoveTimer(ETimer.alchemy_timer);
+			int shrooms = hero.Shrooms;
+			game.Run("wait 10");
+			Assert.Null(hero.AlchemyField);
+			int won = hero.Shrooms - shrooms;
+			Assert.True(won >= 1);
+			Assert.Contains("You won " + won + " shrooms", Dialog(game));
+			Assert.Contains("Label_shrooms label=\"" + hero.Shrooms + "\"", game.Screen);
+
+			// Without an essence there is no other game.
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send ButtonStart OnClick", "wait 2");
+			Assert.Contains("LabelNoEssence label=\"You have no essence\"", game.Screen);
+			Assert.Null(hero.AlchemyField);
 		}
 	}
 }

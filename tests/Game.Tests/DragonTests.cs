@@ -3,16 +3,20 @@ using GameServerStub;
 using UnityEngine;
 using Xunit;
 
-public class DragonTests
+public class DragonTests : System.IDisposable
 {
-	// A new session is a new start of the game: the dragon's static state of an earlier session goes.
-	static Session NewSession()
+	// Each session is a new start of the game: the dragon's static state goes before and after it.
+	public DragonTests()
+	{
+		Dispose();
+	}
+
+	public void Dispose()
 	{
 		World.DragonIntroTimer = 0;
 		DragonMapHandler.IsInstanceActive = false;
 		DragonIntroHandler.isActive = false;
 		DragonOutroHandler.OutroActive = false;
-		return new Session();
 	}
 
 	// The dragon's intro ends, dialog 247 offers the fight, and its first button opens the battle map.
@@ -41,7 +45,7 @@ public class DragonTests
 	[Fact]
 	public void DragonArrivesIsFoughtAndBeatenWithAReward()
 	{
-		using (Session game = NewSession())
+		using (Session game = new Session())
 		{
 			game.Server.State.DragonHealth = 60;
 			Dragon dragon = game.Server.State.SummonDragon();
@@ -90,7 +94,7 @@ public class DragonTests
 	[Fact]
 	public void TooLittleHealthKeepsThePlayerOut()
 	{
-		using (Session game = NewSession())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
@@ -110,7 +114,7 @@ public class DragonTests
 	[Fact]
 	public void BuyingCostsExperienceAndLeavingSendsTheExit()
 	{
-		using (Session game = NewSession())
+		using (Session game = new Session())
 		{
 			game.Server.State.SummonDragon();
 			game.NewHero();
@@ -138,7 +142,7 @@ public class DragonTests
 	[Fact]
 	public void RatingOfAPastDragonPagesToThePlayersPlace()
 	{
-		using (Session game = NewSession())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			ServerState state = game.Server.State;
@@ -152,8 +156,9 @@ public class DragonTests
 			}
 			past.DamageBy[hero.Id] = 950;
 			state.EndDragon(true);
-			// The info board's dragon event opens the rating window for its dragon_id.
-			World.CreateDialogSnapped("GUIInterface/GUIDragonRatingInf", ScreenOptions.DragonRatingInf(), true, true).GetComponent<DragonRatingInfHandler>().Init(past.Id);
+			// The info board's dragon event opens the rating window for its dragon_id (as InfoboardHandler.OnEventClick does).
+			int dragonId = (int)hero.EventLog.Single(e => (int)e["kind"] == (int)EKind.DRAGON_WIN)["dragon_id"];
+			World.CreateDialogSnapped("GUIInterface/GUIDragonRatingInf", ScreenOptions.DragonRatingInf(), true, true).GetComponent<DragonRatingInfHandler>().Init(dragonId);
 			game.Run("wait 2");
 			Assert.Contains("UserName label=\"Fighter1\"", game.Screen);
 			Assert.DoesNotContain("UserName label=\"" + hero.Name + "\"", game.Screen);

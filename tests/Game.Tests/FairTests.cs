@@ -217,9 +217,82 @@ public class FairTests
 			Assert.Contains("Text label=\"[i:i_gold] 250\"", game.Screen);
 			Assert.Equal(350, hero.Gold);
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 2", "send Bld_fair OnClick", "wait 2", "send ButtonGames OnClick", "wait 2", "send Fortune OnClick", "wait 2", "send ButtonSpin OnClick", "wait 2");
-			log.WriteLine(game.Screen);
-			Assert.Contains("Text label=\"23:59:", game.Screen);
+			Assert.Matches("Text label=\"(24:00:00|23:59:..)\"", game.Screen);
 			Assert.Equal(350, hero.Gold);
+		}
+	}
+
+	[Fact]
+	public void ArcheryCostsItsPriceHitsScoreAndTheScoreBringsThePrize()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			game.Run("send Bld_fair OnClick", "wait 2", "send ButtonGames OnClick", "wait 2", "send Archery OnClick", "wait 2", "send GUIDialog/Buttons/Button1 OnClick", "wait 6");
+			Assert.Equal(10 - ServerState.ArcherPrice, hero.Shrooms);
+			Assert.Contains("LabelArrows label=\"20\"", game.Screen);
+			// NGUI's camera sends the press and the drag; the engine's physics, the arrow entering the target.
+			UnityEngine.GameObject bow = UnityEngine.GameObject.Find("GUIGameBow");
+			UnityEngine.GameObject arrow = UnityEngine.GameObject.Find("GUIGameBow/Archer/Bow/Arrow");
+			bow.SendMessage("OnPress", true);
+			bow.SendMessage("OnDrag", UnityEngine.Vector2.zero);
+			bow.SendMessage("OnPress", false);
+			game.Run("wait 0.02");
+			UnityEngine.GameObject.Find("GUIGameBow/Target").SendMessage("OnTriggerEnter", arrow.GetComponent<UnityEngine.BoxCollider>());
+			game.Run("wait 2");
+			// A hit off the centre ring: 50 points, and the arrow is used up.
+			Assert.Equal(50, UnityEngine.GameObject.Find("Score").GetComponent<UIDigitLabelGroup>().CurrentNumber);
+			bow.SendMessage("OnPress", true);
+			bow.SendMessage("OnPress", false);
+			game.Run("wait 5");
+			Assert.Contains("LabelArrows label=\"18\"", game.Screen);
+			game.Run("wait 120");
+			Assert.Equal(10 - ServerState.ArcherPrice + 1, hero.Shrooms);
+			Assert.Contains("LabelTimer label=\"00:00\"", game.Screen);
+			Assert.True(DialogOpen(2115));
+		}
+	}
+
+	[Fact]
+	public void ArcheryRefusedByTheServerShowsNotEnoughFunds()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			hero.Shrooms = ServerState.ArcherPrice - 1;
+			game.Run("send Bld_fair OnClick", "wait 2", "send ButtonGames OnClick", "wait 2", "send Archery OnClick", "wait 2", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
+			Assert.True(DialogOpen(2111));
+			Assert.Equal(ServerState.ArcherPrice - 1, hero.Shrooms);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 2");
+			Assert.Contains("GUIFairGames", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void FairChallengesThrowBallsAndRings()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			game.Run("send Bld_fair OnClick", "wait 2", "send ButtonChallenges OnClick", "wait 2");
+			log.WriteLine(game.Screen);
+			UnityEngine.GameObject ball = UnityEngine.GameObject.Find("ShootingRange/Ball(Clone)");
+			ball.SendMessage("OnPress", true);
+			ball.SendMessage("OnDrag", new UnityEngine.Vector2(0f, 40f));
+			ball.SendMessage("OnPress", false);
+			game.Run("wait 2");
+			log.WriteLine(game.Screen);
+			UnityEngine.GameObject.Find("ShootingRange/Target").SendMessage("OnTriggerEnter", ball.GetComponent<UnityEngine.BoxCollider>());
+			game.Run("wait 0.5");
+			log.WriteLine("" + UnityEngine.GameObject.Find("ShootingRange/Target/Board").transform.localEulerAngles);
+			UnityEngine.GameObject rings = UnityEngine.GameObject.Find("Rings");
+			rings.SendMessage("OnPress", true);
+			rings.SendMessage("OnDrag", new UnityEngine.Vector2(0f, 100f));
+			log.WriteLine("" + UnityEngine.GameObject.Find("Rings/Ring").transform.localPosition);
+			rings.SendMessage("OnPress", false);
+			log.WriteLine("" + UnityEngine.GameObject.Find("Rings/Ring").GetComponent<UnityEngine.Rigidbody>().isKinematic);
 		}
 	}
 }

@@ -5,14 +5,19 @@ using Xunit;
 // The guild screen (EScreenID.guild) is blocked by the code with its in-progress dialog; the other
 // guild screens open only from code (GuildHandler on the blocked screen), so the tests open them
 // as that code does and go on with the player's input.
-public class GuildTests
+public class GuildTests : System.IDisposable
 {
-	static Session NewSession()
+	// Each session is a new start of the game: the guild's static state goes before and after it.
+	public GuildTests()
+	{
+		Dispose();
+	}
+
+	public void Dispose()
 	{
 		World.UiLayerController = null;
 		FlagEditorController.m_SavedFlagDesignId = string.Empty;
 		typeof(GUIguildHqHandler).GetField("currentTabID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 1);
-		return new Session();
 	}
 
 	static void Open(Session game, EScreenID screen)
@@ -24,7 +29,7 @@ public class GuildTests
 	[Fact]
 	public void GuildScreenShowsItsInProgressDialog()
 	{
-		using (Session game = NewSession())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			World.AssignScreenSimple(EScreenID.guild);
@@ -37,7 +42,7 @@ public class GuildTests
 	[Fact]
 	public void LeaderUpgradesRenamesAndReflagsHisGuild()
 	{
-		using (Session game = NewSession())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			ServerState state = game.Server.State;
@@ -85,7 +90,7 @@ public class GuildTests
 	[Fact]
 	public void PlayerWithoutGuildFindsOneAndAsksToJoin()
 	{
-		using (Session game = NewSession())
+		using (Session game = new Session())
 		{
 			ServerState state = game.Server.State;
 			Account leader = state.NewAccount("other");

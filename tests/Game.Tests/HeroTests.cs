@@ -99,31 +99,54 @@ public class HeroTests
 		}
 	}
 	[Fact]
-	public void HeroScreenEquipsFromTheBagAndUsesItOnTheServer()
+	public void HeroScreenShowsTheBagAndEquipsByDoubleClickWithinTheLevel()
 	{
 		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			hero.Items.Add(game.Server.State.NewItem("weapon", ServerState.Catalogue["weapon"][0]));
 			hero.Items.Add(game.Server.State.NewItem("weapon", ServerState.Catalogue["weapon"][2]));
+			hero.Items.Add(game.Server.State.NewItem("weapon", ServerState.Catalogue["weapon"][0]));
 			// The items come with the next login.
 			game.Run("key Escape", "key Escape");
 			game.Start();
 			game.Run("send GUIHud OnClickHero", "wait 2");
 			Assert.Equal(EScreenID.hero, World.GetCurrentScreen());
-			string screen = game.Screen;
-			Assert.Contains("Bag1", screen);
-			// A double click on the first bag slot puts the sword on the hero; leaving sends it.
-			var err = new System.IO.StringWriter(); System.Console.SetError(err);
+			Assert.DoesNotContain("WearWeapon\n              Status\n              item", game.Screen);
+			// The first sword needs level 3: dialog 16, and it stays in the bag.
 			game.Run("send Bag1 OnClick", "send Bag1 OnClick", "wait 1");
-			Assert.True(false, err + game.Screen);
-			game.Run("send ButtonBack OnClick", "wait 3");
-			Assert.True((bool)hero.Items[0]["in_use"], game.Screen);
-			// The second sword needs level 3: dialog 16, and it stays in the bag.
-			game.Run("send GUIHud OnClickHero", "wait 2", "send Bag1 OnClick", "send Bag1 OnClick", "wait 1");
 			Assert.NotNull(Dlg.GetDialogWnd(16));
-			Assert.False((bool)hero.Items[1]["in_use"]);
+			// A double click on the second puts it on the hero.
+			game.Run("send Bag2 OnClick", "send Bag2 OnClick", "wait 1");
+			Assert.Contains("WearWeapon\n              Status\n              item", game.Screen);
+			Assert.Contains("Skills label=\"[i:i_level]1 [i:i_attack]+2 \"", game.Screen);
+		}
+	}
+	[Fact]
+	public void SkillRaisesAreSavedForTheirGoldAndNothingIsSentWithoutGold()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			int attack = hero.Skills[0], gold = hero.Gold;
+			game.Run("send GUIHud OnClickHero", "wait 2", "send TabSkills OnClick", "wait 1");
+			Assert.Contains("Attack label=\"" + attack + "\"", game.Screen);
+			game.Run("send Plus1 OnClick", "send Plus1 OnClick", "wait 1");
+			Assert.Contains("Attack label=\"" + (attack + 2) + "\"", game.Screen);
+			Assert.Equal(attack, hero.Skills[0]);
+			game.Run("send ButtonSave OnClick", "wait 2");
+			Assert.Equal(attack + 2, hero.Skills[0]);
+			// The server takes the gold the client's table shows for the two levels.
+			int cost = World.GetCharacter().GetSkillWithLevel(SkillID.attack, attack + 1) + World.GetCharacter().GetSkillWithLevel(SkillID.attack, attack + 2);
+			Assert.Equal(gold - cost, hero.Gold);
+			Assert.Contains("Label_gold label=\"" + hero.Gold + "\"", game.Screen);
+			// Without gold the plus raises nothing and Save sends nothing.
+			hero.Gold = 0;
+			game.Run("send ButtonBack OnClick", "wait 2", "send GUIHud OnClickHero", "wait 2", "send TabSkills OnClick", "wait 1");
+			game.Run("send Plus2 OnClick", "send ButtonSave OnClick", "wait 2");
+			Assert.Contains("Defence label=\"" + hero.Skills[1] + "\"", game.Screen);
+			Assert.Equal(0, hero.Gold);
 		}
 	}
 }

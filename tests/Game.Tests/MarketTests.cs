@@ -127,8 +127,6 @@ public class MarketTests
 	{
 		using (Session game = new Session())
 		{
-			System.IO.StreamWriter log = new System.IO.StreamWriter("/tmp/mk/testerr.txt") { AutoFlush = true };
-			System.Console.SetError(log);
 			Dictionary<string, object> first = null, second = null;
 			Account hero = Enter(game, "market", h =>
 			{
@@ -136,21 +134,113 @@ public class MarketTests
 				first = Give(h, game.Server.State, "ingredient", 0);
 				second = Give(h, game.Server.State, "ingredient", 1);
 			});
-			game.Run("send AlchMerchant OnClick", "wait 1");
-			Dump(game, "s1");
-			game.Run("type Price 10", "send ButtonSale OnClick", "wait 1");
-			Dump(game, "s2");
+			// The sell tab opens on the first ingredient; 10 gold is below the minimum of 25: dialog 221.
+			game.Run("send AlchMerchant OnClick", "wait 1", "type Price 10", "send ButtonSale OnClick", "wait 1");
+			Assert.NotNull(Dlg.GetDialogWnd(221));
+			Assert.False(first.ContainsKey("blocked"));
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "type Price 40", "send ButtonSale OnClick", "wait 2");
-			Dump(game, "s3");
-			game.Run("send GUIMarket InitHeroItems", "send Sell OnPutForSaleItem");
-			Dump(game, "s3b");
-			System.IO.File.WriteAllText("/tmp/mk/sel.txt", (SlotHandler.selectedSlot == null ? "null" : SlotHandler.selectedSlot.name + " " + (SlotHandler.selectedSlot.SlotItem == null ? "noitem" : SlotHandler.selectedSlot.SlotItem.item.IsBlocked + " " + SlotHandler.selectedSlot.SlotItem.item.Uid))
-				+ " inv=" + string.Join(",", World.GetCharacter().GetInventory().GetItems(ItemLocation.bag, ItemHolders.bag).Select(i => i.Uid + ":" + i.IsBlocked)));
-			game.Run("send Stock2 OnClick", "send Shrooms OnClick", "type Price 3", "send ButtonSale OnClick", "wait 2");
-			Dump(game, "s4");
+			Assert.Equal(40, first["price_money1"]);
+			Assert.True((bool)first["blocked"]);
+			Assert.Contains("ItemTimer", Dump(game, "s3"));
+			// The second for shrooms: 0 is below the minimum of 1 (dialog 222), 3 goes.
+			game.Run("send Stock2 OnClick", "send Shrooms OnClick", "type Price 0", "send ButtonSale OnClick", "wait 1");
+			Assert.NotNull(Dlg.GetDialogWnd(222));
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "type Price 3", "send ButtonSale OnClick", "wait 2");
+			Assert.Equal(3, second["price_money2"]);
+			Assert.Equal(0, second["price_money1"]);
+			// The first lot is taken back within its take-back time: it is a plain bag item at its old price again.
 			game.Run("send Stock1 OnClick", "wait 1", "send ButtonTakeOff OnClick", "wait 2");
-			Dump(game, "s5");
-			System.IO.File.WriteAllText("/tmp/mk/state.txt", System.Text.Json.JsonSerializer.Serialize(hero.Items));
+			Assert.False(first.ContainsKey("blocked"));
+			Assert.Equal(10, first["price_money1"]);
+			Assert.Contains("ButtonSale", Dump(game, "s5"));
+		}
+	}
+
+	[Fact]
+	public void SoldAndReturnedLotsShowTheirDialogsAtLogin()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.ByMail("anna@mail.test");
+			Lot(hero, game.Server.State, 0, 30, 0);
+			Lot(hero, game.Server.State, 1, 0, 2);
+			hero.Items[1]["block_end_time"] = ServerState.Now - 1;
+			int sold = (int)hero.Items[0]["id"];
+			// Another player buys the first lot; the second has run out unsold.
+			Account buyer = game.Server.State.NewAccount("buyer");
+			buyer.Name = "Buyer";
+			buyer.Level = 3;
+			buyer.Gold = 50;
+			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
+				http.PostAsync(game.Server.Host + "market/buy/?hs=" + game.Server.State.OpenSession(buyer),
+					new System.Net.Http.StringContent("id=" + sold, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Wait();
+			Assert.Equal(20, buyer.Gold);
+			Assert.Equal(130, hero.Gold);
+			Assert.Equal(new[] { "i_002" }, Keys(hero, false));
+			Assert.False(hero.Items[0].ContainsKey("blocked"));
+			// At login the sold lot's (MARKET_ITEM) and the returned lot's (MARKET_ITEM_RETURNED) dialogs open.
+			game.Start();
+			Assert.Contains("GUIDialog", Dump(game, "e1"));
+			HashSet<int> market = new HashSet<int>();
+			for (int i = 0; i < 5; i++)
+			{
+				foreach (UnityEngine.GameObject d in Dlg.m_ZOrderList.Where(d => d != null && d.GetComponent<DialogHandler>().GetWndParams().IconName == "ib_alch_dealer"))
+					market.Add(d.GetComponent<DialogHandler>().GetWndParams().WindowId);
+				game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 2");
+			}
+			Assert.Equal(new[] { 147, 100000 + sold }, market.OrderBy(i => i));
+		}
+	}
+
+	[Fact]
+	public void MerchantEquipsTakesOffAndSellsNewStock()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = Enter(game, "merchant", h =>
+			{
+				Give(h, game.Server.State, "weapon", 1);
+				Give(h, game.Server.State, "outfit", 1)["in_use"] = true;
+			});
+			// The bag's sword goes on the hero, the worn helmet into the bag; leaving takes off, then equips.
+			game.Run(DoubleClick("Bag1"));
+			game.Run(DoubleClick("WearHelmet"));
+			Assert.Contains("WearWeapon\n            item", Dump(game, "q1"));
+			game.Run("send ButtonBack OnClick", "wait 3");
+			Assert.Contains("GUIVillage", game.Screen);
+			Assert.Equal(new[] { "w_002" }, Keys(hero, true));
+			Assert.Equal(new[] { "h_001" }, Keys(hero, false));
+			// New stock costs 50 gold (dialog 70); the second time 50 are left, the third time dialog 109.
+			game.Run("send Bld_merchant OnClick", "wait 3", "send ButtonNewItems OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
+			Assert.Equal(50, hero.Gold);
+			Assert.Equal("w_002", hero.Stock["weapon"][0]["key"]);
+			game.Run("send ButtonNewItems OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
+			Assert.Equal(0, hero.Gold);
+			Assert.Contains("Label_gold label=\"0\"", Dump(game, "q4"));
+			game.Run("send ButtonNewItems OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 1");
+			Assert.NotNull(Dlg.GetDialogWnd(109));
+			Assert.Equal(2, hero.StockRound);
+		}
+	}
+
+	[Fact]
+	public void MerchantRefusesAPurchaseForAFullBag()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = Enter(game, "merchant", h =>
+			{
+				for (int i = 0; i < 6; i++)
+					Give(h, game.Server.State, "potion", 1);
+			});
+			game.Run("send TabMagics OnClick");
+			game.Run(DoubleClick("Magics1"));
+			Dump(game, "f1");
+			game.Run("send ButtonBack OnClick", "wait 3");
+			Dump(game, "f2");
+			Assert.Equal(100, hero.Gold);
+			Assert.Equal(6, hero.Items.Count);
 		}
 	}
 }

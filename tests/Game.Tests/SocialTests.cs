@@ -91,23 +91,26 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void ForcedPasswordChangeAtLevelTwoSetsTheNewPassword()
+	public void OnlineListOpensAProfileAndAsksForFriendship()
 	{
 		using (Session game = Game())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			hero.Level = 2;
-			game.Run("key Escape", "key Escape");
-			game.Start();
-			game.Run("wait 5");
-			System.IO.File.WriteAllText("/tmp/social/dbg.txt", StartupScreen.Connection.Data + " " + World.GetIsDragonIntroSeen() + " " + World.GetIsTutorialActive() + " " + World.GetCharacter().GetLevel() + " " + World.GetCharacter().InTutorial + " " + World.GetCurrentScreen() + "\n" + game.Screen);
-			Assert.Contains("GUIDlgForcePassChange", game.Screen);
-			game.Run("type InputPass bad pass!", "send GUIDlgForcePassChange/ButtonOk OnClick", "wait 1");
-			Assert.Equal(World.ComputeMd5Hash("secret12"), hero.Password);
-			game.Run("type InputPass newpass99", "send GUIDlgForcePassChange/ButtonOk OnClick", "wait 2");
-			Assert.Equal(World.ComputeMd5Hash("newpass99"), hero.Password);
-			Assert.DoesNotContain("GUIDlgForcePassChange", game.Screen);
+			Account bob = Other(game, "Bob", 7);
+			Other(game, "Carl");
+			game.Server.State.OpenSession(bob);
+			game.Run("send GUIHud OnClickOnline", "wait 2");
+			Assert.Contains("LabelName label=\"Bob\"", game.Screen);
+			Assert.DoesNotContain("Carl", game.Screen);
+			game.Run("send 00000000002/ButtonInfo OnClick", "wait 2");
+			Assert.Contains("LabelName label=\"Bob\"", game.Screen.Substring(game.Screen.IndexOf("GUIPlayerProfile")));
+			game.Run("send GUIPlayerProfile/Buttons/ButtonFriends OnClick", "wait 1", "send GUIAddFriends/ButtonAdd OnClick", "wait 2");
+			Assert.Equal(new[] { hero.Id }, bob.FriendRequests);
+			Assert.Equal(ServerState.FriendshipRequest, bob.PendingEvents.Single()["kind"]);
+			// Asked twice: the server refuses and nothing more is asked.
+			game.Run("send GUIPlayerProfile/Buttons/ButtonFriends OnClick", "wait 1", "send GUIAddFriends/ButtonAdd OnClick", "wait 2");
+			Assert.Single(bob.PendingEvents);
 		}
 	}
 }

@@ -124,4 +124,17 @@ public class TavernTests
 			Assert.Equal(5, hero.Energy);
 		}
 	}
+
+	[Fact]
+	public void TooLittleLifeKeepsTheStrangerAway()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			game.Server.State.Accounts.Single().Life = 1;
+			game.Run("wait 1", "send Bld_tavern OnClick", "wait 2", "send Stranger OnClick", "wait 1");
+			Assert.Contains("Your health is too low for a quest", game.Screen);
+			Assert.DoesNotContain("GUITavernStranger", game.Screen);
+		}
+	}
 }
