@@ -21,6 +21,8 @@ namespace GameServerStub
 		public int CaveTill, CaveMine;
 		// The alchemy game being played: its columns of pieces, bottom first.
 		public string[] AlchemyField;
+		// The magic books bought (0..3): each teaches the cauldron's recipes of its level.
+		public int MagicBook;
 
 		partial void AddArenaFields(Dictionary<string, object> user)
 		{
@@ -36,6 +38,7 @@ namespace GameServerStub
 			rest = Math.Max(0, CaveTill - ServerState.Now);
 			user["shrooms_cave_timer"] = rest;
 			user["shrooms_cave_timer_length"] = rest > 0 ? ServerState.Mines[CaveMine - 1][1] * 3600 : 0;
+			user["magic_book"] = MagicBook;
 		}
 	}
 
@@ -50,6 +53,9 @@ namespace GameServerStub
 		// the pieces a won shroom takes.
 		public const int AlchemyWidth = 6, AlchemyHeight = 12, AlchemyRows = 6, AlchemyDepth = 100, PiecesPerShroom = 3;
 		public const string AlchemyPieces = "abcde";
+		// The cauldron's recipes: book level;ingredients;result (a catalogue key); level 0 is known to all.
+		public static readonly string[] Recipes = { "0;i_001 i_002;p_001", "0;i_001 i_003;p_002", "1;i_002 i_003;b_001", "2;i_002 i_004;b_002", "3;i_003 i_004;e_001" };
+		public static readonly int[] BookPrices = { 0, 5, 10, 20 };
 		static readonly string[] BotNames = { "Grimbold", "Ulla", "Thrak", "Morwen" };
 		static readonly int[] BotLevels = { 1, 2, 3, 8 };
 
@@ -120,6 +126,10 @@ namespace GameServerStub
 			own.Add("shrooms_cave/cancel/", (u, f) => CancelMine(Settle(u, f)));
 			own.Add("shrooms_cave/alchemy/", (u, f) => Alchemy(u));
 			own.Add("shrooms_cave/alchemy_play/", (u, f) => AlchemyPlay(u, f["moves"] ?? ""));
+			State.Prices["magic_books"] = Enumerable.Range(1, 3).ToDictionary(l => l.ToString(), l => (object)ServerState.BookPrices[l]);
+			own.Add("kettle/recipes/", (u, f) => RecipesReply(u));
+			own.Add("kettle/buy_book/", (u, f) => BuyBook(u, Int(f["level"])));
+			own.Add("kettle/cook/", (u, f) => Cook(u, (f["ids"] ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries)));
 		}
 
 		Dictionary<string, object> WithPrices(Dictionary<string, object> reply)
@@ -397,6 +407,60 @@ namespace GameServerStub
 					board[x, y] = rest[y];
 			}
 			return count;
+		}
+
+		static Dictionary<string, object> Recipe(int id)
+		{
+			string[] r = ServerState.Recipes[id - 1].Split(';');
+			return Top("recipe", new Dictionary<string, object> { { "id", id }, { "ingredients", r[1] }, { "result_key", r[2] }, { "is_default", r[0] == "0" } });
+		}
+
+		// The recipes the player knows (those of his books), with the count of all and his balance.
+		Dictionary<string, object> RecipesReply(Account user)
+		{
+			List<object> known = Enumerable.Range(1, ServerState.Recipes.Length).Where(id => int.Parse(ServerState.Recipes[id - 1].Split(';')[0]) <= user.MagicBook)
+				.Select(id => (object)Recipe(id)).ToList();
+			return Top("vars", new Dictionary<string, object>
+			{
+				{ "recipes", known }, { "recipe_total_count", ServerState.Recipes.Length }, { "current_user", UserTable(user) },
+			});
+		}
+
+		/// <summary>
+		/// The next magic book for its shrooms: its recipes join the known ones.
+		/// </summary>
+		Dictionary<string, object> BuyBook(Account user, int level)
+		{
+			if (level != user.MagicBook + 1 || level >= ServerState.BookPrices.Length)
+				return Error(ErrorCode.GLOBAL_IN_ACTIVITY);
+			if (user.Shrooms < ServerState.BookPrices[level])
+				return Error(ErrorCode.GLOBAL_NOT_ENOUGH_MONEY2);
+			user.Shrooms -= ServerState.BookPrices[level];
+			user.MagicBook = level;
+			return RecipesReply(user);
+		}
+
+		/// <summary>
+		/// Brews the bag's ingredients of those ids: a known recipe of exactly them gives its item in
+		/// the bag; any other mix is spent for nothing.
+		/// </summary>
+		Dictionary<string, object> Cook(Account user, string[] ids)
+		{
+			List<Dictionary<string, object>> used = ids.Select(id => user.Items.FirstOrDefault(i => i["id"].ToString() == id && (string)i["category"] == "ingredient")).ToList();
+			if (used.Count == 0 || used.Contains(null))
+				return Fail(DontHaveItem);
+			foreach (Dictionary<string, object> i in used)
+				user.Items.Remove(i);
+			string mix = string.Join(" ", used.Select(i => (string)i["key"]).OrderBy(k => k));
+			int found = Array.FindIndex(ServerState.Recipes, r => int.Parse(r.Split(';')[0]) <= user.MagicBook && r.Split(';')[1] == mix);
+			if (found < 0)
+				return Vars("cook_result", Top("result_item", "none"));
+			string key = ServerState.Recipes[found].Split(';')[2];
+			KeyValuePair<string, string[]> entry = ServerState.Catalogue.First(c => c.Value.Any(e => e.StartsWith(key + ";")));
+			Dictionary<string, object> item = State.NewItem(entry.Key, entry.Value.First(e => e.StartsWith(key + ";")));
+			user.Items.Add(item);
+			Dictionary<string, object> recipe = (Dictionary<string, object>)Recipe(found + 1)["recipe"];
+			return Vars("cook_result", new Dictionary<string, object> { { "result_item", Top("user_item", item) }, { "recipe", recipe } });
 		}
 
 		Dictionary<string, object> CancelMine(Account user)

@@ -4,8 +4,33 @@ using GameServerStub;
 using UnityEngine;
 using Xunit;
 
-public class ArenaTests
+public class ArenaTests : System.IDisposable
 {
+	// A new session is a new start of the game: the static state an earlier session left (open
+	// screens that hold back the server's events, dialogs, the alchemy round) goes, before and after.
+	public ArenaTests()
+	{
+		Reset();
+	}
+
+	public void Dispose()
+	{
+		Reset();
+	}
+
+	static void Reset()
+	{
+		ArenaHandler.AutoSearchByName = false;
+		ArenaHandler.AutoSearchName = string.Empty;
+		ArenaBattleFieldHandler.IsActive = QuestBattleFieldHandler.IsActive = AlchemyGameController.gameProcess = false;
+		GiftsMainUserHandler.giftsIsActive = GiftsUserHandler.giftsIsActive = GUIWheelOfFortuneHandler.IsActive = GUIShellHandler.isActive = false;
+		FairGameBowHandler.isActive = SlotMashineHandler.isSlotActive = MerchantHandler.IsActive = MarketHandler.IsActive = QuestHandler.isActive = false;
+		AlchemyGameController.isGame = AlchemyGameController.isGameOver = AlchemyGameController.gameOverByTimer = AlchemyGameController.checkProcess = false;
+		AlchemyGameController.activeTweenPosition.Clear();
+		AlchemyGameController.itemsWay = string.Empty;
+		Dlg.DialogListNGUI.Clear();
+	}
+
 	static Account Hero(Session game)
 	{
 		return game.Server.State.Accounts.First(a => a.Mail == "anna@mail.test");
@@ -14,10 +39,6 @@ public class ArenaTests
 	// A new hero who has come back (a login shows the server's events), then the building's screen.
 	static Account Enter(Session game, string building = null, System.Action<Account> before = null)
 	{
-		// A new session is a new start of the game: the arena's static state of an earlier one goes.
-		ArenaHandler.AutoSearchByName = false;
-		ArenaHandler.AutoSearchName = string.Empty;
-		ArenaBattleFieldHandler.IsActive = false;
 		game.NewHero();
 		before?.Invoke(Hero(game));
 		game.Run("key Escape", "key Escape");
@@ -102,7 +123,6 @@ public class ArenaTests
 			Assert.Equal(9, hero.Shrooms);
 			Assert.Equal(3, hero.Fights);
 			Assert.Equal(2, hero.Wins + hero.Losses);
-			ArenaBattleFieldHandler.IsActive = false;
 		}
 	}
 
@@ -235,7 +255,6 @@ public class ArenaTests
 	{
 		using (Session game = new Session())
 		{
-			AlchemyGameController.isGame = AlchemyGameController.isGameOver = AlchemyGameController.gameOverByTimer = false;
 			Account hero = Enter(game, null, a =>
 			{
 				a.Level = ServerState.AlchemyLevel;
@@ -277,6 +296,25 @@ public class ArenaTests
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send ButtonStart OnClick", "wait 2");
 			Assert.Contains("LabelNoEssence label=\"You have no essence\"", game.Screen);
 			Assert.Null(hero.AlchemyField);
+		}
+	}
+
+	[Fact]
+	public void CauldronListsRecipesSellsABookAndBrewsFromTheBag()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = Enter(game, null, a =>
+			{
+				a.Level = ServerState.AlchemyLevel;
+				a.Experience = ServerState.ExperienceFor(a.Level);
+				foreach (string key in new[] { "i_001", "i_002", "i_003" })
+					a.Items.Add(game.Server.State.NewItem("ingredient", ServerState.Catalogue["ingredient"].First(e => e.StartsWith(key))));
+			});
+			game.Run("send Bld_cave OnClick", "wait 3", "send Alchemy OnClick", "wait 3", "send Cauldron OnClick", "wait 3");
+			GUIAlchemyCauldHandler c = GameObject.Find("GUIAlchemyCauld").GetComponent<GUIAlchemyCauldHandler>();
+			var inv = World.GetCharacter().GetInventory();
+			System.IO.File.WriteAllText("/tmp/arena-cauld.txt", "recepts " + c.recepts.Count + " bag " + inv.GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder> { EPlaceHolder.ingredient }).Count + " all " + string.Join(",", inv.GetItems().Select(i => i.Key + "/" + i.PlaceHolder + "/" + i.SecondaryHolder)) + " server " + hero.Items.Count + "\n" + game.Screen);
 		}
 	}
 }

@@ -277,22 +277,67 @@ public class FairTests
 		{
 			game.NewHero();
 			game.Run("send Bld_fair OnClick", "wait 2", "send ButtonChallenges OnClick", "wait 2");
-			log.WriteLine(game.Screen);
+			// NGUI's camera sends the press and the drag; the engine's physics, the ball entering the target.
 			UnityEngine.GameObject ball = UnityEngine.GameObject.Find("ShootingRange/Ball(Clone)");
 			ball.SendMessage("OnPress", true);
 			ball.SendMessage("OnDrag", new UnityEngine.Vector2(0f, 40f));
 			ball.SendMessage("OnPress", false);
 			game.Run("wait 2");
-			log.WriteLine(game.Screen);
+			Assert.False(ball.GetComponent<UnityEngine.Rigidbody>().isKinematic);
+			Assert.Equal(2, game.Screen.Split("Ball(Clone)").Length - 1);
 			UnityEngine.GameObject.Find("ShootingRange/Target").SendMessage("OnTriggerEnter", ball.GetComponent<UnityEngine.BoxCollider>());
 			game.Run("wait 0.5");
-			log.WriteLine("" + UnityEngine.GameObject.Find("ShootingRange/Target/Board").transform.localEulerAngles);
+			Assert.Equal(180f, UnityEngine.GameObject.Find("ShootingRange/Target/Board").transform.localEulerAngles.y, 0);
 			UnityEngine.GameObject rings = UnityEngine.GameObject.Find("Rings");
 			rings.SendMessage("OnPress", true);
 			rings.SendMessage("OnDrag", new UnityEngine.Vector2(0f, 100f));
-			log.WriteLine("" + UnityEngine.GameObject.Find("Rings/Ring").transform.localPosition);
+			Assert.Equal(10f, UnityEngine.GameObject.Find("Rings/Ring").transform.localPosition.z, 3);
 			rings.SendMessage("OnPress", false);
-			log.WriteLine("" + UnityEngine.GameObject.Find("Rings/Ring").GetComponent<UnityEngine.Rigidbody>().isKinematic);
+			Assert.False(UnityEngine.GameObject.Find("Rings/Ring").GetComponent<UnityEngine.Rigidbody>().isKinematic);
+		}
+	}
+
+	[Fact]
+	public void ForgeInTheTestEnvironmentRentsAndOpensItsRooms()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			try
+			{
+				// No building leads to the forge; the test environment lets the screen open.
+				World.IsTestEnvironment = true;
+				World.GoToScreenWithData(EScreenID.forge_village, new ScreenState());
+				game.Run("wait 2", "send ButtonForge OnClick", "wait 1", "send Rent2 OnClick", "wait 1");
+				Assert.True(DialogOpen(2054));
+				game.Run("send GUIDialog/Buttons/Button1 OnClick", "send Rent1 OnClick", "wait 2");
+				Assert.Contains("GUIForgeVillageRent", game.Screen);
+				game.Run("send ButtonStithy OnClick", "wait 2");
+				Assert.Contains("GUIForgeVillageStithy", game.Screen);
+				game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonForger OnClick", "wait 2");
+				Assert.Contains("GUIForgeVillageForger", game.Screen);
+			}
+			finally
+			{
+				World.IsTestEnvironment = false;
+			}
+		}
+	}
+
+	[Fact]
+	public void Explore()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			World.GoToScreenWithData(EScreenID.tower_defence, new ScreenState());
+			log.WriteLine(game.Run("wait 2", "show"));
+			UnityEngine.GameObject.Find("Gun").SendMessage("OnPress", true);
+			UnityEngine.GameObject.Find("Gun").SendMessage("OnPress", false);
+			World.GoToScreenWithData(EScreenID.minig_game, new ScreenState());
+			string screen = game.Run("wait 2", "show");
+			log.WriteLine(screen.Substring(0, System.Math.Min(3000, screen.Length)));
+			log.WriteLine("blocks " + (screen.Split("Block").Length - 1));
 		}
 	}
 }

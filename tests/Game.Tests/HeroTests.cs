@@ -13,6 +13,9 @@ public class HeroTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
+			// The tutorial defines no steps here: it ends itself on the village, and the server records its end.
+			Assert.Equal("1", hero.TutorialStep);
+			Assert.False(World.GetCharacter().InTutorial);
 			// The middle page's right arrows: merchant, mansion, market.
 			game.Run("send RightArrows/Button2 OnClick", "wait 2");
 			Assert.Contains("GUIMansion", game.Screen);
@@ -31,6 +34,19 @@ public class HeroTests
 				game.Run("send ButtonBack OnClick", "wait 2");
 				Assert.Equal(EScreenID.village, World.GetCurrentScreen());
 			}
+			// The HUD: chat and online are screens Back leaves; settings is the menu over the village.
+			foreach (string hud in new[] { "Chat", "Online" })
+			{
+				game.Run("send GUIHud OnClick" + hud, "wait 2");
+				Assert.Equal(hud.ToLower(), World.GetCurrentScreen().ToString());
+				game.Run("send ButtonBack OnClick", "wait 2");
+				Assert.Equal(EScreenID.village, World.GetCurrentScreen());
+			}
+			game.Run("send GUIHud OnClickSettings", "wait 1", "send CheckBoxMusic OnClick");
+			Assert.Contains("CheckBoxMusic unchecked", game.Screen);
+			Assert.False(World.isEnableMusic);
+			game.Run("send ButtonClose OnClick", "wait 1");
+			Assert.DoesNotContain("GUIMenu", game.Screen);
 			// A drag to the right page rebinds the arrows there: the right Button3 is the tavern.
 			GameObject.Find("VillagePanorama").GetComponent<UIDraggablePanel>().SetCurrentScreen(1);
 			game.Run("wait 1", "send RightArrows/Button3 OnClick", "wait 2");
@@ -147,6 +163,57 @@ public class HeroTests
 			game.Run("send Plus2 OnClick", "send ButtonSave OnClick", "wait 2");
 			Assert.Contains("Defence label=\"" + hero.Skills[1] + "\"", game.Screen);
 			Assert.Equal(0, hero.Gold);
+		}
+	}
+	[Fact]
+	public void DeleteHeroNeedsTheSavedPasswordThenWipesTheAccountAndQuits()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonEditHero OnClick", "wait 2", "send ButtonDelete OnClick", "wait 1");
+			game.Run("type InputPassword wrong999", "send ButtonOk OnClick", "wait 1");
+			Assert.Contains("GUIDlgDeleteConfirm", game.Screen);
+			Assert.Equal("anna@mail.test", hero.Mail);
+			game.Run("type InputPassword secret12", "send ButtonOk OnClick", "wait 2");
+			Assert.True(Engine.IsQuitting);
+			Assert.True(hero.Deleted);
+			Assert.Equal("", hero.Mail);
+			// The next start finds no saved account: hero creation, as for a new player.
+			game.Start();
+			Assert.Contains("ButtonNext", game.Screen);
+			Assert.DoesNotContain("GUIVillage", game.Screen);
+		}
+	}
+	[Fact]
+	public void HeroNameCommandsOfTheEditScreenDoWhatTheCodeSays()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonEditHero OnClick", "wait 2");
+			game.Run("type InputName dbglogon", "send ButtonDone OnClick");
+			Assert.True(World.UseDebugLog);
+			Assert.Equal(1, PlayerPrefs.GetInt("dbgmode"));
+			game.Run("type InputName dbglogoff", "send ButtonDone OnClick");
+			Assert.False(World.UseDebugLog);
+			Assert.Equal(0, PlayerPrefs.GetInt("dbgmode"));
+			game.Run("type InputName checkon", "send ButtonDone OnClick");
+			Assert.True(World.IsPaused);
+			Assert.Equal(1, PlayerPrefs.GetInt("checkon"));
+			game.Run("type InputName checkoff", "send ButtonDone OnClick");
+			Assert.False(World.IsPaused);
+			Assert.Equal(0, PlayerPrefs.GetInt("checkon"));
+			// tuprN sets the tutorial step (the packet posts the step after N) and goes to the village.
+			game.Run("type InputName tupr5", "send ButtonDone OnClick", "wait 2");
+			Assert.Equal("6", hero.TutorialStep);
+			Assert.Equal(EScreenID.village, World.GetCurrentScreen());
+			// cleancache wipes the saved prefs (the account with them).
+			Assert.True(PlayerPrefs.HasKey("user_mail"));
+			game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonEditHero OnClick", "wait 2", "type InputName cleancache", "send ButtonDone OnClick");
+			Assert.False(PlayerPrefs.HasKey("user_mail"));
 		}
 	}
 }

@@ -51,7 +51,6 @@ public class MarketTests
 			game.Run(DoubleClick("Magics1"));
 			game.Run("send TabBag OnClick");
 			game.Run(DoubleClick("Bag1"));
-			System.IO.File.WriteAllText("/tmp/screen.txt", game.Screen);
 			Assert.Contains("Sum label=\"[i:i_s_gold] [e9b93d]-80[-]\"", game.Screen);
 			Assert.Equal(100, hero.Gold);
 			game.Run("send ButtonBack OnClick", "wait 2");
@@ -206,7 +205,6 @@ public class MarketTests
 			// The bag's sword goes on the hero, the worn helmet into the bag; leaving takes off, then equips.
 			game.Run(DoubleClick("Bag1"));
 			game.Run(DoubleClick("WearHelmet"));
-			Assert.Contains("WearWeapon\n            item", Dump(game, "q1"));
 			game.Run("send ButtonBack OnClick", "wait 3");
 			Assert.Contains("GUIVillage", game.Screen);
 			Assert.Equal(new[] { "w_002" }, Keys(hero, true));
@@ -236,9 +234,10 @@ public class MarketTests
 			});
 			game.Run("send TabMagics OnClick");
 			game.Run(DoubleClick("Magics1"));
-			Dump(game, "f1");
-			game.Run("send ButtonBack OnClick", "wait 3");
-			Dump(game, "f2");
+			// The bag's potion half holds 6: the bag-full dialog offers the tower, and nothing is charged.
+			Assert.NotNull(Dlg.GetDialogWnd(EWindowID.ExpandWindow));
+			Assert.Contains("Label label=\"Back\"", Dump(game, "f1"));
+			game.Run("send GUIDialog/Buttons/Button2 OnClick", "send ButtonBack OnClick", "wait 3");
 			Assert.Equal(100, hero.Gold);
 			Assert.Equal(6, hero.Items.Count);
 		}

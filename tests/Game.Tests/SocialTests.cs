@@ -41,13 +41,16 @@ public class SocialTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
+			Say(game, Other(game, "Bob"), "Hi there");
 			hero.Level = 3;
 			// Back to the village (its blank request brings the new level), then to the chat.
 			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnClickChat", "wait 2");
+			Assert.Contains("Bob[-] Hi there", game.Screen);
 			game.Run("type InputChat Hello :)", "send GUIChat/Chat/ButtonSend OnClick", "wait 2");
-			Dictionary<string, object> last = game.Server.State.Chat.Single();
+			Dictionary<string, object> last = game.Server.State.Chat.Last();
 			Assert.Equal(hero.Id, last["from_id"]);
 			Assert.Equal("Hello :)", last["message"]);
+			Assert.Contains(hero.Name + "[-] Hello [i:sm_smiling]", game.Screen);
 		}
 	}
 
@@ -93,6 +96,7 @@ public class SocialTests
 	[Fact]
 	public void OnlineListOpensAProfileAndAsksForFriendship()
 	{
+
 		using (Session game = Game())
 		{
 			game.NewHero();
@@ -105,12 +109,38 @@ public class SocialTests
 			Assert.DoesNotContain("Carl", game.Screen);
 			game.Run("send 00000000002/ButtonInfo OnClick", "wait 2");
 			Assert.Contains("LabelName label=\"Bob\"", game.Screen.Substring(game.Screen.IndexOf("GUIPlayerProfile")));
-			game.Run("send GUIPlayerProfile/Buttons/ButtonFriends OnClick", "wait 1", "send GUIAddFriends/ButtonAdd OnClick", "wait 2");
+			// From the list the profile has no friends button; the line's own button asks.
+			Assert.DoesNotContain("ButtonFriends", game.Screen);
+			game.Run("send GUIPlayerProfile/Buttons/ButtonBack OnClick", "send 00000000002/ButtonAdd OnClick", "wait 1", "send GUIAddFriends/ButtonAdd OnClick", "wait 2");
 			Assert.Equal(new[] { hero.Id }, bob.FriendRequests);
 			Assert.Equal(ServerState.FriendshipRequest, bob.PendingEvents.Single()["kind"]);
 			// Asked twice: the server refuses and nothing more is asked.
-			game.Run("send GUIPlayerProfile/Buttons/ButtonFriends OnClick", "wait 1", "send GUIAddFriends/ButtonAdd OnClick", "wait 2");
+			game.Run("send 00000000002/ButtonAdd OnClick", "wait 1", "send GUIAddFriends/ButtonAdd OnClick", "wait 2");
 			Assert.Single(bob.PendingEvents);
+		}
+	}
+
+	[Fact]
+	public void LoginSummaryLeadsToTheInfoBoard()
+	{
+		using (Session game = Game())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			Account bob = Other(game, "Bob");
+			ServerState s = game.Server.State;
+			s.News.Add(new Dictionary<string, object> { { "id", 1 }, { "kind", 1 }, { "title", "Fair opens" }, { "short_description", "The fair is open" }, { "long_description", "Come to the fair" }, { "icon", "" }, { "buttons", "Ok" }, { "created_at", ServerState.Now } });
+			s.AddEvent(hero, 13, new Dictionary<string, object> { { "level", 2 } });
+			bob.Friends.Add(hero.Id);
+			hero.FriendRequests.Add(bob.Id);
+			game.Run("key Escape", "key Escape");
+			game.Start();
+			game.Run("wait 5");
+			Assert.Contains("Fair opens", game.Screen);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			System.IO.File.WriteAllText("/tmp/social/s6.txt", game.Screen);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			System.IO.File.WriteAllText("/tmp/social/s7.txt", game.Screen);
 		}
 	}
 }
