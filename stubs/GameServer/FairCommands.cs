@@ -12,7 +12,8 @@ namespace GameServerStub
 		// money4: the slot machine's tokens; each spin takes one.
 		public int Tokens = 20;
 		public int Arms;
-		public int WheelPlayTime;
+		// The wheel is offered a day after the last spin; a new account counts from its making.
+		public int WheelPlayTime = ServerState.Now;
 		// A slot machine win waits for slot_machine_finish (or is doubled or lost by the mini game).
 		public int SlotWin;
 		public bool SlotWinShrooms;

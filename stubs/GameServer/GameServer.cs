@@ -111,7 +111,6 @@ namespace GameServerStub
 				{ "player/gifts/", (u, f) => Other(u, f, a => Vars("gifts", Wrap(a.Gifts))) },
 				{ "player/blank/", (u, f) => Vars("current_user", UserTable(u)) },
 				{ "player/logout/", (u, f) => Logout(u) },
-				{ "shop/items/", (u, f) => Vars("merchant", new List<object>()) },
 				// Each area puts its entries into State.Prices (key -> the table its PriceBase reads).
 				{ "player/prices/", (u, f) => Vars("prices", State.Prices) },
 			};

@@ -85,7 +85,7 @@ namespace GameServerStub
 
 		partial void AddMarketCommands()
 		{
-			own["shop/items/"] = (u, f) => Vars("merchant", StockList(u, f["cat"]));
+			own.Add("shop/items/", (u, f) => Vars("merchant", StockList(u, f["cat"])));
 			own.Add("shop/regenerate/", (u, f) => Regenerate(u));
 			own.Add("shop/buy/", (u, f) => Buy(u, f["items"], false));
 			own.Add("shop/buy_and_use/", (u, f) => Buy(u, f["items"], true));
@@ -170,7 +170,11 @@ namespace GameServerStub
 				return Fail(NotEnoughMoney1);
 			u.Gold -= State.NewStockPrice;
 			u.Stock = State.NewStock(++u.StockRound);
-			return Top("vars", new Dictionary<string, object> { { "merchant", StockList(u, null) }, { "current_user", UserTable(u) } });
+			// With current_user among the vars the client would read no other key there: the new stock goes in the
+			// vars, the player's gold beside them.
+			Dictionary<string, object> reply = Vars("merchant", StockList(u, null));
+			reply["current_user"] = UserTable(u);
+			return reply;
 		}
 
 		/// <summary>

@@ -34,6 +34,7 @@ namespace GameServerStub
 			own.Add("feedback/post_message/", (u, f) => PostFeedback(u, f["message"] ?? ""));
 			open.Add("player/reset_password/", (u, f) => ResetPassword(f["mail"]));
 			own.Add("player/login_or_register_mail/", (u, f) => { if (!string.IsNullOrEmpty(f["password"])) u.Password = f["password"]; return Vars("current_user", UserTable(u)); });
+			own.Add("player/set_locale/", (u, f) => { u.Locale = f["locale"] ?? u.Locale; return Vars("current_user", UserTable(u)); });
 			own.Add("feedback/get_messages/", (u, f) => Vars("feedback", Wrap("support", u.Feedback)));
 			AddSocialCommands2();
 		}
@@ -224,7 +225,7 @@ namespace GameServerStub
 			own.Add("info_board/user_events/", (u, f) => Vars("events", Wrap("event", Enumerable.Reverse(u.EventLog))));
 			own.Add("news/index/", (u, f) => Vars("news_list", Wrap("news", Enumerable.Reverse(State.News))));
 			own.Add("news/get_news/", (u, f) => { Dictionary<string, object> n = State.News.FirstOrDefault(x => (int)x["id"] == Int(f["id"])); return Vars("inf_news", n == null ? new Dictionary<string, object>() : Top("news", n)); });
-			own.Add("info_board/rating_by_level/", (u, f) => Vars("rating_by_level", Rating(u, f, a => a.Level * 100000 + a.Experience)));
+			own.Add("info_board/rating_by_level/", (u, f) => Vars("rating_by_level", Rating(u, f, a => a.Level)));
 			own.Add("info_board/rating_by_money/", (u, f) => Vars("rating_by_money", Rating(u, f, a => a.Gold)));
 			own.Add("info_board/rating_by_wins/", (u, f) => Vars("rating_by_wins", Rating(u, f, a => a.Wins)));
 			open.Add("log_client_error/", (u, f) => { State.ClientErrors.Add(f["version"] + "|" + f["data"]); return Top("vars", new List<object>()); });
@@ -308,7 +309,7 @@ namespace GameServerStub
 		/// </summary>
 		Dictionary<string, object> Rating(Account u, NameValueCollection f, Func<Account, int> points)
 		{
-			List<Account> all = State.Accounts.Where(a => !a.IsTemp && (f["by_level"] != "1" || a.Level == u.Level)).OrderByDescending(points).ThenBy(a => a.Id).ToList();
+			List<Account> all = State.Accounts.Where(a => !a.IsTemp && (f["by_level"] != "1" || a.Level == u.Level)).OrderByDescending(points).ThenByDescending(a => a.Experience).ThenBy(a => a.Id).ToList();
 			int pages = Math.Max(1, (all.Count + ServerState.TopPerPage - 1) / ServerState.TopPerPage);
 			int page = Math.Clamp(Int(f["page"]), 1, pages);
 			Dictionary<string, object> rating = new Dictionary<string, object>

@@ -160,6 +160,15 @@ public class ArenaTests : System.IDisposable
 			Assert.Contains("GUIArena", game.Screen);
 			Assert.Contains("LabelOppName label=\"Thrak\"", game.Screen);
 			Assert.Equal(winner.Id, hero.FoundId);
+
+			// The same from a player's profile (the online list's): its Attack searches that name.
+			Account online = game.Server.State.Accounts.First(a => a.Name == "Ulla");
+			game.Server.State.OpenSession(online);
+			game.Run("send GUIHud OnClickBack", "wait 3", "send GUIHud OnClickOnline", "wait 2", "send " + online.Id.ToString("D11") + "/ButtonInfo OnClick", "wait 2",
+				"send GUIPlayerProfile/Buttons/ButtonAttack OnClick", "wait 3");
+			System.IO.File.WriteAllText("/tmp/arena-prof.txt", game.Screen);
+			Assert.Contains("LabelOppName label=\"Ulla\"", game.Screen);
+			Assert.Equal(online.Id, hero.FoundId);
 		}
 	}
 
@@ -312,9 +321,32 @@ public class ArenaTests : System.IDisposable
 					a.Items.Add(game.Server.State.NewItem("ingredient", ServerState.Catalogue["ingredient"].First(e => e.StartsWith(key))));
 			});
 			game.Run("send Bld_cave OnClick", "wait 3", "send Alchemy OnClick", "wait 3", "send Cauldron OnClick", "wait 3");
-			GUIAlchemyCauldHandler c = GameObject.Find("GUIAlchemyCauld").GetComponent<GUIAlchemyCauldHandler>();
-			var inv = World.GetCharacter().GetInventory();
-			System.IO.File.WriteAllText("/tmp/arena-cauld.txt", "recepts " + c.recepts.Count + " bag " + inv.GetItemsByPlaceHolder(ItemLocation.bag, ItemHolders.bag, new List<EPlaceHolder> { EPlaceHolder.ingredient }).Count + " all " + string.Join(",", inv.GetItems().Select(i => i.Key + "/" + i.PlaceHolder + "/" + i.SecondaryHolder)) + " server " + hero.Items.Count + "\n" + game.Screen);
+			// The recipes known to all show, with their ingredients.
+			Assert.Contains("Ing2 sprite=i_002\n          Ing3\n          Ing4\n          Result sprite=p_001", game.Screen);
+			// Nothing in the cauldron: nothing to brew.
+			game.Run("send ButtonBoil OnClick", "wait 1");
+			Assert.Contains("Put the ingredients into the cauldron first", Dialog(game));
+
+			// Two ingredients dragged from the bag into the cauldron (their drops) brew the recipe's potion into the bag.
+			game.Run("send GUIDialog/Buttons/Button1 OnClick");
+			InventoryHandler cauldron = GameObject.Find("GUIAlchemyCauld/Cauldron").GetComponent<InventoryHandler>();
+			foreach (ItemHandler ingredient in GameObject.Find("GUIAlchemyCauld/Ingredients").GetComponentsInChildren<ItemHandler>().Where(i => i.item.Key != "i_003"))
+				ingredient.TryDropTo(new InventorySlotArgs { Inventory = cauldron, Slot = cauldron.GetComponentsInChildren<SlotHandler>().First(sl => sl.SlotItem == null) });
+			Assert.Equal(2, cauldron.GetComponentsInChildren<ItemHandler>().Length);
+			game.Run("send ButtonBoil OnClick", "wait 10");
+			Assert.Equal(new[] { "i_003", "p_001" }, hero.Items.Select(i => (string)i["key"]).OrderBy(k => k));
+			Assert.Contains("You brewed", Dialog(game));
+
+			// The first magic book for its shrooms teaches its recipe; the second costs more than is left.
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send TabBooks OnClick", "wait 1");
+			Assert.Contains("LabelPrice label=\"Price: [dc00c2]" + ServerState.BookPrices[1] + "[-] [i:i_shroo]\"", game.Screen);
+			game.Run("send BuyBook1 OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			Assert.Contains("You have learned new recipes", Dialog(game));
+			Assert.Equal(1, hero.MagicBook);
+			Assert.Equal(10 - ServerState.BookPrices[1], hero.Shrooms);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send BuyBook2 OnClick", "wait 1");
+			Assert.Contains("Not enough shrooms for", Dialog(game));
+			Assert.Equal(1, hero.MagicBook);
 		}
 	}
 }

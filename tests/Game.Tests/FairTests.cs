@@ -1,16 +1,19 @@
 using System.Linq;
 using GameServerStub;
 using Xunit;
-using Xunit.Abstractions;
 
 // The shroom dealer, the slot machine and the fair's games, played through the host's scene.
-public class FairTests
+public class FairTests : System.IDisposable
 {
-	readonly ITestOutputHelper log;
-
-	public FairTests(ITestOutputHelper log)
+	// A session ends without the scene's objects being destroyed: the games' "open" flags, which their
+	// OnDestroy clears and which hold back the login's event windows, are cleared here.
+	public void Dispose()
 	{
-		this.log = log;
+		GUIWheelOfFortuneHandler.IsActive = false;
+		GUIShellHandler.isActive = false;
+		FairGameBowHandler.isActive = false;
+		SlotMashineHandler.isSlotActive = false;
+		MinigGameScreen.IsActive = false;
 	}
 
 	static bool DialogOpen(int id)
@@ -34,7 +37,6 @@ public class FairTests
 			game.Run("send GUIDialog/Buttons/Button1 OnClick");
 			hero.Shrooms = 0;
 			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send Bld_shrooms OnClick", "wait 2", "send ButtonBuyGold OnClick", "send ButtonAddGold OnClick", "wait 2");
-			log.WriteLine(game.Screen);
 			Assert.True(DialogOpen(117));
 			Assert.Equal(110, hero.Gold);
 		}
@@ -47,10 +49,12 @@ public class FairTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			string console = game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonBuyShrooms OnClick", "send ButtonGoogle OnClick", "wait 2", "send ButtonBuy OnClick", "wait 2");
-			log.WriteLine(console);
-			log.WriteLine(game.Screen);
+			// The store plugin answers that nothing was bought; the web channel's page gets its call and answers nothing.
+			game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonBuyShrooms OnClick", "send ButtonGoogle OnClick", "wait 2", "send ButtonBuy OnClick", "wait 2");
 			Assert.Equal(10, hero.Shrooms);
+			Assert.Contains("SliderShrooms slider=0.4", game.Screen);
+			Assert.Contains("Label_shrooms label=\"10\"", game.Screen);
+			// Only this call, standing for the store, reports a purchase: credited once per purchase token.
 			World.Instance.checkPurchaseInApp3("{\"productId\":\"shrooms_15\",\"purchaseToken\":\"t1\"}\nsignature");
 			game.Run("wait 2");
 			Assert.Equal(10 + 150 + 10, hero.Shrooms);
@@ -71,7 +75,6 @@ public class FairTests
 			Account friend = game.Server.State.NewAccount("other");
 			friend.Name = "Bruni";
 			game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonEarn OnClick", "send ButtonOther OnClick", "wait 2", "send InviteAll/ButtonByEmail OnClick", "wait 1");
-			log.WriteLine(game.Screen);
 			Assert.True(DialogOpen(1310));
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send ButtonEnterCode OnClick", "send ButtonOk OnClick", "wait 1");
 			Assert.Contains("GUIInviteCodeDialog", game.Screen);
@@ -210,13 +213,19 @@ public class FairTests
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
 			game.Server.State.Rolls.Enqueue(2);
+			// A day after the last spin (the account's making) the wheel is offered at login.
+			hero.WheelPlayTime = ServerState.Now - 86400;
 			game.Run("key Escape", "wait 1", "key Escape", "wait 1");
 			game.Start();
-			game.Run("wait 2", "send GUIDialog/Buttons/Button1 OnClick", "wait 2", "send ButtonSpin OnClick", "wait 6");
+			// Other login dialogs may stand beside the offer (window 147): its first button is Spin.
+			game.Run("wait 2");
+			Dlg.DialogListNGUI[147].transform.Find("Buttons/Button1").gameObject.SendMessage("OnClick");
+			game.Run("wait 2", "send ButtonSpin OnClick", "wait 6");
 			Assert.Contains("Sector1\n          Texture\n          Sprite sprite=i_gold\n          Label label=\"250\"", game.Screen);
 			Assert.Contains("Text label=\"[i:i_gold] 250\"", game.Screen);
 			Assert.Equal(350, hero.Gold);
-			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 2", "send Bld_fair OnClick", "wait 2", "send ButtonGames OnClick", "wait 2", "send Fortune OnClick", "wait 2", "send ButtonSpin OnClick", "wait 2");
+			Dlg.DialogListNGUI[147].transform.Find("Buttons/Button1").gameObject.SendMessage("OnClick");
+			game.Run("wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send Bld_fair OnClick", "wait 2", "send ButtonGames OnClick", "wait 2", "send Fortune OnClick", "wait 2", "send ButtonSpin OnClick", "wait 2");
 			Assert.Matches("Text label=\"(24:00:00|23:59:..)\"", game.Screen);
 			Assert.Equal(350, hero.Gold);
 		}
@@ -325,19 +334,19 @@ public class FairTests
 	}
 
 	[Fact]
-	public void Explore()
+	public void TowerDefenceAndMiningOpenWithTheirHandlers()
 	{
 		using (Session game = new Session())
 		{
 			game.NewHero();
+			// Nothing in the game leads to these two screens.
 			World.GoToScreenWithData(EScreenID.tower_defence, new ScreenState());
-			log.WriteLine(game.Run("wait 2", "show"));
-			UnityEngine.GameObject.Find("Gun").SendMessage("OnPress", true);
-			UnityEngine.GameObject.Find("Gun").SendMessage("OnPress", false);
+			game.Run("wait 2");
+			Assert.NotNull(UnityEngine.GameObject.Find("GUITowerDefence").GetComponent<TowerDefHandler>());
+			Assert.Contains("000_Item", game.Screen);
 			World.GoToScreenWithData(EScreenID.minig_game, new ScreenState());
-			string screen = game.Run("wait 2", "show");
-			log.WriteLine(screen.Substring(0, System.Math.Min(3000, screen.Length)));
-			log.WriteLine("blocks " + (screen.Split("Block").Length - 1));
+			game.Run("wait 2");
+			Assert.Equal(50 * 10 + 1, game.Screen.Split("Block").Length - 1);
 		}
 	}
 }

@@ -136,6 +136,9 @@ public class HeroTests
 			game.Run("send Bag2 OnClick", "send Bag2 OnClick", "wait 1");
 			Assert.Contains("WearWeapon\n              Status\n              item", game.Screen);
 			Assert.Contains("Skills label=\"[i:i_level]1 [i:i_attack]+2 \"", game.Screen);
+			// The bag's expansion button leads to the tower, whose level gives the bag's size.
+			game.Run("send ButtonExpand OnClick", "wait 2");
+			Assert.Equal(EScreenID.tower, World.GetCurrentScreen());
 		}
 	}
 	[Fact]

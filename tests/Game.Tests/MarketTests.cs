@@ -26,6 +26,15 @@ public class MarketTests
 		return item;
 	}
 
+	// The HUD's back, as often as it takes to close the shop's windows and screen (a shop left open would hold back
+	// the events of the next game in this process).
+	static void Leave(Session game, int times)
+	{
+		for (int i = 0; i < times; i++)
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send ButtonBack OnClick", "wait 3");
+		Assert.Contains("GUIVillage", game.Screen);
+	}
+
 	static string[] DoubleClick(string slot)
 	{
 		return new[] { "send " + slot + " OnClick", "send " + slot + " OnClick", "wait 1" };
@@ -77,13 +86,6 @@ public class MarketTests
 		item["block_end_time"] = ServerState.Now + 86400;
 	}
 
-	static string Dump(Session game, string name)
-	{
-		string screen = game.Screen;
-		System.IO.File.WriteAllText("/tmp/mk/" + name + ".txt", screen);
-		return screen;
-	}
-
 	[Fact]
 	public void MarketListsLotsByCurrencyAndBuysOne()
 	{
@@ -97,18 +99,18 @@ public class MarketTests
 			Lot(seller, game.Server.State, 2, 500, 0);
 			Account hero = Enter(game, "market", h => h.Level = 3);
 			game.Run("send AlchMerchant OnClick", "wait 1", "send TabBuy OnClick", "wait 2");
-			Assert.Contains("LowestPrice label=\"\n [i:i_s_gold] [e9b93d]30[-]\"", Dump(game, "m1"));
+			Assert.Contains("LowestPrice label=\"\n [i:i_s_gold] [e9b93d]30[-]\"", game.Screen);
 			// The cheapest gold lot (30 of 30 and 45) is bought after the confirmation (311): it moves to the bag.
 			game.Run("send ButtonBuy OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
 			Assert.NotNull(Dlg.GetDialogWnd(DialogsType.market_item_bought));
 			Assert.Equal(70, hero.Gold);
 			Assert.Equal(30, seller.Gold);
-			Assert.Contains("Label_gold label=\"70\"", Dump(game, "m2"));
+			Assert.Contains("Label_gold label=\"70\"", game.Screen);
 			// The shrooms list: the second lot for 2 shrooms.
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send Shrooms OnClick", "send Lot2 OnClick", "wait 1");
 			game.Run("send ButtonBuy OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
 			Assert.Equal(8, hero.Shrooms);
-			Assert.Contains("Label_shrooms label=\"8\"", Dump(game, "m3"));
+			Assert.Contains("Label_shrooms label=\"8\"", game.Screen);
 			Assert.Equal(new[] { "i_001", "i_002" }, Keys(hero, false));
 			Assert.Equal(new[] { "i_001", "i_003" }, Keys(seller, false));
 			// A lot above the hero's gold shows dialog 46 and sends nothing.
@@ -117,7 +119,8 @@ public class MarketTests
 			Assert.Equal(70, hero.Gold);
 			// Refresh asks the server again once its timer has run out (120 s).
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 125", "send ButtonRefresh OnClick", "wait 2");
-			Dump(game, "m4");
+			Assert.Contains("Progress slider=0.9", game.Screen);
+			Leave(game, 2);
 		}
 	}
 
@@ -140,7 +143,7 @@ public class MarketTests
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "type Price 40", "send ButtonSale OnClick", "wait 2");
 			Assert.Equal(40, first["price_money1"]);
 			Assert.True((bool)first["blocked"]);
-			Assert.Contains("ItemTimer", Dump(game, "s3"));
+			Assert.Contains("ItemTimer", game.Screen);
 			// The second for shrooms: 0 is below the minimum of 1 (dialog 222), 3 goes.
 			game.Run("send Stock2 OnClick", "send Shrooms OnClick", "type Price 0", "send ButtonSale OnClick", "wait 1");
 			Assert.NotNull(Dlg.GetDialogWnd(222));
@@ -151,7 +154,8 @@ public class MarketTests
 			game.Run("send Stock1 OnClick", "wait 1", "send ButtonTakeOff OnClick", "wait 2");
 			Assert.False(first.ContainsKey("blocked"));
 			Assert.Equal(10, first["price_money1"]);
-			Assert.Contains("ButtonSale", Dump(game, "s5"));
+			Assert.Contains("ButtonSale", game.Screen);
+			Leave(game, 2);
 		}
 	}
 
@@ -172,15 +176,21 @@ public class MarketTests
 			buyer.Level = 3;
 			buyer.Gold = 50;
 			using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
-				http.PostAsync(game.Server.Host + "market/buy/?hs=" + game.Server.State.OpenSession(buyer),
-					new System.Net.Http.StringContent("id=" + sold, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Wait();
+				http.Send(new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, game.Server.Host + "market/buy/?hs=" + game.Server.State.OpenSession(buyer))
+				{
+					Content = new System.Net.Http.StringContent("id=" + sold, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"),
+				});
 			Assert.Equal(20, buyer.Gold);
 			Assert.Equal(130, hero.Gold);
 			Assert.Equal(new[] { "i_002" }, Keys(hero, false));
 			Assert.False(hero.Items[0].ContainsKey("blocked"));
-			// At login the sold lot's (MARKET_ITEM) and the returned lot's (MARKET_ITEM_RETURNED) dialogs open.
+			// At login the sold lot's (MARKET_ITEM) and the returned lot's (MARKET_ITEM_RETURNED) dialogs open. Events
+			// wait while a game screen is open: the flags an earlier game in this process left behind are cleared.
+			MerchantHandler.IsActive = MarketHandler.IsActive = SlotMashineHandler.isSlotActive = ArenaBattleFieldHandler.IsActive = false;
+			QuestBattleFieldHandler.IsActive = GUIWheelOfFortuneHandler.IsActive = GUIShellHandler.isActive = FairGameBowHandler.isActive = false;
 			game.Start();
-			Assert.Contains("GUIDialog", Dump(game, "e1"));
+			System.IO.File.WriteAllText("/tmp/mk/flags.txt", string.Join(" ", QuestHandler.isActive, DragonOutroHandler.OutroActive, DragonIntroHandler.isActive, DragonMapHandler.IsInstanceActive, "[" + World.rezultfromplugin + "]", AlchemyGameController.gameProcess, GiftsMainUserHandler.giftsIsActive, GiftsUserHandler.giftsIsActive, World.GetCurrentScreen()) + "\n" + game.Screen);
+			Assert.Contains("GUIDialog", game.Screen);
 			HashSet<int> market = new HashSet<int>();
 			for (int i = 0; i < 5; i++)
 			{
@@ -215,10 +225,11 @@ public class MarketTests
 			Assert.Equal("w_002", hero.Stock["weapon"][0]["key"]);
 			game.Run("send ButtonNewItems OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
 			Assert.Equal(0, hero.Gold);
-			Assert.Contains("Label_gold label=\"0\"", Dump(game, "q4"));
+			Assert.Contains("Label_gold label=\"0\"", game.Screen);
 			game.Run("send ButtonNewItems OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 1");
 			Assert.NotNull(Dlg.GetDialogWnd(109));
 			Assert.Equal(2, hero.StockRound);
+			Leave(game, 1);
 		}
 	}
 
@@ -236,7 +247,7 @@ public class MarketTests
 			game.Run(DoubleClick("Magics1"));
 			// The bag's potion half holds 6: the bag-full dialog offers the tower, and nothing is charged.
 			Assert.NotNull(Dlg.GetDialogWnd(EWindowID.ExpandWindow));
-			Assert.Contains("Label label=\"Back\"", Dump(game, "f1"));
+			Assert.Contains("Label label=\"Back\"", game.Screen);
 			game.Run("send GUIDialog/Buttons/Button2 OnClick", "send ButtonBack OnClick", "wait 3");
 			Assert.Equal(100, hero.Gold);
 			Assert.Equal(6, hero.Items.Count);

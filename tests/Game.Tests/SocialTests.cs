@@ -19,9 +19,15 @@ public class SocialTests
 	{
 		Account a = game.Server.State.NewAccount("other");
 		a.Name = name;
+		a.Race = 2;
 		game.Server.State.MakeHero(a);
 		a.Level = level;
 		return a;
+	}
+
+	static string[] Names(string screen)
+	{
+		return screen.Split('\n').Where(l => l.Contains("LabelName label=")).Select(l => l.Split('"')[1]).ToArray();
 	}
 
 	static void Say(Session game, Account from, string text, Account to = null)
@@ -130,17 +136,121 @@ public class SocialTests
 			Account bob = Other(game, "Bob");
 			ServerState s = game.Server.State;
 			s.News.Add(new Dictionary<string, object> { { "id", 1 }, { "kind", 1 }, { "title", "Fair opens" }, { "short_description", "The fair is open" }, { "long_description", "Come to the fair" }, { "icon", "" }, { "buttons", "Ok" }, { "created_at", ServerState.Now } });
-			s.AddEvent(hero, 13, new Dictionary<string, object> { { "level", 2 } });
-			bob.Friends.Add(hero.Id);
 			hero.FriendRequests.Add(bob.Id);
+			// The wheel of fortune was played just now, so it is not offered at this login.
+			hero.WheelPlayTime = ServerState.Now;
 			game.Run("key Escape", "key Escape");
+			s.AddEvent(hero, 13, new Dictionary<string, object> { { "level", 2 } });
 			game.Start();
 			game.Run("wait 5");
 			Assert.Contains("Fair opens", game.Screen);
-			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
-			System.IO.File.WriteAllText("/tmp/social/s6.txt", game.Screen);
-			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
-			System.IO.File.WriteAllText("/tmp/social/s7.txt", game.Screen);
+			// Then the summary of the events; its INFBOARD button opens the info board on the events.
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3", "send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			Assert.Contains("Icon sprite=inf_lvl_up", game.Screen);
+			// The news list and one news item.
+			game.Run("send TabNews OnClick", "wait 2");
+			Assert.Contains("LabelShort label=\"The fair is open\"", game.Screen);
+			game.Run("send n0000000001/ButtonLink OnClick", "wait 2");
+			Assert.Contains("Come to the fair", game.Screen);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 1");
+			// Bob's request is accepted from the friends list, then the friendship is ended.
+			game.Run("send TabFriends OnClick", "wait 2");
+			Assert.Contains("ButtonMsg sprite=inf_add", game.Screen);
+			game.Run("send f00000002_1/ButtonMsg OnClick", "wait 2");
+			Assert.Equal(new[] { bob.Id }, hero.Friends);
+			Assert.Equal(ServerState.FriendshipConfirmed, bob.PendingEvents.Last()["kind"]);
+			game.Run("send ButtonDel OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
+			Assert.Empty(hero.Friends);
+			Assert.Empty(bob.Friends);
+		}
+	}
+
+	[Fact]
+	public void RatingsByLevelAndByWins()
+	{
+		using (Session game = Game())
+		{
+			game.NewHero();
+			Account bob = Other(game, "Bob", 5);
+			Account carl = Other(game, "Carl", 7);
+			bob.Wins = 4;
+			carl.Wins = 1;
+			string hero = game.Server.State.Accounts.First().Name;
+			game.Run("send Bld_inf_board OnClick", "wait 2", "send TabRating OnClick", "wait 2");
+			Assert.Equal(new[] { "Carl", "Bob", hero }, Names(game.Screen));
+			Assert.Contains("LabelPoints label=\"7\"", game.Screen);
+			game.Run("send TypeWins OnClick", "wait 2");
+			Assert.Equal(new[] { "Bob", "Carl", hero }, Names(game.Screen));
+			Assert.Contains("LabelPoints label=\"4\"", game.Screen);
+			// Only the player's own level.
+			game.Run("send FilterLevel OnClick", "wait 2");
+			Assert.Equal(new[] { hero }, Names(game.Screen));
+		}
+	}
+
+	[Fact]
+	public void SettingsAndPasswordChange()
+	{
+		using (Session game = Game())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			game.Run("send GUIHud OnClickSettings", "wait 1");
+			Assert.Contains("Label label=\"Deutsch\"", game.Screen);
+			game.Run("send CheckBoxMusic OnClick", "send CheckBoxAddFriends OnClick", "wait 2");
+			Assert.Contains("CheckBoxMusic unchecked", game.Screen);
+			Assert.False(World.isEnableMusic);
+			Assert.False(hero.IsFriendly);
+			// A language whose texts the resource check has not cached stays unloaded: nothing is told to the server.
+			game.Run("send 02MenuLocale/Box OnClick", "wait 2");
+			Assert.Equal("en", hero.Locale);
+			// The password change dialog of the menu sets the new password.
+			game.Run("send ButtonLogin OnClick", "wait 1", "type InputPass newpass99", "send GUIDlgPassChange/ButtonOk OnClick", "wait 2");
+			Assert.Equal(World.ComputeMd5Hash("newpass99"), hero.Password);
+			Assert.DoesNotContain("GUIDlgPassChange", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void TimersPanelCountsDownAndAnExpiredTimerPings()
+	{
+		using (Session game = Game())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			hero.FightTill = ServerState.Now + 4;
+			// Back from the chat to the village: its blank request brings the fight timer.
+			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnTimersClick", "wait 1");
+			Assert.Contains("Icon sprite=notif_arena", game.Screen);
+			// The timers tick once a second of real time (the world's timer thread).
+			string before = game.Screen.Split("notif_arena")[1].Split('\n')[1];
+			System.Threading.Thread.Sleep(2100);
+			game.Run("wait 1");
+			Assert.NotEqual(before, game.Screen.Split("notif_arena")[1].Split('\n')[1]);
+			System.Threading.Thread.Sleep(3000);
+			System.DateTime expired = System.DateTime.UtcNow;
+			game.Run("wait 2");
+			Assert.DoesNotContain("notif_arena", game.Screen);
+			Assert.True(hero.LastSeen >= expired);
+		}
+	}
+
+	[Fact]
+	public void AnExceptionInAReplyIsReportedOnceInItsWindow()
+	{
+		using (Session game = Game())
+		{
+			game.NewHero();
+			// A release build: reply handling catches what it throws and reports it.
+			World.UseDebugLog = false;
+			ServerState s = game.Server.State;
+			// A news item whose kind the client cannot read as a number.
+			s.News.Add(new Dictionary<string, object> { { "id", 1 }, { "kind", "one" }, { "title", "Fair" }, { "short_description", "Fair" }, { "created_at", ServerState.Now } });
+			game.Run("send Bld_inf_board OnClick", "wait 2", "send TabNews OnClick", "wait 2", "send n0000000001/ButtonLink OnClick", "wait 2");
+			Assert.Contains("news/get_news/", s.ClientErrors.Single());
+			game.Run("send n0000000001/ButtonLink OnClick", "wait 2");
+			Assert.Single(s.ClientErrors);
+			World.UseDebugLog = true;
 		}
 	}
 }
