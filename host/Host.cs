@@ -50,6 +50,10 @@ public static class Host
 		Set(w, "m_HeroFont", font.transform);
 		Set(w, "m_Transition", transition.transform);
 		Set(w, "Tooltip", tooltip.transform);
+		// The scene's back table: Back on the mansion goes to the village, on a mansion building to the mansion.
+		w.m_ScreenCurrLastPair = new[] { Pair(EScreenID.mansion, EScreenID.village), Pair(EScreenID.tower, EScreenID.mansion),
+			Pair(EScreenID.cage, EScreenID.mansion), Pair(EScreenID.stable, EScreenID.mansion), Pair(EScreenID.golden_mine, EScreenID.mansion),
+			Pair(EScreenID.gold_treasury, EScreenID.mansion), Pair(EScreenID.shrooms_treasury, EScreenID.mansion) };
 		ServerHandler server = world.AddComponent<ServerHandler>();
 		Set(server, "m_IntervalUpdate", 120);
 		// Simulated time waits while a request is out and its reply has not come back.
@@ -57,6 +61,11 @@ public static class Host
 		FieldInfo replies = typeof(ServerHandler).GetField("page_loaded", BindingFlags.Static | BindingFlags.NonPublic);
 		Engine.Busy = () => (bool)sending.GetValue(server) && ((System.Collections.ICollection)replies.GetValue(null)).Count == 0;
 		world.SetActive(true);
+	}
+
+	static ScreenCurrLastPair Pair(EScreenID current, EScreenID last)
+	{
+		return new ScreenCurrLastPair { m_ScreenCurr = current, m_ScreenLast = last };
 	}
 
 	static GameObject Child(GameObject parent, string name)

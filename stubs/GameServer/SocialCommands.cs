@@ -9,7 +9,7 @@ namespace GameServerStub
 	public partial class Account
 	{
 		public List<int> Ignored = new List<int>();
-		public int ResetMails;
+		public int ResetMails, ConfirmMails;
 		public List<Dictionary<string, object>> Feedback = new List<Dictionary<string, object>>();
 	}
 
@@ -35,6 +35,7 @@ namespace GameServerStub
 			open.Add("player/reset_password/", (u, f) => ResetPassword(f["mail"]));
 			own.Add("player/login_or_register_mail/", (u, f) => { if (!string.IsNullOrEmpty(f["password"])) u.Password = f["password"]; return Vars("current_user", UserTable(u)); });
 			own.Add("player/set_locale/", (u, f) => { u.Locale = f["locale"] ?? u.Locale; return Vars("current_user", UserTable(u)); });
+			own.Add("player/send_confirmation_mail/", (u, f) => { u.ConfirmMails++; return Vars("current_user", UserTable(u)); });
 			own.Add("feedback/get_messages/", (u, f) => Vars("feedback", Wrap("support", u.Feedback)));
 			AddSocialCommands2();
 		}

@@ -43,12 +43,17 @@ public class ArenaTests : System.IDisposable
 		before?.Invoke(Hero(game));
 		game.Run("key Escape", "key Escape");
 		game.Start();
-		// The login's summary of what happened meanwhile is closed.
-		for (int i = 0; i < 3 && game.Screen.Contains("GUIDialog"); i++)
-			game.Run("key Escape", "wait 1.5");
+		CloseDialogs(game);
 		if (building != null)
 			game.Run("send Bld_" + building + " OnClick", "wait 3");
 		return Hero(game);
+	}
+
+	// The summary of what happened meanwhile (at login and after the server's events) is closed.
+	static void CloseDialogs(Session game)
+	{
+		for (int i = 0; i < 3 && game.Screen.Contains("GUIDialog"); i++)
+			game.Run("key Escape", "wait 1.5");
 	}
 
 	static string Dialog(Session game)
@@ -164,8 +169,12 @@ public class ArenaTests : System.IDisposable
 			// The same from a player's profile (the online list's): its Attack searches that name.
 			Account online = game.Server.State.Accounts.First(a => a.Name == "Ulla");
 			game.Server.State.OpenSession(online);
-			game.Run("send GUIHud OnClickBack", "wait 3", "send GUIHud OnClickOnline", "wait 2", "send " + online.Id.ToString("D11") + "/ButtonInfo OnClick", "wait 2",
-				"send GUIPlayerProfile/Buttons/ButtonAttack OnClick", "wait 3");
+			CloseDialogs(game);
+			game.Run("send GUIHud OnClickBack", "wait 3", "send GUIHud OnClickOnline", "wait 2");
+			string line = GameObject.Find("GUIOnline/Panel/Table").transform.GetChild(0).name;
+			game.Run("send " + line + "/ButtonInfo OnClick", "wait 2");
+			System.IO.File.WriteAllText("/tmp/arena-prof0.txt", line + "\n" + game.Screen);
+			game.Run("send GUIPlayerProfile/Buttons/ButtonAttack OnClick", "wait 3");
 			System.IO.File.WriteAllText("/tmp/arena-prof.txt", game.Screen);
 			Assert.Contains("LabelOppName label=\"Ulla\"", game.Screen);
 			Assert.Equal(online.Id, hero.FoundId);

@@ -22,6 +22,10 @@ public class HeroTests
 			Assert.Equal(EScreenID.mansion, World.GetCurrentScreen());
 			// The screen switch sent the idle ping from the new screen.
 			Assert.Equal((int)EScreenID.mansion, hero.ScreenId);
+			// Escape on the mansion follows the scene's back table to the village.
+			game.Run("key Escape", "wait 2");
+			Assert.Equal(EScreenID.village, World.GetCurrentScreen());
+			game.Run("send RightArrows/Button2 OnClick", "wait 2");
 			// The mansion's left page: its third left arrow leads to the village.
 			GameObject.Find("GUIMansion/Panorama").GetComponent<UIDraggablePanel>().SetCurrentScreen(-1);
 			game.Run("wait 1", "send LeftArrows/Button3 OnClick", "wait 2");

@@ -189,7 +189,6 @@ public class MarketTests
 			MerchantHandler.IsActive = MarketHandler.IsActive = SlotMashineHandler.isSlotActive = ArenaBattleFieldHandler.IsActive = false;
 			QuestBattleFieldHandler.IsActive = GUIWheelOfFortuneHandler.IsActive = GUIShellHandler.isActive = FairGameBowHandler.isActive = false;
 			game.Start();
-			System.IO.File.WriteAllText("/tmp/mk/flags.txt", string.Join(" ", QuestHandler.isActive, DragonOutroHandler.OutroActive, DragonIntroHandler.isActive, DragonMapHandler.IsInstanceActive, "[" + World.rezultfromplugin + "]", AlchemyGameController.gameProcess, GiftsMainUserHandler.giftsIsActive, GiftsUserHandler.giftsIsActive, World.GetCurrentScreen()) + "\n" + game.Screen);
 			Assert.Contains("GUIDialog", game.Screen);
 			HashSet<int> market = new HashSet<int>();
 			for (int i = 0; i < 5; i++)

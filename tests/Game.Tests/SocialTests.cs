@@ -253,4 +253,48 @@ public class SocialTests
 			World.UseDebugLog = true;
 		}
 	}
+
+	[Fact]
+	public void PrivateMessageAndIgnoreList()
+	{
+		using (Session game = Game())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			Account bob = Other(game, "Bob");
+			Say(game, bob, "Hello " + hero.Name, hero);
+			hero.Level = 3;
+			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnClickChat", "wait 2", "send TabMessages OnClick", "wait 2");
+			Assert.Contains("Bob[-] >> ", game.Screen);
+			// A new message to a player typed by name.
+			game.Run("send ButtonNewMessage OnClick", "wait 1", "type InputTo Bob", "type InputText See you at the fair", "send GUIChatMessage/ButtonSend OnClick", "wait 2");
+			Dictionary<string, object> last = game.Server.State.Chat.Last();
+			Assert.Equal(bob.Id, last["to_id"]);
+			Assert.Equal("See you at the fair", last["message"]);
+			// Bob's line opens a message to him, from which he is ignored; the ignore list takes him off again.
+			game.Run("send 0_0000000001 OnClick", "wait 1", "send GUIChatMessage/ButtonIgnore OnClick", "wait 2");
+			Assert.Equal(new[] { bob.Id }, hero.Ignored);
+			game.Run("send ButtonIgnoreList OnClick", "wait 1");
+			Assert.Contains("LabelName label=\"Bob\"", game.Screen);
+			game.Run("send ButtonDelete OnClick", "wait 2");
+			Assert.Empty(hero.Ignored);
+		}
+	}
+
+	[Fact]
+	public void MailConfirmationEventAtLoginResendsTheLetter()
+	{
+		using (Session game = Game())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			hero.WheelPlayTime = ServerState.Now;
+			game.Run("key Escape", "key Escape");
+			game.Server.State.AddEvent(hero, 29, new Dictionary<string, object> { { "time_left", 86400 } });
+			game.Start();
+			game.Run("wait 5");
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 2");
+			Assert.Equal(1, hero.ConfirmMails);
+		}
+	}
 }
