@@ -171,11 +171,8 @@ public class ArenaTests : System.IDisposable
 			game.Server.State.OpenSession(online);
 			CloseDialogs(game);
 			game.Run("send GUIHud OnClickBack", "wait 3", "send GUIHud OnClickOnline", "wait 2");
-			string line = GameObject.Find("GUIOnline/Panel/Table").transform.GetChild(0).name;
-			game.Run("send " + line + "/ButtonInfo OnClick", "wait 2");
-			System.IO.File.WriteAllText("/tmp/arena-prof0.txt", line + "\n" + game.Screen);
-			game.Run("send GUIPlayerProfile/Buttons/ButtonAttack OnClick", "wait 3");
-			System.IO.File.WriteAllText("/tmp/arena-prof.txt", game.Screen);
+			string line = GameObject.Find("GUIOnline/Panel/Table").GetComponentsInChildren<UILabel>().First(l => l.text == online.Name).transform.parent.name;
+			game.Run("send " + line + "/ButtonInfo OnClick", "wait 2", "send GUIPlayerProfile/Buttons/ButtonAttack OnClick", "wait 3");
 			Assert.Contains("LabelOppName label=\"Ulla\"", game.Screen);
 			Assert.Equal(online.Id, hero.FoundId);
 		}

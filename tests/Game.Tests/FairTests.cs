@@ -5,10 +5,12 @@ using Xunit;
 // The shroom dealer, the slot machine and the fair's games, played through the host's scene.
 public class FairTests : System.IDisposable
 {
-	// A session ends without the scene's objects being destroyed: the games' "open" flags, which their
-	// OnDestroy clears and which hold back the login's event windows, are cleared here.
+	// A session ends without the scene's objects being destroyed: the games' "open" flags and the open
+	// dialogs, which their OnDestroy clears and which hold back the next login's event windows, are cleared here.
 	public void Dispose()
 	{
+		Dlg.m_ZOrderList.Clear();
+		Dlg.DialogListNGUI.Clear();
 		GUIWheelOfFortuneHandler.IsActive = false;
 		GUIShellHandler.isActive = false;
 		FairGameBowHandler.isActive = false;

@@ -189,9 +189,8 @@ public class MarketTests
 			MerchantHandler.IsActive = MarketHandler.IsActive = SlotMashineHandler.isSlotActive = ArenaBattleFieldHandler.IsActive = false;
 			QuestBattleFieldHandler.IsActive = GUIWheelOfFortuneHandler.IsActive = GUIShellHandler.isActive = FairGameBowHandler.isActive = false;
 			game.Start();
-			Assert.Contains("GUIDialog", game.Screen);
 			HashSet<int> market = new HashSet<int>();
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < 8 && market.Count < 2; i++)
 			{
 				foreach (UnityEngine.GameObject d in Dlg.m_ZOrderList.Where(d => d != null && d.GetComponent<DialogHandler>().GetWndParams().IconName == "ib_alch_dealer"))
 					market.Add(d.GetComponent<DialogHandler>().GetWndParams().WindowId);

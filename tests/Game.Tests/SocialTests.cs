@@ -10,7 +10,6 @@ public class SocialTests
 	static Session Game()
 	{
 		ChatHandler.currWndID = 1;
-		System.Console.SetOut(new System.IO.StreamWriter("/tmp/social/testlog.txt", true) { AutoFlush = true });
 		return new Session();
 	}
 
