@@ -356,7 +356,10 @@ namespace GameServerStub
 			for (int x = 0; x < w; x++)
 				for (next[x] = 0; next[x] < h; next[x]++)
 					board[x, next[x]] = field[x][next[x]];
-			int cleared = 0;
+			// The lines the pieces make as they land clear first, as on the client's board.
+			int cleared = 0, found;
+			while ((found = Clear(board, field, next)) > 0)
+				cleared += found;
 			foreach (string move in moves.Split(';', StringSplitOptions.RemoveEmptyEntries))
 			{
 				if (move.Length != 4 || !move.All(char.IsDigit))
@@ -365,7 +368,6 @@ namespace GameServerStub
 				if (x1 >= w || x2 >= w || y1 >= ServerState.AlchemyRows || y2 >= ServerState.AlchemyRows || Math.Abs(x1 - x2) + Math.Abs(y1 - y2) != 1)
 					continue;
 				(board[x1, y1], board[x2, y2]) = (board[x2, y2], board[x1, y1]);
-				int found;
 				while ((found = Clear(board, field, next)) > 0)
 					cleared += found;
 			}

@@ -34,6 +34,8 @@ namespace GameServerStub
 		public const int ArcherPrice = 5;
 		public const int ThimblesBetPerLevel = 10;
 		public const int RateForOneDollar = 10;
+		// The mgates channel's price of a dollar in its currency (ARM).
+		public const int DollarToArm = 30;
 		// Bonus shrooms by pack size (the prices' money2_bonus_packs): shroom range -> bonus.
 		public static readonly Dictionary<string, object> BonusPacks = new Dictionary<string, object> { { "100..349", 10 }, { "350..100000", 50 } };
 		// The slot machine's combinations comb_01..comb_11 and what each pays, times the bet.
@@ -96,6 +98,7 @@ namespace GameServerStub
 			// The prices the dealer reads.
 			State.Prices["money2_bonus_packs"] = ServerState.BonusPacks;
 			State.Prices["rate_for_one_dollar"] = ServerState.RateForOneDollar;
+			State.Prices["dealer_dollar_to_arm"] = ServerState.DollarToArm;
 			own.Add("dealer/add_gold/", AddGold);
 			own.Add("dealer/mgates_balance/", (u, f) => Vars("arm", u.Arms));
 			own.Add("dealer/buy_shrooms_market_v3/", BuyShrooms);

@@ -31,6 +31,9 @@ namespace UnityEngine
 		// dataPath: the folder holding Resources/. userPath: where PlayerPrefs and the caches go (default dataPath/PlayerData).
 		public static void Init(string dataPath, string userPath = null)
 		{
+			// What is left of an earlier run is destroyed as at the end of a program.
+			foreach (GameObject g in Roots)
+				DestroyNow(g);
 			foreach (GameObject g in objects)
 				foreach (Component c in g.components)
 					c.destroyed = g.destroyed = true;
@@ -104,8 +107,8 @@ namespace UnityEngine
 				Quit();
 		}
 
-		// OnApplicationQuit to every active object, then PlayerPrefs are written and the requests sent on the way
-		// out are let go; the host stops on IsQuitting.
+		// OnApplicationQuit to every active object, then PlayerPrefs are written, the requests sent on the way
+		// out are let go and the scene is destroyed; the host stops on IsQuitting.
 		public static void Quit()
 		{
 			if (IsQuitting)
@@ -113,6 +116,8 @@ namespace UnityEngine
 			Broadcast("OnApplicationQuit", null);
 			PlayerPrefs.Save();
 			WWW.AwaitPending(HttpTimeout);
+			foreach (GameObject g in Roots)
+				DestroyNow(g);
 			IsQuitting = true;
 		}
 

@@ -283,7 +283,10 @@ public class ArenaTests : System.IDisposable
 			Assert.Contains("LabelEssence label=\"0 [i:i_essence]\"", game.Screen);
 			Assert.DoesNotContain(hero.Items, i => (string)i["category"] == "essence");
 
-			// A drag of a piece onto its neighbour (NGUI's camera sends the press and the drags).
+			// A drag of a piece onto its neighbour (NGUI's camera sends the press and the drags), once
+			// the pieces have landed and any lines they made on landing are cleared.
+			for (int i = 0; i < 20 && (AlchemyGameController.checkProcess || AlchemyGameController.activeTweenPosition.Count > 0); i++)
+				game.Run("wait 1");
 			AlchemyGameElement[] swap = MatchingSwap();
 			Assert.NotNull(swap);
 			Vector2 step = new Vector2(10 * (swap[1].GridX - swap[0].GridX), 10 * (swap[1].GridY - swap[0].GridY));

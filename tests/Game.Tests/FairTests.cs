@@ -64,6 +64,20 @@ public class FairTests : System.IDisposable
 			game.Run("wait 2");
 			Assert.Equal(170, hero.Shrooms);
 			Assert.Contains("Label_shrooms label=\"170\"", game.Screen);
+			// On the mgates channel the dealer shows the ARM balance the server keeps; its page gets the buy call.
+			hero.Arms = 120;
+			ShareChannel channel = StartupScreen.Connection.Data;
+			try
+			{
+				StartupScreen.Connection.Data = ShareChannel.mgates;
+				game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send Bld_shrooms OnClick", "wait 2", "send ButtonBuyShrooms OnClick", "send ButtonBuy OnClick", "wait 2");
+				Assert.Contains("120 ARM", game.Screen);
+				Assert.Equal(170, hero.Shrooms);
+			}
+			finally
+			{
+				StartupScreen.Connection.Data = channel;
+			}
 		}
 	}
 
@@ -327,6 +341,16 @@ public class FairTests : System.IDisposable
 				Assert.Contains("GUIForgeVillageStithy", game.Screen);
 				game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonForger OnClick", "wait 2");
 				Assert.Contains("GUIForgeVillageForger", game.Screen);
+				// The ore game: Start lays the 3x3 field; a press and release on a free cell puts the ore shown there.
+				game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonForge OnClick", "wait 1", "send Rent1 OnClick", "wait 2",
+					"send ButtonGame3x3 OnClick", "wait 2", "send ButtonStart OnClick", "wait 1");
+				Assert.Equal(9, game.Screen.Split("element\n").Length - 1);
+				UnityEngine.GameObject cell = UnityEngine.GameObject.Find("Elements/element");
+				cell.SendMessage("OnPress", true);
+				cell.SendMessage("OnPress", false);
+				game.Run("wait 2");
+				Assert.Equal(2, game.Screen.Split("resource sprite=forge_ore_").Length - 1);
+				Assert.Contains("LabelTimer label=\"01:5", game.Screen);
 			}
 			finally
 			{
@@ -351,4 +375,5 @@ public class FairTests : System.IDisposable
 			Assert.Equal(50 * 10 + 1, game.Screen.Split("Block").Length - 1);
 		}
 	}
+
 }

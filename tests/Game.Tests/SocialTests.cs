@@ -296,4 +296,27 @@ public class SocialTests
 			Assert.Equal(1, hero.ConfirmMails);
 		}
 	}
+
+	[Fact]
+	public void HelpOfTheVillageMoreAndBack()
+	{
+		using (Session game = Game())
+		{
+			game.NewHero();
+			// The village's own page, then More: the grid of topics, a topic, and Back twice to the village's page.
+			game.Run("send GUIHud OnClickHelp", "wait 1");
+			Assert.Contains("ButtonMore", game.Screen);
+			Assert.DoesNotContain("hlp00001", game.Screen);
+			game.Run("send ButtonMore OnClick", "wait 1");
+			Assert.Contains("hlp00001", game.Screen);
+			game.Run("send hlp00001/Button OnClick", "wait 1");
+			Assert.DoesNotContain("hlp00001", game.Screen);
+			Assert.Contains("ButtonBack", game.Screen.Substring(game.Screen.IndexOf("GUIHelp")));
+			game.Run("send GUIHelp/Buttons/ButtonBack OnClick", "wait 1");
+			Assert.Contains("hlp00001", game.Screen);
+			game.Run("send GUIHelp/Buttons/ButtonBack OnClick", "wait 1");
+			Assert.DoesNotContain("hlp00001", game.Screen);
+			Assert.Contains("ButtonMore", game.Screen);
+		}
+	}
 }
