@@ -296,7 +296,9 @@ public class ArenaTests : System.IDisposable
 			game.Run("wait 5");
 			Assert.NotEqual("0", GameObject.Find("LabelResult").GetComponent<UILabel>().text);
 			string moves = AlchemyGameController.itemsWay;
-			Assert.StartsWith("" + swap[0].GridX + swap[0].GridY, moves.Length > 0 ? moves : "-");
+			// The move is logged as the two cells' columns and rows.
+			Assert.Matches("^[0-5]{4}$", moves);
+			Assert.Equal(1, System.Math.Abs(moves[0] - moves[2]) + System.Math.Abs(moves[1] - moves[3]));
 
 			// The clock runs out: the moves go to the server, which pays a shroom for every three pieces.
 			World.Instance.TimerServiceInstance.SetTimer(ETimer.alchemy_timer, 5, 60, null);

@@ -14,6 +14,7 @@ public sealed class Session : IDisposable
 
 	public Session()
 	{
+		ResetStatics();
 		Server.Start(0);
 		Copy(Path.Combine(Repository(), "Resources"), Path.Combine(data, "Resources"));
 		// The server address is a setting: the config file, written with the game's own save code.
@@ -50,6 +51,30 @@ public sealed class Session : IDisposable
 	}
 
 	public string Screen => Host.Show();
+
+	// Each session is a new start of the program: the game's static state begins anew, as in a new process
+	// (types holding readonly statics keep theirs).
+	static void ResetStatics()
+	{
+		foreach (Type type in typeof(World).Assembly.GetTypes())
+		{
+			FieldInfo[] fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (type.ContainsGenericParameters || Array.Exists(fields, f => f.IsInitOnly))
+				continue;
+			foreach (FieldInfo field in fields)
+				if (!field.IsLiteral)
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+			if (type.TypeInitializer != null)
+			{
+				// Reflection does not run a static constructor twice; a call from IL does.
+				System.Reflection.Emit.DynamicMethod rerun = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
+				System.Reflection.Emit.ILGenerator il = rerun.GetILGenerator();
+				il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+				il.Emit(System.Reflection.Emit.OpCodes.Ret);
+				rerun.Invoke(null, null);
+			}
+		}
+	}
 
 	// The checkout this file was built from.
 	static string Repository([System.Runtime.CompilerServices.CallerFilePath] string source = "")
