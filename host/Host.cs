@@ -97,7 +97,7 @@ public static class Host
 				}
 				string[] message = words[2].Split(' ', 2);
 				if (message.Length > 1)
-					target.SendMessage(message[0], message[1]);
+					target.SendMessage(message[0], Argument(target, message[0], message[1]));
 				else
 					target.SendMessage(message[0]);
 				Engine.Step();
@@ -130,6 +130,19 @@ public static class Host
 				break;
 		}
 		return !Engine.IsQuitting;
+	}
+
+	// A typed argument as the receiving method takes it (true/false, a number, an enum name), else as text.
+	static object Argument(GameObject target, string method, string text)
+	{
+		foreach (MonoBehaviour c in Array.FindAll(target.GetComponentsInChildren<MonoBehaviour>(true), b => b.gameObject == target))
+			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				ParameterInfo[] p = m.GetParameters();
+				if (m.Name == method && p.Length == 1 && p[0].ParameterType != typeof(string) && (p[0].ParameterType.IsPrimitive || p[0].ParameterType.IsEnum))
+					return p[0].ParameterType.IsEnum ? Enum.Parse(p[0].ParameterType, text) : Convert.ChangeType(text, p[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+			}
+		return text;
 	}
 
 	// The screen: the active objects as an indented tree, with each widget's state.

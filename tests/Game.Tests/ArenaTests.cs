@@ -106,7 +106,12 @@ public class ArenaTests : System.IDisposable
 	{
 		using (Session game = new Session())
 		{
-			Account hero = Enter(game, "arena");
+			// A strong hero, who keeps the health to fight again.
+			Account hero = Enter(game, "arena", a =>
+			{
+				a.Skills = new[] { 12, 15, 3, 12, 3 };
+				a.Life = a.MaxLife;
+			});
 			string opponent = game.Server.State.ById(hero.FoundId).Name;
 			game.Run("send ButtonAttack OnClick", "wait 2");
 			Assert.Contains("GUIArenaBattle", game.Screen);
@@ -114,7 +119,8 @@ public class ArenaTests : System.IDisposable
 			// The rounds play on the life bars, then the debriefing tells the result and reward.
 			game.Run("wait 20");
 			string screen = game.Screen;
-			Assert.Contains("LabelHeader label=\"" + (hero.Wins == 1 ? "Victory" : "Defeat") + "\"", screen);
+			Assert.Equal(1, hero.Wins);
+			Assert.Contains("LabelHeader label=\"Victory\"", screen);
 			Assert.Contains("Icon sprite=i_gold", screen);
 			Assert.Equal(4, hero.Fights);
 
