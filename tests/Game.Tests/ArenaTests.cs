@@ -207,9 +207,19 @@ public class ArenaTests : System.IDisposable
 			game.Run("send GUIHud OnClickBack", "wait 3");
 			Assert.Contains("Guard duty done: " + ServerState.GuardPay + " gold", Dialog(game));
 			Assert.Equal(100 + ServerState.GuardPay, hero.Gold);
-			// Renewing away from the guard asks for 8 more hours, more than today's rest.
+			// Renewing away from the guard asks for 8 hours, for its shrooms (a new day: none served yet).
+			hero.GuardServed = 0;
 			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 3");
-			Assert.Contains("You can guard 7 more hours today", Dialog(game));
+			Assert.Equal(8, hero.GuardHours);
+			Assert.Equal(10 - ServerState.GuardResumePrice, hero.Shrooms);
+			Assert.Contains("Label_shrooms label=\"" + hero.Shrooms + "\"", game.Screen);
+			// When that is over too, a renewal asks for more than today's rest.
+			CloseDialogs(game);
+			hero.GuardTill = ServerState.Now - 1;
+			game.Run("send Bld_guard OnClick", "wait 3");
+			Assert.Contains("Guard duty done: " + 8 * ServerState.GuardPay + " gold", Dialog(game));
+			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 3");
+			Assert.Contains("You can guard 0 more hours today", Dialog(game));
 			Assert.Equal(0, hero.GuardTill);
 		}
 	}
