@@ -963,7 +963,7 @@ public class HeroHandler : BaseScreenHandler
 				}
 			}
 			
-			if (!alreadyPresent)
+			if (!alreadyPresent && v.m_StartHolder == v.m_CurrentHolder)
 			{
 				alreadyPresent = World.GetCharacter().GetInventory().GetItems(ItemLocation.bag, ItemHolders.bag).Contains(v.m_item);
 			}

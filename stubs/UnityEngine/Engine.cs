@@ -270,24 +270,8 @@ namespace UnityEngine
 			}
 			MethodInfo none = found.FirstOrDefault(m => m.GetParameters().Length == 0);
 			MethodInfo one = found.FirstOrDefault(m => m.GetParameters().Length == 1
-				&& (value == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
-				?? found.FirstOrDefault(m => m.GetParameters().Length == 1 && Typed(value, m.GetParameters()[0].ParameterType) != null);
+				&& (value == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)));
 			return value == null ? none ?? one : one ?? none;
-		}
-
-		// A typed word (the host's send) as a number, bool or enum argument; null when it is none.
-		static object Typed(object value, Type type)
-		{
-			if (!(value is string s) || !(type.IsPrimitive || type.IsEnum))
-				return null;
-			try
-			{
-				return type.IsEnum ? Enum.Parse(type, s, true) : Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture);
-			}
-			catch (Exception)
-			{
-				return null;
-			}
 		}
 
 		// Calls a script method; a returned IEnumerator runs as a coroutine when startRoutine is set.
@@ -295,8 +279,6 @@ namespace UnityEngine
 		{
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = ps.Length == 0 ? null : new[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
-			if (args != null && value != null && !ps[0].ParameterType.IsInstanceOfType(value))
-				args[0] = Typed(value, ps[0].ParameterType);
 			try
 			{
 				object result = m.Invoke(b, args);
