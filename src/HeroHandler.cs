@@ -921,7 +921,7 @@ public class HeroHandler : BaseScreenHandler
 	/// <summary>
 	/// When an item that started on the hero comes back to the hero, its tracking entries are
 	/// removed, so it no longer counts as a change. Any other arrival is tracked once, unless it is
-	/// already listed or already sits in the bag.
+	/// already listed or, back where it started, already sits in the bag.
 	/// </summary>
 	internal void AddHero(ItemHandler it)
 	{

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using GameServerStub;
-using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+// The hero screen (job 15): what the bag and the slots send to the server (shop/use/, shop/take_off/) and its dialogs.
 public class HeroScreenTests
 {
-	readonly ITestOutputHelper log;
-	public HeroScreenTests(ITestOutputHelper log) { this.log = log; }
-
+	// A saved hero with the given items logs in again, dismisses the login's offer and opens the hero from the HUD.
 	static Account Enter(Session game, System.Action<Account> prepare)
 	{
 		game.NewHero();
@@ -28,43 +25,96 @@ public class HeroScreenTests
 		return item;
 	}
 
-	void Dump(Account hero, string tag)
+	static string[] DoubleClick(string slot)
 	{
-		foreach (var i in hero.Items) log.WriteLine(tag + " " + i["key"] + " in_use=" + i["in_use"] + (i.ContainsKey("active_till") ? " till=" + i["active_till"] : ""));
-		log.WriteLine(tag + " life=" + hero.Life + "/" + hero.MaxLife);
+		return new[] { "send " + slot + " OnClick", "send " + slot + " OnClick", "wait 1" };
 	}
 
 	[Fact]
-	public void Scratch1()
+	public void TakeOffByDoubleClickAndEquipButtonAfterADragAreSentOnLeaving()
 	{
 		using (Session game = new Session())
 		{
-			Account hero = Enter(game, h => { Give(h, game.Server.State, "weapon", 0); Give(h, game.Server.State, "outfit", 1)["in_use"] = true; });
-			log.WriteLine(game.Screen);
-			game.Run("send Bag1 OnClick", "send Bag1 OnClick", "wait 1", "send WearHelmet OnClick", "send WearHelmet OnClick", "wait 1");
-			log.WriteLine(game.Screen);
+			Dictionary<string, object> sword = null, helmet = null;
+			Account hero = Enter(game, h =>
+			{
+				sword = Give(h, game.Server.State, "weapon", 0);
+				helmet = Give(h, game.Server.State, "outfit", 1);
+				helmet["in_use"] = true;
+			});
+			// A press held past the drag time lifts the sword; released over nothing it goes back to its slot.
+			game.Run("send Bag1 OnPress true", "wait 0.5", "send Bag1 OnPress false", "wait 1");
+			game.Run("send Bag1 OnClick", "send ButtonEquip OnClick", "wait 1");
+			Assert.Contains("WearWeapon\n              Status\n              item", game.Screen);
+			// The worn helmet goes to the bag by a double click.
+			game.Run(DoubleClick("WearHelmet"));
+			Assert.DoesNotContain("WearHelmet\n              Status\n              item", game.Screen);
+			Assert.False((bool)sword["in_use"]);
+			// Leaving sends the take-off and the equip.
 			game.Run("send ButtonBack OnClick", "wait 3");
-			Dump(hero, "S1");
+			Assert.Contains("GUIVillage", game.Screen);
+			Assert.True((bool)sword["in_use"]);
+			Assert.False((bool)helmet["in_use"]);
 		}
 	}
 
 	[Fact]
-	public void Scratch2()
+	public void APotionIsDrunkAndABoostAppliedFromTheMagicTab()
 	{
 		using (Session game = new Session())
 		{
-			Account hero = Enter(game, h => { Give(h, game.Server.State, "potion", 0); Give(h, game.Server.State, "boost", 0); h.Life = 30; });
+			Dictionary<string, object> boost = null;
+			Account hero = Enter(game, h =>
+			{
+				Give(h, game.Server.State, "potion", 0);
+				boost = Give(h, game.Server.State, "boost", 0);
+				h.Life = 30;
+			});
 			game.Run("send TabMagic OnClick", "wait 1");
-			log.WriteLine(game.Screen);
-			game.Run("send Magic1 OnClick", "send Magic1 OnClick", "wait 1");
-			log.WriteLine("AFTER POTION " + game.Screen);
-			game.Run("send Magic2 OnClick", "send Magic2 OnClick", "wait 1");
-			log.WriteLine("AFTER BOOST " + game.Screen);
+			// The potion is drunk on the hero; the server hears of it with the boost.
+			game.Run(DoubleClick("Magic1"));
+			Assert.Contains("Skills label=\"[i:i_health] +20\"", game.Screen);
+			Assert.Equal(30, hero.Life);
+			// The boost asks first (dialog 1489); Ok sends the potion, then the boost.
+			game.Run(DoubleClick("Magic2"));
+			Assert.NotNull(Dlg.GetDialogWnd(1489));
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
-			log.WriteLine("AFTER OK " + game.Screen);
-			Dump(hero, "S2a");
-			game.Run("send ButtonBack OnClick", "wait 3");
-			Dump(hero, "S2");
+			Assert.Equal(50, hero.Life);
+			Assert.DoesNotContain(hero.Items, i => (string)i["key"] == "p_001");
+			Assert.True((bool)boost["in_use"]);
+			Assert.InRange((int)boost["active_till"], ServerState.Now + 24 * 3600 - 60, ServerState.Now + 24 * 3600);
+		}
+	}
+
+	[Fact]
+	public void AFullHealthRefusesThePotionAndAFullBagTheTakeOffWithTheTowerDialog()
+	{
+		using (Session game = new Session())
+		{
+			Dictionary<string, object> helmet = null;
+			Account hero = Enter(game, h =>
+			{
+				// Six bag slots at tower level 0: six ingredients fill them.
+				for (int k = 0; k < 6; k++)
+					Give(h, game.Server.State, "ingredient", k % 4);
+				Give(h, game.Server.State, "potion", 0);
+				helmet = Give(h, game.Server.State, "outfit", 1);
+				helmet["in_use"] = true;
+				h.Life = h.MaxLife;
+			});
+			game.Run("send TabMagic OnClick", "wait 1");
+			game.Run(DoubleClick("Magic1"));
+			Assert.NotNull(Dlg.GetDialogWnd(19));
+			Assert.Contains("Magic1\n          Status\n          item", game.Screen);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 1");
+			// No free bag slot and no helmet in the bag to swap with: dialog 48 offers the tower.
+			game.Run(DoubleClick("WearHelmet"));
+			Assert.NotNull(Dlg.GetDialogWnd(48));
+			Assert.Contains("WearHelmet\n              Status\n              item", game.Screen);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			Assert.Equal(EScreenID.tower, World.GetCurrentScreen());
+			Assert.True((bool)helmet["in_use"]);
+			Assert.Equal(8, hero.Items.Count);
 		}
 	}
 }

@@ -143,6 +143,9 @@ public class HeroTests
 			// The bag's expansion button leads to the tower, whose level gives the bag's size.
 			game.Run("send ButtonExpand OnClick", "wait 2");
 			Assert.Equal(EScreenID.tower, World.GetCurrentScreen());
+			// Leaving for the tower sent the equip first (shop/use/).
+			Assert.True((bool)hero.Items[1]["in_use"]);
+			Assert.False((bool)hero.Items[0]["in_use"]);
 		}
 	}
 	[Fact]
