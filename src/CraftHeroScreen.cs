@@ -111,7 +111,7 @@ internal partial class CraftHeroScreen : ScreenBase
 	
 	private void OnHeroCreated(object sender, EventArgs e)
 	{
-		World.GoToScreenWithData(EScreenID.village, new ScreenState());
+		StartupScreen.OpenScreen(EScreenID.village);
 	}
 	
 	protected override void OnDestroy()

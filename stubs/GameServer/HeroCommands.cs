@@ -18,7 +18,7 @@ namespace GameServerStub
 			own.Add("mansion/buy/", (u, f) => BuyBuilding(u, f["building"] ?? ""));
 			own.Add("player/update_skill/", (u, f) => UpdateSkills(u, f["skills"] ?? "[]"));
 			own.Add("player/set_tutorial_step/", (u, f) => SetTutorialStep(u, f["step"]));
-			own.Add("player/end_tutorial/", (u, f) => SetTutorialStep(u, f["step"]));
+			own.Add("player/end_tutorial/", (u, f) => { u.InTutorial = false; return SetTutorialStep(u, f["step"]); });
 			own.Add("player/delete/", (u, f) => DeletePlayer(u));
 			State.Prices["change_skin_price"] = Top("price", Top("money2", State.ChangeSkinPrice));
 		}

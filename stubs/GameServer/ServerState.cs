@@ -30,6 +30,7 @@ namespace GameServerStub
 		public int[] Skills = new int[5];
 		public int ScreenId = ServerState.ScreenCraftHero;
 		public string TutorialStep = ServerState.NewTutorial;
+		public bool InTutorial = true;
 		public Dictionary<string, int> Buildings = ServerState.BuildingNames.ToDictionary(b => b, b => 0);
 		public Dictionary<string, int> BuildingTill = new Dictionary<string, int>();
 		public List<Dictionary<string, object>> Items = new List<Dictionary<string, object>>();
@@ -49,7 +50,7 @@ namespace GameServerStub
 				{ "prev_level_experience", ServerState.ExperienceFor(Level) }, { "next_level_experience", ServerState.ExperienceFor(Level + 1) },
 				{ "money1", Gold }, { "money2", Shrooms }, { "energy", Energy }, { "life", Life }, { "max_life", MaxLife },
 				{ "attack", Skills[0] }, { "defence", Skills[1] }, { "agility", Skills[2] }, { "health", Skills[3] }, { "luck", Skills[4] },
-				{ "screen_id", ScreenId }, { "is_temp", IsTemp }, { "tutorial_step", TutorialStep },
+				{ "screen_id", ScreenId }, { "is_temp", IsTemp }, { "tutorial_step", TutorialStep }, { "in_tutorial", InTutorial },
 				{ "created_at", CreatedAt }, { "invite_code", InviteCode }, { "new_message_count", 0 },
 			};
 			foreach (KeyValuePair<string, int> b in Buildings)

@@ -50,6 +50,9 @@ public class DragonTests : System.IDisposable
 			game.Server.State.DragonHealth = 60;
 			Dragon dragon = game.Server.State.SummonDragon();
 			game.NewHero();
+			// The village's first word of the dragon comes while the tutorial still runs (no intro then);
+			// the idle ping after the tutorial's end brings it again.
+			game.Run("wait 230");
 			Account hero = game.Server.State.Accounts.Single();
 			Assert.Contains("GUIDragonIntro", game.Screen);
 			EnterBattle(game);
@@ -118,6 +121,7 @@ public class DragonTests : System.IDisposable
 		{
 			game.Server.State.SummonDragon();
 			game.NewHero();
+			game.Run("wait 230");
 			Account hero = game.Server.State.Accounts.Single();
 			hero.Experience = 15;
 			EnterBattle(game);
