@@ -122,6 +122,7 @@ namespace GameServerStub
 			AddFairCommands();
 			AddDragonCommands();
 			AddSocialCommands();
+			AddSocial2Commands();
 		}
 
 		partial void AddHeroCommands();
@@ -131,6 +132,7 @@ namespace GameServerStub
 		partial void AddFairCommands();
 		partial void AddDragonCommands();
 		partial void AddSocialCommands();
+		partial void AddSocial2Commands();
 
 		/// <summary>
 		/// Listens on 127.0.0.1:port (a free port when port is 0) and returns the port.

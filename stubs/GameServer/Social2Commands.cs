@@ -1,0 +1,65 @@
+// Stands in for the game's server: the gift shop (gift items among the merchant's stock, shop/send_gift/) and a gift worn as favourite.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServerStub
+{
+	public partial class ServerState
+	{
+		// The gifts one can send, as the merchant's catalogue entries: key;placeholder;gold;shrooms;level;skill=value,...
+		public static readonly string[] GiftCatalogue = { "g_001;0;30;0;1;active_hours=48", "g_002;0;0;2;1;active_hours=24", "g_003;0;100;0;10;active_hours=72" };
+	}
+
+	public partial class GameServer
+	{
+		partial void AddSocial2Commands()
+		{
+			// The client finds the gift shop's items among the merchant's stock, under the category gift.
+			Command items = own["shop/items/"];
+			own["shop/items/"] = (u, f) =>
+			{
+				Dictionary<string, object> reply = items(u, f);
+				if (string.IsNullOrEmpty(f["cat"]) || f["cat"] == "gift")
+					((List<object>)((Dictionary<string, object>)reply["vars"])["merchant"]).Add(Top("gift", ServerState.GiftCatalogue.Select(g => State.NewItem("gift", g)).ToList()));
+				return reply;
+			};
+			own.Add("shop/send_gift/", (u, f) => SendGift(u, State.ById(Int(f["to_id"])), f["key"], f["message"] ?? "", f["private"] == "True"));
+			Command use = own["shop/use/"];
+			own["shop/use/"] = (u, f) => u.Gifts.Any(g => Ids(f).Contains((int)g["id"])) ? Favourite(u, Ids(f)) : use(u, f);
+		}
+
+		/// <summary>
+		/// Pays the gift's price and gives the receiver the gift with the message, telling him with a GIFT event.
+		/// </summary>
+		Dictionary<string, object> SendGift(Account u, Account to, string key, string message, bool secret)
+		{
+			string entry = ServerState.GiftCatalogue.FirstOrDefault(g => g.Split(';')[0] == key);
+			if (to == null || entry == null)
+				return Fail(DontHaveItem);
+			Dictionary<string, object> gift = State.NewItem("gift", entry);
+			if (u.Gold < Num(gift, "price_money1"))
+				return Fail(NotEnoughMoney1);
+			if (u.Shrooms < Num(gift, "price_money2"))
+				return Fail(NotEnoughMoney2);
+			u.Gold -= Num(gift, "price_money1");
+			u.Shrooms -= Num(gift, "price_money2");
+			gift["message"] = message;
+			gift["private"] = secret;
+			gift["from_user"] = u.Name;
+			gift["created_at"] = ServerState.Now;
+			gift["active_till"] = ServerState.Now + 3600 * Num(gift, "active_hours");
+			to.Gifts.Add(gift);
+			State.AddEvent(to, 10, new Dictionary<string, object> { { "gift_key", key }, { "from", u.Name }, { "from_id", u.Id } });
+			return UserReply(u);
+		}
+
+		// The gift chosen as favourite is the one the hero shows (in use); the others are not.
+		Dictionary<string, object> Favourite(Account u, List<int> ids)
+		{
+			foreach (Dictionary<string, object> g in u.Gifts)
+				g["in_use"] = ids.Contains((int)g["id"]);
+			return UserReply(u);
+		}
+	}
+}

@@ -1,0 +1,180 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameServerStub;
+using Xunit;
+
+// Gifts, tasks, holidays, rating, Facebook, clone removal, forced password change and event popups, through the host's scene.
+public class Social2Tests
+{
+	static Account Other(Session game, string name, int level = 5)
+	{
+		Account a = game.Server.State.NewAccount("other");
+		a.Name = name;
+		a.Race = 2;
+		game.Server.State.MakeHero(a);
+		a.Level = level;
+		return a;
+	}
+
+	[Fact]
+	public void GiftIsBoughtInTheShopAndSentWithAMessage()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			Account bob = Other(game, "Bob", 7);
+			game.Server.State.OpenSession(bob);
+			hero.Gold = 100;
+			game.Run("send GUIHud OnClickOnline", "wait 2", "send 00000000002/ButtonInfo OnClick", "wait 2",
+				"send GUIPlayerProfile/GiftBox OnClick", "wait 2", "send GUIWindow/ButtonGifts OnClick", "wait 1");
+			game.Run("send GUIGiftShop/Table/003Item OnClick", "wait 1", "type InputMessage For you", "send GUIGiftBuy/CheckBoxPrivate OnClick",
+				"send GUIGiftBuy/ButtonSend OnClick", "wait 2", "send GUIGiftShop/Table/005Item OnClick", "wait 1");
+			// The gift of level 10 opens no send dialog (its notice, window 340, is also the arena's shroom window).
+			Assert.DoesNotContain("GUIGiftBuy", game.Screen);
+			Dictionary<string, object> gift = bob.Gifts.Single();
+			Assert.Equal(("g_001", "For you", true, hero.Name), ((string)gift["key"], (string)gift["message"], (bool)gift["private"], (string)gift["from_user"]));
+			Assert.Equal(70, hero.Gold);
+			Assert.Equal(hero.Id, bob.PendingEvents.Single(e => (int)e["kind"] == 10)["from_id"]);
+		}
+		}
+
+	[Fact]
+	public void OwnGiftBoxSendsAGiftThatArrivesWithItsEventAndBecomesTheFavourite()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			// Events are shown once a login has completed: the saved account logs in again (the wheel was played).
+			hero.WheelPlayTime = ServerState.Now;
+			game.Run("key Escape", "key Escape");
+			game.Start();
+			game.Run("send GUIHud OnClickHero", "wait 2", "send GUIWindow/PageEquip/GiftBox OnClick", "wait 2", "send GUIWindow/ButtonGifts OnClick", "wait 1",
+				"send GUIGiftShop/Table/004Item OnClick", "wait 1", "send GUIGiftBuy/ButtonSend OnClick", "wait 2");
+			Assert.Equal(8, hero.Shrooms);
+			Assert.Equal("", hero.Gifts.Single()["message"]);
+			// The GIFT event comes with the reply and joins the events' summary (INFBOARD, Ok).
+			Assert.Contains("Label label=\"Ok\"", game.Screen.Substring(game.Screen.IndexOf("GUIDialog")));
+			game.Run("send GUIGiftShop/ButtonBack OnClick");
+			game.Run("send GUIDialog/Buttons/Button2 OnClick", "send GUIWindow/PageEquip/GiftBox OnClick", "wait 2");
+			Assert.Contains("LabelDesc label=\"[feb7b5]" + hero.Name, game.Screen);
+			game.Run("send GUIWindow/Gifts/Table/003Item/CheckBoxFavorite OnClick", "send GUIWindow/ButtonBack OnClick", "wait 2");
+			Assert.True((bool)hero.Gifts.Single()["in_use"]);
+			Assert.Contains("boxTexture sprite=frame_g_gift", game.Screen);
+		}
+	}
+
+	// No code opens the tasks screen (no arrow, hotspot or button names EScreenID.tasks): the test goes there the way the
+	// screen's own buttons travel, GoToScreenWithData.
+	[Fact]
+	public void TasksScreenGoesToTheDealerAndToTheFeedbackChat()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			World.GoToScreenWithData(EScreenID.tasks, new ScreenState());
+			game.Run("wait 2");
+			Assert.Contains("GUITasks", game.Screen);
+			game.Run("send GUITasks/ButtonAssist OnClick", "wait 2");
+			Assert.Equal(EScreenID.shrooms, World.GetCurrentScreen());
+			World.GoToScreenWithData(EScreenID.tasks, new ScreenState());
+			game.Run("wait 2", "send GUITasks/ButtonFeedback OnClick", "wait 2");
+			Assert.Equal(EScreenID.chat, World.GetCurrentScreen());
+			Assert.Contains("InputFeedback", game.Screen);
+			Assert.DoesNotContain("InputChat", game.Screen);
+		}
+	}
+
+	// World reads its holiday list (scene data) in Awake only, and the host's scene has none: the test gives the world
+	// the holiday that the date window would pick, a handler decorating the village with Santa.
+	[Fact]
+	public void HolidayDecoratesTheVillageWithSantaWhoHurriesOnATap()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			HolidayScreenHandler holiday = new UnityEngine.GameObject("holiday").AddComponent<HolidayScreenHandler>();
+			holiday.HolidayScreens = new List<HolidayScreen> { new HolidayScreen { screenID = EScreenID.village, customSound = "track_new_year", replaceSound = true,
+				prefabs = new List<PrefabData> { new PrefabData { parentPrefab = "VillagePanorama", prefabName = "HolidaySanta" } } } };
+			World.Instance.activeHoliday = holiday;
+			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2");
+			Assert.Contains("HolidaySanta", game.Screen.Substring(game.Screen.IndexOf("VillagePanorama")));
+			Assert.Equal("track_new_year", BaseScreenHandler.bsk(EScreenID.village));
+			UnityEngine.Transform sleigh = UnityEngine.GameObject.Find("HolidaySanta/Sleigh").transform;
+			game.Run("wait 1");
+			float x = sleigh.localPosition.x;
+			game.Run("send HolidaySanta OnClick", "wait 1");
+			// Hurried: the rest of the way in 2 seconds instead of 20.
+			Assert.True(sleigh.localPosition.x - x > 200);
+		}
+	}
+
+	// The forced password change is for players launched on the mail channel (channel 0: the login posts only the
+	// mail, no password); the host launches on the web channel. Here the launch parameter names mail after the start.
+	[Fact]
+	public void MailChannelPlayerPassingFourteenExperienceMustSetAPassword()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			StartupScreen.AuthType = "mail";
+			string password = hero.Password;
+			hero.Experience = 10;
+			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 3");
+			Assert.DoesNotContain("GUIDlgForcePassChange", game.Screen);
+			hero.Experience = 20;
+			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 3");
+			Assert.Contains("GUIDlgForcePassChange", game.Screen);
+			// Letters and digits only: another sign is refused with a notice.
+			game.Run("type GUIDlgForcePassChange/InputPass new-pass", "send GUIDlgForcePassChange/ButtonOk OnClick", "wait 1");
+			Assert.Contains("GUIDialog", game.Screen);
+			Assert.Equal(password, hero.Password);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "type GUIDlgForcePassChange/InputPass newpass7", "send GUIDlgForcePassChange/ButtonOk OnClick", "wait 2");
+			Assert.Equal(World.ComputeMd5Hash("newpass7"), hero.Password);
+			Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("PassChanged", 0));
+		}
+	}
+
+	// Rating the game is offered by the LEVEL_UP event's own window at level 3; the events' distributor folds LEVEL_UP into
+	// the summary, so nothing reaches that window from the server: the test hands the event to World.CreateEventWnd.
+	[Fact]
+	public void LevelThreeWindowOffersTheRatingAndRateOpensTheStore()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			game.Server.State.Accounts.Single().Level = 3;
+			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2");
+			GameEvent up = new GameEvent();
+			up.Kind = EKind.LEVEL_UP;
+			up.Data["level"] = 3;
+			World.Instance.CreateEventWnd(up);
+			game.Run("wait 1");
+			Assert.NotNull(Dlg.GetDialogWnd(56));
+			// Rate asks the Android plugin to open the store (the stand-in has no store) and closes the window.
+			// (Three windows are called GUIDialog: the click goes to the rating window's first button, Rate.)
+			Dlg.GetDialogWnd(161).transform.Find("Buttons/Button1").SendMessage("OnClick");
+			game.Run("wait 1");
+			Assert.Null(Dlg.GetDialogWnd(161));
+			Assert.NotNull(Dlg.GetDialogWnd(56));
+		}
+	}
+
+	// After a login the plugin is asked for a clone (the stand-in has none: no dialog); a brag waits in the session for a
+	// Facebook sign-in (the stand-in never signs in).
+	[Fact]
+	public void NoCloneDialogAndABragWaitsForTheFacebookSignIn()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			game.Run("key Escape", "key Escape");
+			game.Start();
+			Assert.Null(Dlg.GetDialogWnd(-500));
+			World.ShareBrag("I reached level 3");
+			Assert.Equal("I reached level 3", typeof(World).GetField("SessionToken", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(World.Instance));
+		}
+	}
+}
