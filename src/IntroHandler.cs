@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The intro view. Once shown it clears the intro spinner and, while Use is set, hands over to hero
-/// creation.
+/// The intro view. Once shown it clears the intro spinner; Escape skips it and, while Use is set,
+/// hands over to hero creation.
 /// </summary>
 public class IntroHandler : MonoBehaviour
 {
@@ -11,7 +11,11 @@ public class IntroHandler : MonoBehaviour
 	private void Start()
 	{
 		World.Instance.m_SpinnerHandler.SetState("intro", false);
-		if (Use)
+	}
+
+	private void Update()
+	{
+		if (Use && Input.GetKeyUp(KeyCode.Escape))
 		{
 			World.GoToScreenWithData(EScreenID.craft_hero, new ScreenState());
 		}

@@ -380,8 +380,8 @@ partial class StartupScreen : ScreenBase
 	}
 
 	/// <summary>
-	/// A refused login is followed by a guest login, whose temporary character gets hero creation,
-	/// where the login dialog is offered.
+	/// A refused login is followed by a guest login; the character then opens the screen the server
+	/// sends (a new guest's intro, or hero creation, where the login dialog is offered).
 	/// </summary>
 	internal void OnLoginResult(object sender, EventArgs e)
 	{
@@ -395,7 +395,7 @@ partial class StartupScreen : ScreenBase
 			this.guestLogin = true;
 			ServerHandler.QueuePacketWithCallback(new LoginPacket(World.GetUserMail(), string.Empty), new EventHandler(this.OnLoginResult));
 		}
-		else if (sender is ServerErrorResponse || World.IsTempUser())
+		else if (sender is ServerErrorResponse)
 		{
 			StartupScreen.OpenScreen(EScreenID.craft_hero);
 		}

@@ -218,7 +218,7 @@ namespace GameServerStub
 			Account user = State.BySession(hs);
 			// The last screen the player was on comes with every request as sc_id.
 			int screen = Int(form["sc_id"]);
-			if (user != null && !user.IsTemp && screen != 0 && screen != 5)
+			if (user != null && screen != 0 && screen != 5)
 				user.ScreenId = screen;
 			if (open.ContainsKey(path))
 				return open[path](user, form);

@@ -28,7 +28,7 @@ namespace GameServerStub
 		public int Level = 1, Experience, Gold, Shrooms, Energy, Life;
 		// attack, defence, agility, health, luck: the client's SkillID 1 to 5.
 		public int[] Skills = new int[5];
-		public int ScreenId = ServerState.ScreenCraftHero;
+		public int ScreenId = ServerState.ScreenIntro;
 		public string TutorialStep = ServerState.NewTutorial;
 		public bool InTutorial = true;
 		public Dictionary<string, int> Buildings = ServerState.BuildingNames.ToDictionary(b => b, b => 0);
@@ -97,7 +97,7 @@ namespace GameServerStub
 
 	public partial class ServerState
 	{
-		public const int ScreenCraftHero = 10, ScreenVillage = 25;
+		public const int ScreenCraftHero = 10, ScreenIntro = 15, ScreenVillage = 25;
 		// NEW_SYSTEM with step 0, as the client reads tutorial_step (it takes one off the low byte).
 		public const string NewTutorial = "2147483649";
 		public static readonly string[] BuildingNames = { "stable", "wall", "road", "landscape", "tower", "golden_mine", "gold_treasury", "shrooms_treasury" };

@@ -190,8 +190,9 @@ public class HeroTests
 			Assert.True(Engine.IsQuitting);
 			Assert.True(hero.Deleted);
 			Assert.Equal("", hero.Mail);
-			// The next start finds no saved account: hero creation, as for a new player.
+			// The next start finds no saved account: the intro, then hero creation, as for a new player.
 			game.Start();
+			game.Run("key Escape", "wait 1");
 			Assert.Contains("ButtonNext", game.Screen);
 			Assert.DoesNotContain("GUIVillage", game.Screen);
 		}

@@ -34,10 +34,10 @@ public sealed class Session : IDisposable
 		Run("wait 5");
 	}
 
-	// A new player registers on hero creation, makes an elf with a generated name and lands in the village.
+	// A new player skips the intro, registers on hero creation, makes an elf with a generated name and lands in the village.
 	public void NewHero(string mail = "anna@mail.test", string password = "secret12")
 	{
-		Run("send ButtonLogin OnClick", "send TabRegister OnClick", "type InputMail " + mail, "type InputPass " + password,
+		Run("key Escape", "wait 1", "send ButtonLogin OnClick", "send TabRegister OnClick", "type InputMail " + mail, "type InputPass " + password,
 			"send ButtonRegister OnClick", "wait 3", "send Elf OnClick", "send BTN_Random OnClick", "wait 2",
 			"send ButtonDone OnClick", "wait 2", "send ButtonNameOk OnClick", "wait 5");
 	}

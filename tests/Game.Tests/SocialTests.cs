@@ -90,7 +90,7 @@ public class SocialTests
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
 			game.Start("OtherDevice");
-			game.Run("send ButtonLogin OnClick", "wait 1", "type InputMail nobody@mail.test", "send ButtonForgot OnClick", "wait 1");
+			game.Run("key Escape", "wait 1", "send ButtonLogin OnClick", "wait 1", "type InputMail nobody@mail.test", "send ButtonForgot OnClick", "wait 1");
 			Assert.Equal(0, hero.ResetMails);
 			game.Run("type InputMail anna@mail.test", "send ButtonForgot OnClick", "wait 1");
 			Assert.Equal(1, hero.ResetMails);

@@ -9,7 +9,6 @@ public class StartTests
 	{
 		using (Session game = new Session())
 		{
-			Assert.Contains("ButtonNext", game.Screen);
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
 			Assert.Equal("anna@mail.test", hero.Mail);
@@ -28,7 +27,7 @@ public class StartTests
 		{
 			game.NewHero();
 			game.Start("OtherDevice");
-			game.Run("send ButtonLogin OnClick", "wait 1", "type InputMail anna@mail.test", "type InputPass wrong999", "send ButtonSignIn OnClick", "wait 1");
+			game.Run("key Escape", "wait 1", "send ButtonLogin OnClick", "wait 1", "type InputMail anna@mail.test", "type InputPass wrong999", "send ButtonSignIn OnClick", "wait 1");
 			Assert.Contains("GUILoginDlg_new", game.Screen);
 			Assert.DoesNotContain("GUIVillage", game.Screen);
 			Assert.Equal(2, game.Server.State.Accounts.Count);
