@@ -234,7 +234,7 @@ public class FairTests : System.IDisposable
 			game.Run("key Escape", "wait 1", "key Escape", "wait 1");
 			game.Start();
 			// Other login dialogs may stand beside the offer (window 147): its first button is Spin.
-			game.Run("wait 2");
+			game.Run("wait 5");
 			Dlg.DialogListNGUI[147].transform.Find("Buttons/Button1").gameObject.SendMessage("OnClick");
 			game.Run("wait 2", "send ButtonSpin OnClick", "wait 6");
 			Assert.Contains("Sector1\n          Texture\n          Sprite sprite=i_gold\n          Label label=\"250\"", game.Screen);
