@@ -153,10 +153,7 @@ public class SpriteAnimationScenarioStep
 	public int count = 1;
 }
 
-/// <summary>Where a component puts its sprite.</summary>
+/// <summary>Where a component puts its sprite (handed to the animation's handlers).</summary>
 public class SpriteTransform
 {
-	public SpriteAnimationComponent component;
-	public Vector2 position, scale = Vector2.one;
-	public float rotation;
 }

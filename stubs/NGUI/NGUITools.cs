@@ -4,12 +4,6 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	/// <summary>A new empty child of parent, at its origin with unit scale.</summary>
-	public static GameObject AddChild(GameObject parent)
-	{
-		return Attach(parent, new GameObject());
-	}
-
 	/// <summary>A copy of prefab as a child of parent, at its origin with unit scale.</summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
@@ -32,7 +26,7 @@ public static class NGUITools
 	{
 		int depth = -1;
 		foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>(true)) depth = Mathf.Max(depth, w.depth);
-		GameObject child = AddChild(go);
+		GameObject child = Attach(go, new GameObject());
 		string name = typeof(T).Name;
 		child.name = name.StartsWith("UI") ? name.Substring(2) : name;
 		T widget = child.AddComponent<T>();

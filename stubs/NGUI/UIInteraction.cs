@@ -23,7 +23,7 @@ public class UICamera : MonoBehaviour
 	void Update() { currentTouch.pos = Input.mousePosition; }
 }
 
-public class UIButtonColor : MonoBehaviour
+public class UIButton : MonoBehaviour
 {
 	/// <summary>The object whose widgets show the button's state; its own object when not set.</summary>
 	public GameObject tweenTarget;
@@ -32,10 +32,7 @@ public class UIButtonColor : MonoBehaviour
 	{
 		if (tweenTarget == null) tweenTarget = gameObject;
 	}
-}
 
-public class UIButton : UIButtonColor
-{
 	/// <summary>A disabled button's collider is off, so it takes no touches.</summary>
 	public bool isEnabled
 	{
@@ -194,7 +191,7 @@ public class UICheckbox : MonoBehaviour
 /// (or SetCurrentStepMsg) sends functionName and then functionNameEnd, as a finished move does;
 /// SetValue and SetCurrentStep move it silently.
 /// </summary>
-public class UISlider : IgnoreTimeScale
+public class UISlider : MonoBehaviour
 {
 	public Transform foreground;
 	public Transform thumb;
@@ -280,16 +277,11 @@ public class UIScrollBar : MonoBehaviour
 	}
 }
 
-/// <summary>
-/// Keeps its text in its label. Typed characters arrive as OnInput (backspace deletes, a line
-/// break submits: eventReceiver, or its own object, gets functionName(text)).
-/// </summary>
+/// <summary>Keeps its text in its label (the host's "type" command sets it).</summary>
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
 	public int maxChars;
-	public GameObject eventReceiver;
-	public string functionName = "OnSubmit";
 	[SerializeField] string mText = string.Empty;
 	[SerializeField] string mDefaultText = string.Empty;
 
@@ -306,26 +298,5 @@ public class UIInput : MonoBehaviour
 	{
 		if (text == mDefaultText) text = value;
 		mDefaultText = value ?? string.Empty;
-	}
-
-	void OnInput(string input)
-	{
-		string t = text == mDefaultText ? string.Empty : text;
-		foreach (char c in input)
-		{
-			if (c == '\b')
-			{
-				if (t.Length > 0) t = t.Substring(0, t.Length - 1);
-			}
-			else if (c == '\n' || c == '\r')
-			{
-				text = t;
-				GameObject go = eventReceiver != null ? eventReceiver : gameObject;
-				go.SendMessage(functionName, t, SendMessageOptions.DontRequireReceiver);
-				return;
-			}
-			else if (maxChars <= 0 || t.Length < maxChars) t += c;
-		}
-		text = t;
 	}
 }

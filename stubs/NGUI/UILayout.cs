@@ -106,7 +106,7 @@ public class UITable : MonoBehaviour
 /// has moved there. eventReceiver gets
 /// functionName("start") when a drag starts and functionName("end") when a drag or move ends.
 /// </summary>
-public class UIDraggablePanel : IgnoreTimeScale
+public class UIDraggablePanel : MonoBehaviour
 {
 	public static int mCurrentScreen;
 	public static Action<int> LocationChanged;
@@ -217,7 +217,7 @@ public class UIDragPanelContents : MonoBehaviour
 }
 
 /// <summary>Moves its target with the drag.</summary>
-public class UIDragObject : IgnoreTimeScale
+public class UIDragObject : MonoBehaviour
 {
 	public Transform target;
 

@@ -2,16 +2,12 @@
 using AnimationOrTween;
 using UnityEngine;
 
-public class IgnoreTimeScale : MonoBehaviour
-{
-}
-
 /// <summary>
 /// Runs from its start to its end value over duration seconds (once, looping or back and forth),
 /// one step each frame while enabled. At the end of a Once run it disables itself and sends
 /// callWhenFinished(this tween) to eventReceiver.
 /// </summary>
-public abstract class UITweener : IgnoreTimeScale
+public abstract class UITweener : MonoBehaviour
 {
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
 	public enum Style { Once, Loop, PingPong }
@@ -174,7 +170,7 @@ public class TweenTransform : UITweener
 /// Plays an animation clip. The engine's animations have no running time, so the clip counts as
 /// played by the next frame, when eventReceiver gets callWhenFinished(this).
 /// </summary>
-public class ActiveAnimation : IgnoreTimeScale
+public class ActiveAnimation : MonoBehaviour
 {
 	public GameObject eventReceiver;
 	public string callWhenFinished;
@@ -198,7 +194,7 @@ public class ActiveAnimation : IgnoreTimeScale
 }
 
 /// <summary>Pulls its object to target, faster with more strength.</summary>
-public class SpringPanel : IgnoreTimeScale
+public class SpringPanel : MonoBehaviour
 {
 	public Vector3 target;
 	public float strength = 10f;

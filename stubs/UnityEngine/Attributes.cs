@@ -5,11 +5,8 @@ namespace UnityEngine
 {
 	public sealed class AddComponentMenu : Attribute
 	{
-		public readonly string componentMenu;
-
 		public AddComponentMenu(string menuName)
 		{
-			componentMenu = menuName;
 		}
 	}
 

@@ -26,8 +26,6 @@ namespace UnityEngine
 	// Engine work the game waits on; here it is finished when handed out.
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone => true;
-		public float progress => 1f;
 	}
 
 	public sealed class Coroutine : YieldInstruction

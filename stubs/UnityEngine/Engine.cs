@@ -121,13 +121,6 @@ namespace UnityEngine
 			IsQuitting = true;
 		}
 
-		// The application goes to the background (true) or comes back (false).
-		public static void SetPaused(bool paused)
-		{
-			Broadcast(paused ? "OnApplicationFocus" : "OnApplicationPause", false);
-			Broadcast(paused ? "OnApplicationPause" : "OnApplicationFocus", true);
-		}
-
 		static void Broadcast(string method, object value)
 		{
 			foreach (GameObject g in Roots)

@@ -31,14 +31,13 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic { get; set; }
-		public float mass { get; set; } = 1f;
 		public Vector3 velocity { get; set; }
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (!isKinematic)
 			{
-				velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.deltaTime;
+				velocity += mode == ForceMode.Impulse ? force : force * Time.deltaTime;
 			}
 		}
 	}

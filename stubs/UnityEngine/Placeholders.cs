@@ -122,78 +122,16 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		public float length { get; set; }
 	}
 
-	public class AnimationState
-	{
-		public string name { get; set; }
-		public bool enabled { get; set; }
-		public float time { get; set; }
-		public float speed { get; set; } = 1f;
-	}
-
-	// Playing only marks the state: no clip is sampled.
+	// No clip is sampled, so there is no play state to rewind.
 	public class Animation : Behaviour
 	{
-		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-
 		public AnimationClip clip { get; set; } = new AnimationClip { name = "" };
 		public WrapMode wrapMode { get; set; }
 
-		public AnimationState this[string name]
-		{
-			get
-			{
-				if (!states.TryGetValue(name, out AnimationState state))
-				{
-					states[name] = state = new AnimationState { name = name };
-				}
-				return state;
-			}
-		}
-
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState state in states.Values)
-				{
-					if (state.enabled)
-					{
-						return true;
-					}
-				}
-				return false;
-			}
-		}
-
-		public bool IsPlaying(string name) => states.TryGetValue(name, out AnimationState state) && state.enabled;
-
-		public bool Play(string name)
-		{
-			Stop();
-			this[name].enabled = true;
-			return true;
-		}
-
-		public bool Play() => Play(clip.name);
-
-		public void Stop()
-		{
-			foreach (AnimationState state in states.Values)
-			{
-				state.enabled = false;
-				state.time = 0f;
-			}
-		}
-
 		public void Rewind()
 		{
-			foreach (AnimationState state in states.Values)
-			{
-				state.time = 0f;
-			}
 		}
 	}
 
@@ -223,7 +161,6 @@ namespace UnityEngine
 		}
 
 		public Keyframe[] keys => list.ToArray();
-		public int length => list.Count;
 		public Keyframe this[int index] => list[index];
 
 		public int AddKey(Keyframe key)
@@ -274,14 +211,7 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get; set; }
-
-		public Material material
-		{
-			get => sharedMaterial;
-			set => sharedMaterial = value;
-		}
+		public Material material { get; set; }
 	}
 
 	public class MeshRenderer : Renderer

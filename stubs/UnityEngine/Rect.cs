@@ -47,6 +47,5 @@ namespace UnityEngine
 		}
 
 		public Vector3 min => center - size * 0.5f;
-		public Vector3 max => center + size * 0.5f;
 	}
 }

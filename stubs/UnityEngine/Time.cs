@@ -8,21 +8,19 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 
 		internal static void Reset()
 		{
 			time = deltaTime = realtimeSinceStartup = 0f;
-			timeScale = 1f;
 			frameCount = 0;
 		}
 
 		internal static void Advance(float seconds)
 		{
 			frameCount++;
-			deltaTime = seconds * timeScale;
-			time += deltaTime;
+			deltaTime = seconds;
+			time += seconds;
 			realtimeSinceStartup += seconds;
 		}
 	}

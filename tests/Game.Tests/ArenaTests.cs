@@ -4,33 +4,8 @@ using GameServerStub;
 using UnityEngine;
 using Xunit;
 
-public class ArenaTests : System.IDisposable
+public class ArenaTests
 {
-	// A new session is a new start of the game: the static state an earlier session left (open
-	// screens that hold back the server's events, dialogs, the alchemy round) goes, before and after.
-	public ArenaTests()
-	{
-		Reset();
-	}
-
-	public void Dispose()
-	{
-		Reset();
-	}
-
-	static void Reset()
-	{
-		ArenaHandler.AutoSearchByName = false;
-		ArenaHandler.AutoSearchName = string.Empty;
-		ArenaBattleFieldHandler.IsActive = QuestBattleFieldHandler.IsActive = AlchemyGameController.gameProcess = false;
-		GiftsMainUserHandler.giftsIsActive = GiftsUserHandler.giftsIsActive = GUIWheelOfFortuneHandler.IsActive = GUIShellHandler.isActive = false;
-		FairGameBowHandler.isActive = SlotMashineHandler.isSlotActive = MerchantHandler.IsActive = MarketHandler.IsActive = QuestHandler.isActive = false;
-		AlchemyGameController.isGame = AlchemyGameController.isGameOver = AlchemyGameController.gameOverByTimer = AlchemyGameController.checkProcess = false;
-		AlchemyGameController.activeTweenPosition.Clear();
-		AlchemyGameController.itemsWay = string.Empty;
-		Dlg.DialogListNGUI.Clear();
-	}
-
 	static Account Hero(Session game)
 	{
 		return game.Server.State.Accounts.First(a => a.Mail == "anna@mail.test");
@@ -41,8 +16,7 @@ public class ArenaTests : System.IDisposable
 	{
 		game.NewHero();
 		before?.Invoke(Hero(game));
-		game.Run("key Escape", "key Escape");
-		game.Start();
+		game.Restart();
 		CloseDialogs(game);
 		if (building != null)
 			game.Run("send Bld_" + building + " OnClick", "wait 3");

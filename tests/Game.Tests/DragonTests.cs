@@ -3,22 +3,8 @@ using GameServerStub;
 using UnityEngine;
 using Xunit;
 
-public class DragonTests : System.IDisposable
+public class DragonTests
 {
-	// Each session is a new start of the game: the dragon's static state goes before and after it.
-	public DragonTests()
-	{
-		Dispose();
-	}
-
-	public void Dispose()
-	{
-		World.DragonIntroTimer = 0;
-		DragonMapHandler.IsInstanceActive = false;
-		DragonIntroHandler.isActive = false;
-		DragonOutroHandler.OutroActive = false;
-	}
-
 	// The dragon's intro ends, dialog 247 offers the fight, and its first button opens the battle map.
 	static void EnterBattle(Session game)
 	{

@@ -3,21 +3,8 @@ using GameServerStub;
 using Xunit;
 
 // The shroom dealer, the slot machine and the fair's games, played through the host's scene.
-public class FairTests : System.IDisposable
+public class FairTests
 {
-	// A session ends without the scene's objects being destroyed: the games' "open" flags and the open
-	// dialogs, which their OnDestroy clears and which hold back the next login's event windows, are cleared here.
-	public void Dispose()
-	{
-		Dlg.m_ZOrderList.Clear();
-		Dlg.DialogListNGUI.Clear();
-		GUIWheelOfFortuneHandler.IsActive = false;
-		GUIShellHandler.isActive = false;
-		FairGameBowHandler.isActive = false;
-		SlotMashineHandler.isSlotActive = false;
-		MinigGameScreen.IsActive = false;
-	}
-
 	static bool DialogOpen(int id)
 	{
 		return Dlg.DialogListNGUI.ContainsKey(id) && Dlg.DialogListNGUI[id] != null;
@@ -66,18 +53,10 @@ public class FairTests : System.IDisposable
 			Assert.Contains("Label_shrooms label=\"170\"", game.Screen);
 			// On the mgates channel the dealer shows the ARM balance the server keeps; its page gets the buy call.
 			hero.Arms = 120;
-			ShareChannel channel = StartupScreen.Connection.Data;
-			try
-			{
-				StartupScreen.Connection.Data = ShareChannel.mgates;
-				game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send Bld_shrooms OnClick", "wait 2", "send ButtonBuyShrooms OnClick", "send ButtonBuy OnClick", "wait 2");
-				Assert.Contains("120 ARM", game.Screen);
-				Assert.Equal(170, hero.Shrooms);
-			}
-			finally
-			{
-				StartupScreen.Connection.Data = channel;
-			}
+			StartupScreen.Connection.Data = ShareChannel.mgates;
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send Bld_shrooms OnClick", "wait 2", "send ButtonBuyShrooms OnClick", "send ButtonBuy OnClick", "wait 2");
+			Assert.Contains("120 ARM", game.Screen);
+			Assert.Equal(170, hero.Shrooms);
 		}
 	}
 
@@ -231,8 +210,7 @@ public class FairTests : System.IDisposable
 			game.Server.State.Rolls.Enqueue(2);
 			// A day after the last spin (the account's making) the wheel is offered at login.
 			hero.WheelPlayTime = ServerState.Now - 86400;
-			game.Run("key Escape", "wait 1", "key Escape", "wait 1");
-			game.Start();
+			game.Restart();
 			// Other login dialogs may stand beside the offer (window 147): its first button is Spin.
 			game.Run("wait 5");
 			Dlg.DialogListNGUI[147].transform.Find("Buttons/Button1").gameObject.SendMessage("OnClick");
@@ -328,34 +306,27 @@ public class FairTests : System.IDisposable
 		using (Session game = new Session())
 		{
 			game.NewHero();
-			try
-			{
-				// No building leads to the forge; the test environment lets the screen open.
-				World.IsTestEnvironment = true;
-				World.GoToScreenWithData(EScreenID.forge_village, new ScreenState());
-				game.Run("wait 2", "send ButtonForge OnClick", "wait 1", "send Rent2 OnClick", "wait 1");
-				Assert.True(DialogOpen(2054));
-				game.Run("send GUIDialog/Buttons/Button1 OnClick", "send Rent1 OnClick", "wait 2");
-				Assert.Contains("GUIForgeVillageRent", game.Screen);
-				game.Run("send ButtonStithy OnClick", "wait 2");
-				Assert.Contains("GUIForgeVillageStithy", game.Screen);
-				game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonForger OnClick", "wait 2");
-				Assert.Contains("GUIForgeVillageForger", game.Screen);
-				// The ore game: Start lays the 3x3 field; a press and release on a free cell puts the ore shown there.
-				game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonForge OnClick", "wait 1", "send Rent1 OnClick", "wait 2",
-					"send ButtonGame3x3 OnClick", "wait 2", "send ButtonStart OnClick", "wait 1");
-				Assert.Equal(9, game.Screen.Split("element\n").Length - 1);
-				UnityEngine.GameObject cell = UnityEngine.GameObject.Find("Elements/element");
-				cell.SendMessage("OnPress", true);
-				cell.SendMessage("OnPress", false);
-				game.Run("wait 2");
-				Assert.Equal(2, game.Screen.Split("resource sprite=forge_ore_").Length - 1);
-				Assert.Contains("LabelTimer label=\"01:5", game.Screen);
-			}
-			finally
-			{
-				World.IsTestEnvironment = false;
-			}
+			// No building leads to the forge; the test environment lets the screen open.
+			World.IsTestEnvironment = true;
+			World.GoToScreenWithData(EScreenID.forge_village, new ScreenState());
+			game.Run("wait 2", "send ButtonForge OnClick", "wait 1", "send Rent2 OnClick", "wait 1");
+			Assert.True(DialogOpen(2054));
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send Rent1 OnClick", "wait 2");
+			Assert.Contains("GUIForgeVillageRent", game.Screen);
+			game.Run("send ButtonStithy OnClick", "wait 2");
+			Assert.Contains("GUIForgeVillageStithy", game.Screen);
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonForger OnClick", "wait 2");
+			Assert.Contains("GUIForgeVillageForger", game.Screen);
+			// The ore game: Start lays the 3x3 field; a press and release on a free cell puts the ore shown there.
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonForge OnClick", "wait 1", "send Rent1 OnClick", "wait 2",
+				"send ButtonGame3x3 OnClick", "wait 2", "send ButtonStart OnClick", "wait 1");
+			Assert.Equal(9, game.Screen.Split("element\n").Length - 1);
+			UnityEngine.GameObject cell = UnityEngine.GameObject.Find("Elements/element");
+			cell.SendMessage("OnPress", true);
+			cell.SendMessage("OnPress", false);
+			game.Run("wait 2");
+			Assert.Equal(2, game.Screen.Split("resource sprite=forge_ore_").Length - 1);
+			Assert.Contains("LabelTimer label=\"01:5", game.Screen);
 		}
 	}
 

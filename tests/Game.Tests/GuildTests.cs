@@ -5,21 +5,8 @@ using Xunit;
 // The guild screen (EScreenID.guild) is blocked by the code with its in-progress dialog; the other
 // guild screens open only from code (GuildHandler on the blocked screen), so the tests open them
 // as that code does and go on with the player's input.
-public class GuildTests : System.IDisposable
+public class GuildTests
 {
-	// Each session is a new start of the game: the guild's static state goes before and after it.
-	public GuildTests()
-	{
-		Dispose();
-	}
-
-	public void Dispose()
-	{
-		World.UiLayerController = null;
-		FlagEditorController.m_SavedFlagDesignId = string.Empty;
-		typeof(GUIguildHqHandler).GetField("currentTabID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 1);
-	}
-
 	static void Open(Session game, EScreenID screen)
 	{
 		World.GoToScreenWithData(screen, new ScreenState());
@@ -51,8 +38,7 @@ public class GuildTests : System.IDisposable
 			guild.Money1 = 1500;
 			guild.Money2 = 15;
 			// The next login brings guild_id; the client loads its guild (GetGuild, GetGuildUpgradeData).
-			game.Run("key Escape", "key Escape", "wait 1");
-			game.Start();
+			game.Restart();
 			Assert.Equal(guild.Id, World.UiLayerController.Id);
 
 			Open(game, EScreenID.guild_hq);

@@ -12,8 +12,7 @@ public class HeroScreenTests
 		game.NewHero();
 		Account hero = game.Server.State.Accounts.Single();
 		prepare(hero);
-		game.Run("key Escape", "key Escape");
-		game.Start();
+		game.Restart();
 		game.Run("send GUIDialog/Buttons/Button2 OnClick", "send GUIHud OnClickHero", "wait 2");
 		return hero;
 	}

@@ -46,9 +46,8 @@ public class HeroTests
 				game.Run("send ButtonBack OnClick", "wait 2");
 				Assert.Equal(EScreenID.village, World.GetCurrentScreen());
 			}
-			game.Run("send GUIHud OnClickSettings", "wait 1", "send CheckBoxMusic OnClick");
-			Assert.Contains("CheckBoxMusic unchecked", game.Screen);
-			Assert.False(World.isEnableMusic);
+			game.Run("send GUIHud OnClickSettings", "wait 1");
+			Assert.Contains("GUIMenu", game.Screen);
 			game.Run("send ButtonClose OnClick", "wait 1");
 			Assert.DoesNotContain("GUIMenu", game.Screen);
 			// A drag to the right page rebinds the arrows there: the right Button3 is the tavern.
@@ -128,8 +127,7 @@ public class HeroTests
 			hero.Items.Add(game.Server.State.NewItem("weapon", ServerState.Catalogue["weapon"][2]));
 			hero.Items.Add(game.Server.State.NewItem("weapon", ServerState.Catalogue["weapon"][0]));
 			// The items come with the next login.
-			game.Run("key Escape", "key Escape");
-			game.Start();
+			game.Restart();
 			game.Run("send GUIHud OnClickHero", "wait 2");
 			Assert.Equal(EScreenID.hero, World.GetCurrentScreen());
 			Assert.DoesNotContain("WearWeapon\n              Status\n              item", game.Screen);

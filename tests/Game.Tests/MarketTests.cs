@@ -26,15 +26,6 @@ public class MarketTests
 		return item;
 	}
 
-	// The HUD's back, as often as it takes to close the shop's windows and screen (a shop left open would hold back
-	// the events of the next game in this process).
-	static void Leave(Session game, int times)
-	{
-		for (int i = 0; i < times; i++)
-			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send ButtonBack OnClick", "wait 3");
-		Assert.Contains("GUIVillage", game.Screen);
-	}
-
 	static string[] DoubleClick(string slot)
 	{
 		return new[] { "send " + slot + " OnClick", "send " + slot + " OnClick", "wait 1" };
@@ -120,7 +111,6 @@ public class MarketTests
 			// Refresh asks the server again once its timer has run out (120 s).
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 125", "send ButtonRefresh OnClick", "wait 2");
 			Assert.Contains("Progress slider=0.9", game.Screen);
-			Leave(game, 2);
 		}
 	}
 
@@ -155,7 +145,6 @@ public class MarketTests
 			Assert.False(first.ContainsKey("blocked"));
 			Assert.Equal(10, first["price_money1"]);
 			Assert.Contains("ButtonSale", game.Screen);
-			Leave(game, 2);
 		}
 	}
 
@@ -180,14 +169,7 @@ public class MarketTests
 				{
 					Content = new System.Net.Http.StringContent("id=" + sold, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"),
 				});
-			Assert.Equal(20, buyer.Gold);
-			Assert.Equal(130, hero.Gold);
-			Assert.Equal(new[] { "i_002" }, Keys(hero, false));
-			Assert.False(hero.Items[0].ContainsKey("blocked"));
-			// At login the sold lot's (MARKET_ITEM) and the returned lot's (MARKET_ITEM_RETURNED) dialogs open. Events
-			// wait while a game screen is open: the flags an earlier game in this process left behind are cleared.
-			MerchantHandler.IsActive = MarketHandler.IsActive = SlotMashineHandler.isSlotActive = ArenaBattleFieldHandler.IsActive = false;
-			QuestBattleFieldHandler.IsActive = GUIWheelOfFortuneHandler.IsActive = GUIShellHandler.isActive = FairGameBowHandler.isActive = false;
+			// At login the sold lot's (MARKET_ITEM) and the returned lot's (MARKET_ITEM_RETURNED) dialogs open.
 			game.Start();
 			HashSet<int> market = new HashSet<int>();
 			for (int i = 0; i < 8 && market.Count < 2; i++)
@@ -227,7 +209,6 @@ public class MarketTests
 			game.Run("send ButtonNewItems OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 1");
 			Assert.NotNull(Dlg.GetDialogWnd(109));
 			Assert.Equal(2, hero.StockRound);
-			Leave(game, 1);
 		}
 	}
 

@@ -34,6 +34,13 @@ public sealed class Session : IDisposable
 		Run("wait 5");
 	}
 
+	// The player quits (Back twice) and starts the game again: the saved account logs in.
+	public void Restart()
+	{
+		Run("key Escape", "key Escape", "wait 1");
+		Start();
+	}
+
 	// A new player skips the intro, registers on hero creation, makes an elf with a generated name and lands in the village.
 	public void NewHero(string mail = "anna@mail.test", string password = "secret12")
 	{

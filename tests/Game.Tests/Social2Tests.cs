@@ -48,8 +48,7 @@ public class Social2Tests
 			Account hero = game.Server.State.Accounts.Single();
 			// Events are shown once a login has completed: the saved account logs in again (the wheel was played).
 			hero.WheelPlayTime = ServerState.Now;
-			game.Run("key Escape", "key Escape");
-			game.Start();
+			game.Restart();
 			game.Run("send GUIHud OnClickHero", "wait 2", "send GUIWindow/PageEquip/GiftBox OnClick", "wait 2", "send GUIWindow/ButtonGifts OnClick", "wait 1",
 				"send GUIGiftShop/Table/004Item OnClick", "wait 1", "send GUIGiftBuy/ButtonSend OnClick", "wait 2");
 			Assert.Equal(8, hero.Shrooms);
@@ -170,8 +169,7 @@ public class Social2Tests
 		using (Session game = new Session())
 		{
 			game.NewHero();
-			game.Run("key Escape", "key Escape");
-			game.Start();
+			game.Restart();
 			Assert.Null(Dlg.GetDialogWnd(-500));
 			World.ShareBrag("I reached level 3");
 			Assert.Equal("I reached level 3", typeof(World).GetField("SessionToken", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(World.Instance));

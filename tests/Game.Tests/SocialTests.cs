@@ -6,13 +6,6 @@ using Xunit;
 // Chat, friends, gifts, info board, settings and the other social jobs, through the host's scene.
 public class SocialTests
 {
-	// A new game process: the chat opens on its chat window (the static last window is left by an earlier session).
-	static Session Game()
-	{
-		ChatHandler.currWndID = 1;
-		return new Session();
-	}
-
 	// Another player on the server.
 	static Account Other(Session game, string name, int level = 5)
 	{
@@ -42,7 +35,7 @@ public class SocialTests
 	[Fact]
 	public void ChatPostsAMessageAndFeedback()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
@@ -62,7 +55,7 @@ public class SocialTests
 	[Fact]
 	public void FeedbackIsPosted()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			game.Run("send GUIHud OnClickChat", "wait 2", "send TabFeedback OnClick", "wait 1", "type InputFeedback The bridge is broken", "send GUIChat/Feedback/ButtonSend OnClick", "wait 2");
@@ -73,7 +66,7 @@ public class SocialTests
 	[Fact]
 	public void ChatBelowLevelThreePostsNothing()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			game.Run("send GUIHud OnClickChat", "wait 2", "type InputChat Hello", "send GUIChat/Chat/ButtonSend OnClick", "wait 2");
@@ -85,7 +78,7 @@ public class SocialTests
 	[Fact]
 	public void ForgotPasswordSendsTheLetterOnlyForAKnownMail()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
@@ -102,7 +95,7 @@ public class SocialTests
 	public void OnlineListOpensAProfileAndAsksForFriendship()
 	{
 
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
@@ -128,7 +121,7 @@ public class SocialTests
 	[Fact]
 	public void LoginSummaryLeadsToTheInfoBoard()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
@@ -167,7 +160,7 @@ public class SocialTests
 	[Fact]
 	public void RatingsByLevelAndByWins()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account bob = Other(game, "Bob", 5);
@@ -190,7 +183,7 @@ public class SocialTests
 	[Fact]
 	public void SettingsAndPasswordChange()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
@@ -213,7 +206,7 @@ public class SocialTests
 	[Fact]
 	public void TimersPanelCountsDownAndAnExpiredTimerPings()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
@@ -237,7 +230,7 @@ public class SocialTests
 	[Fact]
 	public void AnExceptionInAReplyIsReportedOnceInItsWindow()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			// A release build: reply handling catches what it throws and reports it.
@@ -249,14 +242,13 @@ public class SocialTests
 			Assert.Contains("news/get_news/", s.ClientErrors.Single());
 			game.Run("send n0000000001/ButtonLink OnClick", "wait 2");
 			Assert.Single(s.ClientErrors);
-			World.UseDebugLog = true;
 		}
 	}
 
 	[Fact]
 	public void PrivateMessageAndIgnoreList()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
@@ -283,7 +275,7 @@ public class SocialTests
 	[Fact]
 	public void MailConfirmationEventAtLoginResendsTheLetter()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
@@ -300,7 +292,7 @@ public class SocialTests
 	[Fact]
 	public void HelpOfTheVillageMoreAndBack()
 	{
-		using (Session game = Game())
+		using (Session game = new Session())
 		{
 			game.NewHero();
 			// The village's own page, then More: the grid of topics, a topic, and Back twice to the village's page.

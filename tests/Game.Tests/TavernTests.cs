@@ -13,8 +13,7 @@ public class TavernTests
 		hero.TutorialStep = "3355442945";
 		if (energy >= 0)
 			hero.Energy = energy;
-		game.Run("key Escape", "wait 1", "key Escape", "wait 1");
-		game.Start();
+		game.Restart();
 		game.Run("send Bld_tavern OnClick", "wait 2");
 		Assert.Contains("GUITavern", game.Screen);
 		return hero;
