@@ -96,7 +96,19 @@ public static class Host
 					break;
 				}
 				string[] message = words[2].Split(' ', 2);
-				if (message.Length > 1)
+				// The pointer is on the object a press, click or hover reaches; a drag moves it by "x,y" or onto the object named.
+				if (message[0] == "OnClick" || message[0] == "OnDoubleClick" || (message[0] == "OnPress" || message[0] == "OnHover") && words[2].EndsWith(" true"))
+					Engine.Point(ScreenPoint(target));
+				if (message[0] == "OnDrag" && message.Length > 1)
+				{
+					GameObject onto = GameObject.Find(message[1]);
+					string[] xy = message[1].Split(',');
+					Vector3 to = onto != null ? ScreenPoint(onto) : Input.mousePosition + new Vector3(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture), 0f);
+					Vector2 delta = to - Input.mousePosition;
+					Engine.Point(to);
+					target.SendMessage("OnDrag", delta);
+				}
+				else if (message.Length > 1)
 					target.SendMessage(message[0], Argument(target, message[0], message[1]));
 				else
 					target.SendMessage(message[0]);
@@ -130,6 +142,14 @@ public static class Host
 				break;
 		}
 		return !Engine.IsQuitting;
+	}
+
+	// Where an object stands on the screen: its collider's centre, else its position.
+	static Vector3 ScreenPoint(GameObject go)
+	{
+		Collider c = go.GetComponent<Collider>();
+		Vector3 p = Camera.main.WorldToScreenPoint(c != null ? c.bounds.center : go.transform.position);
+		return new Vector3(p.x, p.y, 0f);
 	}
 
 	// A typed argument as the receiving method takes it (true/false, a number, an enum name), else as text.

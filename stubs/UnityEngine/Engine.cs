@@ -54,13 +54,19 @@ namespace UnityEngine
 			PlayerPrefs.Load(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"));
 		}
 
-		// The key is down (and released) during the next frame.
 		// Set by the host: true while the game awaits a reply that its own transport fetches.
 		public static Func<bool> Busy;
 
+		// The key is down (and released) during the next frame.
 		public static void PressKey(KeyCode key)
 		{
 			Input.next.Add(key);
+		}
+
+		// The pointer (mouse or finger) is at that screen point from now on.
+		public static void Point(Vector3 screen)
+		{
+			Input.mousePosition = screen;
 		}
 
 		// Frames for that long of game time; before each frame the pending WWW replies are awaited.

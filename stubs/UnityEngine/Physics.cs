@@ -1,4 +1,8 @@
-// Part of the stand-in for the Unity engine: colliders, rigid bodies, rays and layers (no physics is simulated).
+// Part of the stand-in for the Unity engine: colliders, rigid bodies, rays and layers (rays hit colliders' boxes; no motion is simulated).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -63,8 +67,40 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// Nothing is simulated, so a ray hits nothing.
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) => new RaycastHit[0];
+		// The enabled colliders of active objects whose box the ray crosses within distance, nearest first.
+		public static RaycastHit[] RaycastAll(Ray ray, float distance)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (GameObject g in Engine.objects.Where(o => o.activeInHierarchy))
+				foreach (Collider c in g.GetComponentsInChildren<Collider>().Where(c => c.gameObject == g && c.enabled))
+					if (Cross(ray, c.bounds, out float d) && d <= distance)
+						hits.Add(new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d });
+			return hits.OrderBy(h => h.distance).ToArray();
+		}
+
+		// Where a ray enters a box (0 when it starts inside), by the slabs of its three axes.
+		static bool Cross(Ray ray, Bounds box, out float near)
+		{
+			float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
+			float[] lo = { box.min.x, box.min.y, box.min.z }, size = { box.size.x, box.size.y, box.size.z };
+			near = 0f;
+			float far = float.MaxValue;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(d[i]) < 1e-6f)
+				{
+					if (o[i] < lo[i] || o[i] > lo[i] + size[i])
+						return false;
+					continue;
+				}
+				float t1 = (lo[i] - o[i]) / d[i], t2 = (lo[i] + size[i] - o[i]) / d[i];
+				near = Math.Max(near, Math.Min(t1, t2));
+				far = Math.Min(far, Math.Max(t1, t2));
+				if (near > far)
+					return false;
+			}
+			return true;
+		}
 	}
 
 	public struct LayerMask

@@ -50,6 +50,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			mousePosition = Vector3.zero;
 			keys.Clear();
 			next.Clear();
 		}
