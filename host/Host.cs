@@ -1,5 +1,6 @@
 // The engine host's part: builds the boot scene, runs the frame loop and takes typed commands.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -8,7 +9,7 @@ using UnityEngine;
 public static class Host
 {
 	// Builds the boot scene's objects and wires World's fields, as the scene file does in the engine.
-	public static void Boot(string dataPath, string userPath)
+	public static void Boot(string dataPath, string userPath, string newYearStart = "12.01.2026", string newYearFinish = "01.15.2027")
 	{
 		Engine.Init(dataPath, userPath);
 		// The launch parameter a web page hands the player: players log in by mail and password.
@@ -18,6 +19,7 @@ public static class Host
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>().orthographic = true;
 		camera.AddComponent<Camera2D>();
+		camera.AddComponent<UICamera>();
 		// The battle's clips send their events to the main camera's controller.
 		camera.AddComponent<AnimationEventController>();
 
@@ -37,6 +39,11 @@ public static class Host
 		GameObject spinner = Child(root, "Spinner");
 		spinner.AddComponent<SpinnerHandler>();
 
+		// The label that shows the server's environment (e.g. "test"), hidden until the config names one.
+		GameObject environment = Child(root, "Environment");
+		Child(environment, "Label").AddComponent<UILabel>();
+		environment.SetActive(false);
+
 		GameObject font = Child(root, "HeroFont");
 		font.AddComponent<UIFont>();
 
@@ -50,6 +57,7 @@ public static class Host
 		Set(w, "m_HeroFont", font.transform);
 		Set(w, "m_Transition", transition.transform);
 		Set(w, "Tooltip", tooltip.transform);
+		Set(w, "m_Environment", environment.transform);
 		// The scene's back table: Back on the mansion goes to the village, on a mansion building to the mansion.
 		w.m_ScreenCurrLastPair = new[] { Pair(EScreenID.mansion, EScreenID.village), Pair(EScreenID.tower, EScreenID.mansion),
 			Pair(EScreenID.cage, EScreenID.mansion), Pair(EScreenID.stable, EScreenID.mansion), Pair(EScreenID.golden_mine, EScreenID.mansion),
@@ -60,7 +68,18 @@ public static class Host
 		FieldInfo sending = typeof(ServerHandler).GetField("IS_COMM_SEND_NOW", BindingFlags.Instance | BindingFlags.NonPublic);
 		FieldInfo replies = typeof(ServerHandler).GetField("page_loaded", BindingFlags.Static | BindingFlags.NonPublic);
 		Engine.Busy = () => (bool)sending.GetValue(server) && ((System.Collections.ICollection)replies.GetValue(null)).Count == 0;
+		// The scene's holidays, read by World in Awake (dates month.day.year): New Year puts Santa over the village;
+		// the dragon's, out of date, is the village dragon once the dragon has come.
+		w.holidays = new List<Holiday> { Holiday(world, "new_year", newYearStart, newYearFinish, "HolidaySanta"), Holiday(world, "dragon", "01.01.2000", "01.02.2000", "DragonVillage") };
 		world.SetActive(true);
+	}
+
+	static Holiday Holiday(GameObject world, string name, string start, string finish, string prefab)
+	{
+		HolidayScreenHandler handler = Child(world, name).AddComponent<HolidayScreenHandler>();
+		handler.HolidayScreens = new List<HolidayScreen> { new HolidayScreen { screenID = EScreenID.village,
+			prefabs = new List<PrefabData> { new PrefabData { parentPrefab = "VillagePanorama", prefabName = prefab } } } };
+		return new Holiday { Name = name, DateStartStr = start, DateFinishStr = finish, holidayHandler = handler };
 	}
 
 	static ScreenCurrLastPair Pair(EScreenID current, EScreenID last)

@@ -66,7 +66,8 @@ public class BombHandler : MonoBehaviour
 
 	private void Update()
 	{
-		if (m_Exploded)
+		// Only a launched bomb (Init) flies; a template stays put.
+		if (m_Exploded || m_Map == null)
 		{
 			return;
 		}

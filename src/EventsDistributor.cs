@@ -78,16 +78,6 @@ internal class EventsDistributor : Action
 					dictionary6.Kind = EKind.BONUS_FOR_REFERRAL_REGISTRATION;
 					World.Instance.StartCoroutine("ProcessGameEvent", dictionary6);
 				}
-				else if (",5,6,7,8,9,24,25,37,40,".Contains("," + dictionary["kind"].ToString() + ","))
-				{
-					// A quest's result opens its own window (the quest's fight), as do the ends of
-					// mining (5, 6) and guard duty (9), the jackpots (24, 25) and the market's sold
-					// and returned lots (37, 40).
-					GameEvent quest = new GameEvent();
-					quest.Data = dictionary;
-					quest.Kind = (EKind)(int)dictionary["kind"];
-					World.Instance.StartCoroutine("ProcessGameEvent", quest);
-				}
 				else
 				{
 					string text2 = dictionary["kind"].ToString().Trim();

@@ -694,8 +694,15 @@ public abstract class GUIGameForgeHandler : BaseScreenHandler
         SmokeEnable(false);
     }
 
+    /// <summary>
+    /// Time is up: the game stops and the result window is shown.
+    /// </summary>
     void GameOver()
     {
+        isGame = false;
+        OnFinishGame();
+        gameState = EForgeGameState.result;
+        SetWindowContent((int)gameState);
     }
 
     void PipesEnable(bool _enable)

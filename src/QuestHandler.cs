@@ -71,6 +71,10 @@ public class QuestHandler : MonoBehaviour
 		{
 			Destroy(questItemsGUIGroup.gameObject);
 		}
+		if (miniGame != null)
+		{
+			Destroy(miniGame.gameObject);
+		}
 	}
 
 	/// <summary>

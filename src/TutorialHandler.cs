@@ -268,6 +268,8 @@ internal class TutorialHandler : MonoBehaviour
         {
             m_CurrActiveAction.ResetLocks(); 
         }
+        // ResetLocks stops the action, and its close must not start the next step before this object is gone.
+        TBaseAction.ActionClosed = null;
         World.IsLoginPending = false;
         GameObject trananctionLock = GameObject.Find(ScreenOptions.TransactionProcessName());
         if (trananctionLock != null)

@@ -31,6 +31,8 @@ namespace GameServerStub
 
 	public partial class ServerState
 	{
+		// The environment the config names ("test" lets the client open the forge).
+		public string Environment = string.Empty;
 		public const int ArcherPrice = 5;
 		public const int ThimblesBetPerLevel = 10;
 		public const int RateForOneDollar = 10;

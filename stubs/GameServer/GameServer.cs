@@ -84,6 +84,9 @@ namespace GameServerStub
 			// A second argument "dragon": the dragon is in the sky from the start.
 			if (args.Length > 1 && args[1] == "dragon")
 				server.State.SummonDragon();
+			// A second argument "test": the config names the test environment (the forge opens in it).
+			if (args.Length > 1 && args[1] == "test")
+				server.State.Environment = "test";
 			Console.WriteLine("game server stand-in at " + server.Host);
 			Thread.Sleep(Timeout.Infinite);
 		}

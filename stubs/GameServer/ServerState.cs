@@ -294,7 +294,7 @@ namespace GameServerStub
 			};
 			return new Dictionary<string, object>
 			{
-				{ "languages", languages }, { "default_language", "en" }, { "market_min_level", MarketMinLevel }, { "buildings", buildings }, { "guild_buildings", GuildBuildingTables() },
+				{ "languages", languages }, { "default_language", "en" }, { "market_min_level", MarketMinLevel }, { "environment", Environment }, { "buildings", buildings }, { "guild_buildings", GuildBuildingTables() },
 			};
 		}
 	}

@@ -146,7 +146,7 @@ namespace GameServerStub
 		/// <summary>
 		/// An event for the account: delivered with its next reply (or login) and kept for the info board.
 		/// </summary>
-		public void AddEvent(Account a, int kind, Dictionary<string, object> data = null)
+		public Dictionary<string, object> AddEvent(Account a, int kind, Dictionary<string, object> data = null)
 		{
 			Dictionary<string, object> ev = data == null ? new Dictionary<string, object>() : new Dictionary<string, object>(data);
 			ev["kind"] = kind;
@@ -154,6 +154,7 @@ namespace GameServerStub
 			ev["created_at"] = Now;
 			a.PendingEvents.Add(ev);
 			a.EventLog.Add(ev);
+			return ev;
 		}
 	}
 

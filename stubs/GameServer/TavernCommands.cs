@@ -24,7 +24,7 @@ namespace GameServerStub
 	public partial class ServerState
 	{
 		// The client's CharacterInfo.MaxEnergy; a skip's price in shrooms.
-		public const int MaxEnergy = 120, SkipQuestPrice = 2;
+		public const int MaxEnergy = 120, SkipQuestPrice = 2, HiddenObjectHelpPrice = 1;
 		// Each drink: name, energy it gives back (percent of the most), price in shrooms.
 		public static readonly object[][] Drinks = { new object[] { "shot", 10, 1 }, new object[] { "cocktail", 25, 2 }, new object[] { "beer", 50, 4 } };
 		static readonly string[] QuestNames = { "Rats in the cellar", "The lost caravan", "Bandits at the mill", "The witch of the marsh" };
@@ -41,10 +41,11 @@ namespace GameServerStub
 		public List<Dictionary<string, object>> NewQuests(Account a)
 		{
 			List<Dictionary<string, object>> quests = new List<Dictionary<string, object>>();
+			int first = random.Next(QuestGames.Length);
 			for (int i = 0; i < 3; i++)
 			{
 				int id = 1 + random.Next(QuestNames.Length);
-				int game = QuestGames[random.Next(QuestGames.Length)];
+				int game = QuestGames[(first + i) % QuestGames.Length];
 				string[] rewards = { "time", "gold", "shrooms", "tokens" };
 				quests.Add(new Dictionary<string, object>
 				{
@@ -64,15 +65,85 @@ namespace GameServerStub
 		}
 
 		/// <summary>
-		/// The layout a mini-game starts from: for the puzzles a shuffled 3x3 picture (rows by ';'),
-		/// for the hidden objects the ids of five objects to find.
+		/// The layout a mini-game starts from: for the jigsaw a shuffled 3x3 picture (rows by ';'),
+		/// for the 15-puzzle the solved one (0 the gap in the last cell) after 40 random slides of
+		/// the gap, for the hidden objects the ids of five of the location's twelve objects.
 		/// </summary>
 		string QuestGrid(int game)
 		{
 			if (game == 2026)
-				return string.Join(",", Enumerable.Range(1, 12).OrderBy(x => random.Next()).Take(5));
-			List<int> cells = Enumerable.Range(1, 9).OrderBy(x => random.Next()).ToList();
-			return string.Join(";", Enumerable.Range(0, 3).Select(r => string.Join(",", cells.Skip(3 * r).Take(3))));
+				return string.Join(",", Enumerable.Range(3001, 12).OrderBy(x => random.Next()).Take(5));
+			int[,] cells = new int[3, 3];
+			List<int> order = Enumerable.Range(1, 9).OrderBy(x => random.Next()).ToList();
+			for (int i = 0; i < 9; i++)
+				cells[i % 3, i / 3] = game == 2025 ? (i + 1) % 9 : order[i];
+			for (int i = 0; game == 2025 && i < 40; i++)
+				Slide(cells, "lrud"[random.Next(4)]);
+			return Grid(cells);
+		}
+
+		static string Grid(int[,] cells)
+		{
+			return string.Join(";", Enumerable.Range(0, cells.GetLength(1)).Select(y => string.Join(",", Enumerable.Range(0, cells.GetLength(0)).Select(x => cells[x, y]))));
+		}
+
+		/// <summary>
+		/// The gap (0) moves a cell left, right, up or down, as GUIPuzzle15Handler.AddToHits names the
+		/// move; a move off the board is not made.
+		/// </summary>
+		static void Slide(int[,] cells, char move)
+		{
+			int gap = Enumerable.Range(0, cells.Length).First(i => cells[i % cells.GetLength(0), i / cells.GetLength(0)] == 0);
+			int x = gap % cells.GetLength(0), y = gap / cells.GetLength(0);
+			int nx = x + (move == 'l' ? -1 : move == 'r' ? 1 : 0), ny = y + (move == 'u' ? -1 : move == 'd' ? 1 : 0);
+			if (nx < 0 || ny < 0 || nx >= cells.GetLength(0) || ny >= cells.GetLength(1))
+				return;
+			cells[x, y] = cells[nx, ny];
+			cells[nx, ny] = 0;
+		}
+
+		/// <summary>
+		/// Where hidden object 3001..3012 lies on a location's 800x480 picture (x, y, width, height),
+		/// as the data files Resources/ho_NN_1 place it: four columns of three.
+		/// </summary>
+		public static int[] HiddenObjectBox(int id)
+		{
+			int k = id - 3001;
+			return new[] { 40 + 190 * (k % 4), 50 + 140 * (k / 4), 120, 90 };
+		}
+
+		/// <summary>
+		/// Whether the moves a mini-game sends win it: the jigsaw's swaps ("x1,y1:x2,y2;...") or the
+		/// 15-puzzle's gap moves ("lrud...") must leave the picture whole; the hidden objects' taps
+		/// ("x,y;...") must hit every object to find.
+		/// </summary>
+		public static bool WinsMiniGame(int game, string grid, string moves)
+		{
+			if (game == 2026)
+			{
+				List<float[]> taps = moves.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray()).ToList();
+				return grid.Split(',').Select(int.Parse).Select(HiddenObjectBox).All(b => taps.Any(t => t[0] >= b[0] && t[0] <= b[0] + b[2] && t[1] >= b[1] && t[1] <= b[1] + b[3]));
+			}
+			string[][] rows = grid.Split(';').Select(r => r.Split(',')).ToArray();
+			int[,] cells = new int[rows[0].Length, rows.Length];
+			for (int y = 0; y < rows.Length; y++)
+				for (int x = 0; x < rows[y].Length; x++)
+					cells[x, y] = int.Parse(rows[y][x]);
+			if (game == 2025)
+				foreach (char move in moves)
+					Slide(cells, move);
+			else
+				foreach (string swap in moves.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					int[] p = swap.Split(':', ',').Select(int.Parse).ToArray();
+					int cell = cells[p[0], p[1]];
+					cells[p[0], p[1]] = cells[p[2], p[3]];
+					cells[p[2], p[3]] = cell;
+				}
+			for (int i = 0; i < cells.Length; i++)
+				if (cells[i % cells.GetLength(0), i / cells.GetLength(0)] != (game == 2025 ? (i + 1) % cells.Length : i + 1))
+					return false;
+			return true;
 		}
 	}
 
@@ -88,6 +159,8 @@ namespace GameServerStub
 			own.Add("tavern/current_quest/", (u, f) => SettleQuest(u).Quest == null ? Error(ErrorCode.GLOBAL_USER_NOT_FOUND) : Top("current_quest", u.Quest));
 			own.Add("tavern/skip_quest/", (u, f) => SkipQuest(SettleQuest(u)));
 			own.Add("tavern/cancel_quest/", (u, f) => CancelQuest(SettleQuest(u)));
+			own.Add("tavern/play_mini_game/", (u, f) => PlayMiniGame(SettleQuest(u), f["moves"] ?? ""));
+			own.Add("tavern/pay_for_ho_help/", (u, f) => PayForHelp(u));
 			// The client's quest timer, run out, sends the blank request: it brings the quest's result.
 			Command blank = own["player/blank/"];
 			own["player/blank/"] = (u, f) => blank(SettleQuest(u), f);
@@ -150,6 +223,45 @@ namespace GameServerStub
 			user.QuestTill = ServerState.Now;
 			int id = FinishQuest(user);
 			return Top("vars", new Dictionary<string, object> { { "fight_log", State.QuestLogs[id] }, { "current_user", UserTable(user) } });
+		}
+
+		/// <summary>
+		/// The running quest's mini-game: a win pays its chosen reward (time comes off the quest timer).
+		/// </summary>
+		Dictionary<string, object> PlayMiniGame(Account user, string moves)
+		{
+			if (user.Quest == null)
+				return Error(ErrorCode.GLOBAL_USER_NOT_FOUND);
+			Dictionary<string, object> game = (Dictionary<string, object>)user.Quest["minigame"];
+			bool won = ServerState.WinsMiniGame((int)game["type"], (string)game["grid"], moves);
+			if (won)
+			{
+				string reward = (string)game["reward"];
+				int value = (int)((Dictionary<string, object>)game["rewards"])[reward];
+				if (reward == "time")
+					user.QuestTill -= value;
+				else if (reward == "gold")
+					user.Gold += value;
+				else if (reward == "shrooms")
+					user.Shrooms += value;
+				else
+					user.Tokens += value;
+			}
+			// The client reads the other keys of vars only when no user is among them: the reward shows with the next update.
+			return Vars("minigame_result", won);
+		}
+
+		/// <summary>
+		/// A hint in the hidden objects costs a shroom.
+		/// </summary>
+		Dictionary<string, object> PayForHelp(Account user)
+		{
+			if (user.Quest == null)
+				return Error(ErrorCode.GLOBAL_USER_NOT_FOUND);
+			if (user.Shrooms < ServerState.HiddenObjectHelpPrice)
+				return Error(ErrorCode.GLOBAL_NOT_ENOUGH_MONEY2);
+			user.Shrooms -= ServerState.HiddenObjectHelpPrice;
+			return Vars("current_user", UserTable(user));
 		}
 
 		Dictionary<string, object> CancelQuest(Account user)
@@ -228,6 +340,7 @@ namespace GameServerStub
 			ev.Remove("minigame");
 			ev["fight_log_id"] = id;
 			ev["quest_name"] = quest["name"];
+			ev["location"] = quest["location_id"];
 			ev["money1"] = gold;
 			ev["experience"] = experience;
 			State.AddEvent(user, won ? 7 : 8, ev);

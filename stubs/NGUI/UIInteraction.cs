@@ -7,7 +7,8 @@ public class UICamera : MonoBehaviour
 {
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
+		// The pointer's place (the host is the pointer device).
+		public Vector2 pos => Input.mousePosition;
 		public GameObject current;
 		public GameObject pressed;
 	}
@@ -19,8 +20,6 @@ public class UICamera : MonoBehaviour
 	public static bool IsHighlighted(GameObject go) { return hoveredObject == go; }
 
 	void Awake() { currentCamera = GetComponent<Camera>(); }
-
-	void Update() { currentTouch.pos = Input.mousePosition; }
 }
 
 public class UIButton : MonoBehaviour

@@ -83,7 +83,7 @@ namespace UnityEngine
 			}
 		}
 
-		// One frame: Start, Update, coroutines, LateUpdate, end-of-frame coroutines, then the destroys that are due.
+		// One frame: Start, physics (Physics.Step), Update, coroutines, LateUpdate, end-of-frame coroutines, then the destroys that are due.
 		public static void Step()
 		{
 			Input.NextFrame();
@@ -94,6 +94,7 @@ namespace UnityEngine
 					b.started = true;
 					Call(b, "Start");
 				}
+			Physics.Step(FrameTime);
 			foreach (MonoBehaviour b in LiveNow())
 				if (b.live && b.started)
 					Call(b, "Update");

@@ -1,4 +1,5 @@
-// Part of the stand-in for the Unity engine: colliders, rigid bodies, rays and layers (rays hit colliders' boxes; no motion is simulated).
+// Part of the stand-in for the Unity engine: colliders, rigid bodies, rays and layers (rays hit colliders' boxes; each frame, non-kinematic
+// rigid bodies move by their velocity, and a pair of boxes that starts to overlap, one a trigger and one with a Rigidbody, gets OnTriggerEnter).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +10,8 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
+		// The object's tag, as the engine's Component.tag (so a view can tag the object its collider is on).
+		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
@@ -67,6 +70,37 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		// One step of the frame loop: non-kinematic rigid bodies move by their velocity (no gravity, no collisions); then each pair of
+		// enabled colliders of active objects whose boxes start to overlap, one a trigger and one on an object with a Rigidbody, gets
+		// OnTriggerEnter(the other collider) sent to both objects.
+		internal static void Step(float time)
+		{
+			GameObject[] live = Engine.objects.Where(o => o.activeInHierarchy).ToArray();
+			Rigidbody[] bodies = live.SelectMany(g => g.components.OfType<Rigidbody>()).ToArray();
+			foreach (Rigidbody r in bodies.Where(r => !r.isKinematic))
+				r.transform.position += r.velocity * time;
+			Collider[] all = bodies.Length == 0 ? new Collider[0] : live.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToArray();
+			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+			foreach (Collider a in all.Where(c => c.GetComponent<Rigidbody>() != null))
+				foreach (Collider b in all)
+					if (a.gameObject != b.gameObject && (a.isTrigger || b.isTrigger) && !now.Contains((b, a)) && Overlap(a.bounds, b.bounds))
+						now.Add((a, b));
+			foreach ((Collider a, Collider b) in now.Where(p => !touching.Contains(p) && !touching.Contains((p.Item2, p.Item1))).ToArray())
+			{
+				a.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+				b.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
+			}
+			touching = now;
+		}
+
+		static bool Overlap(Bounds a, Bounds b)
+		{
+			return Math.Abs(a.center.x - b.center.x) * 2f <= a.size.x + b.size.x && Math.Abs(a.center.y - b.center.y) * 2f <= a.size.y + b.size.y
+				&& Math.Abs(a.center.z - b.center.z) * 2f <= a.size.z + b.size.z;
+		}
+
 		// The enabled colliders of active objects whose box the ray crosses within distance, nearest first.
 		public static RaycastHit[] RaycastAll(Ray ray, float distance)
 		{

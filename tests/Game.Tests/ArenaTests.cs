@@ -132,21 +132,14 @@ public class ArenaTests
 	}
 
 	[Fact]
-	public void AttackFromAJackpotOpensTheArenaSearchingThatName()
+	public void AttackFromAProfileOpensTheArenaSearchingThatName()
 	{
 		using (Session game = new Session())
 		{
 			Account hero = Enter(game);
 			game.Server.State.Fighters(hero);
-			Account winner = game.Server.State.Accounts.First(a => a.Name == "Thrak");
-			// GLOBAL_WON_MONEY1_JACKPOT (24), as the slot machine tells every player.
-			game.Server.State.AddEvent(hero, 24, new Dictionary<string, object> { { "username", winner.Name }, { "winner_id", winner.Id }, { "winning", 500 } });
-			game.Run("send Bld_guard OnClick", "wait 3", "send GUIDialog/Buttons/Button1 OnClick", "wait 3");
-			Assert.Contains("GUIArena", game.Screen);
-			Assert.Contains("LabelOppName label=\"Thrak\"", game.Screen);
-			Assert.Equal(winner.Id, hero.FoundId);
-
-			// The same from a player's profile (the online list's): its Attack searches that name.
+			// A player's profile (the online list's): its Attack searches that name. (A jackpot event only makes a line
+			// of the summary and of the info board: the code opens no attack window for it.)
 			Account online = game.Server.State.Accounts.First(a => a.Name == "Ulla");
 			game.Server.State.OpenSession(online);
 			CloseDialogs(game);
@@ -159,7 +152,7 @@ public class ArenaTests
 	}
 
 	[Fact]
-	public void GuardStartsShowsItsTimerCancelsAndPaysWithARenewal()
+	public void GuardStartsShowsItsTimerCancelsAndPays()
 	{
 		using (Session game = new Session())
 		{
@@ -175,26 +168,12 @@ public class ArenaTests
 			Assert.DoesNotContain("GUIGuarding", game.Screen);
 			Assert.Equal(0, hero.GuardTill);
 
-			// One hour, then its time is up: the village's update brings dialog 40 with the pay.
+			// One hour, then its time is up: the village's update brings the pay, told in the summary of events.
 			game.Run("send ButtonGuard OnClick", "wait 3");
 			hero.GuardTill = ServerState.Now - 1;
 			game.Run("send GUIHud OnClickBack", "wait 3");
-			Assert.Contains("Guard duty done: " + ServerState.GuardPay + " gold", Dialog(game));
+			Assert.Contains("Your guard duty is done", Dialog(game));
 			Assert.Equal(100 + ServerState.GuardPay, hero.Gold);
-			// Renewing away from the guard asks for 8 hours, for its shrooms (a new day: none served yet).
-			hero.GuardServed = 0;
-			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 3");
-			Assert.Equal(8, hero.GuardHours);
-			Assert.Equal(10 - ServerState.GuardResumePrice, hero.Shrooms);
-			Assert.Contains("Label_shrooms label=\"" + hero.Shrooms + "\"", game.Screen);
-			// When that is over too, a renewal asks for more than today's rest.
-			CloseDialogs(game);
-			hero.GuardTill = ServerState.Now - 1;
-			game.Run("send Bld_guard OnClick", "wait 3");
-			Assert.Contains("Guard duty done: " + 8 * ServerState.GuardPay + " gold", Dialog(game));
-			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 3");
-			Assert.Contains("You can guard 0 more hours today", Dialog(game));
-			Assert.Equal(0, hero.GuardTill);
 		}
 	}
 
@@ -221,12 +200,12 @@ public class ArenaTests
 			Assert.DoesNotContain("GUIMine", game.Screen);
 			Assert.Equal(0, hero.CaveTill);
 
-			// Mining again; when its time is up the cave's update tells what was found.
+			// Mining again; when its time is up the cave's update tells what was found, in the summary of events.
 			game.Run("send Bld_cave OnClick", "wait 3", "send Mining OnClick", "wait 1", "send Mine1 OnClick", "wait 3");
 			hero.CaveTill = ServerState.Now - 1;
 			game.Run("send GUIHud OnClickBack", "wait 3");
 			bool found = hero.Shrooms > 10;
-			Assert.Contains(found ? "your shrooms are in" : "The mine gave nothing", Dialog(game));
+			Assert.Contains(found ? "The mining went well" : "The mine gave nothing", Dialog(game));
 			Assert.Contains("Label_shrooms label=\"" + hero.Shrooms + "\"", game.Screen);
 		}
 	}
@@ -328,12 +307,11 @@ public class ArenaTests
 			game.Run("send ButtonBoil OnClick", "wait 1");
 			Assert.Contains("Put the ingredients into the cauldron first", Dialog(game));
 
-			// Two ingredients dragged from the bag into the cauldron (their drops) brew the recipe's potion into the bag.
+			// Two ingredients dragged from the bag into the cauldron brew the recipe's potion into the bag.
 			game.Run("send GUIDialog/Buttons/Button1 OnClick");
-			InventoryHandler cauldron = GameObject.Find("GUIAlchemyCauld/Cauldron").GetComponent<InventoryHandler>();
-			foreach (ItemHandler ingredient in GameObject.Find("GUIAlchemyCauld/Ingredients").GetComponentsInChildren<ItemHandler>().Where(i => i.item.Key != "i_003"))
-				ingredient.TryDropTo(new InventorySlotArgs { Inventory = cauldron, Slot = cauldron.GetComponentsInChildren<SlotHandler>().First(sl => sl.SlotItem == null) });
-			Assert.Equal(2, cauldron.GetComponentsInChildren<ItemHandler>().Length);
+			game.Run(Session.Drag("Ingredients/Slot1", "Cauldron/Slot1"));
+			game.Run(Session.Drag("Ingredients/Slot2", "Cauldron/Slot2"));
+			Assert.Equal(2, GameObject.Find("GUIAlchemyCauld/Cauldron").GetComponentsInChildren<ItemHandler>().Length);
 			game.Run("send ButtonBoil OnClick", "wait 10");
 			Assert.Equal(new[] { "i_003", "p_001" }, hero.Items.Select(i => (string)i["key"]).OrderBy(k => k));
 			Assert.Contains("You brewed", Dialog(game));

@@ -13,19 +13,10 @@ public class DragonTests
 		game.Run("wait 3");
 	}
 
-	// A bomb from the gun meets a part of the dragon: the gun's press and release, then the trigger the
-	// part's collider would give (the stand-in engine simulates no physics, and views carry no tags).
-	static void Shoot(Session game, string part, string tag)
+	// A bomb from the gun: a press on its sight, a short drag down to draw, the release; it flies up into the dragon's head.
+	static void Shoot(Session game)
 	{
-		GameObject cannon = GameObject.Find("Cannon");
-		cannon.SendMessage("ActivateGun");
-		cannon.SendMessage("OnPress", true);
-		cannon.SendMessage("OnPress", false);
-		GameObject bomb = GameObject.Find("Bomb0(Clone)");
-		GameObject target = GameObject.Find("Dragon/Body/" + part);
-		target.tag = tag;
-		bomb.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
-		game.Run("wait 2");
+		game.Run("send Cannon OnPress true", "send Cannon OnDrag 0,-4", "wait 0.1", "send Cannon OnPress false", "wait 2");
 	}
 
 	[Fact]
@@ -46,7 +37,7 @@ public class DragonTests
 			Assert.Contains("Bar slider=1", game.Screen);
 
 			// A bomb in the head: the dragon's health bar falls.
-			Shoot(game, "Head", "dragon_head");
+			Shoot(game);
 			Assert.Contains("Label label=\"50%\"", game.Screen);
 			// Three fireballs (the dragon's animation sends OnDragonFireBall) hit the hero; once more
 			// than answers_pack actions wait, they go to the server in one attack with the bomb.
@@ -64,7 +55,7 @@ public class DragonTests
 			game.Run("send GUIDragonRating/ButtonBack OnClick", "wait 1");
 
 			// The second bomb beats it: the map closes with the exit, the outro plays and the reward shows.
-			Shoot(game, "Head", "dragon_head");
+			Shoot(game);
 			game.Run("wait 10");
 			Assert.True(dragon.Over);
 			Assert.Equal(0, dragon.Health);
@@ -77,6 +68,23 @@ public class DragonTests
 			Assert.DoesNotContain("GUIDragon\n", screen);
 			Assert.Contains("GUIPopupDragonReward", screen);
 			Assert.Contains("Reward label=\"[i:i_s_gold] [e9b93d]30[-]  [i:i_s_shroo] [dc66c2]50[-]\"", screen);
+		}
+	}
+
+	// The scene's dragon holiday puts the village dragon up once the dragon has come; a tap on it opens the battle.
+	[Fact]
+	public void TheVillageDragonLeadsToTheBattle()
+	{
+		using (Session game = new Session())
+		{
+			game.Server.State.SummonDragon();
+			game.NewHero();
+			game.Run("wait 230", "send Skip OnClick", "wait 1", "send GUIDialog/Buttons/Button2 OnClick", "wait 1");
+			Assert.DoesNotContain("DragonVillage", game.Screen);
+			game.Run("send Bld_fair OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2");
+			Assert.Contains("DragonVillage", game.Screen.Substring(game.Screen.IndexOf("VillagePanorama")));
+			game.Run("send DragonVillage OnClick", "wait 3");
+			Assert.Contains("GUIDragon\n", game.Screen);
 		}
 	}
 

@@ -235,23 +235,15 @@ public class FairTests
 			game.Run("send Bld_fair OnClick", "wait 2", "send ButtonGames OnClick", "wait 2", "send Archery OnClick", "wait 2", "send GUIDialog/Buttons/Button1 OnClick", "wait 6");
 			Assert.Equal(10 - ServerState.ArcherPrice, hero.Shrooms);
 			Assert.Contains("LabelArrows label=\"20\"", game.Screen);
-			// NGUI's camera sends the press and the drag; the engine's physics, the arrow entering the target.
-			UnityEngine.GameObject bow = UnityEngine.GameObject.Find("GUIGameBow");
-			UnityEngine.GameObject arrow = UnityEngine.GameObject.Find("GUIGameBow/Archer/Bow/Arrow");
-			bow.SendMessage("OnPress", true);
-			bow.SendMessage("OnDrag", UnityEngine.Vector2.zero);
-			bow.SendMessage("OnPress", false);
-			game.Run("wait 0.02");
-			UnityEngine.GameObject.Find("GUIGameBow/Target").SendMessage("OnTriggerEnter", arrow.GetComponent<UnityEngine.BoxCollider>());
-			game.Run("wait 2");
-			// A hit off the centre ring: 50 points, and the arrow is used up.
-			Assert.Equal(50, UnityEngine.GameObject.Find("Score").GetComponent<UIDigitLabelGroup>().CurrentNumber);
-			bow.SendMessage("OnPress", true);
-			bow.SendMessage("OnPress", false);
-			game.Run("wait 5");
-			Assert.Contains("LabelArrows label=\"18\"", game.Screen);
+			// Pulled back and down from the shoulder, the arrow flies into the target's centre: 100 points, the arrow kept.
+			game.Run("send GUIGameBow OnPress true", "send GUIGameBow OnDrag -350,-146", "wait 0.1", "send GUIGameBow OnPress false", "wait 2");
+			Assert.Equal(100, UnityEngine.GameObject.Find("Score").GetComponent<UIDigitLabelGroup>().CurrentNumber);
+			Assert.Contains("LabelArrows label=\"20\"", game.Screen);
+			// Released undrawn, the arrow drops short: one arrow fewer.
+			game.Run("send GUIGameBow OnPress true", "send GUIGameBow OnPress false", "wait 5");
+			Assert.Contains("LabelArrows label=\"19\"", game.Screen);
 			game.Run("wait 120");
-			Assert.Equal(10 - ServerState.ArcherPrice + 1, hero.Shrooms);
+			Assert.Equal(10 - ServerState.ArcherPrice + 2, hero.Shrooms);
 			Assert.Contains("LabelTimer label=\"00:00\"", game.Screen);
 			Assert.True(DialogOpen(2115));
 		}
@@ -280,67 +272,95 @@ public class FairTests
 		{
 			game.NewHero();
 			game.Run("send Bld_fair OnClick", "wait 2", "send ButtonChallenges OnClick", "wait 2");
-			// NGUI's camera sends the press and the drag; the engine's physics, the ball entering the target.
-			UnityEngine.GameObject ball = UnityEngine.GameObject.Find("ShootingRange/Ball(Clone)");
-			ball.SendMessage("OnPress", true);
-			ball.SendMessage("OnDrag", new UnityEngine.Vector2(0f, 40f));
-			ball.SendMessage("OnPress", false);
+			// A ball pressed, swiped up and let go flies into the target, which spins; the wall behind removes it and a new ball waits.
+			game.Run("send ShootingRange/Ball(Clone) OnPress true", "send ShootingRange/Ball(Clone) OnDrag 0,100", "wait 0.1", "send ShootingRange/Ball(Clone) OnPress false", "wait 1.9");
+			Assert.InRange(UnityEngine.GameObject.Find("ShootingRange/Target/Board").transform.localEulerAngles.y, 10f, 350f);
 			game.Run("wait 2");
-			Assert.False(ball.GetComponent<UnityEngine.Rigidbody>().isKinematic);
-			Assert.Equal(2, game.Screen.Split("Ball(Clone)").Length - 1);
-			UnityEngine.GameObject.Find("ShootingRange/Target").SendMessage("OnTriggerEnter", ball.GetComponent<UnityEngine.BoxCollider>());
-			game.Run("wait 0.5");
-			Assert.Equal(180f, UnityEngine.GameObject.Find("ShootingRange/Target/Board").transform.localEulerAngles.y, 0);
-			UnityEngine.GameObject rings = UnityEngine.GameObject.Find("Rings");
-			rings.SendMessage("OnPress", true);
-			rings.SendMessage("OnDrag", new UnityEngine.Vector2(0f, 100f));
-			Assert.Equal(10f, UnityEngine.GameObject.Find("Rings/Ring").transform.localPosition.z, 3);
-			rings.SendMessage("OnPress", false);
-			Assert.False(UnityEngine.GameObject.Find("Rings/Ring").GetComponent<UnityEngine.Rigidbody>().isKinematic);
+			Assert.Equal(1, game.Screen.Split("Ball(Clone)").Length - 1);
+			// The ring dragged up the tilted plane and let go flies on.
+			UnityEngine.Transform ring = UnityEngine.GameObject.Find("Rings/Ring").transform;
+			game.Run("send Rings OnPress true", "send Rings OnDrag 0,100");
+			Assert.Equal(10f, ring.localPosition.z, 3);
+			game.Run("send Rings OnPress false", "wait 1");
+			Assert.True(ring.localPosition.z > 15f);
 		}
 	}
 
+	// The forge board's ore under the cell at x,y: the piece is pressed on the free first cell, dragged there (the ray picks the cell)
+	// and let go.
+	static string[] Put(int x, int y)
+	{
+		return new[] { "send Elements/element OnPress true", "send Elements/element OnDrag " + 100 * x + "," + -100 * y, "send Elements/element OnPress false", "wait 1" };
+	}
+
+	static string Cell(int x, int y)
+	{
+		UISprite sprite = UnityEngine.GameObject.Find("Play/Elements").GetComponentsInChildren<GameForgeElementHandler>().Single(e => e.x == x && e.y == y).sprite;
+		return sprite == null ? "" : sprite.spriteName;
+	}
+
 	[Fact]
-	public void ForgeInTheTestEnvironmentRentsAndOpensItsRooms()
+	public void ForgeOpensInTheTestEnvironmentAndItsOreGameMergesByTheRayUnderThePointer()
 	{
 		using (Session game = new Session())
 		{
 			game.NewHero();
-			// No building leads to the forge; the test environment lets the screen open.
-			World.IsTestEnvironment = true;
-			World.GoToScreenWithData(EScreenID.forge_village, new ScreenState());
-			game.Run("wait 2", "send ButtonForge OnClick", "wait 1", "send Rent2 OnClick", "wait 1");
+			game.Run("send Bld_forge OnClick", "wait 2");
+			Assert.True(DialogOpen(DialogID.forge_village));
+			// A server in the test environment says so in its config.
+			game.Server.State.Environment = "test";
+			game.Restart();
+			game.Run("send Bld_forge OnClick", "wait 2", "send ButtonForge OnClick", "wait 1", "send Rent2 OnClick", "wait 1");
 			Assert.True(DialogOpen(2054));
-			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send Rent1 OnClick", "wait 2");
-			Assert.Contains("GUIForgeVillageRent", game.Screen);
-			game.Run("send ButtonStithy OnClick", "wait 2");
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send Rent1 OnClick", "wait 2", "send ButtonStithy OnClick", "wait 2");
 			Assert.Contains("GUIForgeVillageStithy", game.Screen);
-			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonForger OnClick", "wait 2");
-			Assert.Contains("GUIForgeVillageForger", game.Screen);
-			// The ore game: Start lays the 3x3 field; a press and release on a free cell puts the ore shown there.
-			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonForge OnClick", "wait 1", "send Rent1 OnClick", "wait 2",
-				"send ButtonGame3x3 OnClick", "wait 2", "send ButtonStart OnClick", "wait 1");
-			Assert.Equal(9, game.Screen.Split("element\n").Length - 1);
-			UnityEngine.GameObject cell = UnityEngine.GameObject.Find("Elements/element");
-			cell.SendMessage("OnPress", true);
-			cell.SendMessage("OnPress", false);
-			game.Run("wait 2");
-			Assert.Equal(2, game.Screen.Split("resource sprite=forge_ore_").Length - 1);
-			Assert.Contains("LabelTimer label=\"01:5", game.Screen);
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonGame3x3 OnClick", "wait 2");
+			game.Run("send ButtonStart OnClick", "wait 1");
+			// Each ore 1 goes on row 1, each ore 2 on row 2, until three ore 1 merge into an ore 2 where the third was put.
+			int ore1 = 0, ore2 = 0;
+			while (ore1 < 3)
+				game.Run(game.Screen.Contains("LabelFormula label=\"[i:forge_ore_1]") ? Put(ore1++, 1) : Put(ore2++ % 3, 2));
+			Assert.Equal(new[] { "", "", "forge_ore_2" }, new[] { Cell(0, 1), Cell(1, 1), Cell(2, 1) });
+			// A piece in the centre; Remove, then a tap on the board: the ray under the pointer (the board's centre) finds the piece to take away.
+			game.Run(Put(1, 1));
+			Assert.NotEqual("", Cell(1, 1));
+			game.Run("send ButtonRemove OnClick", "send Lock OnClick", "wait 1");
+			Assert.Equal("", Cell(1, 1));
+			Assert.Equal("forge_ore_2", Cell(2, 1));
+			// Time up: the result window.
+			game.Run("wait 120");
+			Assert.Contains("Result", game.Screen);
+			Assert.DoesNotContain("LabelTimer", game.Screen);
 		}
 	}
 
 	[Fact]
-	public void TowerDefenceAndMiningOpenWithTheirHandlers()
+	public void TowerDefenceGunArmsOnItsSightAndFiresABombThatExplodes()
 	{
 		using (Session game = new Session())
 		{
 			game.NewHero();
-			// Nothing in the game leads to these two screens.
+			// Nothing in the game leads to this screen.
 			World.GoToScreenWithData(EScreenID.tower_defence, new ScreenState());
-			game.Run("wait 2");
-			Assert.NotNull(UnityEngine.GameObject.Find("GUITowerDefence").GetComponent<TowerDefHandler>());
-			Assert.Contains("000_Item", game.Screen);
+			// A release with no press on the sight fires nothing; pressed on the sight, dragged down to aim, let go: the bomb flies until its time is up.
+			game.Run("wait 2", "send Gun OnPress false", "wait 1");
+			Assert.DoesNotContain("Bomb(Clone)", game.Screen);
+			game.Run("send Gun OnPress true", "send Gun OnDrag 0,-40", "wait 0.1");
+			Assert.Contains("CrossHair", game.Screen);
+			game.Run("send Gun OnPress false", "wait 1");
+			Assert.Contains("Bomb(Clone)", game.Screen);
+			game.Run("wait 3");
+			Assert.DoesNotContain("Bomb(Clone)", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void MiningGameLaysItsBlocks()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			// Nothing in the game leads to this screen, and nothing in it moves a block.
 			World.GoToScreenWithData(EScreenID.minig_game, new ScreenState());
 			game.Run("wait 2");
 			Assert.Equal(50 * 10 + 1, game.Screen.Split("Block").Length - 1);

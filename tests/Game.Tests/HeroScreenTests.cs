@@ -30,14 +30,15 @@ public class HeroScreenTests
 	}
 
 	[Fact]
-	public void TakeOffByDoubleClickAndEquipButtonAfterADragAreSentOnLeaving()
+	public void EquipAndTakeOffByDragAndTheEquipButtonAreSentOnLeaving()
 	{
 		using (Session game = new Session())
 		{
-			Dictionary<string, object> sword = null, helmet = null;
+			Dictionary<string, object> sword = null, helmet = null, shield = null;
 			Account hero = Enter(game, h =>
 			{
 				sword = Give(h, game.Server.State, "weapon", 0);
+				shield = Give(h, game.Server.State, "weapon", 3);
 				helmet = Give(h, game.Server.State, "outfit", 1);
 				helmet["in_use"] = true;
 			});
@@ -45,14 +46,18 @@ public class HeroScreenTests
 			game.Run("send Bag1 OnPress true", "wait 0.5", "send Bag1 OnPress false", "wait 1");
 			game.Run("send Bag1 OnClick", "send ButtonEquip OnClick", "wait 1");
 			Assert.Contains("WearWeapon\n              Status\n              item", game.Screen);
-			// The worn helmet goes to the bag by a double click.
-			game.Run(DoubleClick("WearHelmet"));
+			// The shield dropped on the helmet's slot goes to its own; the worn helmet is dragged into the bag.
+			game.Run(Session.Drag("Bag2", "WearHelmet"));
+			Assert.Contains("WearShield\n              Status\n              item", game.Screen);
+			game.Run(Session.Drag("WearHelmet", "Bag3"));
+			Assert.Contains("Bag3\n          Status\n          item", game.Screen);
 			Assert.DoesNotContain("WearHelmet\n              Status\n              item", game.Screen);
 			Assert.False((bool)sword["in_use"]);
-			// Leaving sends the take-off and the equip.
+			// Leaving sends the take-off and the equips.
 			game.Run("send ButtonBack OnClick", "wait 3");
 			Assert.Contains("GUIVillage", game.Screen);
 			Assert.True((bool)sword["in_use"]);
+			Assert.True((bool)shield["in_use"]);
 			Assert.False((bool)helmet["in_use"]);
 		}
 	}

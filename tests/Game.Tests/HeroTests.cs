@@ -13,7 +13,7 @@ public class HeroTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			// The tutorial defines no steps here: it ends itself on the village, and the server records its end.
+			// NewHero skipped the tutorial: the server records its end.
 			Assert.Equal("1", hero.TutorialStep);
 			Assert.False(World.GetCharacter().InTutorial);
 			// The middle page's right arrows: merchant, mansion, market.
@@ -195,6 +195,56 @@ public class HeroTests
 			Assert.DoesNotContain("GUIVillage", game.Screen);
 		}
 	}
+	[Fact]
+	public void NewHeroFollowsTheTutorialStepsToTheEnd()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero(tutorial: true);
+			Account hero = game.Server.State.Accounts.Single();
+			// Step 0: the pane with the swipe hand; a tap on the screen goes on. Each step is posted as the one after it.
+			Assert.NotNull(GameObject.Find("GUITutorPane"));
+			Assert.NotNull(GameObject.Find("Swipe"));
+			game.Run("send tutorial OnClick", "wait 1");
+			// Step 1: the arrow on the merchant; a tap beside him does nothing, tapping him opens his screen and ends the step.
+			Assert.NotNull(GameObject.Find("tutor_merch/Arrow"));
+			Assert.Equal("2147483650", hero.TutorialStep);
+			game.Run("send tutorial OnClick", "wait 1");
+			Assert.Equal("2147483650", hero.TutorialStep);
+			game.Run("send Bld_merchant OnClick", "wait 3");
+			Assert.Equal(EScreenID.merchant, World.GetCurrentScreen());
+			Assert.Equal("2147483651", hero.TutorialStep);
+			// Step 2, the arrow on the outfit tab, closes the tutorial: the tap posts its end.
+			Assert.NotNull(GameObject.Find("tutor_target3/Arrow"));
+			game.Run("send tutorial OnClick", "wait 2");
+			Assert.Null(GameObject.Find("tutor_target3/Arrow"));
+			Assert.False(hero.InTutorial);
+			Assert.Equal("2", hero.TutorialStep);
+			Assert.Null(GameObject.Find("GUITutorPane"));
+			Assert.False(World.GetCharacter().InTutorial);
+		}
+	}
+
+	[Fact]
+	public void SkippingTheTutorialAsksAndEndsIt()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero(tutorial: true);
+			Account hero = game.Server.State.Accounts.Single();
+			game.Run("send tutorial OnClick", "wait 1");
+			// No on the question leaves the tutorial on its step; Yes ends it and takes its arrow away.
+			game.Run("send GUITutorPane/ButtonClose OnClick", "wait 1", "send GUIDialog/Buttons/Button2 OnClick", "wait 1");
+			Assert.NotNull(GameObject.Find("tutor_merch/Arrow"));
+			Assert.True(hero.InTutorial);
+			game.Run("send GUITutorPane/ButtonClose OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
+			Assert.False(hero.InTutorial);
+			Assert.Equal("1", hero.TutorialStep);
+			Assert.Null(GameObject.Find("tutor_merch/Arrow"));
+			Assert.Null(GameObject.Find("tutorial"));
+		}
+	}
+
 	[Fact]
 	public void HeroNameCommandsOfTheEditScreenDoWhatTheCodeSays()
 	{

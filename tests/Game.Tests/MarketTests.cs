@@ -149,7 +149,7 @@ public class MarketTests
 	}
 
 	[Fact]
-	public void SoldAndReturnedLotsShowTheirDialogsAtLogin()
+	public void SoldAndReturnedLotsAreToldAtLogin()
 	{
 		using (Session game = new Session())
 		{
@@ -169,46 +169,46 @@ public class MarketTests
 				{
 					Content = new System.Net.Http.StringContent("id=" + sold, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"),
 				});
-			// At login the sold lot's (MARKET_ITEM) and the returned lot's (MARKET_ITEM_RETURNED) dialogs open.
+			// At login the summary of events opens; its INFBOARD button leads to the sold lot's (MARKET_ITEM) and the
+			// returned lot's (MARKET_ITEM_RETURNED) lines.
 			game.Start();
-			HashSet<int> market = new HashSet<int>();
-			for (int i = 0; i < 8 && market.Count < 2; i++)
-			{
-				foreach (UnityEngine.GameObject d in Dlg.m_ZOrderList.Where(d => d != null && d.GetComponent<DialogHandler>().GetWndParams().IconName == "ib_alch_dealer"))
-					market.Add(d.GetComponent<DialogHandler>().GetWndParams().WindowId);
-				game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 2");
-			}
-			Assert.Equal(new[] { 147, 100000 + sold }, market.OrderBy(i => i));
+			Assert.NotNull(Dlg.GetDialogWnd(124));
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(game.Screen, "sprite=inf_alch_dealer").Count);
 		}
 	}
 
 	[Fact]
-	public void MerchantEquipsTakesOffAndSellsNewStock()
+	public void MerchantEquipsTakesOffSellsAndBuysByDragAndSellsNewStock()
 	{
 		using (Session game = new Session())
 		{
 			Account hero = Enter(game, "merchant", h =>
 			{
 				Give(h, game.Server.State, "weapon", 1);
+				Give(h, game.Server.State, "weapon", 3);
 				Give(h, game.Server.State, "outfit", 1)["in_use"] = true;
 			});
-			// The bag's sword goes on the hero, the worn helmet into the bag; leaving takes off, then equips.
-			game.Run(DoubleClick("Bag1"));
-			game.Run(DoubleClick("WearHelmet"));
-			game.Run("send ButtonBack OnClick", "wait 3");
+			// By drags: the bag's sword goes on the hero, the worn helmet into the bag, the bag's shield is sold (30) on the
+			// merchant's free slot and his sword bought (40) into the bag. Leaving confirms: sale, take off, equip, purchase.
+			game.Run(Session.Drag("Bag1", "WearWeapon"));
+			game.Run(Session.Drag("WearHelmet", "Bag1"));
+			game.Run(Session.Drag("Bag2", "Weapons4"));
+			game.Run(Session.Drag("Weapons1", "Bag3"));
+			Assert.Contains("Sum label=\"[i:i_s_gold] [e9b93d]-10[-]\"", game.Screen);
+			game.Run("send ButtonBack OnClick", "wait 2", "send ButtonYes OnClick", "wait 3");
 			Assert.Contains("GUIVillage", game.Screen);
 			Assert.Equal(new[] { "w_002" }, Keys(hero, true));
-			Assert.Equal(new[] { "h_001" }, Keys(hero, false));
-			// New stock costs 50 gold (dialog 70); the second time 50 are left, the third time dialog 109.
+			Assert.Equal(new[] { "h_001", "w_001" }, Keys(hero, false));
+			Assert.Equal(90, hero.Gold);
+			// New stock costs 50 gold (dialog 70); the second time 40 are left: dialog 109.
 			game.Run("send Bld_merchant OnClick", "wait 3", "send ButtonNewItems OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
-			Assert.Equal(50, hero.Gold);
+			Assert.Equal(40, hero.Gold);
 			Assert.Equal("w_002", hero.Stock["weapon"][0]["key"]);
-			game.Run("send ButtonNewItems OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
-			Assert.Equal(0, hero.Gold);
-			Assert.Contains("Label_gold label=\"0\"", game.Screen);
+			Assert.Contains("Label_gold label=\"40\"", game.Screen);
 			game.Run("send ButtonNewItems OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 1");
 			Assert.NotNull(Dlg.GetDialogWnd(109));
-			Assert.Equal(2, hero.StockRound);
+			Assert.Equal(1, hero.StockRound);
 		}
 	}
 

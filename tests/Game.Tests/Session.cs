@@ -27,10 +27,11 @@ public sealed class Session : IDisposable
 		Start();
 	}
 
-	// Starts (or restarts) the game with the prefs left by the last run in that folder.
-	public void Start(string prefs = "PlayerData")
+	// Starts (or restarts) the game with the prefs left by the last run in that folder; the New Year holiday is
+	// out of date unless its window is given.
+	public void Start(string prefs = "PlayerData", string newYearStart = "01.01.2000", string newYearFinish = "01.02.2000")
 	{
-		Host.Boot(data, Path.Combine(data, prefs));
+		Host.Boot(data, Path.Combine(data, prefs), newYearStart, newYearFinish);
 		Run("wait 5");
 	}
 
@@ -41,12 +42,21 @@ public sealed class Session : IDisposable
 		Start();
 	}
 
-	// A new player skips the intro, registers on hero creation, makes an elf with a generated name and lands in the village.
-	public void NewHero(string mail = "anna@mail.test", string password = "secret12")
+	// A new player skips the intro, registers on hero creation, makes an elf with a generated name and lands in the village,
+	// where the tutorial starts: unless it is wanted, the pane's close button and Yes skip it.
+	public void NewHero(string mail = "anna@mail.test", string password = "secret12", bool tutorial = false)
 	{
 		Run("key Escape", "wait 1", "send ButtonLogin OnClick", "send TabRegister OnClick", "type InputMail " + mail, "type InputPass " + password,
 			"send ButtonRegister OnClick", "wait 3", "send Elf OnClick", "send BTN_Random OnClick", "wait 2",
 			"send ButtonDone OnClick", "wait 2", "send ButtonNameOk OnClick", "wait 5");
+		if (!tutorial)
+			Run("send GUITutorPane/ButtonClose OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
+	}
+
+	// A press held past the drag time, a drag onto the object named and the release there: the drop finds its target by its ray.
+	public static string[] Drag(string from, string to)
+	{
+		return new[] { "send " + from + " OnPress true", "wait 1", "send " + from + " OnDrag " + to, "wait 0.1", "send " + from + " OnPress false", "wait 1" };
 	}
 
 	public string Run(params string[] commands)

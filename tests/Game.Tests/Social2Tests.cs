@@ -30,8 +30,9 @@ public class Social2Tests
 				"send GUIPlayerProfile/GiftBox OnClick", "wait 2", "send GUIWindow/ButtonGifts OnClick", "wait 1");
 			game.Run("send GUIGiftShop/Table/003Item OnClick", "wait 1", "type InputMessage For you", "send GUIGiftBuy/CheckBoxPrivate OnClick",
 				"send GUIGiftBuy/ButtonSend OnClick", "wait 2", "send GUIGiftShop/Table/005Item OnClick", "wait 1");
-			// The gift of level 10 opens no send dialog (its notice, window 340, is also the arena's shroom window).
+			// The gift of level 10 opens no send dialog, only its notice.
 			Assert.DoesNotContain("GUIGiftBuy", game.Screen);
+			Assert.Contains("This gift can be sent from level [feb7b5]10[-]", game.Screen);
 			Dictionary<string, object> gift = bob.Gifts.Single();
 			Assert.Equal(("g_001", "For you", true, hero.Name), ((string)gift["key"], (string)gift["message"], (bool)gift["private"], (string)gift["from_user"]));
 			Assert.Equal(70, hero.Gold);
@@ -64,6 +65,52 @@ public class Social2Tests
 		}
 	}
 
+	// An arena fight is replayed from the info board; the attacked player learns of it with his next reply.
+	[Fact]
+	public void ArenaFightReplaysFromTheInfoBoard()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			game.Run("send Bld_arena OnClick", "wait 3", "send ButtonAttack OnClick", "wait 25", "send ButtonVillage OnClick", "wait 3");
+			Account opponent = game.Server.State.ById(hero.FoundId);
+			Dictionary<string, object> fight = hero.EventLog.Last();
+			// The attacked one learns of it with his next reply: he won (3) or lost (4) as the opponent.
+			Assert.Equal(hero.Wins == 1 ? 4 : 3, opponent.PendingEvents.Single()["kind"]);
+			game.Run("send Bld_inf_board OnClick", "wait 3", "send " + fight["id"].ToString().PadLeft(10, '0') + "/ButtonLink OnClick", "wait 2");
+			Assert.Contains("GUIArenaBattle", game.Screen);
+			Assert.Contains("LabelName label=\"" + opponent.Name + "\"", game.Screen);
+		}
+	}
+
+	// From a player's profile: Attack while the hero rests after a fight only closes the profile; a message is refused below
+	// level 3 and reaches him from there.
+	[Fact]
+	public void ProfileAttackWaitsForTheRestAndSendsAMessage()
+	{
+		using (Session game = new Session())
+		{
+			game.NewHero();
+			Account hero = game.Server.State.Accounts.Single();
+			Account bob = Other(game, "Bob");
+			game.Server.State.OpenSession(bob);
+			hero.FightTill = ServerState.Now + 600;
+			game.Restart();
+			string[] profile = { "send GUIHud OnClickOnline", "wait 2", "send 00000000002/ButtonInfo OnClick", "wait 2" };
+			game.Run(profile);
+			game.Run("send GUIPlayerProfile/Buttons/ButtonAttack OnClick", "wait 2");
+			Assert.DoesNotContain("GUIPlayerProfile", game.Screen);
+			Assert.Contains("GUIOnline", game.Screen);
+			game.Run(profile);
+			game.Run("send GUIPlayerProfile/Buttons/ButtonSend OnClick", "wait 1", "type GUIChatMessage/InputText Hello Bob", "send GUIChatMessage/ButtonSend OnClick", "wait 2");
+			Assert.Empty(game.Server.State.Chat);
+			hero.Level = 3;
+			game.Run("send GUIPlayerProfile/Buttons/ButtonSend OnClick", "wait 1", "type GUIChatMessage/InputText Hello Bob", "send GUIChatMessage/ButtonSend OnClick", "wait 2");
+			Assert.Equal(("Hello Bob", bob.Id), ((string)game.Server.State.Chat.Single()["message"], (int)game.Server.State.Chat.Single()["to_id"]));
+		}
+	}
+
 	// No code opens the tasks screen (no arrow, hotspot or button names EScreenID.tasks): the test goes there the way the
 	// screen's own buttons travel, GoToScreenWithData.
 	[Fact]
@@ -85,21 +132,18 @@ public class Social2Tests
 		}
 	}
 
-	// World reads its holiday list (scene data) in Awake only, and the host's scene has none: the test gives the world
-	// the holiday that the date window would pick, a handler decorating the village with Santa.
+	// Inside the New Year window of the scene's holidays the village shows Santa.
 	[Fact]
 	public void HolidayDecoratesTheVillageWithSantaWhoHurriesOnATap()
 	{
 		using (Session game = new Session())
 		{
 			game.NewHero();
-			HolidayScreenHandler holiday = new UnityEngine.GameObject("holiday").AddComponent<HolidayScreenHandler>();
-			holiday.HolidayScreens = new List<HolidayScreen> { new HolidayScreen { screenID = EScreenID.village, customSound = "track_new_year", replaceSound = true,
-				prefabs = new List<PrefabData> { new PrefabData { parentPrefab = "VillagePanorama", prefabName = "HolidaySanta" } } } };
-			World.Instance.activeHoliday = holiday;
-			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2");
+			Assert.DoesNotContain("HolidaySanta", game.Screen);
+			game.Run("key Escape", "key Escape", "wait 1");
+			System.Func<int, string> day = d => System.DateTime.Now.AddDays(d).ToString("MM.dd.yyyy", System.Globalization.CultureInfo.InvariantCulture);
+			game.Start("PlayerData", day(-1), day(1));
 			Assert.Contains("HolidaySanta", game.Screen.Substring(game.Screen.IndexOf("VillagePanorama")));
-			Assert.Equal("track_new_year", BaseScreenHandler.bsk(EScreenID.village));
 			UnityEngine.Transform sleigh = UnityEngine.GameObject.Find("HolidaySanta/Sleigh").transform;
 			game.Run("wait 1");
 			float x = sleigh.localPosition.x;

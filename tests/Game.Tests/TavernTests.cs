@@ -27,6 +27,64 @@ public class TavernTests
 			((System.Collections.Generic.Dictionary<string, object>)quest["minigame"])["type"] = 2024;
 	}
 
+	// The hero starts the stranger's first offer with a mini-game of that kind laid out from that grid, played for gold.
+	static void StartQuestGame(Session game, Account hero, int kind, string grid)
+	{
+		hero.Quests = game.Server.State.NewQuests(hero);
+		System.Collections.Generic.Dictionary<string, object> miniGame = (System.Collections.Generic.Dictionary<string, object>)hero.Quests[0]["minigame"];
+		miniGame["type"] = kind;
+		miniGame["grid"] = grid;
+		miniGame["reward"] = "gold";
+		game.Run("send Stranger OnClick", "wait 2", "send ButtonStart OnClick", "wait 5", "send ButtonStart OnClick", "wait 1");
+	}
+
+	[Fact]
+	public void HiddenObjectsAreFoundWithHelpAndKeptOverALeave()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = ToTavern(game);
+			StartQuestGame(game, hero, 2026, "3001,3007");
+			Assert.Contains("LabelWords label=\"Lantern   Bell\"", game.Screen);
+			game.Run("send ho_3001 OnPress true", "wait 2", "send ButtonHelp OnClick", "wait 2");
+			Assert.Equal(9, hero.Shrooms);
+			game.Run("key Escape", "wait 2", "send Stranger OnClick", "wait 2");
+			Assert.Contains("LabelWords label=\"Bell\"", game.Screen);
+			game.Run("send ho_3007 OnPress true", "wait 2");
+			Assert.Contains("Gold +10", game.Screen);
+			Assert.Equal(110, hero.Gold);
+		}
+	}
+
+	[Fact]
+	public void JigsawIsSolvedBySwappingPiecesAfterALeave()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = ToTavern(game);
+			StartQuestGame(game, hero, 2024, "2,1,3;4,5,6;7,8,9");
+			game.Run("key Escape", "wait 2", "send Stranger OnClick", "wait 2");
+			game.Run("send spr002 OnPress true", "send spr002 OnDrag spr001", "send spr002 OnPress false", "wait 1");
+			Assert.Contains("Gold +10", game.Screen);
+			Assert.Equal(110, hero.Gold);
+		}
+	}
+
+	[Fact]
+	public void SlidingPuzzleIsSolvedBySlidingATileIntoTheGap()
+	{
+		using (Session game = new Session())
+		{
+			Account hero = ToTavern(game);
+			StartQuestGame(game, hero, 2025, "1,2,3;4,5,6;7,0,8");
+			game.Run("send spr001 OnPress true", "send spr001 OnPress false", "wait 1");
+			Assert.DoesNotContain("Gold +10", game.Screen);
+			game.Run("send spr008 OnPress true", "send spr008 OnDrag -10000,0", "send spr008 OnPress false", "wait 1");
+			Assert.Contains("Gold +10", game.Screen);
+			Assert.Equal(110, hero.Gold);
+		}
+	}
+
 	[Fact]
 	public void TavernHotspotsLeadToTheBartenderAndKeepTheSlotMachineFromLevelOne()
 	{
@@ -88,7 +146,7 @@ public class TavernTests
 	}
 
 	[Fact]
-	public void SkippedQuestEndsInItsFightAndTheDebriefing()
+	public void SkippedQuestEndsInTheSummaryAndItsFightReplaysWithTheDebriefing()
 	{
 		using (Session game = new Session())
 		{
@@ -102,12 +160,16 @@ public class TavernTests
 			Assert.Equal(8, hero.Shrooms);
 			System.Collections.Generic.Dictionary<string, object> log = game.Server.State.QuestLogs.Values.Single();
 			Assert.Equal(gold + (int)log["money1"], hero.Gold);
-			Assert.Contains("GUIQuestBattle", game.Screen);
+			// The result comes in the summary of events (only kinds 29 and 31-34 open windows of their own); its
+			// INFBOARD button leads to the info board, where the quest's fight is replayed.
+			Assert.NotNull(Dlg.GetDialogWnd(124));
+			Assert.DoesNotContain("GUIQuestBattle", game.Screen);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3", "send " + hero.EventLog.Single()["id"].ToString().PadLeft(10, '0') + "/ButtonLink OnClick", "wait 3");
 			Assert.Contains("LabelNameOpponent label=\"" + name + "\"", game.Screen);
 			game.Run("send ButtonSkip OnClick", "wait 1");
 			Assert.Contains("LabelReward label=\"[t:i_gold] [e9b93d]" + log["money1"] + "[-]", game.Screen);
 			game.Run("send ButtonOk OnClick", "wait 2");
-			Assert.Contains("GUITavern", game.Screen);
+			Assert.Contains("GUIInfoBoard", game.Screen);
 		}
 	}
 
