@@ -29,6 +29,7 @@ public class CaveHandler : BaseScreenHandler
 
     private void OnTowerDefence()
     {
+        World.GoToScreenWithData(EScreenID.tower_defence, new ScreenState());
     }
 
     private void OnAlchemy(GameObject go)

@@ -108,6 +108,8 @@ namespace GameServerStub
 			Command blank = own["player/blank/"];
 			own["player/blank/"] = (u, f) => WithPrices(blank(Settle(u, f), f));
 			own.Add("fight/find/", (u, f) => Find(u, f));
+			// The hero's statistics: fights won and lost, minutes on guard today.
+			own.Add("player/statistics/", (u, f) => Vars("user_statistic", new Dictionary<string, object> { { "wins_count", u.Wins }, { "looses_count", u.Losses }, { "guard_spend_minutes", u.GuardServed * 60 } }));
 			own.Add("fight/attack/", (u, f) => Attack(u, State.ById(Int(f["id"])), u.FoundZombie ? null : State.ById(u.FoundId)));
 			own.Add("fight/attack_zombie/", (u, f) => u.FoundZombie ? Attack(u, Zombie(u), null) : Error(ErrorCode.FIGHT_CANT_FIGHT));
 			own.Add("fight/eat_shroom/", (u, f) => EatShroom(u));

@@ -16,6 +16,8 @@ namespace GameServerStub
 		partial void AddHeroCommands()
 		{
 			own.Add("mansion/buy/", (u, f) => BuyBuilding(u, f["building"] ?? ""));
+			// After a level up the client reloads its buildings.
+			own.Add("mansion/index/", (u, f) => Top("userbuildings", u.ToBuildings()));
 			own.Add("player/update_skill/", (u, f) => UpdateSkills(u, f["skills"] ?? "[]"));
 			own.Add("player/set_tutorial_step/", (u, f) => SetTutorialStep(u, f["step"]));
 			own.Add("player/end_tutorial/", (u, f) => { u.InTutorial = false; return SetTutorialStep(u, f["step"]); });

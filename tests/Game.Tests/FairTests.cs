@@ -340,8 +340,7 @@ public class FairTests
 		using (Session game = new Session())
 		{
 			game.NewHero();
-			// Nothing in the game leads to this screen.
-			World.GoToScreenWithData(EScreenID.tower_defence, new ScreenState());
+			game.Run("send Bld_cave OnClick", "wait 3", "send TowerDefence OnClick");
 			// A release with no press on the sight fires nothing; pressed on the sight, dragged down to aim, let go: the bomb flies until its time is up.
 			game.Run("wait 2", "send Gun OnPress false", "wait 1");
 			Assert.DoesNotContain("Bomb(Clone)", game.Screen);
