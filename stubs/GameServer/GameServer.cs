@@ -318,7 +318,10 @@ namespace GameServerStub
 			if (user.IsTemp)
 				init["races"] = State.RacesTable();
 			LoginNews(user, init);
-			return Top("init", init);
+			// The prices come with the login, so the screen the player comes back to finds them.
+			Dictionary<string, object> reply = Top("init", init);
+			reply["prices"] = State.Prices;
+			return reply;
 		}
 
 		/// <summary>
