@@ -12,5 +12,5 @@ static class Msg
 	internal const int lifetime_hours = 2105;
 	internal const int lifetime_days_hours = 2106;
 	internal const int lifetime_days = 2107;
-	internal const int info_from_giftshop = 2108;
+	internal const int info_from_giftshop = 2099;
 }

@@ -106,7 +106,7 @@ namespace GameServerStub
 		/// Where hidden object 3001..3012 lies on a location's 800x480 picture (x, y, width, height),
 		/// as the data files Resources/ho_NN_1 place it: four columns of three.
 		/// </summary>
-		public static int[] HiddenObjectBox(int id)
+		static int[] HiddenObjectBox(int id)
 		{
 			int k = id - 3001;
 			return new[] { 40 + 190 * (k % 4), 50 + 140 * (k / 4), 120, 90 };

@@ -1,5 +1,4 @@
-// Part of the stand-in for the Unity engine: colliders, rigid bodies, rays and layers (rays hit colliders' boxes; each frame, non-kinematic
-// rigid bodies move by their velocity, and a pair of boxes that starts to overlap, one a trigger and one with a Rigidbody, gets OnTriggerEnter).
+// Part of the stand-in for the Unity engine: colliders, rigid bodies, rays, triggers and layers (boxes only; see Step and RaycastAll).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -106,7 +105,7 @@ namespace UnityEngine
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (GameObject g in Engine.objects.Where(o => o.activeInHierarchy))
-				foreach (Collider c in g.GetComponentsInChildren<Collider>().Where(c => c.gameObject == g && c.enabled))
+				foreach (Collider c in g.components.OfType<Collider>().Where(c => c.enabled))
 					if (Cross(ray, c.bounds, out float d) && d <= distance)
 						hits.Add(new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d });
 			return hits.OrderBy(h => h.distance).ToArray();

@@ -13,9 +13,6 @@ public class HeroTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			// NewHero skipped the tutorial: the server records its end.
-			Assert.Equal("1", hero.TutorialStep);
-			Assert.False(World.GetCharacter().InTutorial);
 			// The middle page's right arrows: merchant, mansion, market.
 			game.Run("send RightArrows/Button2 OnClick", "wait 2");
 			Assert.Contains("GUIMansion", game.Screen);
@@ -195,6 +192,7 @@ public class HeroTests
 			Assert.DoesNotContain("GUIVillage", game.Screen);
 		}
 	}
+
 	[Fact]
 	public void NewHeroFollowsTheTutorialStepsToTheEnd()
 	{

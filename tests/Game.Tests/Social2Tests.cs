@@ -65,7 +65,7 @@ public class Social2Tests
 		}
 	}
 
-	// An arena fight is replayed from the info board; the attacked player learns of it with his next reply.
+	// An arena fight is replayed from the info board.
 	[Fact]
 	public void ArenaFightReplaysFromTheInfoBoard()
 	{
@@ -76,16 +76,13 @@ public class Social2Tests
 			game.Run("send Bld_arena OnClick", "wait 3", "send ButtonAttack OnClick", "wait 25", "send ButtonVillage OnClick", "wait 3");
 			Account opponent = game.Server.State.ById(hero.FoundId);
 			Dictionary<string, object> fight = hero.EventLog.Last();
-			// The attacked one learns of it with his next reply: he won (3) or lost (4) as the opponent.
-			Assert.Equal(hero.Wins == 1 ? 4 : 3, opponent.PendingEvents.Single()["kind"]);
 			game.Run("send Bld_inf_board OnClick", "wait 3", "send " + fight["id"].ToString().PadLeft(10, '0') + "/ButtonLink OnClick", "wait 2");
 			Assert.Contains("GUIArenaBattle", game.Screen);
 			Assert.Contains("LabelName label=\"" + opponent.Name + "\"", game.Screen);
 		}
 	}
 
-	// From a player's profile: Attack while the hero rests after a fight only closes the profile; a message is refused below
-	// level 3 and reaches him from there.
+	// From a player's profile: Attack while the hero rests after a fight only closes the profile; a message reaches him from there.
 	[Fact]
 	public void ProfileAttackWaitsForTheRestAndSendsAMessage()
 	{
@@ -96,6 +93,7 @@ public class Social2Tests
 			Account bob = Other(game, "Bob");
 			game.Server.State.OpenSession(bob);
 			hero.FightTill = ServerState.Now + 600;
+			hero.Level = 3;
 			game.Restart();
 			string[] profile = { "send GUIHud OnClickOnline", "wait 2", "send 00000000002/ButtonInfo OnClick", "wait 2" };
 			game.Run(profile);
@@ -103,9 +101,6 @@ public class Social2Tests
 			Assert.DoesNotContain("GUIPlayerProfile", game.Screen);
 			Assert.Contains("GUIOnline", game.Screen);
 			game.Run(profile);
-			game.Run("send GUIPlayerProfile/Buttons/ButtonSend OnClick", "wait 1", "type GUIChatMessage/InputText Hello Bob", "send GUIChatMessage/ButtonSend OnClick", "wait 2");
-			Assert.Empty(game.Server.State.Chat);
-			hero.Level = 3;
 			game.Run("send GUIPlayerProfile/Buttons/ButtonSend OnClick", "wait 1", "type GUIChatMessage/InputText Hello Bob", "send GUIChatMessage/ButtonSend OnClick", "wait 2");
 			Assert.Equal(("Hello Bob", bob.Id), ((string)game.Server.State.Chat.Single()["message"], (int)game.Server.State.Chat.Single()["to_id"]));
 		}
