@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -58,10 +59,18 @@ public static class Host
 		Set(w, "m_Transition", transition.transform);
 		Set(w, "Tooltip", tooltip.transform);
 		Set(w, "m_Environment", environment.transform);
-		// The scene's back table: Back on the mansion goes to the village, on a mansion building to the mansion.
-		w.m_ScreenCurrLastPair = new[] { Pair(EScreenID.mansion, EScreenID.village), Pair(EScreenID.tower, EScreenID.mansion),
-			Pair(EScreenID.cage, EScreenID.mansion), Pair(EScreenID.stable, EScreenID.mansion), Pair(EScreenID.golden_mine, EScreenID.mansion),
-			Pair(EScreenID.gold_treasury, EScreenID.mansion), Pair(EScreenID.shrooms_treasury, EScreenID.mansion) };
+		// The scene's back table: where Back leads from a screen with no history behind it (as after a start on that screen).
+		w.m_ScreenCurrLastPair = Back(EScreenID.village, EScreenID.arena, EScreenID.mansion, EScreenID.tavern, EScreenID.merchant, EScreenID.market,
+				EScreenID.guard, EScreenID.inf_board, EScreenID.hero, EScreenID.shrooms, EScreenID.cave, EScreenID.fair, EScreenID.forge_village, EScreenID.chat)
+			.Concat(Back(EScreenID.mansion, EScreenID.tower, EScreenID.cage, EScreenID.stable, EScreenID.road, EScreenID.wall, EScreenID.golden_mine,
+				EScreenID.gold_treasury, EScreenID.shrooms_treasury, EScreenID.landscape, EScreenID.treasury))
+			.Concat(Back(EScreenID.tavern, EScreenID.bartender, EScreenID.suspicious_stranger, EScreenID.slot_mashine))
+			.Concat(Back(EScreenID.cave, EScreenID.alchemy_room, EScreenID.tower_defence))
+			.Concat(Back(EScreenID.alchemy_room, EScreenID.alchemy, EScreenID.alchemy_cauld))
+			.Concat(Back(EScreenID.fair, EScreenID.fair_games, EScreenID.fair_challenges))
+			.Concat(Back(EScreenID.hero, EScreenID.hero_edit))
+			.Concat(Back(EScreenID.forge_village, EScreenID.forge_village_rent, EScreenID.forge_village_forger, EScreenID.forge_village_stithy))
+			.Concat(Back(EScreenID.forge_village_rent, EScreenID.game_forge_ore, EScreenID.game_forge_metal)).ToArray();
 		ServerHandler server = world.AddComponent<ServerHandler>();
 		Set(server, "m_IntervalUpdate", 120);
 		// Simulated time waits while a request is out and its reply has not come back.
@@ -82,9 +91,10 @@ public static class Host
 		return new Holiday { Name = name, DateStartStr = start, DateFinishStr = finish, holidayHandler = handler };
 	}
 
-	static ScreenCurrLastPair Pair(EScreenID current, EScreenID last)
+	// Back from each of these screens leads to that one.
+	static IEnumerable<ScreenCurrLastPair> Back(EScreenID last, params EScreenID[] screens)
 	{
-		return new ScreenCurrLastPair { m_ScreenCurr = current, m_ScreenLast = last };
+		return screens.Select(current => new ScreenCurrLastPair { m_ScreenCurr = current, m_ScreenLast = last });
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -116,7 +116,18 @@ public class SkillsUpdateHandler : MonoBehaviour
 		}
 		Packet packet = new UpdateSkillsPacket(new Dictionary<SkillID, int>(m_Added));
 		Discard();
-		ServerHandler.QueuePacketWithCallback(packet, onSaved);
+		ServerHandler.QueuePacketWithCallback(packet, delegate(object sender, EventArgs e)
+		{
+			// The page shows the saved levels once the server has them (it may be gone by then).
+			if (this != null)
+			{
+				CheckEnableBtns();
+			}
+			if (onSaved != null)
+			{
+				onSaved(sender, e);
+			}
+		});
 	}
 
 	private void Discard()

@@ -487,7 +487,7 @@ namespace GameServerStub
 				user.GuardDay = today;
 				user.GuardServed = 0;
 			}
-			if (user.GuardTill != 0 || user.FightTill > ServerState.Now || Busy(user))
+			if (user.GuardTill != 0 || Busy(user))
 				return Error(ErrorCode.GLOBAL_IN_ACTIVITY);
 			if (hours < 1 || hours + user.GuardServed > ServerState.GuardMaxHours)
 				return Top("vars", new Dictionary<string, object>

@@ -121,7 +121,7 @@ namespace GameServerStub
 		{
 			if (game == 2026)
 			{
-				List<float[]> taps = moves.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray()).ToList();
+				List<float[]> taps = moves.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.Split(',').Select(v => float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float n) ? n : float.NaN).ToArray()).ToList();
 				return grid.Split(',').Select(int.Parse).Select(HiddenObjectBox).All(b => taps.Any(t => t[0] >= b[0] && t[0] <= b[0] + b[2] && t[1] >= b[1] && t[1] <= b[1] + b[3]));
 			}
 			string[][] rows = grid.Split(';').Select(r => r.Split(',')).ToArray();
@@ -233,9 +233,11 @@ namespace GameServerStub
 			if (user.Quest == null)
 				return Error(ErrorCode.GLOBAL_USER_NOT_FOUND);
 			Dictionary<string, object> game = (Dictionary<string, object>)user.Quest["minigame"];
-			bool won = ServerState.WinsMiniGame((int)game["type"], (string)game["grid"], moves);
+			// A quest's game pays once.
+			bool won = !game.ContainsKey("won") && ServerState.WinsMiniGame((int)game["type"], (string)game["grid"], moves);
 			if (won)
 			{
+				game["won"] = true;
 				string reward = (string)game["reward"];
 				int value = (int)((Dictionary<string, object>)game["rewards"])[reward];
 				if (reward == "time")

@@ -162,6 +162,7 @@ public class HeroTests
 			int cost = World.GetCharacter().GetSkillWithLevel(SkillID.attack, attack + 1) + World.GetCharacter().GetSkillWithLevel(SkillID.attack, attack + 2);
 			Assert.Equal(gold - cost, hero.Gold);
 			Assert.Contains("Label_gold label=\"" + hero.Gold + "\"", game.Screen);
+			Assert.Contains("Attack label=\"" + (attack + 2) + "\"", game.Screen);
 			// Without gold the plus raises nothing and Save sends nothing.
 			hero.Gold = 0;
 			game.Run("send ButtonBack OnClick", "wait 2", "send GUIHud OnClickHero", "wait 2", "send TabSkills OnClick", "wait 1");
