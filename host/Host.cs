@@ -125,6 +125,12 @@ public static class Host
 					break;
 				}
 				string[] message = words[2].Split(' ', 2);
+				// A pointer's press or click on a disabled button (its collider off) reaches nothing.
+				if ((message[0] == "OnClick" || message[0] == "OnPress") && target.GetComponent<Collider>() != null && !target.GetComponent<Collider>().enabled)
+				{
+					output.WriteLine("disabled");
+					break;
+				}
 				// The pointer is on the object a press, click or hover reaches; a drag moves it by "x,y" or onto the object named.
 				if (message[0] == "OnClick" || message[0] == "OnDoubleClick" || (message[0] == "OnPress" || message[0] == "OnHover") && words[2].EndsWith(" true"))
 					Engine.Point(ScreenPoint(target));
@@ -223,6 +229,9 @@ public static class Host
 		UIInput input = go.GetComponent<UIInput>();
 		if (input != null)
 			text.Append(" input=\"").Append(input.text).Append('"');
+		Collider collider = go.GetComponent<Collider>();
+		if (collider != null && !collider.enabled)
+			text.Append(" disabled");
 		text.AppendLine();
 		for (int i = 0; i < go.transform.childCount; i++)
 			Show(go.transform.GetChild(i).gameObject, depth + 1, text);

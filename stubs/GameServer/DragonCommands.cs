@@ -179,6 +179,12 @@ namespace GameServerStub
 			Dragon d = State.Dragon;
 			int damage = d != null && d.DamageBy.ContainsKey(u.Id) ? d.DamageBy[u.Id] : 0;
 			int[] reward = d != null && d.Rewards.ContainsKey(u.Id) ? d.Rewards[u.Id] : new int[3];
+			// In the battle: what the fighter's damage and place would bring if the dragon fell now.
+			if (d != null && !d.Over && damage > 0)
+			{
+				int place = ServerState.Ranking(d).FindIndex(r => r.Key == u.Id);
+				reward = new[] { place + 1, damage / 2, place < State.Money2Prizes.Length ? State.Money2Prizes[place] : 0 };
+			}
 			return new Dictionary<string, object>
 			{
 				{ "bomb1", u.Bomb1 }, { "bomb2", u.Bomb2 }, { "shell", u.Shell }, { "trajectory", u.Trajectory }, { "health", u.HealthCharges },

@@ -212,8 +212,11 @@ public class SocialTests
 			Account hero = game.Server.State.Accounts.Single();
 			hero.FightTill = ServerState.Now + 4;
 			// Back from the chat to the village: its blank request brings the fight timer.
-			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnTimersClick", "wait 1");
+			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnTimersClick", "wait 1",
+				"send GUIHud OnTimersClick", "wait 1", "send GUIHud OnTimersClick", "wait 1");
+			// Closed and opened again, the panel lists the timer again.
 			Assert.Contains("Icon sprite=notif_arena", game.Screen);
+			Assert.Empty(UnityEngine.Engine.Exceptions);
 			// The timers tick once a second of real time (the world's timer thread).
 			string before = game.Screen.Split("notif_arena")[1].Split('\n')[1];
 			System.Threading.Thread.Sleep(2100);
