@@ -160,11 +160,13 @@ namespace GameServerStub
 
 	public partial class GameServer
 	{
-		// After each command of a session: the player was seen now, and the events waiting go with the reply.
+		// After each command of a session: the player was seen now, and the events waiting and the count of players
+		// online (the HUD's) go with the reply.
 		void AfterCommand(Account user, Dictionary<string, object> reply)
 		{
 			user.LastSeen = DateTime.UtcNow;
 			TakeEvents(user, reply, "last_events");
+			reply["users_online"] = State.Accounts.Count(a => !a.IsTemp && IsOnline(a));
 		}
 
 		// The events waiting for the account go with the reply under key, wrapped as {event: ...}.

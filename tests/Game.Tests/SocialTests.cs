@@ -115,6 +115,9 @@ public class SocialTests
 			// Asked twice: the server refuses and nothing more is asked.
 			game.Run("send 00000000002/ButtonAdd OnClick", "wait 1", "send GUIAddFriends/ButtonAdd OnClick", "wait 2");
 			Assert.Single(bob.PendingEvents);
+			// Back in the village the HUD counts the two players online.
+			game.Run("send GUIHud OnClickBack", "wait 2");
+			Assert.Contains("LabelOnline label=\"2\"", game.Screen);
 		}
 	}
 
