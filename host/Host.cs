@@ -16,6 +16,10 @@ public static class Host
 		// The launch parameter a web page hands the player: players log in by mail and password.
 		StartupScreen.AuthType = "web";
 
+		// The world comes first, so that at the end the screens go before it and the camera.
+		GameObject world = new GameObject("world");
+		world.SetActive(false);
+
 		GameObject camera = new GameObject("Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>().orthographic = true;
@@ -48,8 +52,6 @@ public static class Host
 		GameObject font = Child(root, "HeroFont");
 		font.AddComponent<UIFont>();
 
-		GameObject world = new GameObject("world");
-		world.SetActive(false);
 		world.AddComponent<BoxCollider>();
 		World w = world.AddComponent<World>();
 		Set(w, "m_UIAnchor", anchor);

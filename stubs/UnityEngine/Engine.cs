@@ -123,7 +123,8 @@ namespace UnityEngine
 			Broadcast("OnApplicationQuit", null);
 			PlayerPrefs.Save();
 			WWW.AwaitPending(HttpTimeout);
-			foreach (GameObject g in Roots)
+			// The last made first (the host makes the world and the camera before the screens).
+			foreach (GameObject g in Roots.Reverse())
 				DestroyNow(g);
 			IsQuitting = true;
 		}
