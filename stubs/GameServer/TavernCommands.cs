@@ -249,8 +249,10 @@ namespace GameServerStub
 				else
 					user.Tokens += value;
 			}
-			// The client reads the other keys of vars only when no user is among them: the reward shows with the next update.
-			return Vars("minigame_result", won);
+			// The client reads the other keys of vars only when no user is among them: the user goes on top.
+			Dictionary<string, object> reply = Vars("minigame_result", won);
+			reply["current_user"] = UserTable(user);
+			return reply;
 		}
 
 		/// <summary>

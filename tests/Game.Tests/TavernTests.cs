@@ -53,6 +53,7 @@ public class TavernTests
 			game.Run("send ho_3007 OnPress true", "wait 2");
 			Assert.Contains("Gold +10", game.Screen);
 			Assert.Equal(110, hero.Gold);
+			Assert.Contains("Label_gold label=\"110\"", game.Screen);
 		}
 	}
 
