@@ -17,18 +17,6 @@ public class HeroScreenTests
 		return hero;
 	}
 
-	static Dictionary<string, object> Give(Account hero, ServerState state, string category, int entry)
-	{
-		Dictionary<string, object> item = state.NewItem(category, ServerState.Catalogue[category][entry]);
-		hero.Items.Add(item);
-		return item;
-	}
-
-	static string[] DoubleClick(string slot)
-	{
-		return new[] { "send " + slot + " OnClick", "send " + slot + " OnClick", "wait 1" };
-	}
-
 	[Fact]
 	public void EquipAndTakeOffByDragAndTheEquipButtonAreSentOnLeaving()
 	{
@@ -37,9 +25,9 @@ public class HeroScreenTests
 			Dictionary<string, object> sword = null, helmet = null, shield = null;
 			Account hero = Enter(game, h =>
 			{
-				sword = Give(h, game.Server.State, "weapon", 0);
-				shield = Give(h, game.Server.State, "weapon", 3);
-				helmet = Give(h, game.Server.State, "outfit", 1);
+				sword = Session.Give(h, game.Server.State, "weapon", 0);
+				shield = Session.Give(h, game.Server.State, "weapon", 3);
+				helmet = Session.Give(h, game.Server.State, "outfit", 1);
 				helmet["in_use"] = true;
 			});
 			// A press held past the drag time lifts the sword; released over nothing it goes back to its slot.
@@ -70,17 +58,17 @@ public class HeroScreenTests
 			Dictionary<string, object> boost = null;
 			Account hero = Enter(game, h =>
 			{
-				Give(h, game.Server.State, "potion", 0);
-				boost = Give(h, game.Server.State, "boost", 0);
+				Session.Give(h, game.Server.State, "potion", 0);
+				boost = Session.Give(h, game.Server.State, "boost", 0);
 				h.Life = 30;
 			});
 			game.Run("send TabMagic OnClick", "wait 1");
 			// The potion is drunk on the hero; the server hears of it with the boost.
-			game.Run(DoubleClick("Magic1"));
+			game.Run(Session.DoubleClick("Magic1"));
 			Assert.Contains("Skills label=\"[i:i_health] +20\"", game.Screen);
 			Assert.Equal(30, hero.Life);
 			// The boost asks first (dialog 1489); Ok sends the potion, then the boost.
-			game.Run(DoubleClick("Magic2"));
+			game.Run(Session.DoubleClick("Magic2"));
 			Assert.NotNull(Dlg.GetDialogWnd(1489));
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
 			Assert.Equal(50, hero.Life);
@@ -100,19 +88,19 @@ public class HeroScreenTests
 			{
 				// Six bag slots at tower level 0: six ingredients fill them.
 				for (int k = 0; k < 6; k++)
-					Give(h, game.Server.State, "ingredient", k % 4);
-				Give(h, game.Server.State, "potion", 0);
-				helmet = Give(h, game.Server.State, "outfit", 1);
+					Session.Give(h, game.Server.State, "ingredient", k % 4);
+				Session.Give(h, game.Server.State, "potion", 0);
+				helmet = Session.Give(h, game.Server.State, "outfit", 1);
 				helmet["in_use"] = true;
 				h.Life = h.MaxLife;
 			});
 			game.Run("send TabMagic OnClick", "wait 1");
-			game.Run(DoubleClick("Magic1"));
+			game.Run(Session.DoubleClick("Magic1"));
 			Assert.NotNull(Dlg.GetDialogWnd(19));
 			Assert.Contains("Magic1\n          Status\n          item", game.Screen);
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 1");
 			// No free bag slot and no helmet in the bag to swap with: dialog 48 offers the tower.
-			game.Run(DoubleClick("WearHelmet"));
+			game.Run(Session.DoubleClick("WearHelmet"));
 			Assert.NotNull(Dlg.GetDialogWnd(48));
 			Assert.Contains("WearHelmet\n              Status\n              item", game.Screen);
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");

@@ -85,6 +85,7 @@ public class HeroTests
 			Assert.Equal(EScreenID.tower, World.GetCurrentScreen());
 		}
 	}
+
 	[Fact]
 	public void EditHeroFromTheDealerChangesTheLookForGoldAndRefusesWithoutIt()
 	{

@@ -19,18 +19,6 @@ public class MarketTests
 		return hero;
 	}
 
-	static Dictionary<string, object> Give(Account hero, ServerState state, string category, int entry)
-	{
-		Dictionary<string, object> item = state.NewItem(category, ServerState.Catalogue[category][entry]);
-		hero.Items.Add(item);
-		return item;
-	}
-
-	static string[] DoubleClick(string slot)
-	{
-		return new[] { "send " + slot + " OnClick", "send " + slot + " OnClick", "wait 1" };
-	}
-
 	static List<string> Keys(Account hero, bool worn)
 	{
 		return hero.Items.Where(i => i.ContainsKey("in_use") && (bool)i["in_use"] == worn).Select(i => (string)i["key"]).OrderBy(k => k).ToList();
@@ -41,16 +29,16 @@ public class MarketTests
 	{
 		using (Session game = new Session())
 		{
-			Account hero = Enter(game, "merchant", h => Give(h, game.Server.State, "ingredient", 0));
+			Account hero = Enter(game, "merchant", h => Session.Give(h, game.Server.State, "ingredient", 0));
 			Assert.Contains("GUIMerchant", game.Screen);
 			// Sword (40) and helmet (30) go on the hero, a potion (15) into the bag, the ingredient is sold (5).
-			game.Run(DoubleClick("Weapons1"));
+			game.Run(Session.DoubleClick("Weapons1"));
 			game.Run("send TabOutfit OnClick");
-			game.Run(DoubleClick("Outfit2"));
+			game.Run(Session.DoubleClick("Outfit2"));
 			game.Run("send TabMagics OnClick");
-			game.Run(DoubleClick("Magics1"));
+			game.Run(Session.DoubleClick("Magics1"));
 			game.Run("send TabBag OnClick");
-			game.Run(DoubleClick("Bag1"));
+			game.Run(Session.DoubleClick("Bag1"));
 			Assert.Contains("Sum label=\"[i:i_s_gold] [e9b93d]-80[-]\"", game.Screen);
 			Assert.Equal(100, hero.Gold);
 			game.Run("send ButtonBack OnClick", "wait 2");
@@ -67,7 +55,7 @@ public class MarketTests
 	// Another player's bag item put for sale at that price (as market/put_for_sale/ leaves it).
 	static void Lot(Account seller, ServerState state, int entry, int gold, int shrooms)
 	{
-		Dictionary<string, object> item = Give(seller, state, "ingredient", entry);
+		Dictionary<string, object> item = Session.Give(seller, state, "ingredient", entry);
 		item["previous_money1"] = item["price_money1"];
 		item["previous_money2"] = item["price_money2"];
 		item["price_money1"] = gold;
@@ -123,8 +111,8 @@ public class MarketTests
 			Account hero = Enter(game, "market", h =>
 			{
 				h.Level = 3;
-				first = Give(h, game.Server.State, "ingredient", 0);
-				second = Give(h, game.Server.State, "ingredient", 1);
+				first = Session.Give(h, game.Server.State, "ingredient", 0);
+				second = Session.Give(h, game.Server.State, "ingredient", 1);
 			});
 			// The sell tab opens on the first ingredient; 10 gold is below the minimum of 25: dialog 221.
 			game.Run("send AlchMerchant OnClick", "wait 1", "type Price 10", "send ButtonSale OnClick", "wait 1");
@@ -185,9 +173,9 @@ public class MarketTests
 		{
 			Account hero = Enter(game, "merchant", h =>
 			{
-				Give(h, game.Server.State, "weapon", 1);
-				Give(h, game.Server.State, "weapon", 3);
-				Give(h, game.Server.State, "outfit", 1)["in_use"] = true;
+				Session.Give(h, game.Server.State, "weapon", 1);
+				Session.Give(h, game.Server.State, "weapon", 3);
+				Session.Give(h, game.Server.State, "outfit", 1)["in_use"] = true;
 			});
 			// By drags: the bag's sword goes on the hero, the worn helmet into the bag, the bag's shield is sold (30) on the
 			// merchant's free slot and his sword bought (40) into the bag. Leaving confirms: sale, take off, equip, purchase.
@@ -220,10 +208,10 @@ public class MarketTests
 			Account hero = Enter(game, "merchant", h =>
 			{
 				for (int i = 0; i < 6; i++)
-					Give(h, game.Server.State, "potion", 1);
+					Session.Give(h, game.Server.State, "potion", 1);
 			});
 			game.Run("send TabMagics OnClick");
-			game.Run(DoubleClick("Magics1"));
+			game.Run(Session.DoubleClick("Magics1"));
 			// The bag's potion half holds 6: the bag-full dialog offers the tower, and nothing is charged.
 			Assert.NotNull(Dlg.GetDialogWnd(EWindowID.ExpandWindow));
 			Assert.Contains("Label label=\"Back\"", game.Screen);

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using GameServerStub;
 using UnityEngine;
 using Xunit;
 
@@ -51,6 +53,31 @@ public sealed class Session : IDisposable
 			"send ButtonDone OnClick", "wait 2", "send ButtonNameOk OnClick", "wait 5");
 		if (!tutorial)
 			Run("send GUITutorPane/ButtonClose OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
+	}
+
+	// Another player on the server.
+	public Account Other(string name, int level = 5)
+	{
+		Account a = Server.State.NewAccount("other");
+		a.Name = name;
+		a.Race = 2;
+		Server.State.MakeHero(a);
+		a.Level = level;
+		return a;
+	}
+
+	// An item of the catalogue put in the hero's bag.
+	public static Dictionary<string, object> Give(Account hero, ServerState state, string category, int entry)
+	{
+		Dictionary<string, object> item = state.NewItem(category, ServerState.Catalogue[category][entry]);
+		hero.Items.Add(item);
+		return item;
+	}
+
+	// Two clicks within a second: the handlers' double click.
+	public static string[] DoubleClick(string slot)
+	{
+		return new[] { "send " + slot + " OnClick", "send " + slot + " OnClick", "wait 1" };
 	}
 
 	// A press held past the drag time, a drag onto the object named and the release there: the drop finds its target by its ray.

@@ -6,16 +6,6 @@ using Xunit;
 // Gifts, tasks, holidays, rating, Facebook, clone removal, forced password change and event popups, through the host's scene.
 public class Social2Tests
 {
-	static Account Other(Session game, string name, int level = 5)
-	{
-		Account a = game.Server.State.NewAccount("other");
-		a.Name = name;
-		a.Race = 2;
-		game.Server.State.MakeHero(a);
-		a.Level = level;
-		return a;
-	}
-
 	[Fact]
 	public void GiftIsBoughtInTheShopAndSentWithAMessage()
 	{
@@ -23,7 +13,7 @@ public class Social2Tests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			Account bob = Other(game, "Bob", 7);
+			Account bob = game.Other("Bob", 7);
 			game.Server.State.OpenSession(bob);
 			hero.Gold = 100;
 			game.Run("send GUIHud OnClickOnline", "wait 2", "send 00000000002/ButtonInfo OnClick", "wait 2",
@@ -90,7 +80,7 @@ public class Social2Tests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			Account bob = Other(game, "Bob");
+			Account bob = game.Other("Bob");
 			game.Server.State.OpenSession(bob);
 			hero.FightTill = ServerState.Now + 600;
 			hero.Level = 3;

@@ -6,17 +6,6 @@ using Xunit;
 // Chat, friends, gifts, info board, settings and the other social jobs, through the host's scene.
 public class SocialTests
 {
-	// Another player on the server.
-	static Account Other(Session game, string name, int level = 5)
-	{
-		Account a = game.Server.State.NewAccount("other");
-		a.Name = name;
-		a.Race = 2;
-		game.Server.State.MakeHero(a);
-		a.Level = level;
-		return a;
-	}
-
 	static string[] Names(string screen)
 	{
 		return screen.Split('\n').Where(l => l.Contains("LabelName label=")).Select(l => l.Split('"')[1]).ToArray();
@@ -39,7 +28,7 @@ public class SocialTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			Say(game, Other(game, "Bob"), "Hi there");
+			Say(game, game.Other("Bob"), "Hi there");
 			hero.Level = 3;
 			// Back to the village (its blank request brings the new level), then to the chat.
 			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnClickChat", "wait 2");
@@ -99,8 +88,8 @@ public class SocialTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			Account bob = Other(game, "Bob", 7);
-			Other(game, "Carl");
+			Account bob = game.Other("Bob", 7);
+			game.Other("Carl");
 			game.Server.State.OpenSession(bob);
 			game.Run("send GUIHud OnClickOnline", "wait 2");
 			Assert.Contains("LabelName label=\"Bob\"", game.Screen);
@@ -128,7 +117,7 @@ public class SocialTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			Account bob = Other(game, "Bob");
+			Account bob = game.Other("Bob");
 			ServerState s = game.Server.State;
 			s.News.Add(new Dictionary<string, object> { { "id", 1 }, { "kind", 1 }, { "title", "Fair opens" }, { "short_description", "The fair is open" }, { "long_description", "Come to the fair" }, { "icon", "" }, { "buttons", "Ok" }, { "created_at", ServerState.Now } });
 			hero.FriendRequests.Add(bob.Id);
@@ -166,8 +155,8 @@ public class SocialTests
 		using (Session game = new Session())
 		{
 			game.NewHero();
-			Account bob = Other(game, "Bob", 5);
-			Account carl = Other(game, "Carl", 7);
+			Account bob = game.Other("Bob", 5);
+			Account carl = game.Other("Carl", 7);
 			bob.Wins = 4;
 			carl.Wins = 1;
 			string hero = game.Server.State.Accounts.First().Name;
@@ -258,7 +247,7 @@ public class SocialTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			Account bob = Other(game, "Bob");
+			Account bob = game.Other("Bob");
 			Say(game, bob, "Hello " + hero.Name, hero);
 			hero.Level = 3;
 			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnClickChat", "wait 2", "send TabMessages OnClick", "wait 2");
