@@ -69,18 +69,17 @@ internal class AttackResultParser
 				log.Log.Add(element);
 			}
 		}
-		log.fResult.gold = ReadInt(tbl, "money1");
-		log.fResult.shrooms = ReadInt(tbl, "money2");
-		log.fResult.money4 = ReadInt(tbl, "money4");
-		log.fResult.minions = ReadInt(tbl, "minions");
-		log.fResult.exp = ReadInt(tbl, "experience");
+		log.fResult.gold = Item.ReadInt(tbl, "money1", 0);
+		log.fResult.shrooms = Item.ReadInt(tbl, "money2", 0);
+		log.fResult.money4 = Item.ReadInt(tbl, "money4", 0);
+		log.fResult.minions = Item.ReadInt(tbl, "minions", 0);
+		log.fResult.exp = Item.ReadInt(tbl, "experience", 0);
 		log.fResult.user_defence = tbl.ContainsKey("user_defence") && (bool)tbl["user_defence"];
 		log.fResult.opponent_defence = tbl.ContainsKey("opponent_defence") && (bool)tbl["opponent_defence"];
-		log.wall_defence = ReadInt(tbl, "wall_defence");
-		log.fResult.wall_defence = log.wall_defence;
-		log.save_money1 = ReadInt(tbl, "save_money1");
-		log.save_money2 = ReadInt(tbl, "save_money2");
-		log.save_money4 = ReadInt(tbl, "save_money4");
+		log.wall_defence = Item.ReadInt(tbl, "wall_defence", 0);
+		log.save_money1 = Item.ReadInt(tbl, "save_money1", 0);
+		log.save_money2 = Item.ReadInt(tbl, "save_money2", 0);
+		log.save_money4 = Item.ReadInt(tbl, "save_money4", 0);
 		ReadItems(tbl, "won_items", log.won_items);
 		ReadItems(tbl, "not_won_items", log.not_won_items);
 		log.HeroClip = BuildClip(true);
@@ -90,11 +89,6 @@ internal class AttackResultParser
 	internal BattleLog GetBattleLog()
 	{
 		return log;
-	}
-
-	static int ReadInt(Dictionary<string, object> tbl, string key)
-	{
-		return tbl.ContainsKey(key) ? (int)tbl[key] : 0;
 	}
 
 	static CharacterInfo ReadFighter(Dictionary<string, object> tbl, string userKey, string itemsKey)

@@ -210,7 +210,7 @@ public class ChatHandler : BaseScreenHandler
 		label.functionNameOnRecalc = "OnRecalck" + wndId;
 		label.eventReciever = transform;
 		
-		ChatMessage cm = go.AddComponent<ChatMessage>();
+		ChatGiftMessage cm = go.AddComponent<ChatGiftMessage>();
 		cm.idFrom = idFrom;
 		cm.nameFrom = nameFrom;
 		cm.idTo = idTo;
@@ -245,7 +245,7 @@ public class ChatHandler : BaseScreenHandler
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localScale = Vector3.one;
 		
-		ChatMessage cm = go.GetComponent<ChatMessage>();
+		ChatGiftMessage cm = go.GetComponent<ChatGiftMessage>();
 		cm.idFrom = idFrom;
 		cm.nameFrom = nameFrom;
 		cm.idTo = idTo;
@@ -403,7 +403,7 @@ public class ChatHandler : BaseScreenHandler
 		if (currWndID == 2)
 			return;
 		
-		ChatMessage cm = sender.GetComponent<ChatMessage>();
+		ChatGiftMessage cm = sender.GetComponent<ChatGiftMessage>();
 		
 		string name1 = cm.nameFrom;
 		string name2 = cm.nameTo;
@@ -486,7 +486,7 @@ public class ChatHandler : BaseScreenHandler
 		sliderMessages.IsEnable(false);
 		SetRightTables(0);
 		
-		ChatMessage[] messages = Windows[0].GetComponentsInChildren<ChatMessage>();
+		ChatGiftMessage[] messages = Windows[0].GetComponentsInChildren<ChatGiftMessage>();
 		panelMessages.enabled = false;
 		foreach(var message in messages)
 		{

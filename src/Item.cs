@@ -469,7 +469,7 @@ public class Item
         return "\"" + str + "\"";
     }
 
-    private static int ReadInt(Dictionary<string, object> data, string key, int fallback)
+    internal static int ReadInt(Dictionary<string, object> data, string key, int fallback)
     {
         // The casts are unboxing casts, so a value of another boxed type (long, double) throws
         // InvalidCastException.

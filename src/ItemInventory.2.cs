@@ -126,20 +126,8 @@ partial class ItemInventory
 	internal void RefreshItems()
 	{
 		AllItems.Clear();
-		foreach (Item item in EquipSlots)
-		{
-			if (item != null)
-			{
-				AllItems.Add(item);
-			}
-		}
-		foreach (Item item in BagSlots)
-		{
-			if (item != null)
-			{
-				AllItems.Add(item);
-			}
-		}
+		AllItems.AddRange(GetItems(ItemLocation.equip, ItemHolders.none));
+		AllItems.AddRange(GetItems(ItemLocation.bag, ItemHolders.none));
 		AllItems.AddRange(boostItems.Values);
 		AllItems.AddRange(equippedPotions.Values);
 		AllItems.AddRange(giftItems);
@@ -189,15 +177,7 @@ partial class ItemInventory
 	/// </summary>
 	internal List<Item> GetPermanentItems()
 	{
-		List<Item> list = new List<Item>();
-		foreach (Item item in EquipSlots)
-		{
-			if (item != null && (item.PlaceHolder == EPlaceHolder.amulet || item.PlaceHolder == EPlaceHolder.ring))
-			{
-				list.Add(item);
-			}
-		}
-		return list;
+		return GetItemsByPlaceHolder(ItemLocation.equip, ItemHolders.none, new List<EPlaceHolder> { EPlaceHolder.amulet, EPlaceHolder.ring });
 	}
 
 	/// <summary>

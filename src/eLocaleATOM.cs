@@ -4,7 +4,7 @@
 /// </summary>
 static class eLocaleATOM
 {
-	internal const int CONNECT_PROBLEMS_CAPTION = 2161;
+	internal const int CONNECT_PROBLEMS_CAPTION = 2167;
 
-	internal const int CONNECT_PROBLEMS_TEXT = 2162;
+	internal const int CONNECT_PROBLEMS_TEXT = 2168;
 }

@@ -27,10 +27,6 @@ namespace GUIJalrizo {
 
 		private bool m_Visible = true;
 
-		private bool m_Playing;
-
-		private int m_Frame;
-
 		public AnimationsGUI()
 		{
 		}
@@ -82,12 +78,10 @@ namespace GUIJalrizo {
 		}
 
 		/// <summary>
-		/// Plays the clip on the clip's object from its first frame (the frame passed is kept).
+		/// Plays the clip on the clip's object from its first frame (the frame passed is not used).
 		/// </summary>
 		internal void Start(int frame)
 		{
-			m_Frame = frame;
-			m_Playing = true;
 			if (m_Object != null && SpriteClip != null)
 			{
 				(m_Object.GetComponent<SpriteAnimation>() ?? m_Object.AddComponent<SpriteAnimation>()).Play(SpriteClip);
@@ -96,7 +90,6 @@ namespace GUIJalrizo {
 
 		internal void Stop()
 		{
-			m_Playing = false;
 			if (m_Object != null && m_Object.GetComponent<SpriteAnimation>() != null)
 			{
 				m_Object.GetComponent<SpriteAnimation>().Stop();
@@ -115,7 +108,6 @@ namespace GUIJalrizo {
 
 		internal void Delete()
 		{
-			m_Playing = false;
 			SpriteClip = null;
 			if (m_Object != null)
 			{

@@ -115,6 +115,7 @@ public class HeroTests
 			Assert.Equal(game.Server.State.ChangeSkinPrice - 1, hero.Gold);
 		}
 	}
+
 	[Fact]
 	public void HeroScreenShowsTheBagAndEquipsByDoubleClickWithinTheLevel()
 	{
@@ -144,6 +145,7 @@ public class HeroTests
 			Assert.False((bool)hero.Items[0]["in_use"]);
 		}
 	}
+
 	[Fact]
 	public void SkillRaisesAreSavedForTheirGoldAndNothingIsSentWithoutGold()
 	{
@@ -172,6 +174,7 @@ public class HeroTests
 			Assert.Equal(0, hero.Gold);
 		}
 	}
+
 	[Fact]
 	public void DeleteHeroNeedsTheSavedPasswordThenWipesTheAccountAndQuits()
 	{
