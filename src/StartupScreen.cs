@@ -36,8 +36,6 @@ partial class StartupScreen : ScreenBase
 
 	FlagHolder startFlags;
 
-	bool guestLogin;
-
 	internal StartupScreen()
 	{
 		startScreen = EScreenID.village;
@@ -380,8 +378,8 @@ partial class StartupScreen : ScreenBase
 	}
 
 	/// <summary>
-	/// A refused login is followed by a guest login; the character then opens the screen the server
-	/// sends (a new guest's intro, or hero creation, where the login dialog is offered).
+	/// A refused login leaves the player on the login view, with his mail; else the character opens
+	/// the screen the server sends (a new guest's intro, or hero creation).
 	/// </summary>
 	internal void OnLoginResult(object sender, EventArgs e)
 	{
@@ -390,14 +388,15 @@ partial class StartupScreen : ScreenBase
 		{
 			return;
 		}
-		if (sender is ServerErrorResponse && !this.guestLogin)
+		if (sender is ServerErrorResponse)
 		{
-			this.guestLogin = true;
-			ServerHandler.QueuePacketWithCallback(new LoginPacket(World.GetUserMail(), string.Empty), new EventHandler(this.OnLoginResult));
-		}
-		else if (sender is ServerErrorResponse)
-		{
-			StartupScreen.OpenScreen(EScreenID.craft_hero);
+			World.Instance.m_SpinnerHandler.SetState("REG_LOGIN_CLICK", false);
+			if (this.registerOrLogin == null)
+			{
+				this.registerOrLogin = World.CreateDialogSnapped("GUIInterface/GUILoginDlg_new", ScreenOptions.LoginDialogName(), false, false).GetComponent<RegisterOrLoginHandler>();
+			}
+			this.registerOrLogin.Init(null, new EventHandler(this.OnLoginResult), false);
+			this.registerOrLogin.SetInteractable(true);
 		}
 		else
 		{

@@ -50,6 +50,15 @@ public class StartTests
 			Assert.Contains("GUIVillage", game.Screen);
 			Assert.DoesNotContain("ButtonNext", game.Screen);
 			Assert.NotEqual("", hero.Token);
+			// The password changed elsewhere: the saved one is refused and the login view offers his mail.
+			hero.Password = World.ComputeMd5Hash("changed9");
+			game.Restart();
+			Assert.Contains("GUILoginDlg_new", game.Screen);
+			Assert.Contains("InputMail label=\"anna@mail.test\"", game.Screen);
+			Assert.DoesNotContain("GUIVillage", game.Screen);
+			game.Run("type InputPass changed9", "send ButtonSignIn OnClick", "wait 5");
+			Assert.Contains("GUIVillage", game.Screen);
+			Assert.Empty(UnityEngine.Engine.Exceptions);
 		}
 	}
 }
