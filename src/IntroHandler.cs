@@ -17,7 +17,7 @@ public class IntroHandler : MonoBehaviour
 	{
 		if (Use && Input.GetKeyUp(KeyCode.Escape))
 		{
-			World.GoToScreenWithData(EScreenID.craft_hero, new ScreenState());
+			World.AssignScreenSimple(EScreenID.craft_hero);
 		}
 	}
 
