@@ -1302,6 +1302,7 @@ public class HeroHandler : BaseScreenHandler
 						World.GetCharacter().GetInventory().CheckRest(m_ItemCurrent.item);
 					}
 					
+					PopHero(m_ItemCurrent);
 					hh.Inventory = i;
 					hh.Slot = i.transform.GetComponentInChildren<SlotHandler>();
 					

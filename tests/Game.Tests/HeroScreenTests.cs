@@ -30,8 +30,8 @@ public class HeroScreenTests
 				helmet = Session.Give(h, game.Server.State, "outfit", 1);
 				helmet["in_use"] = true;
 			});
-			// A press held past the drag time lifts the sword; released over nothing it goes back to its slot.
-			game.Run("send Bag1 OnPress true", "wait 0.5", "send Bag1 OnPress false", "wait 1");
+			// A press held past the drag time lifts the shield; released over nothing it goes back to its slot.
+			game.Run("send Bag2 OnPress true", "wait 0.5", "send Bag2 OnPress false", "wait 1");
 			game.Run("send Bag1 OnClick", "send ButtonEquip OnClick", "wait 1");
 			Assert.Contains("WearWeapon\n              Status\n              item", game.Screen);
 			// The shield dropped on the helmet's slot goes to its own; the worn helmet is dragged into the bag.
