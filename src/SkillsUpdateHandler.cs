@@ -41,8 +41,8 @@ public class SkillsUpdateHandler : MonoBehaviour
 
 	/// <summary>
 	/// With raises not saved, asks whether to save them and returns true: Yes saves them and
-	/// calls onSaved when the server has them, No drops them and calls onDiscard. Without
-	/// changes it returns false at once.
+	/// calls onSaved when the server has them, No drops them; either then calls onDiscard with
+	/// the button. Without changes it returns false at once.
 	/// </summary>
 	internal bool AppendError(ButtonResultHandler onDiscard, EventHandler onSaved)
 	{
@@ -67,10 +67,10 @@ public class SkillsUpdateHandler : MonoBehaviour
 		else
 		{
 			Discard();
-			if (m_OnDiscard != null)
-			{
-				m_OnDiscard(this, bt);
-			}
+		}
+		if (m_OnDiscard != null)
+		{
+			m_OnDiscard(this, bt);
 		}
 		return true;
 	}

@@ -166,9 +166,13 @@ public class HeroTests
 			Assert.Equal(gold - cost, hero.Gold);
 			Assert.Contains("Label_gold label=\"" + hero.Gold + "\"", game.Screen);
 			Assert.Contains("Attack label=\"" + (attack + 2) + "\"", game.Screen);
+			// A raise left unsaved is asked about on leaving (dialog 20): Yes saves it and leaves.
+			game.Run("send Plus1 OnClick", "wait 1", "send ButtonBack OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			Assert.Equal(attack + 3, hero.Skills[0]);
+			Assert.Contains("GUIVillage", game.Screen);
 			// Without gold the plus raises nothing and Save sends nothing.
 			hero.Gold = 0;
-			game.Run("send ButtonBack OnClick", "wait 2", "send GUIHud OnClickHero", "wait 2", "send TabSkills OnClick", "wait 1");
+			game.Run("send GUIHud OnClickHero", "wait 2", "send TabSkills OnClick", "wait 1");
 			game.Run("send Plus2 OnClick", "send ButtonSave OnClick", "wait 2");
 			Assert.Contains("Defence label=\"" + hero.Skills[1] + "\"", game.Screen);
 			Assert.Equal(0, hero.Gold);
