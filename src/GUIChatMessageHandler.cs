@@ -89,22 +89,18 @@ public class GUIChatMessageHandler : MonoBehaviour
 			return;
 		}
 		string nameTo = inputTo.text.Trim();
-		Packet packet;
-		if (checkPrivate.isChecked)
-		{
-			packet = new PrivateMessagePacket(m_IdTo, nameTo, text, m_Page, false, true);
-		}
-		else
-		{
-			packet = new PostChatMessagePacket(m_IdTo, nameTo, text, m_Page, false, false);
-		}
+		// PostChatMessagePacket carries the private flag (PrivateMessagePacket drops it).
+		Packet packet = new PostChatMessagePacket(m_IdTo, nameTo, text, m_Page, false, checkPrivate.isChecked);
 		ServerHandler.QueuePacketWithCallback(packet, new EventHandler(OnSent));
 		Destroy(gameObject);
 	}
 
+	/// <summary>
+	/// A refused send (an unknown name, too low a level) brings no messages to show.
+	/// </summary>
 	private void OnSent(object sender, EventArgs e)
 	{
-		if (m_OnSent != null)
+		if (m_OnSent != null && !(sender is ServerErrorResponse))
 		{
 			m_OnSent(sender, e);
 		}

@@ -257,6 +257,11 @@ public class SocialTests
 			Dictionary<string, object> last = game.Server.State.Chat.Last();
 			Assert.Equal(bob.Id, last["to_id"]);
 			Assert.Equal("See you at the fair", last["message"]);
+			Assert.True((bool)last["private"]);
+			// A send the server refuses (no such player) posts nothing and breaks nothing.
+			game.Run("send ButtonNewMessage OnClick", "wait 1", "type InputTo Nobody", "type InputText Hello", "send GUIChatMessage/ButtonSend OnClick", "wait 2");
+			Assert.Same(last, game.Server.State.Chat.Last());
+			Assert.Empty(UnityEngine.Engine.Exceptions);
 			// Bob's line opens a message to him, from which he is ignored; the ignore list takes him off again.
 			game.Run("send 0_0000000001 OnClick", "wait 1", "send GUIChatMessage/ButtonIgnore OnClick", "wait 2");
 			Assert.Equal(new[] { bob.Id }, hero.Ignored);
