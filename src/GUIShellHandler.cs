@@ -67,6 +67,11 @@ public class GUIShellHandler : MonoBehaviour
 		if (sender == null || sender is ServerErrorResponse)
 		{
 			buttonStart.isEnabled = true;
+			// Too little gold for the stake: the not-enough dialog of the fair's other bets.
+			if (sender != null && ((ServerErrorResponse)sender).ErrorType == ERROR_TYPE.BOW_NOT_ENOUGH_FUNDS)
+			{
+				Dlg.ShowDialogWindowNGUI(S.NOT_ENOUGH_MONEY);
+			}
 			return;
 		}
 		int a = UnityEngine.Random.Range(0, shells.Length);

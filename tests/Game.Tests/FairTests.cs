@@ -197,6 +197,11 @@ public class FairTests
 			Assert.Equal(100, hero.Gold);
 			Assert.DoesNotContain("Ball", game.Screen);
 			Assert.Contains("Label_gold label=\"100\"", game.Screen);
+			// Too little gold for the stake: the server refuses and the not-enough dialog shows.
+			hero.Gold = 5;
+			game.Run("send ButtonStart OnClick", "wait 3");
+			Assert.True(DialogOpen(2111));
+			Assert.Equal(5, hero.Gold);
 		}
 	}
 
