@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Tints the button's sprite: ColorNormal, ColorDisable when not enabled (it still takes clicks, so
-/// the handler can say why), ColorPressed while held. A lock-disabled button takes no clicks.
+/// the handler can say why), ColorPressed while held. A lock-disabled button (and one disabled by SetEnable) takes no clicks.
 /// </summary>
 public class UIButtonColored : MonoBehaviour
 {
@@ -45,6 +45,7 @@ public class UIButtonColored : MonoBehaviour
 	public void SetEnable(bool enable)
 	{
 		IsEnable = enable;
+		IsLockDisable = !enable;
 	}
 
 	void Start()

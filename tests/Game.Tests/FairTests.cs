@@ -315,7 +315,11 @@ public class FairTests
 			// A server in the test environment says so in its config.
 			game.Server.State.Environment = "test";
 			game.Restart();
-			game.Run("send Bld_forge OnClick", "wait 2", "send ButtonForge OnClick", "wait 1", "send Rent2 OnClick", "wait 1");
+			// With nothing worn the forger has nothing to upgrade: his Upgrade button takes no tap.
+			game.Run("send Bld_forge OnClick", "wait 2", "send ButtonForger OnClick", "wait 2", "send ButtonUpgrade OnClick", "wait 1");
+			Assert.Contains("ButtonUpgrade disabled", game.Screen);
+			Assert.Empty(UnityEngine.Engine.Exceptions);
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonForge OnClick", "wait 1", "send Rent2 OnClick", "wait 1");
 			Assert.True(DialogOpen(2054));
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send Rent1 OnClick", "wait 2", "send ButtonStithy OnClick", "wait 2");
 			Assert.Contains("GUIForgeVillageStithy", game.Screen);
