@@ -10,11 +10,11 @@ using UnityEngine;
 public static class Host
 {
 	// Builds the boot scene's objects and wires World's fields, as the scene file does in the engine.
-	public static void Boot(string dataPath, string userPath, string newYearStart = "12.01.2026", string newYearFinish = "01.15.2027")
+	public static void Boot(string dataPath, string userPath, string newYearStart = "12.01.2026", string newYearFinish = "01.15.2027", string channel = "web")
 	{
 		Engine.Init(dataPath, userPath);
-		// The launch parameter a web page hands the player: players log in by mail and password.
-		StartupScreen.AuthType = "web";
+		// The launch channel a web page or launcher hands the player: on web players log in by mail and password.
+		StartupScreen.AuthType = channel;
 
 		// The world comes first, so that at the end the screens go before it and the camera.
 		GameObject world = new GameObject("world");
@@ -70,7 +70,7 @@ public static class Host
 			.Concat(Back(EScreenID.cave, EScreenID.alchemy_room, EScreenID.tower_defence))
 			.Concat(Back(EScreenID.alchemy_room, EScreenID.alchemy, EScreenID.alchemy_cauld))
 			.Concat(Back(EScreenID.fair, EScreenID.fair_games, EScreenID.fair_challenges))
-			.Concat(Back(EScreenID.hero, EScreenID.hero_edit))
+			.Concat(Back(EScreenID.hero, EScreenID.hero_edit)).Concat(Back(EScreenID.craft_hero, EScreenID.intro))
 			.Concat(Back(EScreenID.forge_village, EScreenID.forge_village_rent, EScreenID.forge_village_forger, EScreenID.forge_village_stithy))
 			.Concat(Back(EScreenID.forge_village_rent, EScreenID.game_forge_ore, EScreenID.game_forge_metal)).ToArray();
 		ServerHandler server = world.AddComponent<ServerHandler>();
@@ -242,7 +242,7 @@ public static class Host
 	public static void Main(string[] args)
 	{
 		string dataPath = args.Length > 0 ? args[0] : Directory.GetCurrentDirectory();
-		Boot(dataPath, args.Length > 1 ? args[1] : null);
+		Boot(dataPath, args.Length > 1 ? args[1] : null, channel: args.Length > 2 ? args[2] : "web");
 		Engine.Run(1f);
 		string line;
 		while ((line = Console.ReadLine()) != null && Execute(line, Console.Out))

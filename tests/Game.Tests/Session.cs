@@ -29,11 +29,11 @@ public sealed class Session : IDisposable
 		Start();
 	}
 
-	// Starts (or restarts) the game with the prefs left by the last run in that folder; the New Year holiday is
-	// out of date unless its window is given.
-	public void Start(string prefs = "PlayerData", string newYearStart = "01.01.2000", string newYearFinish = "01.02.2000")
+	// Starts (or restarts) the game with the prefs left by the last run in that folder, on the launch channel given;
+	// the New Year holiday is out of date unless its window is given.
+	public void Start(string prefs = "PlayerData", string newYearStart = "01.01.2000", string newYearFinish = "01.02.2000", string channel = "web")
 	{
-		Host.Boot(data, Path.Combine(data, prefs), newYearStart, newYearFinish);
+		Host.Boot(data, Path.Combine(data, prefs), newYearStart, newYearFinish, channel);
 		Run("wait 5");
 	}
 

@@ -138,16 +138,18 @@ public class Social2Tests
 		}
 	}
 
-	// The forced password change is for players launched on the mail channel (channel 0: the login posts only the
-	// mail, no password); the host launches on the web channel. Here the launch parameter names mail after the start.
+	// The forced password change is for players launched on the mail channel (channel 0: the login posts no password,
+	// the device's own account logs in), which the host is given as its third argument.
 	[Fact]
 	public void MailChannelPlayerPassingFourteenExperienceMustSetAPassword()
 	{
 		using (Session game = new Session())
 		{
-			game.NewHero();
+			game.Start("MailDevice", channel: "mail");
+			game.Run("key Escape", "wait 1", "send Elf OnClick", "send BTN_Random OnClick", "wait 2", "send ButtonDone OnClick", "wait 2", "send ButtonNameOk OnClick", "wait 5",
+				"send GUITutorPane/ButtonClose OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
 			Account hero = game.Server.State.Accounts.Single();
-			StartupScreen.AuthType = "mail";
+			Assert.Contains("GUIVillage", game.Screen);
 			string password = hero.Password;
 			hero.Experience = 10;
 			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 3");
