@@ -193,6 +193,16 @@ namespace GameServerStub
 		void Handle(HttpListenerContext context)
 		{
 			string path = context.Request.Url.AbsolutePath.Substring("/api/".Length);
+			// A file the resource check links: bundles/<version>/<name>.
+			if (path.StartsWith("bundles/" + ServerState.ResourcesVersion + "/"))
+			{
+				string file = ServerState.LocaleFiles().FirstOrDefault(f => Path.GetFileName(f) == Path.GetFileName(path));
+				context.Response.StatusCode = file == null ? 404 : 200;
+				if (file != null)
+					context.Response.OutputStream.Write(File.ReadAllBytes(file));
+				context.Response.Close();
+				return;
+			}
 			if (!path.EndsWith("/"))
 				path += "/";
 			// check_resources/ and init/ take no "?hs=", so a session token lands on the path itself.
@@ -272,12 +282,19 @@ namespace GameServerStub
 			return v;
 		}
 
+		/// <summary>
+		/// A client whose last update is older than the resources gets the links of the language files
+		/// ("&lt;version&gt;/&lt;lang&gt;.txt" under base_url), which it caches for Locale.
+		/// </summary>
 		Dictionary<string, object> CheckResources(NameValueCollection form)
 		{
-			string lud = string.IsNullOrEmpty(form["lud"]) ? State.ResourcesTime.ToString() : form["lud"];
+			string lud = State.ResourcesTime.ToString();
+			List<string> files = form["lud"] == lud ? new List<string>() : ServerState.LocaleFiles().ToList();
 			return Top("link", new Dictionary<string, object>
 			{
-				{ "lud", lud }, { "base_url", Host + "bundles/" }, { "links", new List<object>() }, { "size", 0 },
+				{ "lud", lud }, { "base_url", Host + "bundles/" },
+				{ "links", files.Select(f => (object)(ServerState.ResourcesVersion + "/" + Path.GetFileName(f))).ToList() },
+				{ "size", files.Sum(f => (int)new FileInfo(f).Length) },
 			});
 		}
 

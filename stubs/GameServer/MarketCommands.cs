@@ -48,8 +48,17 @@ namespace GameServerStub
 			};
 			foreach (string skill in f[5].Split(',', StringSplitOptions.RemoveEmptyEntries))
 				item[skill.Split('=')[0]] = int.Parse(skill.Split('=')[1]);
+			if (TitleBase.ContainsKey(f[0][0]))
+				item["title"] = TitleBase[f[0][0]] + int.Parse(f[0].Substring(2));
 			return item;
 		}
+
+		// The locale id of an item's name (its "title") is this base, by the key's first letter, plus the key's number:
+		// b_001 is 30365, as the client's info board names the boosts.
+		static readonly Dictionary<char, int> TitleBase = new Dictionary<char, int>
+		{
+			{ 'w', 30100 }, { 'a', 30200 }, { 'h', 30250 }, { 'm', 30300 }, { 'b', 30364 }, { 'p', 30388 }, { 'i', 30400 }, { 'e', 30420 }, { 'g', 30450 },
+		};
 
 		/// <summary>
 		/// The stock of a round: StockSize entries a shop category, starting round places further on in the

@@ -1,6 +1,7 @@
 // Stands in for the game's server: the accounts, characters and tables it keeps, in memory only.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace GameServerStub
@@ -111,6 +112,17 @@ namespace GameServerStub
 		public int ChangeSkinPrice = 10;
 		public int MarketMinLevel = 3;
 		public int ResourcesTime = Now;
+		// The version of the resources the check links (the first part of each link).
+		public const string ResourcesVersion = "1.0.0.0";
+
+		/// <summary>
+		/// The language files beside the server (Locales/&lt;lang&gt;.txt), one a language.
+		/// </summary>
+		public static IEnumerable<string> LocaleFiles()
+		{
+			string folder = Path.Combine(Path.GetDirectoryName(typeof(ServerState).Assembly.Location), "Locales");
+			return Directory.Exists(folder) ? Directory.GetFiles(folder, "*.txt").OrderBy(f => f) : Enumerable.Empty<string>();
+		}
 
 		public List<Account> Accounts = new List<Account>();
 		// The "prices" table player/prices/ answers; each area adds its entries.
@@ -278,13 +290,12 @@ namespace GameServerStub
 		/// </summary>
 		public Dictionary<string, object> ConfigTable()
 		{
+			// The languages that have a file: the client's language id, its file and its name.
 			Dictionary<string, object> languages = new Dictionary<string, object>();
-			string[] names = { "10:English", "30:Русский", "15:Deutsch", "27:Polski", "6:中文" };
-			for (int i = 0; i < names.Length; i++)
-			{
-				string[] parts = names[i].Split(':');
-				languages[parts[0]] = new Dictionary<string, object> { { "locale", parts[1] }, { "position", i } };
-			}
+			string[] names = { "10:en:English", "30:ru:Русский", "15:de:Deutsch", "27:pl:Polski", "6:cn:中文" };
+			List<string> files = LocaleFiles().Select(f => Path.GetFileNameWithoutExtension(f)).ToList();
+			foreach (string[] parts in names.Select(n => n.Split(':')).Where(p => files.Contains(p[1])))
+				languages[parts[0]] = new Dictionary<string, object> { { "locale", parts[2] }, { "position", languages.Count } };
 			Dictionary<string, object> buildings = new Dictionary<string, object>();
 			foreach (string b in BuildingColumns.Keys.Where(k => !k.EndsWith("_treasury")))
 				buildings[b] = BuildingTable(b);

@@ -86,7 +86,7 @@ namespace GameServerStub
 			gift["created_at"] = ServerState.Now;
 			gift["active_till"] = ServerState.Now + 3600 * Num(gift, "active_hours");
 			to.Gifts.Add(gift);
-			State.AddEvent(to, 10, new Dictionary<string, object> { { "gift_key", key }, { "from", u.Name }, { "from_id", u.Id } });
+			State.AddEvent(to, 10, new Dictionary<string, object> { { "gift_key", key }, { "gift_title", gift["title"] }, { "from", u.Name }, { "from_id", u.Id } });
 			return UserReply(u);
 		}
 

@@ -19,11 +19,9 @@ public sealed class Session : IDisposable
 		ResetStatics();
 		Server.Start(0);
 		Copy(Path.Combine(Repository(), "Resources"), Path.Combine(data, "Resources"));
-		// The server address is a setting: the config file, written with the game's own save code.
+		// The server address is a setting: the shipped config file (its version kept), written again with the game's own code.
 		Engine.Init(data);
-		GameConfig config = (GameConfig)Activator.CreateInstance(typeof(GameConfig), true);
-		config.m_Debug = true;
-		config.ActiveHost = "local";
+		GameConfig config = GameConfig.Read();
 		config.Hosts["local"] = Server.Host;
 		config.SaveForGame();
 		Start();

@@ -185,8 +185,13 @@ public class SocialTests
 			Assert.Contains("CheckBoxMusic unchecked", game.Screen);
 			Assert.False(World.isEnableMusic);
 			Assert.False(hero.IsFriendly);
-			// A language whose texts the resource check has not cached stays unloaded: nothing is told to the server.
-			game.Run("send 02MenuLocale/Box OnClick", "wait 2");
+			Assert.Contains("Version label=\"version: 1.0.0\"", game.Screen);
+			// The languages the resource check cached: Deutsch re-localises the open help and tells the server; English goes back.
+			game.Run("send ButtonHelp OnClick", "wait 1", "send 01MenuLocale/Box OnClick", "wait 2");
+			Assert.Contains("Label label=\"Pilzhöhle\"", game.Screen);
+			Assert.Equal("de", hero.Locale);
+			game.Run("send 00MenuLocale/Box OnClick", "wait 2");
+			Assert.Contains("Label label=\"Shroom cave\"", game.Screen);
 			Assert.Equal("en", hero.Locale);
 			// The password change dialog of the menu sets the new password.
 			game.Run("send ButtonLogin OnClick", "wait 1", "type InputPass newpass99", "send GUIDlgPassChange/ButtonOk OnClick", "wait 2");
@@ -235,6 +240,8 @@ public class SocialTests
 			s.News.Add(new Dictionary<string, object> { { "id", 1 }, { "kind", "one" }, { "title", "Fair" }, { "short_description", "Fair" }, { "created_at", ServerState.Now } });
 			game.Run("send Bld_inf_board OnClick", "wait 2", "send TabNews OnClick", "wait 2", "send n0000000001/ButtonLink OnClick", "wait 2");
 			Assert.Contains("news/get_news/", s.ClientErrors.Single());
+			// The report carries the client's version from its config.
+			Assert.StartsWith("1.0.0|", s.ClientErrors.Single());
 			game.Run("send n0000000001/ButtonLink OnClick", "wait 2");
 			Assert.Single(s.ClientErrors);
 		}
