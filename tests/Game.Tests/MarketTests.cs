@@ -31,7 +31,11 @@ public class MarketTests
 		{
 			Account hero = Enter(game, "merchant", h => Session.Give(h, game.Server.State, "ingredient", 0));
 			Assert.Contains("GUIMerchant", game.Screen);
+			// A press shows the item's name.
+			game.Run("send Weapons1 OnPress true", "wait 1");
+			Assert.Contains("Name label=\"[feb7b5]Short sword[-]\"", game.Screen);
 			// Sword (40) and helmet (30) go on the hero, a potion (15) into the bag, the ingredient is sold (5).
+			game.Run("send Weapons1 OnPress false", "wait 1");
 			game.Run(Session.DoubleClick("Weapons1"));
 			game.Run("send TabOutfit OnClick");
 			game.Run(Session.DoubleClick("Outfit2"));

@@ -41,7 +41,7 @@ public class StartTests
 		{
 			game.NewHero();
 			game.Run("key Escape", "wait 1");
-			Assert.Contains("Label label=\"Tap 'Back' again", game.Screen);
+			Assert.Contains("Label label=\"Tap Back again", game.Screen);
 			game.Run("key Escape", "wait 1");
 			Assert.True(UnityEngine.Engine.IsQuitting);
 			Account hero = game.Server.State.Accounts.Single();
