@@ -15,6 +15,8 @@ namespace GameServerStub
 		public int FoundId;
 		public bool FoundZombie;
 		public int Wins, Losses;
+		// The arena fights won: {unix time, gold won}, for the ratings of a period.
+		public List<int[]> Victories = new List<int[]>();
 		// Guard duty: when it ends, its hours, and the hours served today (ServerState.GuardDay).
 		public int GuardTill, GuardHours, GuardServed, GuardDay;
 		// The shrooms cave: which mine (1..3) runs until when.
@@ -237,16 +239,17 @@ namespace GameServerStub
 			int experience = won ? 5 * loser.Level : 1;
 			loser.Gold -= gold;
 			winner.Gold += gold;
-			user.Experience += experience;
-			while (user.Experience >= ServerState.ExperienceFor(user.Level + 1))
-				user.Level++;
+			State.GainExperience(user, experience);
 			user.Life = Math.Max(0, life[0]);
 			if (opponent.Race != 4)
 				opponent.Life = Math.Max(opponent.MaxLife / 2, life[1]);
 			user.Fights--;
 			user.FightTill = ServerState.Now + ServerState.FightRest;
 			if (won)
+			{
 				user.Wins++;
+				user.Victories.Add(new[] { ServerState.Now, gold });
+			}
 			else
 				user.Losses++;
 			user.FoundZombie = false;
@@ -476,8 +479,8 @@ namespace GameServerStub
 		}
 
 		/// <summary>
-		/// Guard duty for 1 to 8 hours, at most 8 a day; resumed for its shroom price. Nothing else
-		/// may run meanwhile.
+		/// Guard duty for 1 to 8 hours, at most 8 a day; past that it is resumed for its shroom price (the refusal names
+		/// it). Nothing else may run meanwhile.
 		/// </summary>
 		Dictionary<string, object> Guard(Account user, int hours, bool resume)
 		{
@@ -489,7 +492,7 @@ namespace GameServerStub
 			}
 			if (user.GuardTill != 0 || Busy(user))
 				return Error(ErrorCode.GLOBAL_IN_ACTIVITY);
-			if (hours < 1 || hours + user.GuardServed > ServerState.GuardMaxHours)
+			if (hours < 1 || !resume && hours + user.GuardServed > ServerState.GuardMaxHours)
 				return Top("vars", new Dictionary<string, object>
 				{
 					{ "errorID", (int)ErrorCode.GUARD_USE_TIME_MORE_THAN_AVAILABLE }, { "guard_max_time", ServerState.GuardMaxHours }, { "time_left", user.GuardServed },

@@ -233,6 +233,7 @@ namespace GameServerStub
 			}
 			if (user == null)
 				return Error(State.Sessions.ContainsKey(hs) ? ErrorCode.AUTHORIZATION_PLAYING_FROM_OTHER_DEVICE : ErrorCode.AUTHORIZATION_NEED_TO_LOG_IN);
+			Due(user);
 			Dictionary<string, object> reply = own[path](user, form);
 			AfterCommand(user, reply);
 			return reply;

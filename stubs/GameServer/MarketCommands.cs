@@ -30,6 +30,7 @@ namespace GameServerStub
 			{ "boost", new[] { "b_001;8;0;3;1;attack_percent=10,active_hours=24", "b_002;8;0;5;1;defence_percent=10,active_hours=24" } },
 			{ "ingredient", new[] { "i_001;9;10;0;1;", "i_002;9;10;0;1;", "i_003;9;10;0;1;", "i_004;9;10;0;1;" } },
 			{ "essence", new[] { "e_001;10;20;0;1;" } },
+			{ "discounts", new[] { "d_001;11;0;5;1;discount_percent=10", "d_002;11;0;10;3;discount_percent=20" } },
 		};
 		static readonly string[] ShopCategories = { "weapon", "outfit", "potion", "amulet", "boost" };
 
@@ -62,8 +63,12 @@ namespace GameServerStub
 			{
 				string[] entries = Catalogue[category];
 				List<Dictionary<string, object>> items = Enumerable.Range(round, Math.Min(StockSize, entries.Length)).Select(i => NewItem(category, entries[i % entries.Length])).ToList();
+				// The merchant's items have no id of their own (the client takes id "0" for one): a purchase names its key and place.
 				for (int i = 0; i < items.Count; i++)
+				{
+					items[i].Remove("id");
 					items[i]["shop_position"] = i;
+				}
 				stock[category] = items;
 			}
 			return stock;

@@ -51,7 +51,7 @@ namespace GameServerStub
 				{ "money1", Gold }, { "money2", Shrooms }, { "energy", Energy }, { "life", Life }, { "max_life", MaxLife },
 				{ "attack", Skills[0] }, { "defence", Skills[1] }, { "agility", Skills[2] }, { "health", Skills[3] }, { "luck", Skills[4] },
 				{ "screen_id", ScreenId }, { "is_temp", IsTemp }, { "tutorial_step", TutorialStep }, { "in_tutorial", InTutorial },
-				{ "created_at", CreatedAt }, { "invite_code", InviteCode }, { "new_message_count", 0 },
+				{ "created_at", CreatedAt }, { "invite_code", InviteCode }, { "new_message_count", 0 }, { "is_friendly", IsFriendly },
 			};
 			foreach (KeyValuePair<string, int> b in Buildings)
 				user[b.Key + "_level"] = b.Value;
@@ -126,6 +126,29 @@ namespace GameServerStub
 			return 50 * level * (level - 1);
 		}
 
+		/// <summary>
+		/// Adds the experience; each level it reaches is told by a LEVEL_UP event (kind 13) with the new level.
+		/// </summary>
+		public void GainExperience(Account a, int experience)
+		{
+			a.Experience += experience;
+			while (a.Experience >= ExperienceFor(a.Level + 1))
+				AddEvent(a, 13, new Dictionary<string, object> { { "level", ++a.Level } });
+		}
+
+		/// <summary>
+		/// A treasury whose time has run out closes (level 0), told by a BUILDING_EXPIRE event (kind 23) naming it.
+		/// </summary>
+		public void ExpireBuildings(Account a)
+		{
+			foreach (KeyValuePair<string, int> till in a.BuildingTill.Where(t => t.Value <= Now && a.Buildings[t.Key] > 0).ToList())
+			{
+				a.Buildings[till.Key] = 0;
+				a.BuildingTill.Remove(till.Key);
+				AddEvent(a, 23, new Dictionary<string, object> { { "userbuilding", till.Key } });
+			}
+		}
+
 		public Account ById(int id)
 		{
 			return Accounts.FirstOrDefault(a => a.Id == id);
@@ -155,6 +178,8 @@ namespace GameServerStub
 		{
 			Account a = new Account { Id = Accounts.Count + 1, Device = device ?? "", CreatedAt = Now };
 			a.InviteCode = "I" + (a.Id * 7919 + random.Next(1000)).ToString("X");
+			// The news from before the account was made is in its news list, not shown at its login.
+			a.NewsSeen = News.Count == 0 ? 0 : (int)News.Last()["id"];
 			Accounts.Add(a);
 			return a;
 		}

@@ -141,7 +141,20 @@ namespace GameServerStub
 	public partial class ServerState
 	{
 		// News items, oldest first: id, kind, title, short_description, long_description, icon, buttons, created_at.
-		public List<Dictionary<string, object>> News = new List<Dictionary<string, object>>();
+		public List<Dictionary<string, object>> News = new List<Dictionary<string, object>>
+		{
+			NewsItem(1, "The village opens", "The merchant, the tavern and the arena are open", "Welcome to the village! Buy your gear from the merchant, take quests in the tavern and fight in the arena.", Now - 7 * 86400),
+			NewsItem(2, "The fair has come", "Games and prizes at the fair", "The fair is in the village: try the shooting range and the wheel of fortune for prizes.", Now - 86400),
+		};
+
+		static Dictionary<string, object> NewsItem(int id, string title, string summary, string text, int time)
+		{
+			return new Dictionary<string, object>
+			{
+				{ "id", id }, { "kind", 1 }, { "title", title }, { "short_description", summary }, { "long_description", text },
+				{ "icon", "ib_notice" }, { "buttons", "Ok" }, { "created_at", time },
+			};
+		}
 
 		/// <summary>
 		/// An event for the account: delivered with its next reply (or login) and kept for the info board.
@@ -160,6 +173,15 @@ namespace GameServerStub
 
 	public partial class GameServer
 	{
+		// Before each command of a session and at the login: what came due meanwhile (guard duty, mining, market lots,
+		// treasuries) is settled, so its events go with that reply.
+		void Due(Account user)
+		{
+			Settle(user);
+			Expire();
+			State.ExpireBuildings(user);
+		}
+
 		// After each command of a session: the player was seen now, and the events waiting and the count of players
 		// online (the HUD's) go with the reply.
 		void AfterCommand(Account user, Dictionary<string, object> reply)
@@ -184,6 +206,7 @@ namespace GameServerStub
 			if (user.IsTemp)
 				return;
 			user.LastSeen = DateTime.UtcNow;
+			Due(user);
 			TakeEvents(user, init, "init_events");
 			Dictionary<string, object> news = State.News.LastOrDefault();
 			if (news != null && (int)news["id"] > user.NewsSeen)
@@ -230,17 +253,16 @@ namespace GameServerStub
 			own.Add("news/index/", (u, f) => Vars("news_list", Wrap("news", Enumerable.Reverse(State.News))));
 			own.Add("news/get_news/", (u, f) => { Dictionary<string, object> n = State.News.FirstOrDefault(x => (int)x["id"] == Int(f["id"])); return Vars("inf_news", n == null ? new Dictionary<string, object>() : Top("news", n)); });
 			own.Add("info_board/rating_by_level/", (u, f) => Vars("rating_by_level", Rating(u, f, a => a.Level)));
-			own.Add("info_board/rating_by_money/", (u, f) => Vars("rating_by_money", Rating(u, f, a => a.Gold)));
-			own.Add("info_board/rating_by_wins/", (u, f) => Vars("rating_by_wins", Rating(u, f, a => a.Wins)));
+			own.Add("info_board/rating_by_money/", (u, f) => Vars("rating_by_money", Rating(u, f, a => Since(f) < 0 ? a.Gold : a.Victories.Where(v => v[0] >= Since(f)).Sum(v => v[1]))));
+			own.Add("info_board/rating_by_wins/", (u, f) => Vars("rating_by_wins", Rating(u, f, a => Since(f) < 0 ? a.Wins : a.Victories.Count(v => v[0] >= Since(f)))));
 			open.Add("log_client_error/", (u, f) => { State.ClientErrors.Add(f["version"] + "|" + f["data"]); return Top("vars", new List<object>()); });
 		}
 
-		// The user table with what other players see of this one: online (a session seen in the last 10 minutes) and friendliness.
+		// The user table with what other players see of this one: online (a session seen in the last 10 minutes).
 		Dictionary<string, object> ProfileUser(Account a)
 		{
 			Dictionary<string, object> user = a.ToUser();
 			user["is_online"] = IsOnline(a);
-			user["is_friendly"] = a.IsFriendly;
 			return user;
 		}
 
@@ -306,6 +328,13 @@ namespace GameServerStub
 				{ "user_id", x.confirmed ? u.Id : x.a.Id }, { "user_id1", x.confirmed ? x.a.Id : u.Id }, { "confirmed", x.confirmed ? 1 : 0 },
 				{ "name", x.a.Name }, { "level", x.a.Level }, { "gender", x.a.Gender }, { "race", x.a.Race }, { "body", x.a.Body }, { "head", x.a.Head },
 			})).ToList();
+		}
+
+		// The start of the rating's period (day, week, month: the arena's gold and wins in it); -1 for all time.
+		static int Since(NameValueCollection f)
+		{
+			int days = f["period"] == "day" ? 1 : f["period"] == "week" ? 7 : f["period"] == "month" ? 30 : 0;
+			return days == 0 ? -1 : ServerState.Now - days * 86400;
 		}
 
 		/// <summary>

@@ -330,9 +330,7 @@ namespace GameServerStub
 			Dictionary<string, object> userTable = user.ToUser();
 			int gold = won ? (int)quest["money1"] : 0, experience = won ? (int)quest["experience"] : 0;
 			user.Gold += gold;
-			user.Experience += experience;
-			while (user.Experience >= ServerState.ExperienceFor(user.Level + 1))
-				user.Level++;
+			State.GainExperience(user, experience);
 			user.Life = Math.Max(0, life[0]);
 			int id = ++State.FightLogCount + 500000;
 			State.QuestLogs[id] = new Dictionary<string, object>

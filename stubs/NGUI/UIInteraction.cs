@@ -150,9 +150,10 @@ public class UICheckbox : MonoBehaviour
 		if (enabled && mEnable) isChecked = !isChecked;
 	}
 
-	public void SetChecked(bool value) { if (mChecked != value) Set(value, true); }
+	// Before its Start a box keeps the value to start with (startsChecked).
+	public void SetChecked(bool value) { if (!mStarted || mChecked != value) Set(value, true); }
 
-	public void SetChecked(bool value, bool sendMessage) { if (mChecked != value) Set(value, sendMessage); }
+	public void SetChecked(bool value, bool sendMessage) { if (!mStarted || mChecked != value) Set(value, sendMessage); }
 
 	/// <summary>The other boxes of this box's radio group.</summary>
 	List<UICheckbox> Group()

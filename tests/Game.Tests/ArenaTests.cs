@@ -80,11 +80,12 @@ public class ArenaTests
 	{
 		using (Session game = new Session())
 		{
-			// A strong hero, who keeps the health to fight again.
+			// A strong hero, who keeps the health to fight again, a point of experience short of level 2.
 			Account hero = Enter(game, "arena", a =>
 			{
 				a.Skills = new[] { 12, 15, 3, 12, 3 };
 				a.Life = a.MaxLife;
+				a.Experience = ServerState.ExperienceFor(2) - 1;
 			});
 			string opponent = game.Server.State.ById(hero.FoundId).Name;
 			game.Run("send ButtonAttack OnClick", "wait 2");
@@ -98,8 +99,11 @@ public class ArenaTests
 			Assert.Contains("Icon sprite=i_gold", screen);
 			Assert.Equal(4, hero.Fights);
 
-			// Back in the arena the hero still rests after the fight: a shroom lets him fight at once.
+			// Back in the arena the fight's level-up is told in the summary of events; the hero still rests after the
+			// fight: a shroom lets him fight at once.
 			game.Run("send ButtonArena OnClick", "wait 3");
+			Assert.Contains("You reached level 2 (+0 tokens)", Dialog(game));
+			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 1");
 			Assert.Contains("Label_gold label=\"" + hero.Gold + "\"", game.Screen);
 			game.Run("send ButtonAttack OnClick", "wait 2");
 			Assert.Contains("eat a shroom to fight now?", Dialog(game));
@@ -156,7 +160,7 @@ public class ArenaTests
 	{
 		using (Session game = new Session())
 		{
-			Account hero = Enter(game, "guard");
+			Account hero = Enter(game, "guard", a => a.Experience = 10);
 			game.Run("send GuardSlider SetCurrentStepMsg 2");
 			Assert.Contains("[F4C340]3[-] hours for [F4C340]" + 3 * ServerState.GuardPay + "[-]", game.Screen);
 			game.Run("send ButtonGuard OnClick", "wait 3");
@@ -174,6 +178,17 @@ public class ArenaTests
 			game.Run("send GUIHud OnClickBack", "wait 3");
 			Assert.Contains("Your guard duty is done", Dialog(game));
 			Assert.Equal(100 + ServerState.GuardPay, hero.Gold);
+
+			// Eight more hours are past the day's limit: the refusal names the hours left and the price to renew, and
+			// Renew resumes the eight hours for it.
+			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 1", "send Bld_guard OnClick", "wait 3", "send GuardSlider SetCurrentStepMsg 7",
+				"send ButtonGuard OnClick", "wait 3");
+			Assert.Contains("You can guard " + (ServerState.GuardMaxHours - hero.GuardServed) + " more hours today; renew for " + ServerState.GuardResumePrice + " shrooms", Dialog(game));
+			Assert.Equal(0, hero.GuardTill);
+			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 3");
+			Assert.Equal(8, hero.GuardHours);
+			Assert.Equal(10 - ServerState.GuardResumePrice, hero.Shrooms);
+			Assert.Contains("GUIGuarding", game.Screen);
 		}
 	}
 

@@ -79,6 +79,25 @@ public class HeroScreenTests
 	}
 
 	[Fact]
+	public void ADiscountIsAppliedFromTheMagicTab()
+	{
+		using (Session game = new Session())
+		{
+			Dictionary<string, object> discount = null;
+			Account hero = Enter(game, h => discount = Session.Give(h, game.Server.State, "discounts", 0));
+			// The discount asks first (dialog 322); Ok applies it on the hero (shop/use/).
+			game.Run("send TabMagic OnClick", "wait 1");
+			game.Run(Session.DoubleClick("Magic1"));
+			Assert.NotNull(Dlg.GetDialogWnd(322));
+			Assert.Contains("Use the discount", game.Screen);
+			Assert.False((bool)discount["in_use"]);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			Assert.True((bool)discount["in_use"]);
+			Assert.Equal("d_001", World.GetCharacter().GetInventory().AppliedDiscount.Key);
+		}
+	}
+
+	[Fact]
 	public void AFullHealthRefusesThePotionAndAFullBagTheTakeOffWithTheTowerDialog()
 	{
 		using (Session game = new Session())

@@ -83,6 +83,17 @@ public class HeroTests
 			hero.Shrooms = 10;
 			game.Run("send ButtonBack OnClick", "wait 2", "send tower OnClick", "wait 2");
 			Assert.Equal(EScreenID.tower, World.GetCurrentScreen());
+			// A gold treasury whose week has run out closes at the next reply; the summary of events tells it, and
+			// its INFBOARD button shows it among the events (once the upgrades' three dialogs are closed).
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 1");
+			Assert.DoesNotContain("GUIDialog", game.Screen);
+			hero.Buildings["gold_treasury"] = 1;
+			hero.BuildingTill["gold_treasury"] = ServerState.Now - 1;
+			game.Run("send ButtonBack OnClick", "wait 3");
+			Assert.Equal(0, hero.Buildings["gold_treasury"]);
+			Assert.Contains("Your [i:i_gold] treasury has closed", game.Screen);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
+			Assert.Contains("Your gold treasury has closed", game.Screen);
 		}
 	}
 

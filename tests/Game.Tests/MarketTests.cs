@@ -31,6 +31,9 @@ public class MarketTests
 		{
 			Account hero = Enter(game, "merchant", h => Session.Give(h, game.Server.State, "ingredient", 0));
 			Assert.Contains("GUIMerchant", game.Screen);
+			// A merchant's sword shows its price, 40.
+			game.Run("send Weapons1 OnClick", "wait 1");
+			Assert.Contains("Cost label=\"[i:i_s_gold] [e9b93d]40[-]\"", game.Screen);
 			// Sword (40) and helmet (30) go on the hero, a potion (15) into the bag, the ingredient is sold (5).
 			game.Run(Session.DoubleClick("Weapons1"));
 			game.Run("send TabOutfit OnClick");

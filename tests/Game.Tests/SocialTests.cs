@@ -119,7 +119,7 @@ public class SocialTests
 			Account hero = game.Server.State.Accounts.Single();
 			Account bob = game.Other("Bob");
 			ServerState s = game.Server.State;
-			s.News.Add(new Dictionary<string, object> { { "id", 1 }, { "kind", 1 }, { "title", "Fair opens" }, { "short_description", "The fair is open" }, { "long_description", "Come to the fair" }, { "icon", "" }, { "buttons", "Ok" }, { "created_at", ServerState.Now } });
+			s.News.Add(new Dictionary<string, object> { { "id", 3 }, { "kind", 1 }, { "title", "Fair opens" }, { "short_description", "The fair is open" }, { "long_description", "Come to the fair" }, { "icon", "" }, { "buttons", "Ok" }, { "created_at", ServerState.Now } });
 			hero.FriendRequests.Add(bob.Id);
 			// The wheel of fortune was played just now, so it is not offered at this login.
 			hero.WheelPlayTime = ServerState.Now;
@@ -131,11 +131,12 @@ public class SocialTests
 			// Then the summary of the events; its INFBOARD button opens the info board on the events.
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3", "send GUIDialog/Buttons/Button1 OnClick", "wait 3");
 			Assert.Contains("Icon sprite=inf_lvl_up", game.Screen);
-			// The news list and one news item.
+			// The news list (the server's own and the new one) and one news item.
 			game.Run("send TabNews OnClick", "wait 2");
 			Assert.Contains("LabelShort label=\"The fair is open\"", game.Screen);
+			Assert.Contains("LabelShort label=\"The merchant, the tavern and the arena are open\"", game.Screen);
 			game.Run("send n0000000001/ButtonLink OnClick", "wait 2");
-			Assert.Contains("Come to the fair", game.Screen);
+			Assert.Contains("Welcome to the village!", game.Screen);
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 1");
 			// Bob's request is accepted from the friends list, then the friendship is ended.
 			game.Run("send TabFriends OnClick", "wait 2");
@@ -157,13 +158,18 @@ public class SocialTests
 			game.NewHero();
 			Account bob = game.Other("Bob", 5);
 			Account carl = game.Other("Carl", 7);
-			bob.Wins = 4;
-			carl.Wins = 1;
+			// Bob won four fights three days ago, Carl one today.
+			for (int i = 0; i < 4; i++)
+				bob.Victories.Add(new[] { ServerState.Now - 3 * 86400, 5 });
+			carl.Victories.Add(new[] { ServerState.Now, 5 });
 			string hero = game.Server.State.Accounts.First().Name;
 			game.Run("send Bld_inf_board OnClick", "wait 2", "send TabRating OnClick", "wait 2");
 			Assert.Equal(new[] { "Carl", "Bob", hero }, Names(game.Screen));
 			Assert.Contains("LabelPoints label=\"7\"", game.Screen);
+			// The wins of the day, then of the week.
 			game.Run("send TypeWins OnClick", "wait 2");
+			Assert.Equal(new[] { "Carl", hero, "Bob" }, Names(game.Screen));
+			game.Run("send PeriodWeek OnClick", "wait 2");
 			Assert.Equal(new[] { "Bob", "Carl", hero }, Names(game.Screen));
 			Assert.Contains("LabelPoints label=\"4\"", game.Screen);
 			// Only the player's own level.
@@ -185,6 +191,11 @@ public class SocialTests
 			Assert.Contains("CheckBoxMusic unchecked", game.Screen);
 			Assert.False(World.isEnableMusic);
 			Assert.False(hero.IsFriendly);
+			// The choice comes back with the next login.
+			game.Restart();
+			game.Run("send GUIDialog/Buttons/Button2 OnClick", "send GUIHud OnClickSettings", "wait 1");
+			Assert.Contains("CheckBoxAddFriends unchecked", game.Screen);
+			Assert.False(World.GetCharacter().IsFriendly);
 			// A language whose texts the resource check has not cached stays unloaded: nothing is told to the server.
 			game.Run("send 02MenuLocale/Box OnClick", "wait 2");
 			Assert.Equal("en", hero.Locale);
@@ -232,10 +243,10 @@ public class SocialTests
 			World.UseDebugLog = false;
 			ServerState s = game.Server.State;
 			// A news item whose kind the client cannot read as a number.
-			s.News.Add(new Dictionary<string, object> { { "id", 1 }, { "kind", "one" }, { "title", "Fair" }, { "short_description", "Fair" }, { "created_at", ServerState.Now } });
-			game.Run("send Bld_inf_board OnClick", "wait 2", "send TabNews OnClick", "wait 2", "send n0000000001/ButtonLink OnClick", "wait 2");
+			s.News.Add(new Dictionary<string, object> { { "id", 3 }, { "kind", "one" }, { "title", "Fair" }, { "short_description", "Fair" }, { "created_at", ServerState.Now } });
+			game.Run("send Bld_inf_board OnClick", "wait 2", "send TabNews OnClick", "wait 2", "send n0000000003/ButtonLink OnClick", "wait 2");
 			Assert.Contains("news/get_news/", s.ClientErrors.Single());
-			game.Run("send n0000000001/ButtonLink OnClick", "wait 2");
+			game.Run("send n0000000003/ButtonLink OnClick", "wait 2");
 			Assert.Single(s.ClientErrors);
 		}
 	}
