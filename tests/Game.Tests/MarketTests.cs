@@ -31,7 +31,10 @@ public class MarketTests
 		{
 			Account hero = Enter(game, "merchant", h => Session.Give(h, game.Server.State, "ingredient", 0));
 			Assert.Contains("GUIMerchant", game.Screen);
-			// A press shows the item's name.
+			// A merchant's sword shows its price, 40.
+			game.Run("send Weapons1 OnClick", "wait 1");
+			Assert.Contains("Cost label=\"[i:i_s_gold] [e9b93d]40[-]\"", game.Screen);
+			// A press shows its name.
 			game.Run("send Weapons1 OnPress true", "wait 1");
 			Assert.Contains("Name label=\"[feb7b5]Short sword[-]\"", game.Screen);
 			// Sword (40) and helmet (30) go on the hero, a potion (15) into the bag, the ingredient is sold (5).
