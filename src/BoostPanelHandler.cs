@@ -42,9 +42,10 @@ public class BoostPanelHandler : MonoBehaviour
 				keys.Add(magic.m_item.Key);
 			}
 		}
+		// Each icon sits on its button: a button past the last key is hidden, as HeroHandler leaves them.
 		for (int i = 0; i < m_Icons.Length; i++)
 		{
-			m_Icons[i].gameObject.SetActiveRecursively(i < keys.Count);
+			m_Icons[i].transform.parent.gameObject.SetActiveRecursively(i < keys.Count);
 			if (i < keys.Count)
 			{
 				m_Icons[i].spriteName = World.ResolveImageKey(keys[i], true);

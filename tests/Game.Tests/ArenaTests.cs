@@ -123,7 +123,7 @@ public class ArenaTests
 
 			// Below 3% of his life the hero is sent to a potion or the merchant instead.
 			hero.Life = 1;
-			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send GUIHud OnClickBack", "wait 3", "send Bld_arena OnClick", "wait 3",
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 3", "send Bld_arena OnClick", "wait 3",
 				"send ButtonOracle OnClick", "wait 1");
 			Assert.Contains("Text label=\"Your health is too low to fight\"", Dialog(game));
 			Assert.Contains("Label label=\"Use a potion\"", Dialog(game));
@@ -143,7 +143,7 @@ public class ArenaTests
 			Account online = game.Server.State.Accounts.First(a => a.Name == "Ulla");
 			game.Server.State.OpenSession(online);
 			CloseDialogs(game);
-			game.Run("send GUIHud OnClickBack", "wait 3", "send GUIHud OnClickOnline", "wait 2");
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 3", "send ButtonOnline OnClick", "wait 2");
 			string line = GameObject.Find("GUIOnline/Panel/Table").GetComponentsInChildren<UILabel>().First(l => l.text == online.Name).transform.parent.name;
 			game.Run("send " + line + "/ButtonInfo OnClick", "wait 2", "send GUIPlayerProfile/Buttons/ButtonAttack OnClick", "wait 3");
 			Assert.Contains("LabelOppName label=\"Ulla\"", game.Screen);
@@ -171,7 +171,7 @@ public class ArenaTests
 			// One hour, then its time is up: the village's update brings the pay, told in the summary of events.
 			game.Run("send ButtonGuard OnClick", "wait 3");
 			hero.GuardTill = ServerState.Now - 1;
-			game.Run("send GUIHud OnClickBack", "wait 3");
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 3");
 			Assert.Contains("Your guard duty is done", Dialog(game));
 			Assert.Equal(100 + ServerState.GuardPay, hero.Gold);
 		}
@@ -203,7 +203,7 @@ public class ArenaTests
 			// Mining again; when its time is up the cave's update tells what was found, in the summary of events.
 			game.Run("send Bld_cave OnClick", "wait 3", "send Mining OnClick", "wait 1", "send Mine1 OnClick", "wait 3");
 			hero.CaveTill = ServerState.Now - 1;
-			game.Run("send GUIHud OnClickBack", "wait 3");
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 3");
 			bool found = hero.Shrooms > 10;
 			Assert.Contains(found ? "The mining went well" : "The mine gave nothing", Dialog(game));
 			Assert.Contains("Label_shrooms label=\"" + hero.Shrooms + "\"", game.Screen);

@@ -13,7 +13,7 @@ public class HeroScreenTests
 		Account hero = game.Server.State.Accounts.Single();
 		prepare(hero);
 		game.Restart();
-		game.Run("send GUIDialog/Buttons/Button2 OnClick", "send GUIHud OnClickHero", "wait 2");
+		game.Run("send GUIDialog/Buttons/Button2 OnClick", "send ButtonHero OnClick", "wait 2");
 		return hero;
 	}
 
@@ -75,6 +75,11 @@ public class HeroScreenTests
 			Assert.DoesNotContain(hero.Items, i => (string)i["key"] == "p_001");
 			Assert.True((bool)boost["in_use"]);
 			Assert.InRange((int)boost["active_till"], ServerState.Now + 24 * 3600 - 60, ServerState.Now + 24 * 3600);
+			// The skills list tab shows the hero's skills; the hero opened again shows the boost on his boost panel.
+			game.Run("send TabSkillsList OnClick", "wait 1");
+			Assert.Contains("PageSkillsList\n        Attack label=\"" + hero.Skills[0] + " \"", game.Screen);
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonHero OnClick", "wait 2");
+			Assert.Contains("BoostPanel\n        Boost1\n          Icon sprite=i_boost_root_of_power", game.Screen);
 		}
 	}
 

@@ -38,15 +38,18 @@ public class HeroTests
 			// The HUD: chat and online are screens Back leaves; settings is the menu over the village.
 			foreach (string hud in new[] { "Chat", "Online" })
 			{
-				game.Run("send GUIHud OnClick" + hud, "wait 2");
+				game.Run("send Button" + hud + " OnClick", "wait 2");
 				Assert.Equal(hud.ToLower(), World.GetCurrentScreen().ToString());
 				game.Run("send ButtonBack OnClick", "wait 2");
 				Assert.Equal(EScreenID.village, World.GetCurrentScreen());
 			}
-			game.Run("send GUIHud OnClickSettings", "wait 1");
+			game.Run("send ButtonSettings OnClick", "wait 1");
 			Assert.Contains("GUIMenu", game.Screen);
 			game.Run("send ButtonClose OnClick", "wait 1");
 			Assert.DoesNotContain("GUIMenu", game.Screen);
+			// A long press on Back leaves the fair's games for the village at once; a click goes one screen back.
+			game.Run("send Bld_fair OnClick", "wait 2", "send ButtonGames OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnPress true", "wait 2");
+			Assert.Equal(EScreenID.village, World.GetCurrentScreen());
 			// A drag to the right page rebinds the arrows there: the right Button3 is the tavern.
 			GameObject.Find("VillagePanorama").GetComponent<UIDraggablePanel>().SetCurrentScreen(1);
 			game.Run("wait 1", "send RightArrows/Button3 OnClick", "wait 2");
@@ -75,7 +78,16 @@ public class HeroTests
 			Assert.NotNull(Dlg.GetDialogWnd(54));
 			Assert.Equal(1, hero.Buildings["wall"]);
 			// The tower opens as its own screen and Back returns to the mansion.
-			game.Run("send ButtonClose OnClick", "wait 1", "send tower OnClick", "wait 2");
+			// The treasury shows its doors by their levels; the gold door opens the gold treasury's window.
+			game.Run("send ButtonClose OnClick", "wait 1", "send treasury OnClick", "wait 2");
+			Assert.Equal("tre_sgol_door_1", GameObject.Find("Treasury/Gold").GetComponent<UITexture>().TextureName);
+			game.Run("send Treasury/Gold OnClick", "wait 2");
+			Assert.Equal(EScreenID.gold_treasury, World.GetCurrentScreen());
+			Assert.Contains("GUIUpWnd", game.Screen);
+			// Back returns to the treasury, then to the mansion.
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2");
+			Assert.Equal(EScreenID.treasury, World.GetCurrentScreen());
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send tower OnClick", "wait 2");
 			Assert.Equal(EScreenID.tower, World.GetCurrentScreen());
 			game.Run("send ButtonUpgrade OnClick", "wait 2");
 			Assert.Equal(1, hero.Buildings["tower"]);
@@ -127,7 +139,7 @@ public class HeroTests
 			hero.Items.Add(game.Server.State.NewItem("weapon", ServerState.Catalogue["weapon"][0]));
 			// The items come with the next login.
 			game.Restart();
-			game.Run("send GUIHud OnClickHero", "wait 2");
+			game.Run("send ButtonHero OnClick", "wait 2");
 			Assert.Equal(EScreenID.hero, World.GetCurrentScreen());
 			Assert.DoesNotContain("WearWeapon\n              Status\n              item", game.Screen);
 			// The first sword needs level 3: dialog 16, and it stays in the bag.
@@ -154,7 +166,7 @@ public class HeroTests
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
 			int attack = hero.Skills[0], gold = hero.Gold;
-			game.Run("send GUIHud OnClickHero", "wait 2", "send TabSkills OnClick", "wait 1");
+			game.Run("send ButtonHero OnClick", "wait 2", "send TabSkills OnClick", "wait 1");
 			Assert.Contains("Attack label=\"" + attack + "\"", game.Screen);
 			game.Run("send Plus1 OnClick", "send Plus1 OnClick", "wait 1");
 			Assert.Contains("Attack label=\"" + (attack + 2) + "\"", game.Screen);
@@ -168,7 +180,7 @@ public class HeroTests
 			Assert.Contains("Attack label=\"" + (attack + 2) + "\"", game.Screen);
 			// Without gold the plus raises nothing and Save sends nothing.
 			hero.Gold = 0;
-			game.Run("send ButtonBack OnClick", "wait 2", "send GUIHud OnClickHero", "wait 2", "send TabSkills OnClick", "wait 1");
+			game.Run("send ButtonBack OnClick", "wait 2", "send ButtonHero OnClick", "wait 2", "send TabSkills OnClick", "wait 1");
 			game.Run("send Plus2 OnClick", "send ButtonSave OnClick", "wait 2");
 			Assert.Contains("Defence label=\"" + hero.Skills[1] + "\"", game.Screen);
 			Assert.Equal(0, hero.Gold);

@@ -122,6 +122,8 @@ public class MarketTests
 			Assert.Equal(40, first["price_money1"]);
 			Assert.True((bool)first["blocked"]);
 			Assert.Contains("ItemTimer", game.Screen);
+			// The listed lot shows which item it is.
+			Assert.Equal(first["key"], UnityEngine.GameObject.Find("FrameSell/Item/Image").GetComponent<UITexture>().TextureName);
 			// The second for shrooms: 0 is below the minimum of 1 (dialog 222), 3 goes.
 			game.Run("send Stock2 OnClick", "send Shrooms OnClick", "type Price 0", "send ButtonSale OnClick", "wait 1");
 			Assert.NotNull(Dlg.GetDialogWnd(222));

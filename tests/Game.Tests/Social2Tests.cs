@@ -16,7 +16,7 @@ public class Social2Tests
 			Account bob = game.Other("Bob", 7);
 			game.Server.State.OpenSession(bob);
 			hero.Gold = 100;
-			game.Run("send GUIHud OnClickOnline", "wait 2", "send 00000000002/ButtonInfo OnClick", "wait 2",
+			game.Run("send ButtonOnline OnClick", "wait 2", "send 00000000002/ButtonInfo OnClick", "wait 2",
 				"send GUIPlayerProfile/GiftBox OnClick", "wait 2", "send GUIWindow/ButtonGifts OnClick", "wait 1");
 			game.Run("send GUIGiftShop/Table/003Item OnClick", "wait 1", "type InputMessage For you", "send GUIGiftBuy/CheckBoxPrivate OnClick",
 				"send GUIGiftBuy/ButtonSend OnClick", "wait 2", "send GUIGiftShop/Table/005Item OnClick", "wait 1");
@@ -40,7 +40,7 @@ public class Social2Tests
 			// Events are shown once a login has completed: the saved account logs in again (the wheel was played).
 			hero.WheelPlayTime = ServerState.Now;
 			game.Restart();
-			game.Run("send GUIHud OnClickHero", "wait 2", "send GUIWindow/PageEquip/GiftBox OnClick", "wait 2", "send GUIWindow/ButtonGifts OnClick", "wait 1",
+			game.Run("send ButtonHero OnClick", "wait 2", "send GUIWindow/PageEquip/GiftBox OnClick", "wait 2", "send GUIWindow/ButtonGifts OnClick", "wait 1",
 				"send GUIGiftShop/Table/004Item OnClick", "wait 1", "send GUIGiftBuy/ButtonSend OnClick", "wait 2");
 			Assert.Equal(8, hero.Shrooms);
 			Assert.Equal("", hero.Gifts.Single()["message"]);
@@ -72,7 +72,7 @@ public class Social2Tests
 		}
 	}
 
-	// From a player's profile: Attack while the hero rests after a fight only closes the profile; a message reaches him from there.
+	// From a player's profile: a press on an item shows it; Attack while the hero rests after a fight only closes the profile; a message reaches him from there.
 	[Fact]
 	public void ProfileAttackWaitsForTheRestAndSendsAMessage()
 	{
@@ -81,12 +81,17 @@ public class Social2Tests
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
 			Account bob = game.Other("Bob");
+			Session.Give(bob, game.Server.State, "weapon", 0)["in_use"] = true;
 			game.Server.State.OpenSession(bob);
 			hero.FightTill = ServerState.Now + 600;
 			hero.Level = 3;
 			game.Restart();
-			string[] profile = { "send GUIHud OnClickOnline", "wait 2", "send 00000000002/ButtonInfo OnClick", "wait 2" };
+			string[] profile = { "send ButtonOnline OnClick", "wait 2", "send 00000000002/ButtonInfo OnClick", "wait 2" };
 			game.Run(profile);
+			// A press on his sword shows it in the balloon.
+			Assert.DoesNotContain("Baloon", game.Screen);
+			game.Run("send Items/Weapon OnPress true", "wait 1");
+			Assert.Contains("Skills label=\"[i:i_level]1 [i:i_attack]+2 \"", game.Screen.Substring(game.Screen.IndexOf("Baloon")));
 			game.Run("send GUIPlayerProfile/Buttons/ButtonAttack OnClick", "wait 2");
 			Assert.DoesNotContain("GUIPlayerProfile", game.Screen);
 			Assert.Contains("GUIOnline", game.Screen);
@@ -150,10 +155,10 @@ public class Social2Tests
 			StartupScreen.AuthType = "mail";
 			string password = hero.Password;
 			hero.Experience = 10;
-			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 3");
+			game.Run("send ButtonChat OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 3");
 			Assert.DoesNotContain("GUIDlgForcePassChange", game.Screen);
 			hero.Experience = 20;
-			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 3");
+			game.Run("send ButtonChat OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 3");
 			Assert.Contains("GUIDlgForcePassChange", game.Screen);
 			// Letters and digits only: another sign is refused with a notice.
 			game.Run("type GUIDlgForcePassChange/InputPass new-pass", "send GUIDlgForcePassChange/ButtonOk OnClick", "wait 1");
@@ -174,7 +179,7 @@ public class Social2Tests
 		{
 			game.NewHero();
 			game.Server.State.Accounts.Single().Level = 3;
-			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2");
+			game.Run("send ButtonChat OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2");
 			GameEvent up = new GameEvent();
 			up.Kind = EKind.LEVEL_UP;
 			up.Data["level"] = 3;

@@ -31,7 +31,7 @@ public class SocialTests
 			Say(game, game.Other("Bob"), "Hi there");
 			hero.Level = 3;
 			// Back to the village (its blank request brings the new level), then to the chat.
-			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnClickChat", "wait 2");
+			game.Run("send ButtonChat OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonChat OnClick", "wait 2");
 			Assert.Contains("Bob[-] Hi there", game.Screen);
 			game.Run("type InputChat Hello :)", "send GUIChat/Chat/ButtonSend OnClick", "wait 2");
 			Dictionary<string, object> last = game.Server.State.Chat.Last();
@@ -47,7 +47,7 @@ public class SocialTests
 		using (Session game = new Session())
 		{
 			game.NewHero();
-			game.Run("send GUIHud OnClickChat", "wait 2", "send TabFeedback OnClick", "wait 1", "type InputFeedback The bridge is broken", "send GUIChat/Feedback/ButtonSend OnClick", "wait 2");
+			game.Run("send ButtonChat OnClick", "wait 2", "send TabFeedback OnClick", "wait 1", "type InputFeedback The bridge is broken", "send GUIChat/Feedback/ButtonSend OnClick", "wait 2");
 			Assert.Equal("The bridge is broken", game.Server.State.Accounts.Single().Feedback.Single()["message"]);
 		}
 	}
@@ -58,7 +58,7 @@ public class SocialTests
 		using (Session game = new Session())
 		{
 			game.NewHero();
-			game.Run("send GUIHud OnClickChat", "wait 2", "type InputChat Hello", "send GUIChat/Chat/ButtonSend OnClick", "wait 2");
+			game.Run("send ButtonChat OnClick", "wait 2", "type InputChat Hello", "send GUIChat/Chat/ButtonSend OnClick", "wait 2");
 			Assert.Empty(game.Server.State.Chat);
 			Assert.Contains("input=\"Hello\"", game.Screen);
 		}
@@ -91,7 +91,7 @@ public class SocialTests
 			Account bob = game.Other("Bob", 7);
 			game.Other("Carl");
 			game.Server.State.OpenSession(bob);
-			game.Run("send GUIHud OnClickOnline", "wait 2");
+			game.Run("send ButtonOnline OnClick", "wait 2");
 			Assert.Contains("LabelName label=\"Bob\"", game.Screen);
 			Assert.DoesNotContain("Carl", game.Screen);
 			game.Run("send 00000000002/ButtonInfo OnClick", "wait 2");
@@ -105,7 +105,7 @@ public class SocialTests
 			game.Run("send 00000000002/ButtonAdd OnClick", "wait 1", "send GUIAddFriends/ButtonAdd OnClick", "wait 2");
 			Assert.Single(bob.PendingEvents);
 			// Back in the village the HUD counts the two players online.
-			game.Run("send GUIHud OnClickBack", "wait 2");
+			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2");
 			Assert.Contains("LabelOnline label=\"2\"", game.Screen);
 		}
 	}
@@ -179,7 +179,7 @@ public class SocialTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			game.Run("send GUIHud OnClickSettings", "wait 1");
+			game.Run("send ButtonSettings OnClick", "wait 1");
 			Assert.Contains("Label label=\"Deutsch\"", game.Screen);
 			game.Run("send CheckBoxMusic OnClick", "send CheckBoxAddFriends OnClick", "wait 2");
 			Assert.Contains("CheckBoxMusic unchecked", game.Screen);
@@ -204,9 +204,9 @@ public class SocialTests
 			Account hero = game.Server.State.Accounts.Single();
 			hero.FightTill = ServerState.Now + 4;
 			// Back from the chat to the village: its blank request brings the fight timer.
-			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnTimersClick", "wait 1",
-				"send GUIHud OnTimersClick", "wait 1", "send GUIHud OnTimersClick", "wait 1");
-			// Closed and opened again, the panel lists the timer again.
+			game.Run("send ButtonChat OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonTimers OnClick", "wait 1",
+				"send TimeTimer OnClick", "wait 1", "send ButtonTimers OnClick", "wait 1");
+			// Closed by a tap on a row and opened again, the panel lists the timer again.
 			Assert.Contains("Icon sprite=notif_arena", game.Screen);
 			Assert.Empty(UnityEngine.Engine.Exceptions);
 			// The timers tick once a second of real time (the world's timer thread).
@@ -250,7 +250,7 @@ public class SocialTests
 			Account bob = game.Other("Bob");
 			Say(game, bob, "Hello " + hero.Name, hero);
 			hero.Level = 3;
-			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnClickChat", "wait 2", "send TabMessages OnClick", "wait 2");
+			game.Run("send ButtonChat OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonChat OnClick", "wait 2", "send TabMessages OnClick", "wait 2");
 			Assert.Contains("Bob[-] >> ", game.Screen);
 			// A new message to a player typed by name.
 			game.Run("send ButtonNewMessage OnClick", "wait 1", "type InputTo Bob", "type InputText See you at the fair", "send GUIChatMessage/ButtonSend OnClick", "wait 2");
@@ -285,13 +285,15 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void HelpOfTheVillageMoreAndBack()
+	public void HelpOfTheArenaMoreAndBack()
 	{
 		using (Session game = new Session())
 		{
 			game.NewHero();
-			// The village's own page, then More: the grid of topics, a topic, and Back twice to the village's page.
-			game.Run("send GUIHud OnClickHelp", "wait 1");
+			// The village has no help; the arena's back bar has: its own page, then More: the grid of topics, a topic,
+			// and Back twice to the arena's page.
+			Assert.DoesNotContain("ButtonHelp", game.Screen);
+			game.Run("send Bld_arena OnClick", "wait 3", "send GUIHud/Hud/HudBack/ButtonHelp OnClick", "wait 1");
 			Assert.Contains("ButtonMore", game.Screen);
 			Assert.DoesNotContain("hlp00001", game.Screen);
 			game.Run("send ButtonMore OnClick", "wait 1");

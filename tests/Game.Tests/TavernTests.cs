@@ -46,7 +46,7 @@ public class TavernTests
 			Account hero = ToTavern(game);
 			StartQuestGame(game, hero, 2026, "3001,3007");
 			Assert.Contains("LabelWords label=\"Lantern   Bell\"", game.Screen);
-			game.Run("send ho_3001 OnPress true", "wait 2", "send ButtonHelp OnClick", "wait 2");
+			game.Run("send ho_3001 OnPress true", "wait 2", "send GUIWindow/ButtonHelp OnClick", "wait 2");
 			Assert.Equal(9, hero.Shrooms);
 			game.Run("key Escape", "wait 2", "send Stranger OnClick", "wait 2");
 			Assert.Contains("LabelWords label=\"Bell\"", game.Screen);
