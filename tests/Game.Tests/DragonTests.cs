@@ -19,6 +19,22 @@ public class DragonTests
 		game.Run("send Cannon OnPress true", "send Cannon OnDrag 0,-4", "wait 0.1", "send Cannon OnPress false", "wait 2");
 	}
 
+	// The dragon shoots by itself (its fireball clip sends OnDragonFireBall); a second at a time until the hero's
+	// life, or the shield, has taken that many fireballs.
+	static void TakeFireballs(Session game, int count)
+	{
+		int hit = World.GetCharacter().GetLife() + World.GetCharacter().ResourceStore.CountShell;
+		for (int second = 0; count > 0 && second < 120; second++)
+		{
+			game.Run("wait 1");
+			int now = World.GetCharacter().GetLife() + World.GetCharacter().ResourceStore.CountShell;
+			if (now != hit)
+				count--;
+			hit = now;
+		}
+		Assert.Equal(0, count);
+	}
+
 	[Fact]
 	public void DragonArrivesIsFoughtAndBeatenWithAReward()
 	{
@@ -39,15 +55,14 @@ public class DragonTests
 			// A bomb in the head: the dragon's health bar falls.
 			Shoot(game);
 			Assert.Contains("Label label=\"50%\"", game.Screen);
-			// Three fireballs (the dragon's animation sends OnDragonFireBall) hit the hero; once more
-			// than answers_pack actions wait, they go to the server in one attack with the bomb.
+			// Two fireballs hit the hero; once more than answers_pack actions wait, they go to the
+			// server in one attack with the bomb.
 			int life = hero.Life;
-			for (int i = 0; i < 3; i++)
-				game.Run("send GUIDragon OnDragonFireBall 1", "wait 3");
+			TakeFireballs(game, 2);
 			int damage = (hero.MaxLife + game.Server.State.DamagePercentToUser - 1) / game.Server.State.DamagePercentToUser;
 			Assert.Equal(life - 2 * damage, hero.Life);
 			Assert.Equal(30, dragon.DamageBy[hero.Id]);
-			Assert.Contains("Life slider=" + ((float)(life - 3 * damage) / hero.MaxLife).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture), game.Screen);
+			Assert.Contains("Life slider=" + ((float)(life - 2 * damage) / hero.MaxLife).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture), game.Screen);
 			// The top five shows the hero with his damage.
 			game.Run("send Top/Rating OnClick", "wait 2");
 			Assert.Contains("GUIDragonRating", game.Screen);
@@ -60,7 +75,7 @@ public class DragonTests
 			Assert.True(dragon.Over);
 			Assert.Equal(0, dragon.Health);
 			Assert.Equal(60, dragon.DamageBy[hero.Id]);
-			Assert.Equal(life - 3 * damage, hero.Life);
+			Assert.Equal(life - 2 * damage, hero.Life);
 			Assert.Equal(100 + 30, hero.Gold);
 			Assert.Equal(10 + 50, hero.Shrooms);
 			string screen = game.Screen;
@@ -128,12 +143,17 @@ public class DragonTests
 			Assert.Equal(1, hero.Shell);
 			Assert.Equal(5, hero.Experience);
 			Assert.Contains("Count label=\"1\"", game.Screen);
-			// The shield takes the next fireball; leaving sends it with the exit.
+			// The shield takes the dragon's next fireball; leaving sends it with the exit.
 			int life = hero.Life;
-			game.Run("send GUIDragon OnDragonFireBall 1", "wait 3", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 3");
+			TakeFireballs(game, 1);
+			// The cluster bomb's five parts count as one hit, which goes with the exit too.
+			game.Run("send Left/Bomb2 OnClick");
+			Shoot(game);
+			game.Run("wait 3", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 3");
 			Assert.Contains("GUIVillage", game.Screen);
 			Assert.Equal(0, hero.Shell);
 			Assert.Equal(life, hero.Life);
+			Assert.Equal(1, hero.Bomb2);
 		}
 	}
 
