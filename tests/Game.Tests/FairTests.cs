@@ -307,10 +307,21 @@ public class FairTests
 			game.NewHero();
 			game.Run("send Bld_forge OnClick", "wait 2");
 			Assert.True(DialogOpen(DialogID.forge_village));
-			// A server in the test environment says so in its config.
+			// A server in the test environment says so in its config; the hero wears a sword.
 			game.Server.State.Environment = "test";
+			Account hero = game.Server.State.Accounts.Single();
+			hero.Experience = 10;
+			Session.Give(hero, game.Server.State, "weapon", 0)["in_use"] = true;
 			game.Restart();
-			game.Run("send Bld_forge OnClick", "wait 2", "send ButtonForge OnClick", "wait 1", "send Rent2 OnClick", "wait 1");
+			// The forger upgrades the sword: his clip strikes five times, then the result shows it.
+			game.Run("send Bld_forge OnClick", "wait 2", "send ButtonForger OnClick", "wait 2", "send ButtonUpgrade OnClick", "wait 2");
+			Assert.Contains("label=\"2/5\"", game.Screen);
+			game.Run("wait 5");
+			Assert.Contains("label=\"5/5\"", game.Screen);
+			Assert.Equal("w_001", UnityEngine.GameObject.Find("GUICraftResultDialog/Icon").GetComponent<UITexture>().TextureName);
+			game.Run("send GUICraftResultDialog/ButtonOk OnClick", "wait 1", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2");
+			Assert.DoesNotContain("GUICraftResultDialog", game.Screen);
+			game.Run("send ButtonForge OnClick", "wait 1", "send Rent2 OnClick", "wait 1");
 			Assert.True(DialogOpen(2054));
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send Rent1 OnClick", "wait 2", "send ButtonStithy OnClick", "wait 2");
 			Assert.Contains("GUIForgeVillageStithy", game.Screen);
@@ -327,6 +338,12 @@ public class FairTests
 			game.Run("send ButtonRemove OnClick", "send Lock OnClick", "wait 1");
 			Assert.Equal("", Cell(1, 1));
 			Assert.Equal("forge_ore_2", Cell(2, 1));
+			// Res3 (one left, for 3 experience) puts an ore 3 in place of the next piece; then none is left.
+			game.Run("send Res3 OnClick", "wait 1");
+			Assert.Equal("forge_ore_3", GUIGameForgeHandler.instance.gameSlot.spriteName);
+			Assert.Contains("Left label=\"Left: 0\"", game.Screen);
+			Assert.Contains("Res3 disabled", game.Screen);
+			Assert.Contains("Left label=\"Left: 3\"", game.Screen);
 			// Time up: the result window.
 			game.Run("wait 120");
 			Assert.Contains("Result", game.Screen);
