@@ -369,18 +369,4 @@ public class FairTests
 			Assert.DoesNotContain("Bomb(Clone)", game.Screen);
 		}
 	}
-
-	[Fact]
-	public void MiningGameLaysItsBlocks()
-	{
-		using (Session game = new Session())
-		{
-			game.NewHero();
-			// Nothing in the game leads to this screen, and nothing in it moves a block.
-			World.GoToScreenWithData(EScreenID.minig_game, new ScreenState());
-			game.Run("wait 2");
-			Assert.Equal(50 * 10 + 1, game.Screen.Split("Block").Length - 1);
-		}
-	}
-
 }

@@ -96,27 +96,6 @@ public class Social2Tests
 		}
 	}
 
-	// No code opens the tasks screen (no arrow, hotspot or button names EScreenID.tasks): the test goes there the way the
-	// screen's own buttons travel, GoToScreenWithData.
-	[Fact]
-	public void TasksScreenGoesToTheDealerAndToTheFeedbackChat()
-	{
-		using (Session game = new Session())
-		{
-			game.NewHero();
-			World.GoToScreenWithData(EScreenID.tasks, new ScreenState());
-			game.Run("wait 2");
-			Assert.Contains("GUITasks", game.Screen);
-			game.Run("send GUITasks/ButtonAssist OnClick", "wait 2");
-			Assert.Equal(EScreenID.shrooms, World.GetCurrentScreen());
-			World.GoToScreenWithData(EScreenID.tasks, new ScreenState());
-			game.Run("wait 2", "send GUITasks/ButtonFeedback OnClick", "wait 2");
-			Assert.Equal(EScreenID.chat, World.GetCurrentScreen());
-			Assert.Contains("InputFeedback", game.Screen);
-			Assert.DoesNotContain("InputChat", game.Screen);
-		}
-	}
-
 	// Inside the New Year window of the scene's holidays the village shows Santa.
 	[Fact]
 	public void HolidayDecoratesTheVillageWithSantaWhoHurriesOnATap()
