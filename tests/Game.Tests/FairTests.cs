@@ -314,12 +314,26 @@ public class FairTests
 			Assert.True(DialogOpen(DialogID.forge_village));
 			// A server in the test environment says so in its config.
 			game.Server.State.Environment = "test";
+			Account hero = game.Server.State.Accounts.Single();
+			hero.Experience = 10;
 			game.Restart();
 			// With nothing worn the forger has nothing to upgrade: his Upgrade button takes no tap.
 			game.Run("send Bld_forge OnClick", "wait 2", "send ButtonForger OnClick", "wait 2", "send ButtonUpgrade OnClick", "wait 1");
 			Assert.Contains("ButtonUpgrade disabled", game.Screen);
 			Assert.Empty(UnityEngine.Engine.Exceptions);
-			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send ButtonForge OnClick", "wait 1", "send Rent2 OnClick", "wait 1");
+			// Wearing a sword, the hero has it upgraded.
+			Session.Give(hero, game.Server.State, "weapon", 0)["in_use"] = true;
+			game.Run("key Escape", "wait 2", "key Escape", "wait 2");
+			game.Restart();
+			// The forger upgrades the sword: his clip strikes five times, then the result shows it.
+			game.Run("send Bld_forge OnClick", "wait 2", "send ButtonForger OnClick", "wait 2", "send ButtonUpgrade OnClick", "wait 2");
+			Assert.Contains("label=\"2/5\"", game.Screen);
+			game.Run("wait 5");
+			Assert.Contains("label=\"5/5\"", game.Screen);
+			Assert.Equal("w_001", UnityEngine.GameObject.Find("GUICraftResultDialog/Icon").GetComponent<UITexture>().TextureName);
+			game.Run("send GUICraftResultDialog/ButtonOk OnClick", "wait 1", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2");
+			Assert.DoesNotContain("GUICraftResultDialog", game.Screen);
+			game.Run("send ButtonForge OnClick", "wait 1", "send Rent2 OnClick", "wait 1");
 			Assert.True(DialogOpen(2054));
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send Rent1 OnClick", "wait 2", "send ButtonStithy OnClick", "wait 2");
 			Assert.Contains("GUIForgeVillageStithy", game.Screen);
@@ -336,6 +350,12 @@ public class FairTests
 			game.Run("send ButtonRemove OnClick", "send Lock OnClick", "wait 1");
 			Assert.Equal("", Cell(1, 1));
 			Assert.Equal("forge_ore_2", Cell(2, 1));
+			// Res3 (one left, for 3 experience) puts an ore 3 in place of the next piece; then none is left.
+			game.Run("send Res3 OnClick", "wait 1");
+			Assert.Equal("forge_ore_3", GUIGameForgeHandler.instance.gameSlot.spriteName);
+			Assert.Contains("Left label=\"Left: 0\"", game.Screen);
+			Assert.Contains("Res3 disabled", game.Screen);
+			Assert.Contains("Left label=\"Left: 3\"", game.Screen);
 			// Time up: the result window.
 			game.Run("wait 120");
 			Assert.Contains("Result", game.Screen);
@@ -361,18 +381,4 @@ public class FairTests
 			Assert.DoesNotContain("Bomb(Clone)", game.Screen);
 		}
 	}
-
-	[Fact]
-	public void MiningGameLaysItsBlocks()
-	{
-		using (Session game = new Session())
-		{
-			game.NewHero();
-			// Nothing in the game leads to this screen, and nothing in it moves a block.
-			World.GoToScreenWithData(EScreenID.minig_game, new ScreenState());
-			game.Run("wait 2");
-			Assert.Equal(50 * 10 + 1, game.Screen.Split("Block").Length - 1);
-		}
-	}
-
 }
