@@ -51,7 +51,7 @@ namespace GameServerStub
 				{ "money1", Gold }, { "money2", Shrooms }, { "energy", Energy }, { "life", Life }, { "max_life", MaxLife },
 				{ "attack", Skills[0] }, { "defence", Skills[1] }, { "agility", Skills[2] }, { "health", Skills[3] }, { "luck", Skills[4] },
 				{ "screen_id", ScreenId }, { "is_temp", IsTemp }, { "tutorial_step", TutorialStep }, { "in_tutorial", InTutorial },
-				{ "created_at", CreatedAt }, { "invite_code", InviteCode }, { "new_message_count", 0 },
+				{ "created_at", CreatedAt }, { "invite_code", InviteCode }, { "new_message_count", 0 }, { "is_friendly", IsFriendly },
 			};
 			foreach (KeyValuePair<string, int> b in Buildings)
 				user[b.Key + "_level"] = b.Value;

@@ -235,12 +235,11 @@ namespace GameServerStub
 			open.Add("log_client_error/", (u, f) => { State.ClientErrors.Add(f["version"] + "|" + f["data"]); return Top("vars", new List<object>()); });
 		}
 
-		// The user table with what other players see of this one: online (a session seen in the last 10 minutes) and friendliness.
+		// The user table with what other players see of this one: online (a session seen in the last 10 minutes).
 		Dictionary<string, object> ProfileUser(Account a)
 		{
 			Dictionary<string, object> user = a.ToUser();
 			user["is_online"] = IsOnline(a);
-			user["is_friendly"] = a.IsFriendly;
 			return user;
 		}
 

@@ -137,6 +137,9 @@ public class UICheckbox : MonoBehaviour
 			cb.SetChecked(cb.Index == index, false);
 	}
 
+	// Until it starts, the box is in the state it will start with.
+	void Awake() { mChecked = startsChecked; }
+
 	void Start()
 	{
 		if (eventReceiver == null) eventReceiver = gameObject;
@@ -185,10 +188,11 @@ public class UICheckbox : MonoBehaviour
 }
 
 /// <summary>
-/// A value 0..1, split into NumberOfSteps steps when there are two or more. Setting sliderValue
-/// sends functionName(this slider) to eventReceiver when the value changes; setting currentStep
-/// (or SetCurrentStepMsg) sends functionName and then functionNameEnd, as a finished move does;
-/// SetValue and SetCurrentStep move it silently.
+/// A value 0..1, split into NumberOfSteps steps when there are two or more; a press or drag on its
+/// collider sets it from the pointer. Setting sliderValue sends functionName(this slider) to
+/// eventReceiver when the value changes; setting currentStep (or SetCurrentStepMsg) sends
+/// functionName and then functionNameEnd, as a finished move (a release) does; SetValue and
+/// SetCurrentStep move it silently.
 /// </summary>
 public class UISlider : MonoBehaviour
 {
@@ -220,9 +224,24 @@ public class UISlider : MonoBehaviour
 		if (foreground != null && fullSize.x == 0f && fullSize.y == 0f) fullSize = foreground.localScale;
 	}
 
+	/// <summary>A press puts the value where the pointer is along the collider's length; the release ends the move.</summary>
 	void OnPress(bool pressed)
 	{
-		if (pressed) handMadeClick = true;
+		if (!pressed)
+		{
+			if (eventReceiver != null) eventReceiver.SendMessage(functionNameEnd, this, SendMessageOptions.DontRequireReceiver);
+			return;
+		}
+		handMadeClick = true;
+		OnDrag(Vector2.zero);
+	}
+
+	void OnDrag(Vector2 delta)
+	{
+		Collider col = collider;
+		if (col == null || !col.enabled || UICamera.currentCamera == null) return;
+		Bounds box = col.bounds;
+		sliderValue = (UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition).x - box.min.x) / box.size.x;
 	}
 
 	bool Set(float value)

@@ -101,10 +101,11 @@ public class UITable : MonoBehaviour
 }
 
 /// <summary>
-/// A panel paged into screens numbered from maxStep down to minStep. The current screen is shared
-/// (mCurrentScreen); LocationChanged(screen) follows every change on the next frame, when the panel
-/// has moved there. eventReceiver gets
-/// functionName("start") when a drag starts and functionName("end") when a drag or move ends.
+/// A panel paged into screens numbered from maxStep down to minStep (pages are not laid out: a drag's
+/// release changes the screen), or a list that a drag scrolls with its verticalScrollBar. The current
+/// screen is shared (mCurrentScreen); LocationChanged(screen) follows every change on the next frame,
+/// when the panel has moved there. eventReceiver gets functionName("start") when a drag starts and
+/// functionName("end") when a drag or move ends.
 /// </summary>
 public class UIDraggablePanel : MonoBehaviour
 {
@@ -115,9 +116,11 @@ public class UIDraggablePanel : MonoBehaviour
 	public bool forceStart;
 	public int minStep;
 	public int maxStep;
+	public UIScrollBar verticalScrollBar;
 	bool mSkipDrag;
 	bool mDragging;
 	bool mMoving;
+	float mDragged;
 
 	public int CurrentScreen
 	{
@@ -182,14 +185,42 @@ public class UIDraggablePanel : MonoBehaviour
 		}
 		if (!mDragging) return;
 		mDragging = false;
-		SendState("end");
+		// A page's drag settles on the next page its way: a drag to the left shows the page on the right.
+		if (minStep < maxStep && mDragged != 0f)
+			SetCurrentScreen(CurrentScreen + (mDragged < 0f ? 1 : -1));
+		else
+			SendState("end");
 	}
 
 	internal void Drag(Vector2 delta)
 	{
-		if (mSkipDrag || mDragging) return;
-		mDragging = true;
-		SendState("start");
+		if (mSkipDrag) return;
+		if (!mDragging)
+		{
+			mDragging = true;
+			mDragged = 0f;
+			SendState("start");
+		}
+		mDragged += delta.x;
+		Scroll(delta.y);
+	}
+
+	/// <summary>
+	/// Moves a list's content up by that much, within the height its widgets reach below the view
+	/// (the panel's clipRange; the view moves against the panel), and sets its scroll bar to how far it went.
+	/// </summary>
+	public void Scroll(float delta)
+	{
+		UIPanel panel = GetComponent<UIPanel>();
+		if (verticalScrollBar == null || panel == null) return;
+		Vector4 clip = panel.clipRange;
+		float range = 0f;
+		foreach (UIWidget w in GetComponentsInChildren<UIWidget>())
+			range = Mathf.Max(range, w.transform.localScale.y * w.relativeSize.y - transform.InverseTransformPoint(w.transform.position).y - clip.w);
+		float scrolled = Mathf.Clamp(-clip.y + delta, 0f, range);
+		transform.localPosition += new Vector3(0f, scrolled + clip.y, 0f);
+		panel.clipRange = new Vector4(clip.x, -scrolled, clip.z, clip.w);
+		verticalScrollBar.scrollValue = range > 0f ? scrolled / range : 0f;
 	}
 }
 

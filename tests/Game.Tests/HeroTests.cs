@@ -23,9 +23,8 @@ public class HeroTests
 			game.Run("key Escape", "wait 2");
 			Assert.Equal(EScreenID.village, World.GetCurrentScreen());
 			game.Run("send RightArrows/Button2 OnClick", "wait 2");
-			// The mansion's left page: its third left arrow leads to the village.
-			GameObject.Find("GUIMansion/Panorama").GetComponent<UIDraggablePanel>().SetCurrentScreen(-1);
-			game.Run("wait 1", "send LeftArrows/Button3 OnClick", "wait 2");
+			// A drag to the right settles on the mansion's left page: its third left arrow leads to the village.
+			game.Run("send tower OnPress true", "send tower OnDrag 100,0", "send tower OnPress false", "wait 1", "send LeftArrows/Button3 OnClick", "wait 2");
 			Assert.Contains("GUIVillage", game.Screen);
 			foreach (string building in new[] { "arena", "tavern", "merchant", "fair", "shrooms" })
 			{
@@ -47,9 +46,12 @@ public class HeroTests
 			Assert.Contains("GUIMenu", game.Screen);
 			game.Run("send ButtonClose OnClick", "wait 1");
 			Assert.DoesNotContain("GUIMenu", game.Screen);
-			// A drag to the right page rebinds the arrows there: the right Button3 is the tavern.
-			GameObject.Find("VillagePanorama").GetComponent<UIDraggablePanel>().SetCurrentScreen(1);
-			game.Run("wait 1", "send RightArrows/Button3 OnClick", "wait 2");
+			// The village came back on the left page, where the mansion's arrow led. A drag to the left settles on the next page to
+			// the right: two reach the right page, which rebinds the arrows there: the right Button3 is the tavern.
+			string[] dragLeft = { "send Bld_merchant OnPress true", "send Bld_merchant OnDrag -100,0", "send Bld_merchant OnPress false", "wait 1" };
+			game.Run(dragLeft);
+			game.Run(dragLeft);
+			game.Run("send RightArrows/Button3 OnClick", "wait 2");
 			Assert.Equal(EScreenID.tavern, World.GetCurrentScreen());
 		}
 	}

@@ -28,10 +28,16 @@ public class SocialTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			Say(game, game.Other("Bob"), "Hi there");
+			Account bob = game.Other("Bob");
+			Say(game, bob, "Hi there");
+			for (int i = 0; i < ServerState.ChatPerPage; i++)
+				Say(game, bob, "Line " + i);
 			hero.Level = 3;
-			// Back to the village (its blank request brings the new level), then to the chat.
+			// Back to the village (its blank request brings the new level), then to the chat: its first page.
 			game.Run("send GUIHud OnClickChat", "wait 2", "send GUIHud OnClickBack", "wait 2", "send GUIHud OnClickChat", "wait 2");
+			Assert.DoesNotContain("Bob[-] Hi there", game.Screen);
+			// A drag up the list to its end loads the older messages.
+			game.Run("send 1_0000000003 OnPress true", "send 1_0000000003 OnDrag 0,30", "send 1_0000000003 OnPress false", "wait 2");
 			Assert.Contains("Bob[-] Hi there", game.Screen);
 			game.Run("type InputChat Hello :)", "send GUIChat/Chat/ButtonSend OnClick", "wait 2");
 			Dictionary<string, object> last = game.Server.State.Chat.Last();
@@ -182,9 +188,20 @@ public class SocialTests
 			game.Run("send GUIHud OnClickSettings", "wait 1");
 			Assert.Contains("Label label=\"Deutsch\"", game.Screen);
 			game.Run("send CheckBoxMusic OnClick", "send CheckBoxAddFriends OnClick", "wait 2");
-			Assert.Contains("CheckBoxMusic unchecked", game.Screen);
 			Assert.False(World.isEnableMusic);
 			Assert.False(hero.IsFriendly);
+			// The music slider, pressed at its middle and dragged a fifth of its length, sets the saved volume.
+			game.Run("send SliderMusic OnPress true", "send SliderMusic OnDrag 40,0", "send SliderMusic OnPress false", "wait 1");
+			Assert.Equal(70f, UnityEngine.PlayerPrefs.GetFloat("MusicVolume"), 3);
+			// Reopened, and after a restart, the menu shows what was saved.
+			game.Run("send ButtonClose OnClick", "wait 1", "send GUIHud OnClickSettings", "wait 1");
+			Assert.Contains("CheckBoxMusic unchecked", game.Screen);
+			Assert.Contains("SliderMusic slider=0.7", game.Screen);
+			game.Restart();
+			game.Run("send GUIHud OnClickSettings", "wait 1");
+			Assert.Contains("CheckBoxMusic unchecked", game.Screen);
+			Assert.Contains("CheckBoxAddFriends unchecked", game.Screen);
+			Assert.Contains("SliderMusic slider=0.7", game.Screen);
 			// A language whose texts the resource check has not cached stays unloaded: nothing is told to the server.
 			game.Run("send 02MenuLocale/Box OnClick", "wait 2");
 			Assert.Equal("en", hero.Locale);
