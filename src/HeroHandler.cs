@@ -143,7 +143,7 @@ public class HeroHandler : BaseScreenHandler
 						// Проверяем на требования по уровню героя
 						if (state_ == EEquipState.req_level)
 						{	
-							Dlg.ShowDialogWindowNGUI(16);
+							ItemInventory.ShowEquipStateDialog(state_, item_);
 							return;
 						}
 						else if (item_.Key == "p_008" || item_.Key == "p_009")
@@ -1262,7 +1262,7 @@ public class HeroHandler : BaseScreenHandler
 					if (state_ == EEquipState.req_level)
 					{
 						
-						Dlg.ShowDialogWindowNGUI(16);
+						ItemInventory.ShowEquipStateDialog(state_, m_ItemCurrent.item);
 						return;
 					}
 					else if (m_ItemCurrent.item.Key == "p_008" || m_ItemCurrent.item.Key == "p_009")

@@ -241,7 +241,7 @@ public class MerchantHandler : BaseScreenHandler {
                 }
 
                 if(World.GetCharacter().GetEquipState(item) != EEquipState.possible) {
-                    Dlg.ShowDialogWindowNGUI(16);
+                    ItemInventory.ShowEquipStateDialog(World.GetCharacter().GetEquipState(item), item);
                     return;
                 }
 
@@ -360,7 +360,7 @@ public class MerchantHandler : BaseScreenHandler {
 
                 EEquipState state = World.GetCharacter().GetEquipState(item);
                 if(state == EEquipState.req_level) {
-                    Dlg.ShowDialogWindowNGUI(16);
+                    ItemInventory.ShowEquipStateDialog(state, item);
                     return;
                 }
 

@@ -109,7 +109,7 @@ public class FairTests
 			Assert.Contains("Reel3\n          Symbol sprite=slot_9", game.Screen);
 			Assert.Equal(99, hero.Gold);
 			game.Run("wait 2", "send ButtonSpin OnClick", "wait 3");
-			Assert.Contains("LabelWin label=\" [e9b93d]20[-] [i:i_gold]\"", game.Screen);
+			Assert.Contains("LabelWin label=\"You won: [e9b93d]20[-] [i:i_gold]\"", game.Screen);
 			Assert.Equal(98, hero.Gold);
 			game.Run("wait 6");
 			Assert.Equal(118, hero.Gold);
@@ -146,11 +146,11 @@ public class FairTests
 			Account hero = AtSlotMachine(game, 3, 3, 3, 0, 1);
 			game.Run("send ButtonSpin OnClick", "wait 3", "send ButtonGamble OnClick", "wait 1");
 			Assert.Equal(40, hero.SlotWin);
-			Assert.Contains("LabelWin label=\" [e9b93d]40[-] [i:i_gold]\"", game.Screen);
+			Assert.Contains("LabelWin label=\"You won: [e9b93d]40[-] [i:i_gold]\"", game.Screen);
 			Assert.Contains("LabelMultiplier label=\"x4\"", game.Screen);
 			game.Run("send ButtonGamble OnClick", "wait 1");
 			Assert.DoesNotContain("ButtonGamble", game.Screen);
-			Assert.Contains("LabelWin label=\" [e9b93d]0[-] [i:i_gold]\"", game.Screen);
+			Assert.Contains("LabelWin label=\"You won: [e9b93d]0[-] [i:i_gold]\"", game.Screen);
 			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2");
 			Assert.Equal(99, hero.Gold);
 		}

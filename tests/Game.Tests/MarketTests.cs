@@ -78,7 +78,7 @@ public class MarketTests
 			Lot(seller, game.Server.State, 2, 500, 0);
 			Account hero = Enter(game, "market", h => h.Level = 3);
 			game.Run("send AlchMerchant OnClick", "wait 1", "send TabBuy OnClick", "wait 2");
-			Assert.Contains("LowestPrice label=\"\n [i:i_s_gold] [e9b93d]30[-]\"", game.Screen);
+			Assert.Matches("LowestPrice label=\"Lowest price of \\[feb7b5\\].*\\[-\\]:\n \\[i:i_s_gold\\] \\[e9b93d\\]30\\[-\\]\"", game.Screen);
 			// The cheapest gold lot (30 of 30 and 45) is bought after the confirmation (311): it moves to the bag.
 			game.Run("send ButtonBuy OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
 			Assert.NotNull(Dlg.GetDialogWnd(DialogsType.market_item_bought));

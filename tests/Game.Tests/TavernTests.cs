@@ -108,7 +108,7 @@ public class TavernTests
 		{
 			Account hero = ToTavern(game);
 			game.Run("send Bartender OnClick", "wait 2");
-			Assert.Contains("LabelCost label=\" [dc66c2]1[-]", game.Screen);
+			Assert.Contains("LabelCost label=\"Price: [dc66c2]1[-]", game.Screen);
 			game.Run("send Drinks OnClick", "send ButtonDrink OnClick", "wait 2");
 			Assert.Equal(8, hero.Shrooms);
 			Assert.Equal(ServerState.MaxEnergy, hero.Energy);
