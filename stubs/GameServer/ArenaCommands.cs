@@ -476,8 +476,8 @@ namespace GameServerStub
 		}
 
 		/// <summary>
-		/// Guard duty for 1 to 8 hours, at most 8 a day; resumed for its shroom price. Nothing else
-		/// may run meanwhile.
+		/// Guard duty for 1 to 8 hours, at most 8 a day; past them it is resumed for its shroom price.
+		/// Nothing else may run meanwhile.
 		/// </summary>
 		Dictionary<string, object> Guard(Account user, int hours, bool resume)
 		{
@@ -489,7 +489,7 @@ namespace GameServerStub
 			}
 			if (user.GuardTill != 0 || Busy(user))
 				return Error(ErrorCode.GLOBAL_IN_ACTIVITY);
-			if (hours < 1 || hours + user.GuardServed > ServerState.GuardMaxHours)
+			if (hours < 1 || (!resume && hours + user.GuardServed > ServerState.GuardMaxHours))
 				return Top("vars", new Dictionary<string, object>
 				{
 					{ "errorID", (int)ErrorCode.GUARD_USE_TIME_MORE_THAN_AVAILABLE }, { "guard_max_time", ServerState.GuardMaxHours }, { "time_left", user.GuardServed },

@@ -95,6 +95,7 @@ public class ArenaTests
 			string screen = game.Screen;
 			Assert.Equal(1, hero.Wins);
 			Assert.Contains("LabelHeader label=\"Victory\"", screen);
+			Assert.Contains("ButtonArena\n          Label label=\"Arena\"", screen);
 			Assert.Contains("Icon sprite=i_gold", screen);
 			Assert.Equal(4, hero.Fights);
 

@@ -97,6 +97,7 @@ public class HeroScreenTests
 			game.Run("send TabMagic OnClick", "wait 1");
 			game.Run(Session.DoubleClick("Magic1"));
 			Assert.NotNull(Dlg.GetDialogWnd(19));
+			Assert.Contains("Text label=\"Your health is full\"", game.Screen);
 			Assert.Contains("Magic1\n          Status\n          item", game.Screen);
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 1");
 			// No free bag slot and no helmet in the bag to swap with: dialog 48 offers the tower.

@@ -133,6 +133,7 @@ public class HeroTests
 			// The first sword needs level 3: dialog 16, and it stays in the bag.
 			game.Run("send Bag1 OnClick", "send Bag1 OnClick", "wait 1");
 			Assert.NotNull(Dlg.GetDialogWnd(16));
+			Assert.Contains("Text label=\"This item needs a higher level: [feb7b5]3 [feb7b5]level\"", game.Screen);
 			// A double click on the second puts it on the hero.
 			game.Run("send Bag2 OnClick", "send Bag2 OnClick", "wait 1");
 			Assert.Contains("WearWeapon\n              Status\n              item", game.Screen);

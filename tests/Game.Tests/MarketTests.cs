@@ -163,6 +163,7 @@ public class MarketTests
 			Assert.NotNull(Dlg.GetDialogWnd(124));
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
 			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(game.Screen, "sprite=inf_alch_dealer").Count);
+			Assert.Contains("label=\"[feb7b5]Buyer[-] bought your ", game.Screen);
 		}
 	}
 

@@ -137,6 +137,7 @@ public class TavernTests
 			Assert.Contains("Icon sprite=minigame_jigsaw_swap", game.Screen);
 			game.Run("wait 4");
 			Assert.Contains("GUIQuestStartMinigameDialog", game.Screen);
+			Assert.Contains("Text label=\"Play Jigsaw and win ", game.Screen);
 			game.Run("send ButtonDismiss OnClick", "wait 1");
 			Assert.DoesNotContain("GUIQuestGameSelector", game.Screen);
 			Assert.Contains("LabelSkipPrice label=\"2\"", game.Screen);
