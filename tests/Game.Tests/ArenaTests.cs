@@ -175,6 +175,15 @@ public class ArenaTests
 			game.Run("send GUIHud OnClickBack", "wait 3");
 			Assert.Contains("Your guard duty is done", Dialog(game));
 			Assert.Equal(100 + ServerState.GuardPay, hero.Gold);
+
+			// Past the day's hours the guard is refused with the resume price (dialog 80), whose ReNew pays it and guards.
+			hero.GuardServed = ServerState.GuardMaxHours;
+			CloseDialogs(game);
+			game.Run("send Bld_guard OnClick", "wait 3", "send ButtonGuard OnClick", "wait 3");
+			Assert.Contains("Text label=\"You can guard 0 more hours today: renew the guard for " + ServerState.GuardResumePrice + " [i:i_shroo]\"", Dialog(game));
+			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 3");
+			Assert.Contains("GUIGuarding", game.Screen);
+			Assert.Equal(10 - ServerState.GuardResumePrice, hero.Shrooms);
 		}
 	}
 
