@@ -96,6 +96,7 @@ public class ArenaTests
 			string screen = game.Screen;
 			Assert.Equal(1, hero.Wins);
 			Assert.Contains("LabelHeader label=\"Victory\"", screen);
+			Assert.Contains("ButtonArena\n          Label label=\"Arena\"", screen);
 			Assert.Contains("Icon sprite=i_gold", screen);
 			Assert.Equal(4, hero.Fights);
 
@@ -183,7 +184,7 @@ public class ArenaTests
 			// Renew resumes the eight hours for it.
 			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 1", "send Bld_guard OnClick", "wait 3", "send GuardSlider SetCurrentStepMsg 7",
 				"send ButtonGuard OnClick", "wait 3");
-			Assert.Contains("You can guard " + (ServerState.GuardMaxHours - hero.GuardServed) + " more hours today; renew for " + ServerState.GuardResumePrice + " shrooms", Dialog(game));
+			Assert.Contains("You can guard " + (ServerState.GuardMaxHours - hero.GuardServed) + " more hours today: renew the guard for " + ServerState.GuardResumePrice + " [i:i_shroo]", Dialog(game));
 			Assert.Equal(0, hero.GuardTill);
 			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 3");
 			Assert.Equal(8, hero.GuardHours);

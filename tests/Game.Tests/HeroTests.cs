@@ -105,9 +105,9 @@ public class HeroTests
 			hero.BuildingTill["gold_treasury"] = ServerState.Now - 1;
 			game.Run("send ButtonBack OnClick", "wait 3");
 			Assert.Equal(0, hero.Buildings["gold_treasury"]);
-			Assert.Contains("Your [i:i_gold] treasury has closed", game.Screen);
+			Assert.Contains("Your [i:i_gold] treasury has run out", game.Screen);
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
-			Assert.Contains("Your gold treasury has closed", game.Screen);
+			Assert.Contains("Your gold treasury has run out", game.Screen);
 		}
 	}
 
@@ -158,6 +158,7 @@ public class HeroTests
 			// The first sword needs level 3: dialog 16, and it stays in the bag.
 			game.Run("send Bag1 OnClick", "send Bag1 OnClick", "wait 1");
 			Assert.NotNull(Dlg.GetDialogWnd(16));
+			Assert.Contains("Text label=\"This item needs a higher level: [feb7b5]3 [feb7b5]level\"", game.Screen);
 			// A double click on the second puts it on the hero.
 			game.Run("send Bag2 OnClick", "send Bag2 OnClick", "wait 1");
 			Assert.Contains("WearWeapon\n              Status\n              item", game.Screen);

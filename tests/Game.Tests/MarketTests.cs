@@ -33,7 +33,7 @@ public class MarketTests
 			Assert.Contains("GUIMerchant", game.Screen);
 			// A merchant's sword shows its price, 40.
 			game.Run("send Weapons1 OnClick", "wait 1");
-			Assert.Contains("Cost label=\"[i:i_s_gold] [e9b93d]40[-]\"", game.Screen);
+			Assert.Contains("Cost label=\"Price:[i:i_s_gold] [e9b93d]40[-]\"", game.Screen);
 			// A press shows its name.
 			game.Run("send Weapons1 OnPress true", "wait 1");
 			Assert.Contains("Name label=\"[feb7b5]Short sword[-]\"", game.Screen);
@@ -85,7 +85,7 @@ public class MarketTests
 			Lot(seller, game.Server.State, 2, 500, 0);
 			Account hero = Enter(game, "market", h => h.Level = 3);
 			game.Run("send AlchMerchant OnClick", "wait 1", "send TabBuy OnClick", "wait 2");
-			Assert.Contains("LowestPrice label=\"\n [i:i_s_gold] [e9b93d]30[-]\"", game.Screen);
+			Assert.Matches("LowestPrice label=\"Lowest price of \\[feb7b5\\].*\\[-\\]:\n \\[i:i_s_gold\\] \\[e9b93d\\]30\\[-\\]\"", game.Screen);
 			// The cheapest gold lot (30 of 30 and 45) is bought after the confirmation (311): it moves to the bag.
 			game.Run("send ButtonBuy OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
 			Assert.NotNull(Dlg.GetDialogWnd(DialogsType.market_item_bought));
@@ -172,6 +172,7 @@ public class MarketTests
 			Assert.NotNull(Dlg.GetDialogWnd(124));
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3");
 			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(game.Screen, "sprite=inf_alch_dealer").Count);
+			Assert.Contains("label=\"[feb7b5]Buyer[-] bought your ", game.Screen);
 		}
 	}
 
