@@ -179,6 +179,9 @@ public class HeroTests
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
+			// Gold for three raises of any race's attack, with the next login.
+			hero.Gold = 1000;
+			game.Restart();
 			int attack = hero.Skills[0], gold = hero.Gold;
 			game.Run("send ButtonHero OnClick", "wait 2", "send TabSkills OnClick", "wait 1");
 			Assert.Contains("Attack label=\"" + attack + "\"", game.Screen);
