@@ -136,6 +136,11 @@ partial class HeroScreen : ScreenBase
 		{
 			OnInit(null, null);
 		}
+		// The village hands its "IntoScreenHero" callback here: entering the hero screen is that event.
+		if (cachedState != null && cachedState.Handler != null)
+		{
+			cachedState.Handler(cachedState.CallbackState, null);
+		}
 		if (World.GetHudHandler() != null)
 		{
 			World.GetHudHandler().SetHudState(HudMode.back);

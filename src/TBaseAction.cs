@@ -191,19 +191,19 @@ abstract class TBaseAction: UnityEngine.MonoBehaviour
                 tba = go.AddComponent<ExternalAction>();
                 break;
             case TutorialTrigger.elementclickex:
-                tba = new ElementClickExAction();
+                tba = go.AddComponent<ElementClickExAction>();
                 break;
             case TutorialTrigger.elementclicksimple:
-                tba = new TutorialWaitAction();
+                tba = go.AddComponent<TutorialWaitAction>();
                 break;
             case TutorialTrigger.tapscreenortopels:
                 tba = go.AddComponent<TTapScreenOrTopEls>();
                 break;
             case TutorialTrigger.waitevent:
-                tba = new WaitTutorialAction();
+                tba = go.AddComponent<WaitTutorialAction>();
                 break;
             case TutorialTrigger.waiteventnowindow:
-                tba = new WaitForWinLoseAction();
+                tba = go.AddComponent<WaitForWinLoseAction>();
                 break;
             default:
                 break;

@@ -233,23 +233,42 @@ public class HeroTests
 			game.NewHero(tutorial: true);
 			Account hero = game.Server.State.Accounts.Single();
 			// Step 0: the pane with the swipe hand; a tap on the screen goes on. Each step is posted as the one after it.
-			Assert.NotNull(GameObject.Find("GUITutorPane"));
 			Assert.NotNull(GameObject.Find("Swipe"));
+			Assert.Contains("Welcome to the village", game.Screen);
 			game.Run("send tutorial OnClick", "wait 1");
-			// Step 1: the arrow on the merchant; a tap beside him does nothing, tapping him opens his screen and ends the step.
+			Assert.Equal("2147483650", hero.TutorialStep);
+			// Step 1 waits for the village's IntoScreenHero: the HUD's portrait opens the hero, where step 2 waits for a tap.
+			Assert.Contains("Tap your portrait", game.Screen);
+			game.Run("send ButtonHero OnClick", "wait 3");
+			Assert.Equal(EScreenID.hero, World.GetCurrentScreen());
+			Assert.Contains("This is your hero", game.Screen);
+			// Step 3 shows its arrow on the merchant once the village is back; his screen ends it.
+			game.Run("send tutorial OnClick", "wait 1");
+			Assert.Null(GameObject.Find("tutor_merch/Arrow"));
+			game.Run("send ButtonBack OnClick", "wait 3");
 			Assert.NotNull(GameObject.Find("tutor_merch/Arrow"));
-			Assert.Equal("2147483650", hero.TutorialStep);
-			game.Run("send tutorial OnClick", "wait 1");
-			Assert.Equal("2147483650", hero.TutorialStep);
 			game.Run("send Bld_merchant OnClick", "wait 3");
 			Assert.Equal(EScreenID.merchant, World.GetCurrentScreen());
-			Assert.Equal("2147483651", hero.TutorialStep);
-			// Step 2, the arrow on the outfit tab, closes the tutorial: the tap posts its end.
+			// Step 4: the arrow on the outfit tab, a tap; step 5 names the outfit's first item and ends when it is put on.
 			Assert.NotNull(GameObject.Find("tutor_target3/Arrow"));
-			game.Run("send tutorial OnClick", "wait 2");
-			Assert.Null(GameObject.Find("tutor_target3/Arrow"));
+			game.Run("send tutorial OnClick", "wait 1");
+			Assert.Contains("Drag the [0000ff]Leather armour[-] onto your hero", game.Screen);
+			game.Run("send TabOutfit OnClick", "wait 1", "send Outfit1 OnPress true", "wait 1", "send Outfit1 OnDrag WearArmor", "wait 0.1", "send Outfit1 OnPress false", "wait 1");
+			// Step 6: the arrow on the HUD's back; leaving (the purchase confirmed) ends it, and step 7 waits for a tap in the village.
+			Assert.NotNull(GameObject.Find("ButtonBack/Arrow"));
+			game.Run("send ButtonBack OnClick", "wait 3", "send GUIConfirmTransaction/ButtonYes OnClick", "wait 3");
+			Assert.Equal(EScreenID.village, World.GetCurrentScreen());
+			Assert.Contains("Heroes prove their strength", game.Screen);
+			// Step 8: the arrow on the arena; the fight's end goes on. Step 9, the next fight (a shroom pays the rest), ends the tutorial.
+			game.Run("send tutorial OnClick", "wait 1");
+			Assert.NotNull(GameObject.Find("tutor_arena/Arrow"));
+			game.Run("send Bld_arena OnClick", "wait 3", "send ButtonAttack OnClick", "wait 25");
+			Assert.Contains("Fight once more", game.Screen);
+			Assert.True(hero.InTutorial);
+			game.Run("send ButtonVillage OnClick", "wait 3", "send Bld_arena OnClick", "wait 3", "send ButtonAttack OnClick", "wait 2",
+				"send GUIDialog/Buttons/Button1 OnClick", "wait 25");
+			Assert.Equal(2, hero.Wins + hero.Losses);
 			Assert.False(hero.InTutorial);
-			Assert.Equal("2", hero.TutorialStep);
 			Assert.Null(GameObject.Find("GUITutorPane"));
 			Assert.False(World.GetCharacter().InTutorial);
 		}
@@ -263,14 +282,14 @@ public class HeroTests
 			game.NewHero(tutorial: true);
 			Account hero = game.Server.State.Accounts.Single();
 			game.Run("send tutorial OnClick", "wait 1");
-			// No on the question leaves the tutorial on its step; Yes ends it and takes its arrow away.
+			// No on the question leaves the tutorial on its step; Yes ends it and takes its pane away.
 			game.Run("send GUITutorPane/ButtonClose OnClick", "wait 1", "send GUIDialog/Buttons/Button2 OnClick", "wait 1");
-			Assert.NotNull(GameObject.Find("tutor_merch/Arrow"));
+			Assert.Contains("Tap your portrait", game.Screen);
 			Assert.True(hero.InTutorial);
 			game.Run("send GUITutorPane/ButtonClose OnClick", "wait 1", "send GUIDialog/Buttons/Button1 OnClick", "wait 2");
 			Assert.False(hero.InTutorial);
 			Assert.Equal("1", hero.TutorialStep);
-			Assert.Null(GameObject.Find("tutor_merch/Arrow"));
+			Assert.Null(GameObject.Find("GUITutorPane"));
 			Assert.Null(GameObject.Find("tutorial"));
 		}
 	}
