@@ -265,8 +265,13 @@ public class HeroTests
 			game.Run("send ButtonBack OnClick", "wait 3", "send GUIConfirmTransaction/ButtonYes OnClick", "wait 3");
 			Assert.Equal(EScreenID.village, World.GetCurrentScreen());
 			Assert.Contains("Heroes prove their strength", game.Screen);
-			// Step 8: the arrow on the arena; the fight's end goes on. Step 9, the next fight (a shroom pays the rest), ends the tutorial.
+			// Step 8: the swipe hand; a drag of the panorama to the left turns it to the arena's page and goes on.
 			game.Run("send tutorial OnClick", "wait 1");
+			Assert.Contains("Swipe to the arena", game.Screen);
+			Assert.Null(GameObject.Find("tutor_arena/Arrow"));
+			game.Run("send Bld_merchant OnPress true", "send Bld_merchant OnDrag -100,0", "send Bld_merchant OnPress false", "wait 1");
+			// Step 9, on the page whose arrows lead to the arena: the arrow on the arena; the fight's end goes on. Step 10, the next fight (a shroom pays the rest), ends the tutorial.
+			Assert.Contains("label=\"Arena\"", game.Screen);
 			Assert.NotNull(GameObject.Find("tutor_arena/Arrow"));
 			game.Run("send Bld_arena OnClick", "wait 3", "send ButtonAttack OnClick", "wait 25");
 			Assert.Contains("Fight once more", game.Screen);
