@@ -3,6 +3,12 @@
 /// </summary>
 public class GUISkillHandler : SkillHandler
 {
+	// The list shows the hero's skills as soon as it is there.
+	void Start()
+	{
+		ClusterCurrentSkills();
+	}
+
 	internal void ClusterCurrentSkills()
 	{
 		CharacterInfo hero = World.GetCharacter();
