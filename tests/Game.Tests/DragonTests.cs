@@ -174,13 +174,11 @@ public class DragonTests
 			}
 			past.DamageBy[hero.Id] = 950;
 			state.EndDragon(true);
-			// The info board's dragon event opens the rating window for its dragon_id (as InfoboardHandler.OnEventClick does).
-			int dragonId = (int)hero.EventLog.Single(e => (int)e["kind"] == (int)EKind.DRAGON_WIN)["dragon_id"];
-			World.CreateDialogSnapped("GUIInterface/GUIDragonRatingInf", ScreenOptions.DragonRatingInf(), true, true).GetComponent<DragonRatingInfHandler>().Init(dragonId);
-			game.Run("wait 2");
+			// The info board's dragon event opens the rating window for its dragon.
+			game.Run("send Bld_inf_board OnClick", "wait 3", "send Events/Panel/Table/0000000022/ButtonLink OnClick", "wait 2");
 			Assert.Contains("UserName label=\"Fighter1\"", game.Screen);
 			Assert.DoesNotContain("UserName label=\"" + hero.Name + "\"", game.Screen);
-			game.Run("send GUIDragonRatingInf OnWhereIClick", "wait 2");
+			game.Run("send GUIDragonRatingInf/ButtonWhereI OnClick", "wait 2");
 			Assert.Contains("UserName label=\"" + hero.Name + "\"", game.Screen);
 			Assert.Contains("Num label=\"22\"", game.Screen);
 			Assert.DoesNotContain("UserName label=\"Fighter1\"", game.Screen);
