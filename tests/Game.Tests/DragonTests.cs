@@ -35,6 +35,23 @@ public class DragonTests
 		Assert.Equal(0, count);
 	}
 
+	// A second at a time (at most two minutes) until the dragon's shadow is shown or gone (it goes while the dragon is on
+	// the ground); the fireballs that hit the hero meanwhile are counted.
+	static int WaitForShadow(Session game, bool shown)
+	{
+		int taken = 0;
+		int hit = World.GetCharacter().GetLife();
+		for (int second = 0; game.Screen.Contains("Shadow") != shown && second < 120; second++)
+		{
+			game.Run("wait 1");
+			if (World.GetCharacter().GetLife() != hit)
+				taken++;
+			hit = World.GetCharacter().GetLife();
+		}
+		Assert.Equal(shown, game.Screen.Contains("Shadow"));
+		return taken;
+	}
+
 	[Fact]
 	public void DragonArrivesIsFoughtAndBeatenWithAReward()
 	{
@@ -67,7 +84,13 @@ public class DragonTests
 			game.Run("send Top/Rating OnClick", "wait 2");
 			Assert.Contains("GUIDragonRating", game.Screen);
 			Assert.Contains("UserName label=\"" + hero.Name + "\"", game.Screen);
+			// Meanwhile (the idle timeout waits while the top five is open) the dragon lands at random after 20 s of
+			// flight and takes off again after its time on the ground; back in the air it shoots again.
+			int taken = 2 + WaitForShadow(game, false);
+			taken += WaitForShadow(game, true);
 			game.Run("send GUIDragonRating/ButtonBack OnClick", "wait 1");
+			TakeFireballs(game, 1);
+			taken++;
 
 			// The second bomb beats it: the map closes with the exit, the outro plays and the reward shows.
 			Shoot(game);
@@ -75,7 +98,7 @@ public class DragonTests
 			Assert.True(dragon.Over);
 			Assert.Equal(0, dragon.Health);
 			Assert.Equal(60, dragon.DamageBy[hero.Id]);
-			Assert.Equal(life - 2 * damage, hero.Life);
+			Assert.Equal(life - taken * damage, hero.Life);
 			Assert.Equal(100 + 30, hero.Gold);
 			Assert.Equal(10 + 50, hero.Shrooms);
 			string screen = game.Screen;
