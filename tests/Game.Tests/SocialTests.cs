@@ -327,22 +327,23 @@ public class SocialTests
 		using (Session game = new Session())
 		{
 			game.NewHero();
-			// The village has no help; the arena's back bar has: its own page, then More: the grid of topics, a topic,
-			// and Back twice to the arena's page.
+			// The village has no help; the arena's back bar has: its own page with More and Back, then More: the grid of
+			// topics, a topic, Back twice to the arena's page, whose own Back closes the help.
 			Assert.DoesNotContain("ButtonHelp", game.Screen);
 			game.Run("send Bld_arena OnClick", "wait 3", "send GUIHud/Hud/HudBack/ButtonHelp OnClick", "wait 1");
-			Assert.Contains("ButtonMore", game.Screen);
+			Assert.Contains("MoreBack", game.Screen);
 			Assert.DoesNotContain("hlp00001", game.Screen);
-			game.Run("send ButtonMore OnClick", "wait 1");
+			game.Run("send GUIHelp/Buttons/MoreBack/ButtonMore OnClick", "wait 1");
 			Assert.Contains("hlp00001", game.Screen);
 			game.Run("send hlp00001/Button OnClick", "wait 1");
 			Assert.DoesNotContain("hlp00001", game.Screen);
-			Assert.Contains("ButtonBack", game.Screen.Substring(game.Screen.IndexOf("GUIHelp")));
-			game.Run("send GUIHelp/Buttons/ButtonBack OnClick", "wait 1");
+			game.Run("send GUIHelp/Buttons/Back/ButtonBack OnClick", "wait 1");
 			Assert.Contains("hlp00001", game.Screen);
-			game.Run("send GUIHelp/Buttons/ButtonBack OnClick", "wait 1");
+			game.Run("send GUIHelp/Buttons/Back/ButtonBack OnClick", "wait 1");
 			Assert.DoesNotContain("hlp00001", game.Screen);
 			Assert.Contains("ButtonMore", game.Screen);
+			game.Run("send GUIHelp/Buttons/MoreBack/ButtonBack OnClick", "wait 1");
+			Assert.DoesNotContain("GUIHelp", game.Screen);
 		}
 	}
 }
