@@ -162,7 +162,8 @@ public class ArenaTests
 		using (Session game = new Session())
 		{
 			Account hero = Enter(game, "guard", a => a.Experience = 10);
-			game.Run("send GuardSlider SetCurrentStepMsg 2");
+			// The slider is 200 pixels for hours 1..8: from its centre 43 pixels to the left is the third hour.
+			game.Run(Session.Drag("GuardSlider", "-43,0"));
 			Assert.Contains("[F4C340]3[-] hours for [F4C340]" + 3 * ServerState.GuardPay + "[-]", game.Screen);
 			game.Run("send ButtonGuard OnClick", "wait 3");
 			Assert.Contains("GUIGuarding", game.Screen);
@@ -182,8 +183,9 @@ public class ArenaTests
 
 			// Eight more hours are past the day's limit: the refusal names the hours left and the price to renew, and
 			// Renew resumes the eight hours for it.
-			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 1", "send Bld_guard OnClick", "wait 3", "send GuardSlider SetCurrentStepMsg 7",
-				"send ButtonGuard OnClick", "wait 3");
+			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 1", "send Bld_guard OnClick", "wait 3");
+			game.Run(Session.Drag("GuardSlider", "100,0"));
+			game.Run("send ButtonGuard OnClick", "wait 3");
 			Assert.Contains("You can guard " + (ServerState.GuardMaxHours - hero.GuardServed) + " more hours today: renew the guard for " + ServerState.GuardResumePrice + " [i:i_shroo]", Dialog(game));
 			Assert.Equal(0, hero.GuardTill);
 			game.Run("send GUIDialog/Buttons/Button2 OnClick", "wait 3");

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using GameServerStub;
 using Xunit;
@@ -11,23 +13,25 @@ public class FairTests
 	}
 
 	[Fact]
-	public void GoldForShroomsTwiceThenTooFewShrooms()
+	public void GoldForShroomsByTheSliderThenTooFewShrooms()
 	{
 		using (Session game = new Session())
 		{
 			game.NewHero();
 			Account hero = game.Server.State.Accounts.Single();
-			game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonBuyGold OnClick", "send ButtonAddGold OnClick", "wait 2");
+			// A drag to the slider's end picks all ten shrooms; the cost label follows.
+			game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonBuyGold OnClick");
+			Assert.Contains("LabelCost label=\"1 shrooms for 5 gold\"", game.Screen);
+			game.Run(Session.Drag("SliderGold", "100,0"));
+			Assert.Contains("LabelCost label=\"10 shrooms for 168 gold\"", game.Screen);
+			game.Run("send ButtonAddGold OnClick", "wait 2");
 			Assert.True(DialogOpen(98));
+			Assert.Equal(268, hero.Gold);
+			Assert.Equal(0, hero.Shrooms);
+			Assert.Contains("Label_gold label=\"268\"", game.Screen);
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send ButtonAddGold OnClick", "wait 2");
-			Assert.Equal(110, hero.Gold);
-			Assert.Equal(8, hero.Shrooms);
-			Assert.Contains("Label_gold label=\"110\"", game.Screen);
-			game.Run("send GUIDialog/Buttons/Button1 OnClick");
-			hero.Shrooms = 0;
-			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2", "send Bld_shrooms OnClick", "wait 2", "send ButtonBuyGold OnClick", "send ButtonAddGold OnClick", "wait 2");
 			Assert.True(DialogOpen(117));
-			Assert.Equal(110, hero.Gold);
+			Assert.Equal(268, hero.Gold);
 		}
 	}
 
@@ -43,6 +47,21 @@ public class FairTests
 			Assert.Equal(10, hero.Shrooms);
 			Assert.Contains("SliderShrooms slider=0.4", game.Screen);
 			Assert.Contains("Label_shrooms label=\"10\"", game.Screen);
+			// A drag to the slider's end picks the largest pack, which the page's buy call names.
+			StringWriter calls = new StringWriter();
+			TextWriter console = Console.Out;
+			Console.SetOut(calls);
+			try
+			{
+				game.Run(Session.Drag("SliderShrooms", "100,0"));
+				game.Run("send ButtonBuy OnClick", "wait 1");
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			Assert.Contains("LabelCost label=\"5000(+50) shrooms for 500\"", game.Screen);
+			Assert.Contains("ExternalCall buy(5000, 50)", calls.ToString());
 			// Only this call, standing for the store, reports a purchase: credited once per purchase token.
 			World.Instance.checkPurchaseInApp3("{\"productId\":\"shrooms_15\",\"purchaseToken\":\"t1\"}\nsignature");
 			game.Run("wait 2");

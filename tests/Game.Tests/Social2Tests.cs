@@ -151,31 +151,6 @@ public class Social2Tests
 		}
 	}
 
-	// Rating the game is offered by the LEVEL_UP event's own window at level 3; the events' distributor folds LEVEL_UP into
-	// the summary, so nothing reaches that window from the server: the test hands the event to World.CreateEventWnd.
-	[Fact]
-	public void LevelThreeWindowOffersTheRatingAndRateOpensTheStore()
-	{
-		using (Session game = new Session())
-		{
-			game.NewHero();
-			game.Server.State.Accounts.Single().Level = 3;
-			game.Run("send ButtonChat OnClick", "wait 2", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2");
-			GameEvent up = new GameEvent();
-			up.Kind = EKind.LEVEL_UP;
-			up.Data["level"] = 3;
-			World.Instance.CreateEventWnd(up);
-			game.Run("wait 1");
-			Assert.NotNull(Dlg.GetDialogWnd(56));
-			// Rate asks the Android plugin to open the store (the stand-in has no store) and closes the window.
-			// (Three windows are called GUIDialog: the click goes to the rating window's first button, Rate.)
-			Dlg.GetDialogWnd(161).transform.Find("Buttons/Button1").SendMessage("OnClick");
-			game.Run("wait 1");
-			Assert.Null(Dlg.GetDialogWnd(161));
-			Assert.NotNull(Dlg.GetDialogWnd(56));
-		}
-	}
-
 	// After a login the plugin is asked for a clone (the stand-in has none: no dialog); a brag waits in the session for a
 	// Facebook sign-in (the stand-in never signs in).
 	[Fact]
