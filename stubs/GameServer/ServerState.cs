@@ -98,7 +98,7 @@ namespace GameServerStub
 
 	public partial class ServerState
 	{
-		public const int ScreenCraftHero = 10, ScreenIntro = 15, ScreenVillage = 25;
+		public const int ScreenIntro = 15, ScreenVillage = 25;
 		// NEW_SYSTEM with step 0, as the client reads tutorial_step (it takes one off the low byte).
 		public const string NewTutorial = "2147483649";
 		public static readonly string[] BuildingNames = { "stable", "wall", "road", "landscape", "tower", "golden_mine", "gold_treasury", "shrooms_treasury" };

@@ -17,7 +17,6 @@ namespace UnityEngine
 		Color[] pixels;
 
 		public TextureFormat format { get; }
-		public byte[] imageBytes { get; private set; }
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true)
 		{
@@ -54,10 +53,9 @@ namespace UnityEngine
 		{
 		}
 
-		// The image is kept as it came; its size is not read from it.
+		// Nothing to decode: the size is not read from the image.
 		public bool LoadImage(byte[] data)
 		{
-			imageBytes = data;
 			return data != null && data.Length > 0;
 		}
 	}
@@ -137,13 +135,12 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time, value, inTangent, outTangent;
+		public float time, value;
 
 		public Keyframe(float time, float value)
 		{
 			this.time = time;
 			this.value = value;
-			inTangent = outTangent = 0f;
 		}
 	}
 
@@ -199,13 +196,9 @@ namespace UnityEngine
 			return list[list.Count - 1].value;
 		}
 
-		// Sets both tangents of the key to the slope between its neighbours.
+		// The evaluation is linear: there are no tangents to smooth.
 		public void SmoothTangents(int index, float weight)
 		{
-			Keyframe prev = list[Math.Max(index - 1, 0)], next = list[Math.Min(index + 1, list.Count - 1)];
-			Keyframe key = list[index];
-			key.inTangent = key.outTangent = next.time > prev.time ? (next.value - prev.value) / (next.time - prev.time) : 0f;
-			list[index] = key;
 		}
 	}
 
