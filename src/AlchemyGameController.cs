@@ -960,6 +960,12 @@ public class AlchemyGameController : BaseScreenHandler
             return;
         }
         Dictionary<string, object> ht = sender as Dictionary<string, object>;
+        if (ht == null)
+        {
+            gameProcess = false;
+            this.SetActiveButtonStart(World.GetCharacter().GetInventory().GetEssenceCount() > 0);
+            return;
+        }
 
         if (ht.ContainsKey("alchemy_score")) {
             int score = (int)ht["alchemy_score"];
