@@ -435,6 +435,7 @@ public class AlchemyGameElement : MonoBehaviour
             else
 		    {
                 // A diagonal or edge-blocked drag sends the tile back to its own cell.
+                SelectedElement = null;
                 MoveTo(GetGridPosition());
 		    }
             
