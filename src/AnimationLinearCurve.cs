@@ -42,6 +42,7 @@ public class AnimationLinearCurve
             return Mathf.Lerp(startValue, endValue, 0f);
         }
         float lerp = 0f;
+        time -= startTime;
 		
         if (this.wrapMode == WrapMode.Loop)
 		{
