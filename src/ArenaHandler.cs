@@ -1038,6 +1038,7 @@ public class ArenaHandler : BaseScreenHandler
 		{
 			Dlg.ShowDialogWindowNGUI(EWindowMsgId.P3_UP_NEW,
 				EventDialogOracle);
+			buttonAttack.IsEnable = true;
 			EnableControllButton();
 			EnableOracleButton();
 			return;
@@ -1045,6 +1046,7 @@ public class ArenaHandler : BaseScreenHandler
 		if (!hero.InTutorial && (float)opponent.GetLife() / (float)opponent.GetMaxLife() * 100.0f < 3.0f)
 		{
 			Dlg.ShowDialogWindowNGUI(EWindowMsgId.RRDIC);
+			buttonAttack.IsEnable = true;
 			EnableControllButton();
 			EnableOracleButton();
 			return;
@@ -1054,6 +1056,7 @@ public class ArenaHandler : BaseScreenHandler
 			Dictionary<string,string> parametres = new Dictionary<string,string>();
 				parametres.Add("level",opponent.GetLevel().ToString());
 			Dlg.ShowDialogWindowNGUI (EWindowMsgId.TOO_WEAK, parametres, null);
+			buttonAttack.IsEnable = true;
 			EnableControllButton();
 			EnableOracleButton();
 			return;
@@ -1063,6 +1066,7 @@ public class ArenaHandler : BaseScreenHandler
 			Dictionary<string,string> parametres = new Dictionary<string,string>();
 				parametres.Add("level",opponent.GetLevel().ToString());
 			Dlg.ShowDialogWindowNGUI (EWindowMsgId.TOO_STRONG, parametres, null);
+			buttonAttack.IsEnable = true;
 			EnableControllButton();
 			EnableOracleButton();
 			return;
@@ -1137,6 +1141,7 @@ public class ArenaHandler : BaseScreenHandler
 				break;
 			}
 
+			buttonAttack.IsEnable = true;
 			EnableOracleButton();
 			EnableControllButton();
 			ArenaBattleFieldHandler.IsActive = false;
@@ -1173,6 +1178,7 @@ public class ArenaHandler : BaseScreenHandler
 			{
 				Dlg.ShowDialogWindowNGUI(EWindowMsgId.SHOP_MUSHROOM_3DE_SHOP,
 					dlg_shop_mush_friend_simple);
+				buttonAttack.IsEnable = true;
 				EnableControllButton();
 				EnableOracleButton();
 				return true;
