@@ -22,7 +22,7 @@ public class BubbleElement : MonoBehaviour
     {
         this.isActive = true;
         Vector3 localPosition = base.transform.localPosition;
-        localPosition.y = this.height - this.startY;
+        localPosition.y = this.startY + this.height;
         double height = (double)this.height;
         float size = this.size;
         // The rise takes 3·height/120 seconds when height ≥ size, otherwise a fixed 0.5 s. A
