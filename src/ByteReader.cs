@@ -58,6 +58,9 @@ public class ByteReader
                     return line;
                 }
             }
+            string rest = ByteReader.ReadLine(this.mBuffer, this.mOffset, length - this.mOffset);
+            this.mOffset = length;
+            return rest;
         }
         this.mOffset = length;
         return null;
