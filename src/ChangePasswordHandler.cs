@@ -60,10 +60,15 @@ public class ChangePasswordHandler : MonoBehaviour {
 			return;
 		}
 		
-        World.SaveHashedPassword(m_input_pass.text);
+        string newPass = m_input_pass.text;
 		LoginOrRegisterPacket req = new LoginOrRegisterPacket(m_input_mail.label.text, m_input_pass.text, true);
 		
-		ServerHandler.QueuePacketWithCallback(req, ChangePassAnsver);
+		ServerHandler.QueuePacketWithCallback(req, (sender, e) =>
+		{
+			if (sender == null)
+				World.SaveHashedPassword(newPass);
+			ChangePassAnsver(sender, e);
+		});
 
         Destroy(gameObject);
 	}
