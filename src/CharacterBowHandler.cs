@@ -8,6 +8,7 @@ public class CharacterBowHandler : MonoBehaviour
     public AnimationHandler animation;
     private string baseAtlasName = string.Empty;
     public bool clearAtlasData;    
+    private Dictionary<UISprite, Vector3> basePositions = new Dictionary<UISprite, Vector3>();
     
     // Use this for initialization
     void Awake()
@@ -85,7 +86,9 @@ public class CharacterBowHandler : MonoBehaviour
 				{
                     SpriteMetadata metadata = metadataInfo[spriteName];
                     characterSprites[i].customPivot = new Vector2(metadata.Pivot.x, characterSprites[i].transform.localScale.y - metadata.Pivot.y);
-                    characterSprites[i].transform.localPosition += new Vector3(metadata.Position.x, metadata.Position.y);
+                    if (!basePositions.ContainsKey(characterSprites[i]))
+                        basePositions[characterSprites[i]] = characterSprites[i].transform.localPosition;
+                    characterSprites[i].transform.localPosition = basePositions[characterSprites[i]] + new Vector3(metadata.Position.x, metadata.Position.y);
 				}
             }
         }
