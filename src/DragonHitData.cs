@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -13,7 +14,7 @@ class DragonHitData : PacketDataBase
 
 	internal override string GetData(bool comma)
 	{
-		// damage is formatted with the current culture, so a decimal separator may not be a dot.
-		return string.Concat(new object[]{"{ \"dragon_hit\":{ \"damage\":", damage, "} }", comma ? "," : string.Empty});
+		// damage is formatted with the invariant culture, so the decimal separator is always a dot.
+		return string.Concat(new object[]{"{ \"dragon_hit\":{ \"damage\":", damage.ToString(CultureInfo.InvariantCulture), "} }", comma ? "," : string.Empty});
 	}
 }
