@@ -175,8 +175,7 @@ public class FairGameBowHandler : BaseScreenHandler
         {
             ServerErrorResponse resp = (ServerErrorResponse)sender;
             ERROR_TYPE eT = resp.ErrorType;
-            // Only the funds error is handled; any other error type leaves the screen waiting with
-            // isRequestPending still set.
+            // The funds error shows its own message; any other error type shows a general error.
             if (eT == ERROR_TYPE.BOW_NOT_ENOUGH_FUNDS)
             {
                     WrapWndParams wp2 = new WrapWndParams(S.NOT_ENOUGH_MONEY);
@@ -186,6 +185,17 @@ public class FairGameBowHandler : BaseScreenHandler
                     wp2.Buttons = new ArrayList() { EButton.Back };
                     wp2.ResultHandler = OnErrorClick;
                     Dlg.ShowDialogWindowNGUI(wp2);
+                    isRequestPending = false;
+            }
+            else
+            {
+                    WrapWndParams wp3 = new WrapWndParams(S.POPUP_CAPTION_ERROR);
+                    wp3.Message = Locale.GetText(S.POPUP_CAPTION_ERROR);
+                    wp3.Caption = Locale.GetText(S.POPUP_CAPTION_ERROR);
+                    wp3.IconName = "ib_fairgirl";
+                    wp3.Buttons = new ArrayList() { EButton.Back };
+                    wp3.ResultHandler = OnErrorClick;
+                    Dlg.ShowDialogWindowNGUI(wp3);
                     isRequestPending = false;
             }
         }
@@ -214,7 +224,7 @@ public class FairGameBowHandler : BaseScreenHandler
         labelTimer.text = ts.Minutes.ToString().PadLeft(2, '0') + ":" + ts.Seconds.ToString().PadLeft(2, '0');
 
         m_Arrows = 20;
-        SetWindPower(0);
+        windVector.x = SetWindPower(0);
 
         arrowHandler.Wind = Vector2.zero;
         labelArrowsCount.text = "20";
