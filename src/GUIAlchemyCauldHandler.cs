@@ -612,8 +612,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
         if (newResult.ContainsKey("errorID"))
         {
             // Only error 12010 animates, showing the ingredient named by "key". Other errors
-            // return with the button and collider still locked, and the slot items are not
-            // consumed.
+            // unlock the button and collider and return, and the slot items are not consumed.
             if ((int)newResult["errorID"] == 12010)
             {
                 if (newResult.ContainsKey("key"))
@@ -626,6 +625,14 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
                 }
                 this.error = true;
                 this.StartBoilAnimation();
+            }
+            else
+            {
+                this.SetBoilButtonEnabled(true);
+                if ((UnityEngine.Object)this.colliderLock != (UnityEngine.Object)null)
+                {
+                    this.colliderLock.isTrigger = true;
+                }
             }
             return;
         }
@@ -748,8 +755,14 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
         {
             this.tabButtonsInventory[0].SetSelected();
         }
-        // Assumes a free slot exists. A null result would throw on the next lines.
+        // With no free slot, the win dialog is shown without placing the item in the tab.
         SlotHandler freeslot = inven.FindEmptySlot();
+        if ((UnityEngine.Object)freeslot == (UnityEngine.Object)null)
+        {
+            this.newEllementSprite.gameObject.SetActiveRecursively(false);
+            this.ShowWinDialog();
+            return;
+        }
         GameObject go = new GameObject("nitem");
         go.transform.parent = freeslot.transform;
         go.transform.localScale = UnityEngine.Vector3.one;
@@ -886,15 +899,14 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
             while (enumerator.MoveNext())
             {
                 KeyValuePair<string, Recept> _pair = (KeyValuePair<string, Recept>)enumerator.Current;
-                // The recipe widgets outnumber nothing by design. When recipes exceed the widget
-                // count, Recepts[i] is out of range and throws.
+                // When recipes exceed the widget count, the extra recipes are not shown.
                 if ((int)this.Recepts.Length > i)
                 {
                     this.Recepts[i].Init(_pair.Value);
                 }
                 else
                 {
-                    this.Recepts[i].Init(new Recept());
+                    break;
                 }
                 i++;
             }
