@@ -16,6 +16,7 @@ public class GUIFairGameShootingBallHandler : MonoBehaviour
 	public GUIFairGameShootingRangeHandler shootingHandler;
 	float timeStartSwype=0;
 	float timeEndSwype=0;
+	bool thrown;
 
 
 	void Awake()
@@ -25,6 +26,10 @@ public class GUIFairGameShootingBallHandler : MonoBehaviour
 
 	void OnPress(bool isPressed)
 	{
+		if (thrown)
+		{
+			return;
+		}
 		if (isPressed)
 		{
 			timeStartSwype = Time.time;
@@ -62,6 +67,7 @@ public class GUIFairGameShootingBallHandler : MonoBehaviour
 		Vector3 shootDirection = (fatorPos - pos).normalized * (300 - Mathf.Clamp(400 * difTime, 0 , 250));
 		ringRigitbody.isKinematic = false;
 		ringRigitbody.AddForce(shootDirection, ForceMode.Impulse);
+		thrown = true;
 		// The range handler schedules the next ball when one is linked. Otherwise the request goes
 		// up the hierarchy, and nothing happens if no receiver is found.
 		if (shootingHandler != null)
