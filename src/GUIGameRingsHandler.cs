@@ -114,6 +114,9 @@ public class GUIGameRingsHandler : MonoBehaviour
 
     void OnDrag(Vector2 delta)
     {
+        if (isFling)
+            return;
+
         dragDelta += delta;
         float k = dragDelta.y * 0.1f;
         float i = dragDelta.x * 0.1f;
