@@ -163,6 +163,7 @@ public class GUIHelpHandler : MonoBehaviour
     {
         var nhelp = (GameObject.Instantiate(this.helpForm.gameObject) as GameObject);
         nhelp.transform.parent = this.helpGrid.transform;
+        nhelp.SetActiveRecursively(true);
         nhelp.transform.localScale = Vector3.one;
         var p = nhelp.transform.localPosition;
         p.z = -1f;
