@@ -112,6 +112,7 @@ public class GUIHiddenObjectsHandler : GUIQusetGameBase
 		});
 
 		RefreshLabelWords();
+		SaveGameState();
 
 	}
 
