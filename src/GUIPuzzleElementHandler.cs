@@ -104,13 +104,14 @@ public class GUIPuzzleElementHandler : MonoBehaviour
         Vector2 touchDelta = GUIPuzzleHandler.GetDeltaByTouch(World.GetTouchPosition(), posInArray);
         if(touchDelta == Vector2.zero)
             return false;
+        dragGroup.Add(this);
         if (CanInsertBlock(touchDelta.x, touchDelta.y))
         {
-            dragGroup.Add(this);
             SwitchBlock(touchDelta.x, touchDelta.y);
             dragGroup.Clear();
             return true;
         }
+        dragGroup.Remove(this);
 
         return false;
     }
