@@ -215,7 +215,7 @@ public class GUIguildHqHandler : BaseScreenHandler
 
 		int current_level = World.Instance.Character.GetBuildingLevel(EBuildings.guild_hq);
 		TableManager.TableData aData= TableManager.GetCostData(EBuildings.guild_hq);
-		string[] currentUpgrID = aData.HTMLTable[current_level].ToArray();
+		string[] currentUpgrID = (aData != null && aData.HTMLTable != null && current_level >= 0 && current_level < aData.HTMLTable.Count) ? aData.HTMLTable[current_level].ToArray() : null;
 		
 		var objs = upgradeTable.GetComponentsInChildren<UpTableItemHandler>();
 		for (int i = 0; i < objs.Length; i++)
@@ -242,6 +242,7 @@ public class GUIguildHqHandler : BaseScreenHandler
 						newObject.parent = upgradeTable.transform;
 						newObject.localScale = upgradeLineBlank.localScale;
 						newObject.localPosition = Vector3.zero;
+						newObject.gameObject.SetActiveRecursively(true);
 						
 						newObject.gameObject.AddComponent<UIDragPanelContents>();
 						BoxCollider bc = NGUITools.AddWidgetCollider(newObject.gameObject);
