@@ -31,6 +31,8 @@ public class GameForgeElementHandler : MonoBehaviour
 			GUIGameForgeHandler.instance.isGame	&& 
 			listProcessElements.Count == 0)
 		{
+			listHilightElements.ForEach((t)		=>	t.SetHilight(false));
+			listHilightElements.Clear();
 			SetHilight(true);
 			hilightSprite.alpha = GUIGameForgeHandler.instance.hilightAlpha;
 		}
@@ -51,13 +53,7 @@ public class GameForgeElementHandler : MonoBehaviour
 	{
 		Ray ray									= Camera.mainCamera.ScreenPointToRay(Input.mousePosition);
 		RaycastHit[] _hits						= Physics.RaycastAll(ray, 100000);
-		
-		if (_hits.Length == 0)
-		{
-			// Dragging off every collider clears the highlight.
-			listHilightElements.ForEach((e)		=>	e.SetHilight(false));
-			listHilightElements.Clear();
-		}
+		bool onCell								= false;
 		
 		for (int i = 0; i < _hits.Length; ++i)
 		{
@@ -66,6 +62,7 @@ public class GameForgeElementHandler : MonoBehaviour
 				GUIGameForgeHandler.instance.isGame	&& 
 				listProcessElements.Count == 0)
 			{
+				onCell							= true;
 				// Switching to a new cell un-highlights the old one, so at most one stays in the
 				// list.
 				if (!listHilightElements.Contains(e))
@@ -75,8 +72,14 @@ public class GameForgeElementHandler : MonoBehaviour
 					e.SetHilight(true);
 				}
 			}
-			else
-				listHilightElements.ForEach((t)		=>	t.SetHilight(false));
+		}
+		
+		// Off every cell (no hit, only other colliders, or while an animation runs) the highlight
+		// and its target are dropped.
+		if (!onCell)
+		{
+			listHilightElements.ForEach((t)		=>	t.SetHilight(false));
+			listHilightElements.Clear();
 		}
 	}
 	
