@@ -216,14 +216,14 @@ public class GuildTreasuryHandler : BaseScreenHandler
 	private void FleshContributionText()
 	{
 		contrSumGold.text = Locale.GetText(1869).Replace("&value", "[ebb31b]"
-			+ contoubitionGold[sliderGold.currentStep].ToString()
+			+ (contoubitionGold.Count > 0 ? contoubitionGold[sliderGold.currentStep] : 0).ToString()
 			+ "[-]") + " [i:i_gold]";
 	}
 
 	private void FleshSumTreasuryText()
 	{
 		contrSumShrooms.text = Locale.GetText(1869).Replace("&value", "[bb44bb]"
-			+ contoubitionShrooms[sliderShrooms.currentStep].ToString()
+			+ (contoubitionShrooms.Count > 0 ? contoubitionShrooms[sliderShrooms.currentStep] : 0).ToString()
 			+ "[-]") + " [i:i_shroo]";
 	}
 
