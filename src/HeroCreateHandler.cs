@@ -570,6 +570,7 @@ public class HeroCreateHandler : BaseScreenHandler
                 return;
             }
 
+            name = nameInput.text;
             if (!HasChanges())
             {
                 World.GoBackScreen();
@@ -907,6 +908,12 @@ public class HeroCreateHandler : BaseScreenHandler
 
     private void OnCharacterDeleted(object sender, EventArgs e)
     {
+        if (sender is ServerErrorResponse)
+        {
+            if (this != null)
+                gameObject.GetComponent<UIDisableObject>().DisableElements(false);
+            return;
+        }
         World.SetNotificationsEnabled(false);
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetString("password", string.Empty);
@@ -943,7 +950,6 @@ public class HeroCreateHandler : BaseScreenHandler
                 string origpass = World.GetSavedPassword();
                 if (origpass == md5pass)
                 {
-                    PlayerPrefs.DeleteAll();
                     ServerHandler.QueuePacketWithCallback(new DeletePlayerPacket(), this.OnCharacterDeleted);
                 }
                 else

@@ -121,8 +121,7 @@ public class HeroTests
 			game.Run("send Bld_shrooms OnClick", "wait 2", "send ButtonEditHero OnClick", "wait 2");
 			Assert.Equal(EScreenID.hero_edit, World.GetCurrentScreen());
 			game.Run("send Orc OnClick", "send Male OnClick", "wait 2", "type InputName Grumak", "send ButtonDone OnClick", "wait 3");
-			// The edit code sends the typed name in lower case.
-			Assert.Equal("grumak", hero.Name);
+			Assert.Equal("Grumak", hero.Name);
 			Assert.Equal(2, hero.Race);
 			Assert.Equal("m", hero.Gender);
 			Assert.Equal(100 - game.Server.State.ChangeSkinPrice, hero.Gold);
@@ -131,7 +130,7 @@ public class HeroTests
 			// Ok goes back to the dealer, and the hero keeps the new name.
 			game.Run("send Button1 OnClick", "wait 2");
 			Assert.Equal(EScreenID.shrooms, World.GetCurrentScreen());
-			Assert.Equal("grumak", World.Instance.Character.GetPlayerName());
+			Assert.Equal("Grumak", World.Instance.Character.GetPlayerName());
 			// With less gold than the price the client shows dialog 57 and sends nothing.
 			hero.Gold = game.Server.State.ChangeSkinPrice - 1;
 			game.Run("send ButtonEditHero OnClick", "wait 2", "send Female OnClick", "wait 2", "send ButtonDone OnClick", "wait 2");
