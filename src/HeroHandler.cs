@@ -357,8 +357,8 @@ public class HeroHandler : BaseScreenHandler
 	private void GotoWithCheckTransactionEx(EScreenID id)
 	{
 		// Only pushes a transaction when something moved or a potion was applied; otherwise goes
-		// straight to the tower screen. Unlike OnExpandsOperationEx, this path leaves applied
-		// magic potions out of the list sent.
+		// straight to the tower screen. Like OnExpandsOperationEx, this path includes applied
+		// magic potions in the list sent.
 		if (HasHeroChanges())
 		{
 			ItemInventory.ResetItems(m_HeroItems);
@@ -366,6 +366,11 @@ public class HeroHandler : BaseScreenHandler
 			List<ValueItem> lt = new List<ValueItem>();
 			lt.AddRange( m_HeroItems );
 			lt.AddRange( m_AppliedPotions );
+			
+			foreach (KeyValuePair<string, ValueItem> v in m_AppliedMagicPotions)
+			{
+				lt.Add(v.Value);
+			}
 			
 			ItemInventory.TryMoveHeroItems(lt, TransactionFault);
 			
