@@ -123,10 +123,10 @@ partial class HeroScreen : ScreenBase
 
 	private string GetUpgradeCostText(SkillID id, int e)
 	{
-		// Formats with one decimal, then cuts at the dot, e.g. "1,250.0" gives "1,250". In a
-		// culture whose decimal separator is not a dot, IndexOf returns -1 and Substring throws.
+		// Formats with one decimal, then cuts at the current culture's decimal separator,
+		// e.g. "1,250.0" gives "1,250".
 		string cost = this.m_Char.GetSkillWithLevel(id, this.m_Char.GetSkill(id) + 1).ToString("N1");
-		cost = cost.Substring(0, cost.IndexOf('.'));
+		cost = cost.Substring(0, cost.IndexOf(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, StringComparison.Ordinal));
 		return cost;
 	}
 
