@@ -68,7 +68,7 @@ public class HeroSkills
 
     internal void AddExperience(int exp)
     {
-        SetExperience(exp);
+        SetExperience(_experience + exp);
     }
 
     /// <summary>
