@@ -184,7 +184,7 @@ public class HudHandler : MonoBehaviour
 		this.SetGold(curUserData.GetGold());
 		this.SetShrooms(curUserData.GetExperience(), curUserData.GetMoney3());
 		this.SetLevel(curUserData.GetLevel());
-		this.SetExperience(curUserData.PreviousLevelExperience, curUserData.GetNextLevelRemaining(), curUserData.NextLevelExperience);
+		this.SetExperience(curUserData.PreviousLevelExperience, curUserData.GetSkillTotal(), curUserData.NextLevelExperience);
 		this.SetLife(curUserData.GetLife(), curUserData.GetMaxLife());
 		this.SetEnergy(curUserData.GetEnergy(), curUserData.MaxEnergy);
 		SetMessagesCount(curUserData.GetNewMessageCount(), labelMessCount);
