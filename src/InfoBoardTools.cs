@@ -1145,7 +1145,11 @@ public class InfoBoardTools
         // The key joins both user ids, so the record is found whichever side sent the request.
         // PadLeft pads only when the joined text is shorter than ten characters.
         if (lstObj.Contains("f" + (user_id + "_" + user_id1).PadLeft(10, '0')))
+        {
+            if (!myFriends.ContainsKey(int.Parse(friendID)))
+                myFriends.Add(int.Parse(friendID), user.ContainsKey("name") ? user["name"].ToString() : string.Empty);
             return;
+        }
 
         string ph = string.Empty;
         string name = string.Empty;
