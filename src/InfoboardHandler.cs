@@ -141,9 +141,9 @@ public class InfoboardHandler : BaseScreenHandler
             // Opening the rating tab always clears the level filter; SetChecked is passed false as
             // its second argument, so the toggle handler does not flip _isRatingLocked back.
             case 3:
-                LoadRating();
                 _isRatingLocked = false;
                 filterByLevelCheckBox.SetChecked(false, false);
+                LoadRating();
                 break;
         }
     }
@@ -257,6 +257,10 @@ public class InfoboardHandler : BaseScreenHandler
 
                 _isEvenEnand = false;
 
+                break;
+
+            default:
+                _isEvenEnand = false;
                 break;
         }
     }
