@@ -685,10 +685,10 @@ public class Item
                 averageCost[1] = average["money2"];
         }
 
-        // This factory reads the money1 and money2 sell flags from the
+        // This factory reads the money1 and money2 sell flags from the negated
         // "market_cant_be_sold_for_money…" keys, and defaults each to true when the key is absent.
-        bool canSellForMoney1 = ReadBool(tmp, "market_cant_be_sold_for_money1", true);
-        bool canSellForMoney2 = ReadBool(tmp, "market_cant_be_sold_for_money2", true);
+        bool canSellForMoney1 = !ReadBool(tmp, "market_cant_be_sold_for_money1", false);
+        bool canSellForMoney2 = !ReadBool(tmp, "market_cant_be_sold_for_money2", false);
         int minSellPrice1 = ReadInt(tmp, "market_min_sell_price_money1", 25);
         int minSellPrice2 = ReadInt(tmp, "market_min_sell_price_money2", 1);
 
@@ -852,7 +852,7 @@ public class Item
         // A "market_cant_be_sold_for_money2" value, when present, overrides the money2 flag just
         // read from "market_can_be_sold_for_money2"; keep this line after that read or the
         // override is lost.
-        canSellForMoney2 = ReadBool(tmp, "market_cant_be_sold_for_money2", canSellForMoney2);
+        canSellForMoney2 = !ReadBool(tmp, "market_cant_be_sold_for_money2", !canSellForMoney2);
 
         int liveTime = ReadInt(tmp, "live_time", 0);
         bool isRare = ReadBool(tmp, "is_rare", false);
