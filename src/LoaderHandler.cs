@@ -9,6 +9,7 @@ public class LoaderHandler : MonoBehaviour
 	[SerializeField] public UIProgressBarColored m_Progress;
 	private InitSource loadSource;
 	private bool started;
+	private bool sourceSet;
 
 	/// <summary>
 	/// Panels switch here only after Start has run. An earlier call only records the source.
@@ -16,6 +17,7 @@ public class LoaderHandler : MonoBehaviour
 	internal void Init(InitSource load)
 	{
 		loadSource = load;
+		sourceSet = true;
 		if ( started ) {
 			ApplySource();
 		}
@@ -57,6 +59,9 @@ public class LoaderHandler : MonoBehaviour
 	private void Start()
 	{
 		started = true;
+		if ( sourceSet ) {
+			ApplySource();
+		}
 	}
 
 	public LoaderHandler()
