@@ -215,6 +215,7 @@ public static class Locale
 		}
 		if ( webResponse != null ) {
 			long.TryParse(webResponse.Headers.Get("Content-Length"), out num);
+			webResponse.Close();
 		}
 		return num > 0L;
 	}
