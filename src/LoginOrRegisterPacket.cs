@@ -2,6 +2,7 @@ internal class LoginOrRegisterPacket : Packet
 {
 	internal LoginOrRegisterPacket(string mail, string pass, bool force)
 	{
+		m_form.AddParam("mail", mail);
 		if (pass != string.Empty)
 		{
 			string value = World.ComputeMd5Hash(pass);
