@@ -141,8 +141,7 @@ public class MarketHandler : MonoBehaviour
             it.m_item = craftItems[i];
             hero.Add(it);
         }
-        // With an empty bag the slots are not refilled, so earlier contents stay as they were.
-        if (craftItems.Count > 0)
+        // The slots are refilled even with an empty bag, so sold items do not stay shown.
         {
             // The inventory is switched on for the fill, because inactive children are not found,
             // and then put back to its earlier state.
@@ -223,13 +222,22 @@ public class MarketHandler : MonoBehaviour
                 }
                 slots[i].statusSprite.color = Color.gray;
 
-                // add "expand" label
-                UILabel bgLabel = NGUITools.AddWidget<UILabel>(slots[i].gameObject);
-                bgLabel.font = font;
-                bgLabel.transform.localPosition = new Vector3(0, 0, -1);
-                bgLabel.transform.localScale = new Vector3(14, 14, 1);
-                bgLabel.LocaleID = 824;
-                bgLabel.lineWidth = 55;
+                // add "expand" label, unless an earlier pass already added one
+                bool hasExpandLabel = false;
+                foreach (UILabel oldLabel in slots[i].GetComponentsInChildren<UILabel>())
+                {
+                    if (oldLabel.name != ScreenOptions.GetBagName())
+                        hasExpandLabel = true;
+                }
+                if (!hasExpandLabel)
+                {
+                    UILabel bgLabel = NGUITools.AddWidget<UILabel>(slots[i].gameObject);
+                    bgLabel.font = font;
+                    bgLabel.transform.localPosition = new Vector3(0, 0, -1);
+                    bgLabel.transform.localScale = new Vector3(14, 14, 1);
+                    bgLabel.LocaleID = 824;
+                    bgLabel.lineWidth = 55;
+                }
             }
         }
         if (tmpBool != trans.gameObject.active)
