@@ -16,6 +16,8 @@ public class MiniGameController : MonoBehaviour
 
 	private int animationCounter;
 
+	private bool swapInProgress;
+
 	private int zoomOutCounter;
 
 	private static Action<GameElement> rowMatchMarker;
@@ -119,6 +121,10 @@ public class MiniGameController : MonoBehaviour
 	/// </summary>
 	private void OnElementClick(GameObject sender)
 	{
+		if (this.swapInProgress || sender == this.tmpSender)
+		{
+			return;
+		}
 		if (this.tmpSender == null)
 		{
 			this.tmpSender = sender;
@@ -154,6 +160,7 @@ public class MiniGameController : MonoBehaviour
 			tweenPosition.eventReceiver = (tweenPosition2.eventReceiver = base.gameObject);
 			// Counts finished swap tweens. Only after both report is a new selection allowed.
 			this.animationCounter = 0;
+			this.swapInProgress = true;
 		}
 	}
 
@@ -177,6 +184,7 @@ public class MiniGameController : MonoBehaviour
 		if (this.animationCounter == 2)
 		{
 			this.tmpSender = null;
+			this.swapInProgress = false;
 		}
 	}
 
