@@ -20,7 +20,7 @@ public class OnlineHandler : MonoBehaviour
         lineForm.gameObject.SetActiveRecursively(false);
         slider.NumberOfSteps = 1;
 
-        slider.currentStep = 1;
+        slider.currentStep = 0;
     }
 
     void UpdateFriends()
