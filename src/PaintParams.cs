@@ -64,7 +64,10 @@ public class PaintParams
 		if (System.IO.File.Exists(dst) == false)
 		{
 			TextAsset mtxt = ResourceHandler.Load(name) as TextAsset;
-			System.IO.File.WriteAllBytes(ResourcesProc.GetCachedDirectory() + "/" + name + ".bytes", mtxt.bytes);
+			if (mtxt != null)
+			{
+				System.IO.File.WriteAllBytes(ResourcesProc.GetCachedDirectory() + "/" + name + ".bytes", mtxt.bytes);
+			}
 
 			if (System.IO.File.Exists(dst) == false)
 			{
