@@ -1079,6 +1079,10 @@ class ServerHandler : MonoBehaviour
 				case WebExceptionStatus.UnknownError:
 				show_window = true;
 				break;
+
+				default:
+				show_window = true;
+				break;
 			}
 			
 			if (use_reconnect)
@@ -1146,9 +1150,9 @@ class ServerHandler : MonoBehaviour
 			
 			Dlg.ShowDialogWindowNGUI(106);
 			
-			// A non-JSON or error page is treated as fatal after showing the dialog; the spinner
-			// is stopped first because the throw skips the end of this method.
-			throw new Exception(" HTML ");
+			// A non-JSON or error page is dropped after showing the dialog; the spinner
+			// is stopped first because the return skips the end of this method.
+			return;
 		}
 
 		StopSpinnerAndBlocker();
