@@ -161,7 +161,8 @@ using Object = UnityEngine.Object;
             
             Dictionary<string, int> costBonusUsdFirstPay =null;
             
-            // The first-pay flag is only set here; only RemoveBonusBaloon clears it.
+            // The first-pay flag is recomputed here on every rebuild; RemoveBonusBaloon also clears it.
+            isFirstPayBonus=false;
             if(pricefirstPay!=null)
             {
                 costBonusUsdFirstPay=pricefirstPay.cost;
