@@ -323,7 +323,7 @@ public class SlotMashineHandler : BaseScreenHandler
 		else
 		{
 			// Keeps the previous step when the step count changes, clamped to the new range.
-			moneySlider.SetCurrentStep(Mathf.Clamp(last_step, 0, moneySlider.NumberOfSteps));
+			moneySlider.SetCurrentStep(Mathf.Clamp(last_step, 0, moneySlider.NumberOfSteps - 1));
 			moneySlider.collider.isTrigger = false;
 			moneySlider.thumb.collider.isTrigger = false;
 		}
@@ -357,7 +357,7 @@ public class SlotMashineHandler : BaseScreenHandler
 		}
 		else
 		{
-			moneySlider.SetCurrentStepMsg(Mathf.Clamp(last_step, 0, moneySlider.NumberOfSteps));
+			moneySlider.SetCurrentStepMsg(Mathf.Clamp(last_step, 0, moneySlider.NumberOfSteps - 1));
 			moneySlider.collider.isTrigger = false;
 			moneySlider.thumb.collider.isTrigger = false;
 		}
