@@ -377,7 +377,7 @@ public class SpriteAnimationClip : ScriptableObject
     {
         SpriteCache.Clear();
         AudioCache.Clear();
-        if (atlas != null)
+        if (atlas != null && atlas.spriteMaterial != null)
         {
             // The texture is reached through the material, so it is unloaded before the material.
             Resources.UnloadAsset(atlas.spriteMaterial.mainTexture);
