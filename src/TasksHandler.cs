@@ -36,6 +36,7 @@ public class TasksHandler : BaseScreenHandler
 			GameObject item = (GameObject)Object.Instantiate(itemBlank.gameObject);
 			item.transform.parent = tasksGrid.transform;
 			item.transform.localScale = Vector3.one;
+			item.SetActiveRecursively(true);
 			UILabel[] componentsInChildren = item.GetComponentsInChildren<UILabel>();
 			// The template must hold exactly two labels. Their order in the hierarchy can vary, so
 			// the name of the first label decides which one gets the task text.
