@@ -91,7 +91,7 @@ public class TavernStrangerHandler : BaseScreenHandler
 
     private void SetContent()
     {
-        if (selectedQuestIndex > quests.Count || selectedQuestIndex < 0)
+        if (selectedQuestIndex >= quests.Count || selectedQuestIndex < 0)
         {
             if (quests.Count > 0)
             {
@@ -101,8 +101,8 @@ public class TavernStrangerHandler : BaseScreenHandler
                 }
 
                 ErrorReporter.SentFormattedMSG("Error: SetContent  " + selectedQuestIndex + " " + quests.Count, "Method: SetContent");
-                return;
             }
+            return;
         }
         
         QuestInfo qi = quests[selectedQuestIndex];
@@ -155,7 +155,7 @@ public class TavernStrangerHandler : BaseScreenHandler
         {
             return;
         }
-        if (quests[selectedQuestIndex] == null)
+        if (selectedQuestIndex < 0 || selectedQuestIndex >= quests.Count || quests[selectedQuestIndex] == null)
         {
             ErrorReporter.SentFormattedMSG("StartClick: m_SelectedQuest =" + selectedQuestIndex + " " + quests.Count, StackTraceUtility.ExtractStackTrace());
             return;
