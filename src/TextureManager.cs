@@ -274,6 +274,7 @@ public static class TextureManager
                     if (glowTexture.GetPixel(x + 1, y).a != 0)
                         glowTexture.SetPixel(x, y, glowColor);
 
+        glowTexture.Apply();
         return glowTexture;
     }
 }
