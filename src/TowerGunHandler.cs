@@ -367,7 +367,14 @@ public class TowerGunHandler : MonoBehaviour
 	        m_CrossHair.gameObject.SetActiveRecursively(false);
 	        // The bomb is created before the aim state is reset, because CreateBomb reads
 	        // DownForce and the finger and crosshair positions.
-	        CreateBomb(m_MapHandler.m_CurrSelectedBomb);
+	        if (isAngle)
+	        {
+	            CreateBomb(m_MapHandler.m_CurrSelectedBomb);
+	        }
+	        else
+	        {
+	            ResetGun();
+	        }
 	        m_ForceProgress.SetProgress(0f, min_force);
 	        TweenColor.Begin(m_FingerSprite.gameObject, 0.5f, new Color(0f, 0f, 0f, 0f));
 	        m_StateColorFinger = FingerColorState.release;
@@ -479,8 +486,8 @@ public class TowerGunHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only the begin-to-shot step can run here. Once the state is shot, none of the three branches
-	/// match, and the second branch is unreachable because the first has already changed the state.
+	/// Each call advances one step: begin to shot raises the cannon, and shot to end lowers it and
+	/// resets the gun.
 	/// </summary>
 	private void OnShot()
 	{
@@ -489,7 +496,7 @@ public class TowerGunHandler : MonoBehaviour
 			_shotState = GunShotState.shot;
 			TweenPosition.Begin(m_Cannon.gameObject, 0.2f, Vector3.up * 20f);
 		}
-		if (_shotState == GunShotState.begin)
+		else if (_shotState == GunShotState.shot)
 		{
 			_shotState = GunShotState.end;
 			TweenPosition.Begin(m_Cannon.gameObject, 0.2f, Vector3.zero);
