@@ -34,6 +34,7 @@ public class TransitionHandler : MonoBehaviour
 		isTransition = _start;
 		m_TimeWait = Duration;
 		m_Sprite.alpha = 1f;
+		collider.enabled = true;
 	}
 
 	void Update()
