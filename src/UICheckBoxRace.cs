@@ -31,9 +31,9 @@ public class UICheckBoxRace : MonoBehaviour
 		}
     	set 
 		{
-			// Once started, a request to check a box that has a radio root is ignored unless
-			// optionCanBeNone is set. Unchecking always passes through.
-			if(value != true || radioButtonRoot == null || optionCanBeNone || !mStarted )
+			// Once started, a request to uncheck a box that has a radio root is ignored unless
+			// optionCanBeNone is set. Checking always passes through.
+			if(value == true || radioButtonRoot == null || optionCanBeNone || !mStarted )
            		 Set( value ); 
 		}     
 	}
