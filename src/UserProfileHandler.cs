@@ -212,7 +212,7 @@ public class UserProfileHandler : MonoBehaviour
 	/// </summary>
 	private void SetBoosts()
 	{
-		if (this.boostsGrid == null)
+		if (this.boostsGrid == null || this.player == null)
 		{
 			return;
 		}
