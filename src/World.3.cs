@@ -209,8 +209,7 @@ public partial class World : MonoBehaviour
 	
 	internal static void GoBackScreen()
 	{
-		// Every return below that follows the lock releases the same key, except the craft_hero
-		// branch.
+		// Every return below that follows the lock releases the same key.
 		RegisterLoadedAssetKey("AssignScreen");
 		
 		GUIUtility.hotControl = 0;
@@ -236,6 +235,7 @@ public partial class World : MonoBehaviour
 			if (CurrentScreen2 == EScreenID.craft_hero)
 			{
 				Debug.Log("------------------>>>>>>>>>>>>>>>>>>>> ");
+				RemoveLoadedAssetKey("AssignScreen");
 				return;
 			}
 			
