@@ -143,12 +143,12 @@ public partial class World : MonoBehaviour
 								if ( data.assign != null && data.assign.Callback != null )
 									data.assign.Callback( data.asset, data.assign );
 								
-								// Waiters are looked up by the lowercased asset name. Each gets
+								// Waiters are looked up by the requested name. Each gets
 								// the same asset and its own callback, then the entry is removed
 								// so a later request downloads again.
-								if ( DataRecordMap.ContainsKey( data.asset.name.ToLower() ) )
+								if ( DataRecordMap.ContainsKey( data.name ) )
 								{
-									List<ResourceEntry>	l	= DataRecordMap[ data.asset.name.ToLower() ];
+									List<ResourceEntry>	l	= DataRecordMap[ data.name ];
 
 									for ( int v = 0; v < l.Count; v++ )
 									{
@@ -157,7 +157,7 @@ public partial class World : MonoBehaviour
 											l[ v ].assign.Callback( data.asset, l[ v ].assign );
 									}
 
-									DataRecordMap.Remove( data.asset.name.ToLower() );
+									DataRecordMap.Remove( data.name );
 								}
 							}
 							else
@@ -174,9 +174,9 @@ public partial class World : MonoBehaviour
 								if (data.assign != null && data.assign.Callback != null)
 									data.assign.Callback(obj, data.assign);
 								
-								if (DataRecordMap.ContainsKey(obj.name.ToLower()))
+								if (DataRecordMap.ContainsKey(data.name))
 								{
-									List<ResourceEntry>	l	= DataRecordMap[obj.name.ToLower()];
+									List<ResourceEntry>	l	= DataRecordMap[data.name];
 									
 									for (int v = 0; v < l.Count; v++)
 									{
@@ -185,13 +185,16 @@ public partial class World : MonoBehaviour
 											l[ v ].assign.Callback(obj, l[ v ].assign );
 									}
 									
-									DataRecordMap.Remove(obj.name.ToLower());
+									DataRecordMap.Remove(data.name);
 								}
 							}
 						}
 					}
 					else
 						{
+							if ( !data.isFlagged )
+								DataRecordMap.Remove( data.name );
+
 							if( IsExternalStorage() && !IsStorageMounted() )
 							{
 								WrapWndParams	q	= new WrapWndParams();
@@ -376,6 +379,7 @@ public partial class World : MonoBehaviour
 								
 							case AssetLoadState.save_error:
 								m_cTimes		= -1;
+								in_while		= true;
 								ShowNotEnoughSpaceDialog();
 								break;
 								
