@@ -224,6 +224,11 @@ class BuildingTables
                 continue;
             }
 
+            if (!tbls.ContainsKey(key))
+            {
+                continue;
+            }
+
             System.Collections.Generic.Dictionary<string, object> hashtable = (System.Collections.Generic.Dictionary<string, object>)tbls[key];
 
             if (hashtable.ContainsKey("min_level"))
@@ -283,6 +288,11 @@ class BuildingTables
                 {
                     this.LoadTable(i, tbls, key);
                 }
+                continue;
+            }
+
+            if (!tbls.ContainsKey(key))
+            {
                 continue;
             }
 
