@@ -529,9 +529,7 @@ public class GunHandler : MonoBehaviour, IShot
 			m_ShotPos = ShotState.shot;
 			TweenPosition.Begin(m_Cannon.gameObject, 0.2f, Vector3.up * 20);
 		}
-		// This branch can never run, because the check above has already moved the state away from
-		// begin.
-		if (m_ShotPos == ShotState.begin)
+		else if (m_ShotPos == ShotState.shot)
 		{
 			m_ShotPos = ShotState.end;
 			TweenPosition.Begin(m_Cannon.gameObject, 0.2f, Vector3.zero);
