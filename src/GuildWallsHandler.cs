@@ -30,9 +30,9 @@ public class GuildWallsHandler : BaseScreenHandler
         // shown as the count.
         int curLevel = World.Instance.Character.GetBuildingLevel(EBuildings.guild_wall);
         TableManager.TableData table = TableManager.GetCostData(EBuildings.guild_wall);
-        string[] curItem = table.HTMLTable[curLevel].ToArray();
+        string[] curItem = (table != null && table.HTMLTable != null && table.HTMLTable.ContainsKey(curLevel)) ? table.HTMLTable[curLevel].ToArray() : null;
 
-        labelInfo.text = Locale.GetText(1743).Replace("&level", curLevel.ToString()).Replace("&count", curItem[1]);
+        labelInfo.text = Locale.GetText(1743).Replace("&level", curLevel.ToString()).Replace("&count", curItem != null ? curItem[1] : string.Empty);
 
         // Удаляем старый список
         UpTableItemHandler[] arr = upgradeTable.GetComponentsInChildren<UpTableItemHandler>();
@@ -58,6 +58,7 @@ public class GuildWallsHandler : BaseScreenHandler
                     preFire.parent = upgradeTable.transform;
                     preFire.localScale = updateLineBlank.localScale;
                     preFire.localPosition = Vector3.zero;
+                    preFire.gameObject.SetActiveRecursively(true);
 
                     // Each row is made draggable and given a solid collider, so it can scroll
                     // inside the panel.
