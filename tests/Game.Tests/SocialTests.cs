@@ -113,6 +113,13 @@ public class SocialTests
 			// Back in the village the HUD counts the two players online.
 			game.Run("send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2");
 			Assert.Contains("LabelOnline label=\"2\"", game.Screen);
+			// A player named "Internal Server" makes the list's reply read as the server's error page: its dialog, and later replies are still handled.
+			game.Server.State.OpenSession(game.Other("Internal Server"));
+			game.Run("send ButtonOnline OnClick", "wait 2");
+			Assert.Contains("The server sent a reply the game cannot read", game.Screen);
+			Assert.Empty(UnityEngine.Engine.Exceptions);
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 1", "send GUIHud/Hud/HudBack/ButtonBack OnClick", "wait 2");
+			Assert.Contains("LabelOnline label=\"3\"", game.Screen);
 		}
 	}
 
