@@ -50,6 +50,9 @@ public class TavernTests
 			Assert.Equal(9, hero.Shrooms);
 			game.Run("key Escape", "wait 2", "send Stranger OnClick", "wait 2");
 			Assert.Contains("LabelWords label=\"Bell\"", game.Screen);
+			// The restored game is saved again: a second leave keeps the lantern found.
+			game.Run("key Escape", "wait 2", "send Stranger OnClick", "wait 2");
+			Assert.Contains("LabelWords label=\"Bell\"", game.Screen);
 			game.Run("send ho_3007 OnPress true", "wait 2");
 			Assert.Contains("Gold +10", game.Screen);
 			Assert.Equal(110, hero.Gold);
@@ -185,6 +188,13 @@ public class TavernTests
 			Assert.Contains("Not enough energy for this quest", game.Screen);
 			Assert.Null(hero.Quest);
 			Assert.Equal(5, hero.Energy);
+			// With no offers at all the stranger opens and Next, Prev and Start do nothing.
+			hero.Quests = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
+			game.Run("send GUIDialog/Buttons/Button1 OnClick", "key Escape", "wait 2", "send Stranger OnClick", "wait 2");
+			Assert.Empty(UnityEngine.Engine.Exceptions);
+			game.Run("send ButtonNext OnClick", "send ButtonPrev OnClick", "send ButtonStart OnClick", "wait 2");
+			Assert.Empty(UnityEngine.Engine.Exceptions);
+			Assert.Null(hero.Quest);
 		}
 	}
 
