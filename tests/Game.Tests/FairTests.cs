@@ -301,6 +301,11 @@ public class FairTests
 			Assert.InRange(UnityEngine.GameObject.Find("ShootingRange/Target/Board").transform.localEulerAngles.y, 10f, 350f);
 			game.Run("wait 2");
 			Assert.Equal(1, game.Screen.Split("Ball(Clone)").Length - 1);
+			// Thrown again while it still flies beside the next ball, a ball brings no second new one.
+			game.Run("send ShootingRange/Ball(Clone) OnPress true", "send ShootingRange/Ball(Clone) OnDrag 0,100", "wait 0.1", "send ShootingRange/Ball(Clone) OnPress false", "wait 1.2");
+			Assert.Equal(2, game.Screen.Split("Ball(Clone)").Length - 1);
+			game.Run("send ShootingRange/Ball(Clone) OnPress true", "send ShootingRange/Ball(Clone) OnDrag 0,100", "wait 0.1", "send ShootingRange/Ball(Clone) OnPress false", "wait 4");
+			Assert.Equal(1, game.Screen.Split("Ball(Clone)").Length - 1);
 			// The ring dragged up the tilted plane and let go flies on.
 			UnityEngine.Transform ring = UnityEngine.GameObject.Find("Rings/Ring").transform;
 			game.Run("send Rings OnPress true", "send Rings OnDrag 0,100");
@@ -363,6 +368,9 @@ public class FairTests
 			while (ore1 < 3)
 				game.Run(game.Screen.Contains("LabelFormula label=\"[i:forge_ore_1]") ? Put(ore1++, 1) : Put(ore2++ % 3, 2));
 			Assert.Equal(new[] { "", "", "forge_ore_2" }, new[] { Cell(0, 1), Cell(1, 1), Cell(2, 1) });
+			// A piece dragged onto a cell, then off the board (onto Undo) and let go lands nowhere.
+			game.Run("send Elements/element OnPress true", "send Elements/element OnDrag 100,0", "send Elements/element OnDrag ButtonUndo", "send Elements/element OnPress false", "wait 1");
+			Assert.Equal(new[] { "", "" }, new[] { Cell(0, 0), Cell(1, 0) });
 			// A piece in the centre; Remove, then a tap on the board: the ray under the pointer (the board's centre) finds the piece to take away.
 			game.Run(Put(1, 1));
 			Assert.NotEqual("", Cell(1, 1));
@@ -391,6 +399,9 @@ public class FairTests
 			game.Run("send Bld_cave OnClick", "wait 3", "send TowerDefence OnClick");
 			// A release with no press on the sight fires nothing; pressed on the sight, dragged down to aim, let go: the bomb flies until its time is up.
 			game.Run("wait 2", "send Gun OnPress false", "wait 1");
+			Assert.DoesNotContain("Bomb(Clone)", game.Screen);
+			// Aimed past the 80 degree limit (dragged sideways) and let go: no bomb.
+			game.Run("send Gun OnPress true", "send Gun OnDrag 300,0", "wait 0.1", "send Gun OnPress false", "wait 1");
 			Assert.DoesNotContain("Bomb(Clone)", game.Screen);
 			game.Run("send Gun OnPress true", "send Gun OnDrag 0,-40", "wait 0.1");
 			Assert.Contains("CrossHair", game.Screen);
