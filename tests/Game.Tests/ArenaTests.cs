@@ -66,6 +66,7 @@ public class ArenaTests
 			game.Run("send ButtonAttack OnClick", "wait 2");
 			Assert.Contains("Text label=\"This opponent is too strong: level 8\"", Dialog(game));
 			Assert.Equal(0, hero.Wins + hero.Losses);
+			Assert.True(GameObject.Find("GUIArena/ButtonAttack").GetComponent<UIButtonColored>().IsEnable);
 
 			// The zombie costs its gold and shroom.
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "send TabZombie OnClick", "send ButtonFind OnClick", "wait 2");
