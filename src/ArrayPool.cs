@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-
 /// <summary>
 /// Per-type pool of arrays with fixed sizes. GetArray hands back the same array instance every time
 /// for an entry.
@@ -86,70 +85,4 @@ class ArrayPool<T> where T : new()
         }
         return result;
     }
-}
-class MeshPart
-{
-    public MeshFilter meshFilter;
-    public MeshRenderer meshRenderer;
-    public MeshCollider meshCollider;
-    public Piece owner;
-    public System.EventHandler evnt;
-}
-class FontCharIdComparer : IComparer<EasyMotion2D.FontChar>
-{
-    public static FontCharIdComparer comparer;
-
-    static FontCharIdComparer()
-    {
-        comparer = new FontCharIdComparer();
-    }
-
-    public int Compare(EasyMotion2D.FontChar lhs, EasyMotion2D.FontChar rhs)
-    {
-        // Orders by ascending id.
-        return lhs.id - rhs.id;
-    }
-}
-partial class LinkGroupKey
-{
-    byte[] _nums = new byte[4];
-    string _vers = string.Empty;
-
-    internal LinkGroupKey(string str_v)
-    {      
-        _vers = str_v;
-
-        string[] arr = str_v.Split('.');
-
-        for (int i = 0; i < _nums.Length; i++)
-        {
-            _nums[i] = byte.Parse(arr[_nums.Length - 1 - i]);        
-        }
-    }
-
-    public override string ToString()
-    {
-        return _vers;       
-    }
-
-    /// <summary>
-    /// The four numbers as one value, the first of the version string in the highest byte.
-    /// </summary>
-    internal int GetIntValue()
-    {
-        return (_nums[3] << 24) | (_nums[2] << 16) | (_nums[1] << 8) | _nums[0];
-    }
-
-    public static bool operator >(LinkGroupKey a, LinkGroupKey b)
-    {
-        return a.GetIntValue() > b.GetIntValue();
-    }
-
-    public static bool operator <(LinkGroupKey a, LinkGroupKey b)
-    {
-        return a.GetIntValue() < b.GetIntValue();
-    }
-   
-
-    
 }

@@ -1,18 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-class DragonResult
-{
-    public EKind Kind;
-    public Dictionary<string, object> m_table;
-    internal DragonResult(Dictionary<string, object> tbl, EKind knd)
-    {
-        Kind = EKind.DRAGON_WIN;
-        Kind = knd;
-        m_table = tbl;
-    }
-}
-
 class GameEvent
 {
     internal EKind Kind;

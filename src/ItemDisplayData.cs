@@ -34,10 +34,3 @@ class ItemDisplayData
 
  
 }
-
-class ActionLoadLevel : Action
-{
-    internal ActionLoadLevel(string[] arr)
-    {
-    }
-}

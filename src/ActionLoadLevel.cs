@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+class ActionLoadLevel : Action
+{
+    internal ActionLoadLevel(string[] arr)
+    {
+    }
+}

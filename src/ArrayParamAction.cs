@@ -1,0 +1,8 @@
+using UnityEngine;
+
+class ArrayParamAction : Action
+{
+    internal ArrayParamAction(string[] arr)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+class ListParamAction : Action
+{
+    internal ListParamAction(string[] arr)
+    {
+    }
+}

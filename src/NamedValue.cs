@@ -1,0 +1,7 @@
+using UnityEngine;
+
+class NamedValue
+{
+    internal string Key = string.Empty;
+    internal object Value;
+}
