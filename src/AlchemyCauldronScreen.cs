@@ -35,6 +35,6 @@ class AlchemyCauldronScreen : ScreenBase
     {
         World.SendHudState(HudMode.back);
         m_ScreenGameObject =
-            World.CreateDialog("GUIInterface/GUIAlchemyCauld", ScreenOptions.afs(), false);
+            World.CreateDialog("GUIInterface/GUIAlchemyCauld", ScreenOptions.AlchemyCauld(), false);
     }
 }

@@ -35,6 +35,6 @@ class AlchemyRoomScreen : ScreenBase
     {
         World.SendHudState(HudMode.back);
         m_ScreenGameObject =
-            World.CreateDialog("GUIInterface/GUIAlchemyRoom", ScreenOptions.afq(), false);
+            World.CreateDialog("GUIInterface/GUIAlchemyRoom", ScreenOptions.AlchemyRoom(), false);
     }
 }

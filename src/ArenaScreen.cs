@@ -48,7 +48,7 @@ class ArenaScreen : ScreenBase
         }
         World.SendHudState(HudMode.back);
         m_ScreenGameObject =
-            World.CreateDialog("GUIInterface/GUIArena", ScreenOptions.afi(), false);
+            World.CreateDialog("GUIInterface/GUIArena", ScreenOptions.Arena(), false);
         // The handler must be on the GUIArena prefab or GetComponent returns null.
         m_ScreenGameObject.GetComponent<ArenaHandler>().Init();
         // The HUD state is sent again after the dialog and handler are set up.

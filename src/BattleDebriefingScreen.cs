@@ -53,6 +53,6 @@ internal class BattleDebriefingScreen : ScreenBase
 	{
 		World.GetHudHandler().SetHudState(HudMode.hide);
 		// The true argument is set only for this dialog among the screens shown here.
-		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIDebriefing", ScreenOptions.afl(), true);
+		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIDebriefing", ScreenOptions.Debriefing(), true);
 	}
 }

@@ -75,6 +75,6 @@ internal class BattleFieldScreen : ScreenBase
 			BattleFieldScreen.m_BattleFieldInited(null, null);
 		}
 		World.SendHudState(HudMode.hide);
-		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIArenaBattle", ScreenOptions.afn(), false);
+		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIArenaBattle", ScreenOptions.BattleField(), false);
 	}
 }

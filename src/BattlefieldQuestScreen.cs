@@ -90,7 +90,7 @@ internal partial class BattlefieldQuestScreen : ScreenBase
     internal override void Init(object state)
     {
         World.SendHudState(HudMode.hide);
-        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIQuestBattle", ScreenOptions.ael(), false);
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIQuestBattle", ScreenOptions.BattlefieldQuest(), false);
         // Without state no fight log is requested and the dialog stays empty.
         if (state != null)
         {

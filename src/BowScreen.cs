@@ -70,6 +70,6 @@ internal class BowScreen : ScreenBase
 		internal override void Init(object state)
 		{
 			World.SendHudState(HudMode.back);
-			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/GUIGameBow", ScreenOptions.agk(), false);
+			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/GUIGameBow", ScreenOptions.GameBow(), false);
 		}
 	}

@@ -39,7 +39,7 @@ internal partial class BuildingScreen
 			break;
 		}
 		building = World.GetBuildingForScreen(ScreenID);
-		mainScreen = GameObject.Find(ScreenOptions.afw());
+		mainScreen = GameObject.Find(ScreenOptions.Mansion());
 		if (mainScreen != null)
 		{
 			mainScreen.BroadcastMessage("ForceHide", SendMessageOptions.DontRequireReceiver);
@@ -58,7 +58,7 @@ internal partial class BuildingScreen
 		}
 		CharacterUpdateAction.FirstLoaded = OnBuildingLoaded;
 		screenId = ScreenID;
-		upWindow = World.CreateDialog("GUIInterface/GUIUpWnd", ScreenOptions.adp(), true).GetComponent<UpdateWndHandler>();
+		upWindow = World.CreateDialog("GUIInterface/GUIUpWnd", ScreenOptions.UpWnd(), true).GetComponent<UpdateWndHandler>();
 		upWindow.fqi = building;
 		upWindow.fqj = string.Empty;
 		upWindow.fqk = string.Empty;

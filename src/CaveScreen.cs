@@ -51,7 +51,7 @@ internal class CaveScreen : ScreenBase
         {
             World.CheckTutorialStep(31u);
         }
-        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUImining", ScreenOptions.adm(), false);
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUImining", ScreenOptions.Mining(), false);
         this.m_CaveHandler = this.m_ScreenGameObject.GetComponent<CaveHandler>();
     }
 

@@ -58,7 +58,7 @@ internal class ChatScreen : ScreenBase
     internal override void Init(object state)
     {
         World.SendHudState(HudMode.back);
-        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIChat", ScreenOptions.aea(), false);
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIChat", ScreenOptions.Chat(), false);
         // Fires every 12000 ms, that is every 12 seconds.
         this.m_Timer = new Timer(12000.0);
         this.m_Timer.Elapsed += new ElapsedEventHandler(this.OnTimeElasped);

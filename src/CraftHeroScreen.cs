@@ -85,7 +85,7 @@ internal partial class CraftHeroScreen : ScreenBase
 		// Creates the HUD when none exists yet, otherwise hides the one present.
 		if (World.GetHudHandler() == null)
 		{
-			World.CreateDialog("GUIInterface/GUIHud", ScreenOptions.afu(), false);
+			World.CreateDialog("GUIInterface/GUIHud", ScreenOptions.ScreenHud(), false);
 		}
 		else
 		{

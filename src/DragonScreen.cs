@@ -78,7 +78,7 @@ internal class DragonScreen : ScreenBase
 			{
 				DragonScreen.isOpen = true;
 				World.SendHudState(HudMode.back);
-				this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIDragon", ScreenOptions.agl(), false);
+				this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIDragon", ScreenOptions.Dragon(), false);
 			}
 		}
 		

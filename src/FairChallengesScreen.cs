@@ -34,6 +34,6 @@ internal class FairChallengesScreen : ScreenBase
     internal override void Init(object state)
     {
         World.SendHudState(HudMode.back);
-        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIFairChallenges", ScreenOptions.aee(), false);
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIFairChallenges", ScreenOptions.FairChallenges(), false);
     }
 }

@@ -31,7 +31,7 @@ internal class FairGamesScreen : ScreenBase
 		internal override void Init(object state)
 		{
 			World.SendHudState(HudMode.back);
-			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIFairGames", ScreenOptions.aed(), false);
+			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIFairGames", ScreenOptions.FairGames(), false);
 			// -2 is passed on when the state is not an int.
 			int num = -2;
 			if (state != null && state is int)

@@ -21,6 +21,6 @@ internal class FairScreen : ScreenBase
     internal override void Init(object state)
     {
         World.SendHudState(HudMode.back);
-        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIFair", ScreenOptions.aec(), false);
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIFair", ScreenOptions.Fair(), false);
     }
 }

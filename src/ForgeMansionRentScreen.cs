@@ -21,7 +21,7 @@ internal class ForgeMansionRentScreen : ScreenBase
     internal override void Init(object state)
     {
         World.SendHudState(HudMode.back);
-        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/Forge/GUIForgeMansionRent", ScreenOptions.ago(), false);
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/Forge/GUIForgeMansionRent", ScreenOptions.ForgeVillageRent(), false);
         this.m_ScreenGameObject.GetComponent<GUIForgeVillageRentHandler>().isMyForge = true;
     }
 }

@@ -21,7 +21,7 @@ internal class ForgeMetalScreen : ScreenBase
     internal override void Init(object state)
     {
         World.SendHudState(HudMode.back);
-        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/GUIGameForge4x4", ScreenOptions.agr(), false);
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/GUIGameForge4x4", ScreenOptions.GameForge4x4(), false);
         this.m_ScreenGameObject.GetComponent<GUIGameForge4x4Handler>().isMyForge = true;
     }
 

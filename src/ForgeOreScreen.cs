@@ -21,7 +21,7 @@ internal class ForgeOreScreen : ScreenBase
     internal override void Init(object state)
     {
         World.SendHudState(HudMode.back);
-        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/GUIGameForge3x3", ScreenOptions.agq(), false);
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/GUIGameForge3x3", ScreenOptions.GameForge3x3(), false);
         this.m_ScreenGameObject.GetComponent<GUIGameForge3x3Handler>().isMyForge = true;
     }
 

@@ -24,6 +24,6 @@ internal class ForgeRentScreen : ScreenBase
 		internal override void Init(object state)
 		{
 			World.SendHudState(HudMode.back);
-			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/Forge/GUIForgeVillageRent", ScreenOptions.ago(), false);
+			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/Forge/GUIForgeVillageRent", ScreenOptions.ForgeVillageRent(), false);
 		}
 	}

@@ -20,7 +20,7 @@ internal class ForgeStithyScreen : ScreenBase
     internal override void Init(object state)
     {
         World.SendHudState(HudMode.back);
-        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/Forge/GUIForgeVillageStithy", ScreenOptions.ags(), false);
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/Forge/GUIForgeVillageStithy", ScreenOptions.ForgeVillageStithy(), false);
         this.m_ScreenGameObject.GetComponent<GUIForgeVillageStithyHandler>().isMyForge = true;
     }
 }

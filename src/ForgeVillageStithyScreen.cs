@@ -16,6 +16,6 @@ internal class ForgeVillageStithyScreen : ScreenBase
 	internal override void Init(object state)
 	{
 		World.SendHudState(HudMode.back);
-		m_ScreenGameObject = World.CreateDialog("GUIInterface/Forge/GUIForgeVillageStithy", ScreenOptions.ags(), false);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/Forge/GUIForgeVillageStithy", ScreenOptions.ForgeVillageStithy(), false);
 	}
 }

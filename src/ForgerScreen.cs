@@ -24,6 +24,6 @@ internal class ForgerScreen : ScreenBase
 		internal override void Init(object state)
 		{
 			World.SendHudState(HudMode.back);
-			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/Forge/GUIForgeVillageForger", ScreenOptions.agn(), false);
+			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/Forge/GUIForgeVillageForger", ScreenOptions.ForgeVillageForger(), false);
 		}
 	}

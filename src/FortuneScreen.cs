@@ -43,6 +43,6 @@ internal class FortuneScreen : ScreenBase
 		{
 			// The HUD is switched to back mode before the dialog is created.
 			World.SendHudState(HudMode.back);
-			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/WheelOfFortune", ScreenOptions.agj(), false);
+			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/WheelOfFortune", ScreenOptions.WheelOfFortune(), false);
 		}
 	}

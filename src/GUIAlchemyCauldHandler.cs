@@ -164,7 +164,7 @@ public class GUIAlchemyCauldHandler : BaseScreenHandler
                         // A slot with no label is skipped, so it is not marked expanded either.
                         continue;
                     }
-                    if (((UnityEngine.Object)textLabel).name != ScreenOptions.acw())
+                    if (((UnityEngine.Object)textLabel).name != ScreenOptions.ItemTimer())
                     {
                         // Removes a lock label from an earlier pass, keeping only the label with
                         // the reserved name.

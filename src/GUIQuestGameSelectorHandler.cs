@@ -162,7 +162,7 @@ public class GUIQuestGameSelectorHandler : MonoBehaviour {
 			if(!isShow_1)
 			if(!isShow_2 && !isShow_3 && !isShow_4)
 			{
-				GUIQuestStartMinigameDialogHandler component = World.CreateDialog("GUIInterface/MiniGames/GUIQuestStartMinigameDialog",ScreenOptions.agz(), true).GetComponent<GUIQuestStartMinigameDialogHandler>();
+				GUIQuestStartMinigameDialogHandler component = World.CreateDialog("GUIInterface/MiniGames/GUIQuestStartMinigameDialog",ScreenOptions.QuestStartMinigameDialog(), true).GetComponent<GUIQuestStartMinigameDialogHandler>();
 				World.GetCurrentScreenBase().AddDialog(component.gameObject);
 				component.Init(questInfo.miniGameList, new EventHandler(_OnGameResult));
 			}

@@ -18,7 +18,7 @@ internal class GameForge3x3Screen : ScreenBase
 	internal override void Init(object state)
 	{
 		World.SendHudState(HudMode.back);
-		m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/GUIGameForge3x3", ScreenOptions.agq(), false);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/GUIGameForge3x3", ScreenOptions.GameForge3x3(), false);
 	}
 
 	protected override void Back(object sender, EventArgs eventData)

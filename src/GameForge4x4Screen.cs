@@ -18,7 +18,7 @@ internal class GameForge4x4Screen : ScreenBase
 	internal override void Init(object state)
 	{
 		World.SendHudState(HudMode.back);
-		m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/GUIGameForge4x4", ScreenOptions.agr(), false);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/GUIGameForge4x4", ScreenOptions.GameForge4x4(), false);
 	}
 
 	protected override void Back(object sender, EventArgs eventData)

@@ -31,6 +31,6 @@ internal class GuardingScreen : ScreenBase
 	internal override void Init(object state)
 	{
 		World.SendHudState(HudMode.back);
-		m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIGuarding", ScreenOptions.aep(), false);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIGuarding", ScreenOptions.Guarding(), false);
 	}
 }

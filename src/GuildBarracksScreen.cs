@@ -41,6 +41,6 @@ internal class GuildBarracksScreen : ScreenBase
 	internal override void Init(object state)
 	{
 		World.SendHudState(HudMode.back);
-		m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIBarracks", ScreenOptions.aer(), false);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIBarracks", ScreenOptions.Barracks(), false);
 	}
 }

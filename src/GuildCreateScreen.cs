@@ -52,7 +52,7 @@ internal partial class GuildCreateScreen : ScreenBase
 		if (World.GetCharacter().GetGuildId() == 0)
 		{
 			World.SendHudState(HudMode.back);
-			m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildCreate", ScreenOptions.aeu(), false);
+			m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildCreate", ScreenOptions.GuildCreate(), false);
 			GuildCreateHandler component = m_ScreenGameObject.GetComponent<GuildCreateHandler>();
 			component.guildCreatedHandler = apy;
 			if (state != null && state is Dictionary<string, string>)
@@ -63,7 +63,7 @@ internal partial class GuildCreateScreen : ScreenBase
 		else
 		{
 			World.SendHudState(HudMode.back_chat);
-			m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuild", ScreenOptions.aeq(), false);
+			m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuild", ScreenOptions.Guild(), false);
 		}
 	}
 }

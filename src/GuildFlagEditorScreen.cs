@@ -45,6 +45,6 @@ internal class GuildFlagEditorScreen : ScreenBase
     {
         World.SendHudState(HudMode.back);
         // The final false argument matches the other dialog screens created here.
-        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildFlagEditor", ScreenOptions.aev(), false);
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildFlagEditor", ScreenOptions.GuildFlagEditor(), false);
     }
 }

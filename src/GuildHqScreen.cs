@@ -42,7 +42,7 @@ internal class GuildHqScreen : ScreenBase
 	internal override void Init(object state)
 	{
 		World.SendHudState(HudMode.back);
-		m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildWindow", ScreenOptions.aew(), false);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildWindow", ScreenOptions.GuildWindow(), false);
 		if (state != null && state is Dictionary<string, string>)
 		{
 			m_ScreenGameObject.GetComponent<GUIguildHqHandler>().savedInputs = (Dictionary<string, string>)state;

@@ -41,6 +41,6 @@ internal class GuildTreasuryScreen : ScreenBase
 	internal override void Init(object state)
 	{
 		World.SendHudState(HudMode.back);
-		m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildTreasury", ScreenOptions.aes(), false);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildTreasury", ScreenOptions.GuildTreasury(), false);
 	}
 }

@@ -41,6 +41,6 @@ internal class GuildWallsScreen : ScreenBase
 	internal override void Init(object state)
 	{
 		World.SendHudState(HudMode.back);
-		m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildWalls", ScreenOptions.aet(), false);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildWalls", ScreenOptions.GuildWalls(), false);
 	}
 }

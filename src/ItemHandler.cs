@@ -372,7 +372,7 @@ public class ItemHandler : MonoBehaviour
 		{
 			// The overlay is made only if no child with the timer label's name exists yet, so
 			// re-initialising never duplicates it.
-			Transform transform = base.transform.FindChild(ScreenOptions.acw());
+			Transform transform = base.transform.FindChild(ScreenOptions.ItemTimer());
 			if (transform == null)
 			{
 				this.CreateTimerOverlay();
@@ -405,12 +405,12 @@ public class ItemHandler : MonoBehaviour
 		// -2.
 		this.overlayTexture.transform.localPosition = new Vector3(0f, -16f, -2f);
 		this.overlayTexture.transform.localScale = new Vector3(46f, 16f, 1f);
-		this.overlayTexture.name = ScreenOptions.acv();
+		this.overlayTexture.name = ScreenOptions.ItemTimerBack();
 		this.timerLabel.transform.localScale = Vector3.one * 18f;
 		this.timerLabel.color = new Color(0f, 0f, 0f, 1f);
 		this.timerLabel.transform.localPosition = new Vector3(0f, -16f, -6f);
 		this.timerLabel.font = World.GetFontComponent();
-		this.timerLabel.name = ScreenOptions.acw();
+		this.timerLabel.name = ScreenOptions.ItemTimer();
 		this.marketTimer = this.timerLabel.gameObject.GetComponent<MarketItemTimer>();
 		if (this.marketTimer == null)
 		{

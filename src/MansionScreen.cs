@@ -112,11 +112,11 @@ internal partial class MansionScreen : ScreenBase
 	{
 		if (World.GetHudHandler() == null)
 		{
-			World.CreateDialog("GUIInterface/GUIHud", ScreenOptions.afu(), false);
+			World.CreateDialog("GUIInterface/GUIHud", ScreenOptions.ScreenHud(), false);
 		}
 		World.GetHudHandler().SetHudState(HudMode.avatar);
 		World.GetHudHandler().RefreshHud();
-		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIMansion", ScreenOptions.afw(), false);
+		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIMansion", ScreenOptions.Mansion(), false);
 		this.m_ScreenGameObject.layer = UnityEngine.LayerMask.NameToLayer("Mansion");
 		UIDraggablePanel.mCurrentScreen = (state is PointData) ? ((PointData)state).point : 0;
 	}

@@ -81,7 +81,7 @@ internal class MerchantScreen : ScreenBase
 		// Registered before the GUI loads, so a tab-switch call can be named by string. It is
 		// ignored until the handler exists.
 		this.m_CallFuncs.Add("OnSwitchTabSkills", new EventHandler(OnSwitchTabSkills));
-		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIMerchant", ScreenOptions.afm(), false);
+		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIMerchant", ScreenOptions.Merchant(), false);
 		this.merchantHandler = this.m_ScreenGameObject.GetComponent<MerchantHandler>();
 		this.merchantHandler.Init();
 	}

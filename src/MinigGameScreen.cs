@@ -28,7 +28,7 @@ internal class MinigGameScreen : ScreenBase
     {
         MinigGameScreen.IsActive = true;
         World.SendHudState(HudMode.back);
-        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/Minig/GUIMinigGame", ScreenOptions.acl(), false);
+        this.m_ScreenGameObject = World.CreateDialog("GUIInterface/Minig/GUIMinigGame", ScreenOptions.MinigGame(), false);
     }
 
     private void OnGlobalBackClick()

@@ -28,7 +28,7 @@ internal class OnlineScreen : ScreenBase
 	internal override void Init(object state)
 	{
 		World.SendHudState(HudMode.back);
-		m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIOnline", ScreenOptions.afk(), false);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIOnline", ScreenOptions.Online(), false);
 	}
 
 	internal override int GetStartStepTutorial(int step)

@@ -77,7 +77,7 @@ class ScreenOptions
 
 	internal static string GetBagName()
 	{
-		return acw();
+		return ItemTimer();
 	}
 
 	internal static string GetBattleResultLayer()
@@ -192,7 +192,7 @@ class ScreenOptions
 
 	internal static string GetMerchantTowerWindowName()
 	{
-		return afm();
+		return Merchant();
 	}
 
 	internal static string GetMoreInfoRoot()
@@ -237,7 +237,7 @@ class ScreenOptions
 
 	internal static string GetTowerWindowName()
 	{
-		return adp();
+		return UpWnd();
 	}
 
 	internal static string GetTutorialCanvasName()
@@ -252,7 +252,7 @@ class ScreenOptions
 
 	internal static string GetVillageSceneName()
 	{
-		return aft();
+		return Village();
 	}
 
 	internal static string Guard()
@@ -332,7 +332,7 @@ class ScreenOptions
 
 	internal static string SmallTargetWindow()
 	{
-		return adp();
+		return UpWnd();
 	}
 
 	internal static string Step57TargetName()
@@ -362,12 +362,12 @@ class ScreenOptions
 
 	internal static string TowerWindow()
 	{
-		return afm();
+		return Merchant();
 	}
 
 	internal static string TransactionProcessName()
 	{
-		return afm();
+		return Merchant();
 	}
 
 	internal static string TutorialPanel()
@@ -380,217 +380,217 @@ class ScreenOptions
 		return TutorialPanel();
 	}
 
-	internal static string acl()
+	internal static string MinigGame()
 	{
 		return "GUIMinigGame";
 	}
 
-	internal static string acm()
+	internal static string TowerDefence()
 	{
 		return "GUITowerDefence";
 	}
 
-	internal static string aco()
+	internal static string DragonOutro()
 	{
 		return "GUIDragonOutro";
 	}
 
-	internal static string acv()
+	internal static string ItemTimerBack()
 	{
 		return "ItemTimerBack";
 	}
 
-	internal static string acw()
+	internal static string ItemTimer()
 	{
 		return "ItemTimer";
 	}
 
-	internal static string ade()
+	internal static string ForcePassChange()
 	{
 		return "GUIDlgForcePassChange";
 	}
 
-	internal static string adm()
+	internal static string Mining()
 	{
 		return "GUImining";
 	}
 
-	internal static string adp()
+	internal static string UpWnd()
 	{
 		return "GUIUpWnd";
 	}
 
-	internal static string ady()
+	internal static string TutorialObjectName()
 	{
 		return TutorialPanel();
 	}
 
-	internal static string aea()
+	internal static string Chat()
 	{
 		return "GUIChat";
 	}
 
-	internal static string aec()
+	internal static string Fair()
 	{
 		return "GUIFair";
 	}
 
-	internal static string aed()
+	internal static string FairGames()
 	{
 		return "GUIFairGames";
 	}
 
-	internal static string aee()
+	internal static string FairChallenges()
 	{
 		return "GUIFairChallenges";
 	}
 
-	internal static string ael()
+	internal static string BattlefieldQuest()
 	{
 		return "GUIQuestBattle";
 	}
 
-	internal static string aep()
+	internal static string Guarding()
 	{
 		return "GUIGuarding";
 	}
 
-	internal static string aeq()
+	internal static string Guild()
 	{
 		return "GUIGuild";
 	}
 
-	internal static string aer()
+	internal static string Barracks()
 	{
 		return "GUIBarracks";
 	}
 
-	internal static string aes()
+	internal static string GuildTreasury()
 	{
 		return "GUIGuildTreasury";
 	}
 
-	internal static string aet()
+	internal static string GuildWalls()
 	{
 		return "GUIGuildWalls";
 	}
 
-	internal static string aeu()
+	internal static string GuildCreate()
 	{
 		return "GUIGuildCreate";
 	}
 
-	internal static string aev()
+	internal static string GuildFlagEditor()
 	{
 		return "GUIGuildFlagEditor";
 	}
 
-	internal static string aew()
+	internal static string GuildWindow()
 	{
 		return "GUIGuildWindow";
 	}
 
-	internal static string afi()
+	internal static string Arena()
 	{
 		return "GUIArena";
 	}
 
-	internal static string afk()
+	internal static string Online()
 	{
 		return "GUIOnline";
 	}
 
-	internal static string afl()
+	internal static string Debriefing()
 	{
 		return "GUIDebriefing";
 	}
 
-	internal static string afm()
+	internal static string Merchant()
 	{
 		return "GUIMerchant";
 	}
 
-	internal static string afn()
+	internal static string BattleField()
 	{
 		return "GUIArenaBattle";
 	}
 
-	internal static string afq()
+	internal static string AlchemyRoom()
 	{
 		return "GUIAlchemyRoom";
 	}
 
-	internal static string afs()
+	internal static string AlchemyCauld()
 	{
 		return "GUIAlchemyCauld";
 	}
 
-	internal static string aft()
+	internal static string Village()
 	{
 		return "GUIVillage";
 	}
 
-	internal static string afu()
+	internal static string ScreenHud()
 	{
 		return GetHudObjectName();
 	}
 
-	internal static string afv()
+	internal static string SlotMashine()
 	{
 		return "GUISlotMashine";
 	}
 
-	internal static string afw()
+	internal static string Mansion()
 	{
 		return "GUIMansion";
 	}
 
-	internal static string agi()
+	internal static string Shell()
 	{
 		return "GUIShell";
 	}
 
-	internal static string agj()
+	internal static string WheelOfFortune()
 	{
 		return "WheelOfFortune";
 	}
 
-	internal static string agk()
+	internal static string GameBow()
 	{
 		return "GUIGameBow";
 	}
 
-	internal static string agl()
+	internal static string Dragon()
 	{
 		return "GUIDragon";
 	}
 
-	internal static string agn()
+	internal static string ForgeVillageForger()
 	{
 		return "GUIForgeVillageForger";
 	}
 
-	internal static string ago()
+	internal static string ForgeVillageRent()
 	{
 		return "GUIForgeVillageRent";
 	}
 
-	internal static string agq()
+	internal static string GameForge3x3()
 	{
 		return "GUIGameForge3x3";
 	}
 
-	internal static string agr()
+	internal static string GameForge4x4()
 	{
 		return "GUIGameForge4x4";
 	}
 
-	internal static string ags()
+	internal static string ForgeVillageStithy()
 	{
 		return "GUIForgeVillageStithy";
 	}
 
-	internal static string agz()
+	internal static string QuestStartMinigameDialog()
 	{
 		return "GUIQuestStartMinigameDialog";
 	}

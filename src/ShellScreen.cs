@@ -42,6 +42,6 @@ internal class ShellScreen : ScreenBase
 		internal override void Init(object state)
 		{
 			World.SendHudState(HudMode.back);
-			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/Shell/GUIShell", ScreenOptions.agi(), false);
+			this.m_ScreenGameObject = World.CreateDialog("GUIInterface/MiniGames/Shell/GUIShell", ScreenOptions.Shell(), false);
 		}
 	}

@@ -29,7 +29,7 @@ internal partial class SlotMachineScreen : ScreenBase
 		m_CallFuncs.Add("InitWin", aqs);
 		m_CallFuncs.Add("ResetWin", aqr);
 		World.SendHudState(HudMode.back);
-		m_ScreenGameObject = World.CreateDialog("GUIInterface/GUISlotMashine", ScreenOptions.afv(), false);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/GUISlotMashine", ScreenOptions.SlotMashine(), false);
 	}
 
 	/// <summary>

@@ -21,7 +21,7 @@ internal class TowerDefenceScreen : ScreenBase
 	{
 		IsTowerDefenceActive = true;
 		World.SendHudState(HudMode.back);
-		m_ScreenGameObject = World.CreateDialog("GUIInterface/GUITowerDefence", ScreenOptions.acm(), false);
+		m_ScreenGameObject = World.CreateDialog("GUIInterface/GUITowerDefence", ScreenOptions.TowerDefence(), false);
 	}
 
 	private void OnGlobalBackClick()

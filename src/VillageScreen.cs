@@ -102,7 +102,7 @@ internal partial class VillageScreen : ScreenBase
 		{
 			if (World.GetHudHandler() == null)
 			{
-				World.CreateDialog("GUIInterface/GUIHud", ScreenOptions.afu(), false);
+				World.CreateDialog("GUIInterface/GUIHud", ScreenOptions.ScreenHud(), false);
 			}
 			else
 			{
@@ -142,7 +142,7 @@ internal partial class VillageScreen : ScreenBase
 			{
 				// Builds a new village UI on its own layer and caches it in UiAnchorObject for
 				// reuse.
-				this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIVillage", ScreenOptions.aft(), false);
+				this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIVillage", ScreenOptions.Village(), false);
 				this.m_ScreenGameObject.layer = LayerMask.NameToLayer("Village");
 				World.UiAnchorObject = this.m_ScreenGameObject;
 				if (World.UseDebugLog)

@@ -428,7 +428,7 @@ public partial class World : MonoBehaviour
                     // The forced password change dialog opens only on the mansion or village
                     // screen while the flag on GetCharacter() is false. The routine then ends, so the
                     // dialog opens at most once per run.
-                    GameObject forcePassChange = World.CreateDialogSnapped("GUIInterface/GUIDlgForcePassChange", ScreenOptions.ade(), true, true);
+                    GameObject forcePassChange = World.CreateDialogSnapped("GUIInterface/GUIDlgForcePassChange", ScreenOptions.ForcePassChange(), true, true);
                     forcePassChange.SendMessage("SetForcePass", SendMessageOptions.DontRequireReceiver);
                     yield return 0;
                     yield break;

@@ -260,7 +260,7 @@ public partial class World : MonoBehaviour
 		// up again each time.
 		while ( foundObject == null )
 		{
-			foundObject = GameObject.Find( ScreenOptions.ady() );
+			foundObject = GameObject.Find( ScreenOptions.TutorialObjectName() );
 
 			yield return new WaitForSeconds( 0.05f );
 		}

@@ -379,7 +379,7 @@ public partial class World : MonoBehaviour
             yield return new WaitForSeconds(1f);
         }
 
-        GameObject dargonOutroObject = World.CreateDialog("GUIInterface/GUIDragonOutro", ScreenOptions.aco(), false);
+        GameObject dargonOutroObject = World.CreateDialog("GUIInterface/GUIDragonOutro", ScreenOptions.DragonOutro(), false);
         DragonOutroHandler dragonOutroHandler = dargonOutroObject.GetComponent<DragonOutroHandler>();
         dragonOutroHandler.Init(pkt.Kind == EKind.DRAGON_WIN);
 
