@@ -6,24 +6,24 @@ internal partial class ArrayListAction : Action
 {
 	internal ArrayListAction(ArrayList tbl, EventHandler e)
 	{
-		// The table and handler are kept before bev runs, since bev can use them.
-		this.bes = tbl;
-		this.beu = e;
-		this.bev();
+		// The table and handler are kept before PassToHandler runs, since PassToHandler can use them.
+		this.list = tbl;
+		this.handler = e;
+		this.PassToHandler();
 	}
 
-	private ArrayList bes;
+	private ArrayList list;
 
-	private EventHandler beu;
+	private EventHandler handler;
 
 	/// <summary>
 	/// Hands the list on to the handler as the sender.
 	/// </summary>
-	private void bev()
+	private void PassToHandler()
 	{
-		if (this.beu != null)
+		if (this.handler != null)
 		{
-			this.beu(this.bes, null);
+			this.handler(this.list, null);
 		}
 	}
 }

@@ -13,14 +13,14 @@ public class BaseScreenHandler : MonoBehaviour
 
 	protected virtual void Start()
 	{
-		bsj();
+		InitScreenDecor();
 	}
 
 	/// <summary>
 	/// Decorates the current screen for the active holidays and starts its music; also used when a
 	/// cached view is shown again.
 	/// </summary>
-	internal static void bsj()
+	internal static void InitScreenDecor()
 	{
 		EScreenID id = World.GetCurrentScreen();
 		if (World.Instance.activeHoliday != null)
@@ -36,13 +36,13 @@ public class BaseScreenHandler : MonoBehaviour
 
 	internal static void InitMusic()
 	{
-		World.PlayMusic(bsk(World.GetCurrentScreen()), true, false, false);
+		World.PlayMusic(GetMusicName(World.GetCurrentScreen()), true, false, false);
 	}
 
 	/// <summary>
 	/// The music of a screen is "track_" and the screen name, unless the active holiday replaces it.
 	/// </summary>
-	internal static string bsk(EScreenID id)
+	internal static string GetMusicName(EScreenID id)
 	{
 		string name = "track_" + id.ToString();
 		if (World.Instance.activeHoliday != null)

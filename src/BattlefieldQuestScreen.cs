@@ -79,7 +79,7 @@ internal partial class BattlefieldQuestScreen : ScreenBase
     /// <summary>
     /// The fight log of the quest has arrived; it is replayed in quest mode.
     /// </summary>
-    private void aoh(object sender, EventArgs e)
+    private void OnFightLogLoaded(object sender, EventArgs e)
     {
         if (sender is System.Collections.Generic.Dictionary<string, object>)
         {
@@ -98,7 +98,7 @@ internal partial class BattlefieldQuestScreen : ScreenBase
             // The state must hold "fight_log_id" as a boxed int, or the cast throws.
             int num = (int)dictionary["fight_log_id"];
             Packet packet = new FightLogPacket(num.ToString());
-            ServerHandler.QueuePacketWithCallback(packet, new EventHandler(this.aoh));
+            ServerHandler.QueuePacketWithCallback(packet, new EventHandler(this.OnFightLogLoaded));
             // An existing current quest is kept and not replaced with this one.
             if (World.CurrentQuest == null)
             {

@@ -59,10 +59,10 @@ internal partial class BuildingScreen
 		CharacterUpdateAction.FirstLoaded = OnBuildingLoaded;
 		screenId = ScreenID;
 		upWindow = World.CreateDialog("GUIInterface/GUIUpWnd", ScreenOptions.UpWnd(), true).GetComponent<UpdateWndHandler>();
-		upWindow.fqi = building;
-		upWindow.fqj = string.Empty;
-		upWindow.fqk = string.Empty;
-		upWindow.fqp = this;
+		upWindow.Building = building;
+		upWindow.BuildingName = string.Empty;
+		upWindow.LevelText = string.Empty;
+		upWindow.Owner = this;
 		OnBuildingLoaded(this, null);
 	}
 
@@ -119,8 +119,8 @@ internal partial class BuildingScreen
 	/// </summary>
 	private void OnBuildingLoaded(object sender, EventArgs e)
 	{
-		upWindow.fqj = World.GetBuildingName(building);
-		upWindow.fqk = World.Instance.Character.GetBuildingLevel(building).ToString();
+		upWindow.BuildingName = World.GetBuildingName(building);
+		upWindow.LevelText = World.Instance.Character.GetBuildingLevel(building).ToString();
 	}
 
 	/// <summary>

@@ -91,7 +91,7 @@ internal partial class CraftHeroScreen : ScreenBase
 		{
 			World.GetHudHandler().SetHudState(HudMode.hide);
 		}
-		this.alo();
+		this.InitView();
 		this.heroName_ = this.m_Char.GetPlayerName();
 		// Five avatar slots, one per entry.
 		int num = 5;
@@ -103,7 +103,7 @@ internal partial class CraftHeroScreen : ScreenBase
 	/// <summary>
 	/// The hero view in create mode; a created hero goes on to the village.
 	/// </summary>
-	private void alo()
+	private void InitView()
 	{
 		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIHeroCreate", ScreenOptions.GetDefault(), false);
 		this.m_ScreenGameObject.GetComponent<HeroCreateHandler>().Init(true, new EventHandler(this.OnHeroCreated));

@@ -17,8 +17,8 @@ public class DragonShot : MonoBehaviour
 	internal EventHandler Destroyed;
 	internal DragonHitData hitInfo;
     
-	private float fn;
-	private float fo;
+	private float m_EndSize;
+	private float m_StartSize;
 	public bool m_IsUpdate = false;
 	private Transform target_parent;
 
@@ -32,8 +32,8 @@ public class DragonShot : MonoBehaviour
     {
 		target_parent = parent;
 		target = position;
-		fn = 0.001f;
-		fo = 0.5f;
+		m_EndSize = 0.001f;
+		m_StartSize = 0.5f;
     }
 
 	void Start()
@@ -48,7 +48,7 @@ public class DragonShot : MonoBehaviour
 			return;
 
         // Particle size eases from 0.5 to 0.001 as local z goes from 0 to 1000.
-        float a = Mathf.Lerp(fo, fn, transform.localPosition.z / 1000.0f);
+        float a = Mathf.Lerp(m_StartSize, m_EndSize, transform.localPosition.z / 1000.0f);
         particelEmetter.maxSize = a;
         particelEmetter.minSize = a;
 

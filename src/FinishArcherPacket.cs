@@ -3,14 +3,14 @@ internal partial class FinishArcherPacket : Packet
 	internal FinishArcherPacket(int score)
 	{
 		base.m_form.AddParam("score", score);
-		// The score is passed to bem as a string before any CRC is added.
-		this.bem(score.ToString());
+		// The score is passed to SetData as a string before any CRC is added.
+		this.SetData(score.ToString());
 	}
 
 	protected override void AddCRC(string cw)
 	{
-		// The crc is the MD5 of bel followed by cw, so bel must be set before AddCRC runs.
-		string val = World.ComputeMd5Hash(this.bel + cw);
+		// The crc is the MD5 of m_data followed by cw, so m_data must be set before AddCRC runs.
+		string val = World.ComputeMd5Hash(this.m_data + cw);
 		base.m_form.AddParam("crc", val);
 	}
 
@@ -24,13 +24,13 @@ internal partial class FinishArcherPacket : Packet
 		return "archer_result";
 	}
 
-	private string bel = string.Empty;
+	private string m_data = string.Empty;
 
 	/// <summary>
 	/// Keeps the payload that AddCRC hashes.
 	/// </summary>
-	private void bem(string data)
+	private void SetData(string data)
 	{
-		bel = data;
+		m_data = data;
 	}
 }

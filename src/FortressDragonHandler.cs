@@ -75,7 +75,7 @@ public class DragonOutroHandler : MonoBehaviour
     private void OnDestroy()
     {
         OutroActive = false;
-		World.PlayMusic(BaseScreenHandler.bsk(World.GetCurrentScreen()), true, false, true);
+		World.PlayMusic(BaseScreenHandler.GetMusicName(World.GetCurrentScreen()), true, false, true);
 	}
 }
 /// <summary>

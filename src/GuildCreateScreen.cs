@@ -41,7 +41,7 @@ internal partial class GuildCreateScreen : ScreenBase
 	/// <summary>
 	/// Once the guild exists the screen is built again, now as the guild view.
 	/// </summary>
-	private void apy(object sender, System.EventArgs e)
+	private void OnGuildCreated(object sender, System.EventArgs e)
 	{
 		UnityEngine.Object.Destroy(m_ScreenGameObject);
 		Init(null);
@@ -54,7 +54,7 @@ internal partial class GuildCreateScreen : ScreenBase
 			World.SendHudState(HudMode.back);
 			m_ScreenGameObject = World.CreateDialog("GUIInterface/guild/GUIGuildCreate", ScreenOptions.GuildCreate(), false);
 			GuildCreateHandler component = m_ScreenGameObject.GetComponent<GuildCreateHandler>();
-			component.guildCreatedHandler = apy;
+			component.guildCreatedHandler = OnGuildCreated;
 			if (state != null && state is Dictionary<string, string>)
 			{
 				component.savedInputs = (Dictionary<string, string>)state;

@@ -74,7 +74,7 @@ internal partial class IntroScreen : ScreenBase
     /// <summary>
     /// Shows the intro view, or keeps the one already shown.
     /// </summary>
-    private void ajn()
+    private void InitView()
     {
         if (this.m_IntroHandler == null)
         {
@@ -117,6 +117,6 @@ internal partial class IntroScreen : ScreenBase
         this.m_State = 1;
         World.SetMusicEnabled(true);
         World.SetSfxEnabled(true);
-        this.ajn();
+        this.InitView();
     }
 }

@@ -61,7 +61,7 @@ partial class LayerRegistry{
 	/// <summary>
 	/// Layer ids in drawing order.
 	/// </summary>
-	internal static int[] atr()
+	internal static int[] GetDrawOrder()
 	{
 		return GetInstance().GetSortOrders();
 	}

@@ -51,13 +51,13 @@ internal partial class LoadingSpinner
 				UnityEngine.Object @object = ResourceHandler.Load("spinner_load", wrapAssignDelegate);
 				this.OnSpinnerLoaded(@object, wrapAssignDelegate);
 			}
-			WrapAssignDelegate wrapAssignDelegate2 = new WrapAssignDelegate(new AssignDelegate(this.ama), null);
+			WrapAssignDelegate wrapAssignDelegate2 = new WrapAssignDelegate(new AssignDelegate(this.OnBackgroundLoaded), null);
 			// The same two paths apply to the background texture: callback when UseResources,
 			// direct call otherwise.
 			UnityEngine.Object object2 = ResourceHandler.Load("win_trans", wrapAssignDelegate2);
 			if (!World.UseResources)
 			{
-				this.ama(object2, wrapAssignDelegate2);
+				this.OnBackgroundLoaded(object2, wrapAssignDelegate2);
 			}
 		}
 		
@@ -90,7 +90,7 @@ internal partial class LoadingSpinner
 			}
 		}
 		
-		private void ama(UnityEngine.Object assigned, WrapAssignDelegate wd)
+		private void OnBackgroundLoaded(UnityEngine.Object assigned, WrapAssignDelegate wd)
 		{
 			this.backgroundTexture = (Texture2D)assigned;
 		}

@@ -108,7 +108,7 @@ internal partial class MansionScreen : ScreenBase
 	/// <summary>
 	/// Builds the mansion view on its own layer, at the page a saved state gives (else the first).
 	/// </summary>
-	private void akw(object state)
+	private void InitView(object state)
 	{
 		if (World.GetHudHandler() == null)
 		{
@@ -123,9 +123,9 @@ internal partial class MansionScreen : ScreenBase
 	
 	internal override void Init(object state)
 	{
-		this.akw(state);
+		this.InitView(state);
 		World.PreviousScreen = EScreenID.mansion;
-		ResourceHandler.eqp(EScreenID.mansion);
+		ResourceHandler.SetBaseScreen(EScreenID.mansion);
 		// Step 34 is checked only while both the MANSION and TUTOR_CANCEL flags are clear.
 		if (World.Progression.IsFlagClear("MANSION"))
 		{

@@ -42,11 +42,11 @@ internal partial class MineScreen : ScreenBase
 		{
 			World.GetHudHandler().SetHudState(HudMode.back);
 		}
-		this.akt();
+		this.InitView();
 		World.Instance.m_SpinnerHandler.SetState(this.ScreenID.ToString(), false);
 	}
 	
-	private void akt()
+	private void InitView()
 	{
 		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIMine", ScreenOptions.GetDefault(), false);
 		this.SHROOM_MiningHandler = this.m_ScreenGameObject.GetComponent<MiningHandler>();

@@ -63,19 +63,19 @@ internal partial class QuestScreen : ScreenBase
         // Uses the cached quest when present; otherwise fetches it and continues in the callback.
         if (World.CurrentQuest != null)
         {
-            this.ajz();
+            this.InitView();
         }
         else
         {
             Packet packet = new CurrentQuestPacket();
-            ServerHandler.QueuePacketWithCallback(packet, new EventHandler(this.ajy));
+            ServerHandler.QueuePacketWithCallback(packet, new EventHandler(this.OnCurrentQuestLoaded));
         }
     }
 
     /// <summary>
     /// The current quest has arrived; without one the player goes back.
     /// </summary>
-    private void ajy(object sender, EventArgs e)
+    private void OnCurrentQuestLoaded(object sender, EventArgs e)
     {
         if (sender is System.Collections.Generic.Dictionary<string, object>)
         {
@@ -83,7 +83,7 @@ internal partial class QuestScreen : ScreenBase
         }
         if (World.CurrentQuest != null)
         {
-            this.ajz();
+            this.InitView();
         }
         else
         {
@@ -91,7 +91,7 @@ internal partial class QuestScreen : ScreenBase
         }
     }
 
-    private void ajz()
+    private void InitView()
     {
         this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIQuest", ScreenOptions.GetDefault(), false);
     }

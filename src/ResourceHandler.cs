@@ -100,7 +100,7 @@ static class ResourceHandler
 	/// <summary>
 	/// Keeps an asset read from a bundle.
 	/// </summary>
-	internal static void eqx(Object asset)
+	internal static void AddKept(Object asset)
 	{
 		if (asset != null)
 		{
@@ -128,7 +128,7 @@ static class ResourceHandler
 	/// Kept assets belong to the base screen (village or mansion) they were loaded on, and are freed
 	/// when the player moves to the other one.
 	/// </summary>
-	internal static void eqp(EScreenID id)
+	internal static void SetBaseScreen(EScreenID id)
 	{
 		if (id != m_BaseScreen)
 		{

@@ -26,8 +26,8 @@ internal partial class SlotMachineScreen : ScreenBase
 
 	internal override void Init(object state)
 	{
-		m_CallFuncs.Add("InitWin", aqs);
-		m_CallFuncs.Add("ResetWin", aqr);
+		m_CallFuncs.Add("InitWin", OnInitWin);
+		m_CallFuncs.Add("ResetWin", OnResetWin);
 		World.SendHudState(HudMode.back);
 		m_ScreenGameObject = World.CreateDialog("GUIInterface/GUISlotMashine", ScreenOptions.SlotMashine(), false);
 	}
@@ -35,12 +35,12 @@ internal partial class SlotMachineScreen : ScreenBase
 	/// <summary>
 	/// The tutorial lights the winning combination of the view, and ResetWin puts it out.
 	/// </summary>
-	private void aqs(object sender, EventArgs e)
+	private void OnInitWin(object sender, EventArgs e)
 	{
 		this.SendMessage("InitWin");
 	}
 
-	private void aqr(object sender, EventArgs e)
+	private void OnResetWin(object sender, EventArgs e)
 	{
 		this.SendMessage("ResetWin");
 	}

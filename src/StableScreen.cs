@@ -34,13 +34,13 @@ internal partial class StableScreen : ScreenBase
 		{
 			World.PreviousScreen = EScreenID.mansion;
 		}
-		this.m_Interior = new DirectInvoker(new EventHandler(this.OnScreenGameObject), "PointStable", new EventHandler(this.ben));
+		this.m_Interior = new DirectInvoker(new EventHandler(this.OnScreenGameObject), "PointStable", new EventHandler(this.ShowBuildingWindow));
 	}
 
 	/// <summary>
 	/// The stable is shown as its building window, with back on the HUD.
 	/// </summary>
-	private void ben(object sender, EventArgs e)
+	private void ShowBuildingWindow(object sender, EventArgs e)
 	{
 		if (World.GetHudHandler() != null)
 		{

@@ -320,7 +320,7 @@ partial class StartupScreen : ScreenBase
 		data.Links = links.m_links;
 		data.PendingLinks = new ArrayList(links.m_links);
 		data.Total = links.m_Size;
-		data.gka = links.m_BaseUrl;
+		data.BaseUrl = links.m_BaseUrl;
 		data.Description = (string)sender;
 		data.ProgressBar = this.progressBar;
 		data.Completed = new EventHandler(this.OnResourcesReady);

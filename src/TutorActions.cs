@@ -12,7 +12,7 @@ class TTapScreenOrTopEls : TBaseAction
     bool initDone;
 
     GameObject go;
-    List<ClickArea> bcs;
+    List<ClickArea> savedColliders;
 
     public TTapScreenOrTopEls()
     {
@@ -27,7 +27,7 @@ class TTapScreenOrTopEls : TBaseAction
         bt.functionName = "OnClickScreen";
         bt.target = transform.gameObject;
 
-        bcs = new List<ClickArea>();
+        savedColliders = new List<ClickArea>();
         if (et.CallFuncInit != string.Empty)
             World.GetCurrentScreenBase().CallFunc(et.CallFuncInit);
 
@@ -72,14 +72,14 @@ class TTapScreenOrTopEls : TBaseAction
                 if (bc == null)
                     continue;
 
-                // The original center is saved before z is overwritten so tpot can restore it.
+                // The original center is saved before z is overwritten so RestoreColliders can restore it.
                 // Objects without a BoxCollider are skipped, and a missing object is reported
                 // without stopping the loop.
                 var pos = bc.center;
                 ClickArea bcel = new ClickArea();
                 bcel.clickCollider = bc;
                 bcel.position = pos;
-                bcs.Add(bcel);
+                savedColliders.Add(bcel);
                 pos.z = m_et.m_BringToFrontElementNames[i].ZOrder;
                 bc.center = pos;
             }
@@ -92,15 +92,15 @@ class TTapScreenOrTopEls : TBaseAction
         if (m_et.CallFuncClose == "SetBet")
         {
             // The handler is assigned rather than added, so it replaces any other onBetChanged
-            // subscriber until tpot clears it.
-            SlotMashineHandler.onBetChanged = new System.EventHandler(tropCurrentAction);
+            // subscriber until RestoreColliders clears it.
+            SlotMashineHandler.onBetChanged = new System.EventHandler(StopCurrentAction);
         }
         // Input is disabled before BringToFront, and StartDone runs only from its callback.
         disableUI( true);
         BringToFront(et, new System.EventHandler(after));
     }
 
-    void tropCurrentAction(object sender, System.EventArgs e)
+    void StopCurrentAction(object sender, System.EventArgs e)
     {
         m_Stop = true;
         SlotMashineHandler.onBetChanged = null;
@@ -149,7 +149,7 @@ class TTapScreenOrTopEls : TBaseAction
     protected override void Stop()
     {
         disableUI( false);
-        tpot();
+        RestoreColliders();
         if (m_et.CallFuncClose != string.Empty)
             World.GetCurrentScreenBase().CallFunc(m_et.CallFuncClose);
         Notify(null, null);
@@ -157,10 +157,10 @@ class TTapScreenOrTopEls : TBaseAction
     /// <summary>
     /// Colliders destroyed meanwhile compare equal to null under Unity's equality and are skipped.
     /// </summary>
-    void tpot()
+    void RestoreColliders()
     {
         SlotMashineHandler.onBetChanged = null;
-        foreach (var el in bcs)
+        foreach (var el in savedColliders)
         {
             if (el.clickCollider != null)
             {
@@ -176,7 +176,7 @@ class TTapScreenOrTopEls : TBaseAction
     internal override void ResetLocks()
     {
         m_Stop = true;
-        tpot();
+        RestoreColliders();
         disableUI( false);
     }
 }

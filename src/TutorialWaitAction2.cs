@@ -24,21 +24,21 @@ internal partial class TutorialWaitAction2 : TBaseAction
 		uibuttonMessage.functionName = "OnClickScreen";
 		uibuttonMessage.target = base.transform.gameObject;
 		this.BringToFront(et);
-		WrapAssignDelegate action = new WrapAssignDelegate(this.ber, 1f);
+		WrapAssignDelegate action = new WrapAssignDelegate(this.OnWaitDone, 1f);
 		this.StartDone();
 		World.Instance.StartCoroutineByName("WaitForTime", action);
-		this.beq(true);
+		this.SetLocked(true);
 		if (et.UseSwipeObject)
 		{
 			// SwipeLR selects the left-right hand prefab.
 			string name = (!et.SwipeLR) ? "GUIInterface/GUITutorSwipeHand" : "GUIInterface/GUITutorSwipeHandLR";
-			this.beo = World.CreateDialog(name, "Swipe", false);
+			this.m_Swipe = World.CreateDialog(name, "Swipe", false);
 			GameObject gameObject = GameObject.Find(et.SwipeParentName);
 			// If the parent object is not found, the swipe object stays where it was created.
 			if (gameObject != null)
 			{
-				this.beo.transform.parent = gameObject.transform;
-				this.beo.transform.localScale = Vector3.one;
+				this.m_Swipe.transform.parent = gameObject.transform;
+				this.m_Swipe.transform.localScale = Vector3.one;
 			}
 		}
 	}
@@ -60,20 +60,20 @@ internal partial class TutorialWaitAction2 : TBaseAction
 	/// </summary>
 	internal override void ResetLocks()
 	{
-		this.beq(false);
+		this.SetLocked(false);
 		this.m_Stop = true;
-		UnityEngine.Object.Destroy(this.beo);
+		UnityEngine.Object.Destroy(this.m_Swipe);
 	}
 
-	private GameObject beo;
+	private GameObject m_Swipe;
 
 	private ArrayList bep;
 
 	/// <summary>
 	/// While locked the rest of the UI and this step's tap catcher are off; the catcher comes back
-	/// a second later (ber), so a tap right at the start does not end the step.
+	/// a second later (OnWaitDone), so a tap right at the start does not end the step.
 	/// </summary>
-	private void beq(bool locked)
+	private void SetLocked(bool locked)
 	{
 		Options options = new Options();
 		options.enabled = !locked;
@@ -84,7 +84,7 @@ internal partial class TutorialWaitAction2 : TBaseAction
 		}
 	}
 
-	private void ber(UnityEngine.Object assigned, WrapAssignDelegate wd)
+	private void OnWaitDone(UnityEngine.Object assigned, WrapAssignDelegate wd)
 	{
 		if (this != null && base.collider != null)
 		{

@@ -19,23 +19,23 @@ public class UpdateWndHandler : MonoBehaviour
 
 	public GameObject m_UpgradeButton;
 
-	internal object fqi;
+	internal object Building;
 
-	internal string fqj = string.Empty;
+	internal string BuildingName = string.Empty;
 
-	internal string fqk = string.Empty;
+	internal string LevelText = string.Empty;
 
-	internal BuildingScreen fqp;
+	internal BuildingScreen Owner;
 
 	/// <summary>
 	/// The labels follow the building's level as the levels load.
 	/// </summary>
 	private void Update()
 	{
-		EBuildings bld = (EBuildings)fqi;
+		EBuildings bld = (EBuildings)Building;
 		int level = World.Instance.Character.GetBuildingLevel(bld);
-		m_Name.text = fqj;
-		m_Level.text = fqk;
+		m_Name.text = BuildingName;
+		m_Level.text = LevelText;
 		bool canUpgrade = World.Instance.Character.CanUpgradeBuilding(bld);
 		Dictionary<int, string> row = canUpgrade ? TableManager.GetTableValues(bld, level) : null;
 		Dictionary<int, string> next = canUpgrade ? TableManager.GetTableValues(bld, level + 1) : null;
@@ -49,7 +49,7 @@ public class UpdateWndHandler : MonoBehaviour
 	/// </summary>
 	private void OnUpgradeClick()
 	{
-		EBuildings bld = (EBuildings)fqi;
+		EBuildings bld = (EBuildings)Building;
 		TwoSlotState missing;
 		if (BuildingScreen.TryCheckUpgradeCost(out missing, -1, bld))
 		{
@@ -67,14 +67,14 @@ public class UpdateWndHandler : MonoBehaviour
 		{
 			return;
 		}
-		EBuildings bld = (EBuildings)fqi;
-		fqk = World.Instance.Character.GetBuildingLevel(bld).ToString();
+		EBuildings bld = (EBuildings)Building;
+		LevelText = World.Instance.Character.GetBuildingLevel(bld).ToString();
 		BuildingScreen.ShowUpgradeDialog(World.Instance.Character.GetBuildingLevel(bld), bld);
 	}
 
 	private void OnCloseClick()
 	{
-		fqp.CloseDlg();
+		Owner.CloseDlg();
 	}
 
 	private void OnGlobalEscapeClick()

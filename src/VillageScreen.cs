@@ -132,7 +132,7 @@ internal partial class VillageScreen : ScreenBase
 					this.m_ScreenGameObject.BroadcastMessage("ReinitArrows");
 				}
 				World.ToggleTransition(false);
-				BaseScreenHandler.bsj();
+				BaseScreenHandler.InitScreenDecor();
 				if (World.UseDebugLog)
 				{
 					Debug.LogWarning("############################   INIT Vill");
@@ -209,15 +209,15 @@ internal partial class VillageScreen : ScreenBase
 				World.PreviousScreen = EScreenID.village;
 			}
 			World.PreviousScreen = EScreenID.village;
-			ResourceHandler.eqp(EScreenID.village);
+			ResourceHandler.SetBaseScreen(EScreenID.village);
 			this.InitTutor();
-			this.amh(null, null);
+			this.StartAmbience(null, null);
 		}
 		
 		/// <summary>
 		/// Starts the village ambience on the looping FX source; OnDestroy stops it.
 		/// </summary>
-		private void amh(object sender, EventArgs e)
+		private void StartAmbience(object sender, EventArgs e)
 		{
 			World.PlayFx2("loc_sfx_" + this.ScreenID.ToString());
 		}

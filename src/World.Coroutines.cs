@@ -456,8 +456,8 @@ public partial class World : MonoBehaviour
         bool isU3D = ext == ".u3d" && (!isLIST);
 
         int mBigFiles = 0;
-        int.TryParse(wrp.Owner.gkb, out mBigFiles);
-        WWW www = new WWW(string.Concat(wrp.Owner.gka, wrp.LinkName));
+        int.TryParse(wrp.Owner.BigFiles, out mBigFiles);
+        WWW www = new WWW(string.Concat(wrp.Owner.BaseUrl, wrp.LinkName));
         // The request goes to the concatenation of the owner's base string and the link name, so
         // the base must already end with any separator it needs. Only a null error counts as
         // success; any error string falls through to load_error.

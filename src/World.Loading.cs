@@ -167,7 +167,7 @@ public partial class World : MonoBehaviour
 								if(obj==null)
 								  ErrorReporter.SentFormattedMSG("obj==null : "+query.assetBundle.mainAsset.name, StackTraceUtility.ExtractStackTrace());
 
-								ResourceHandler.eqx( obj );
+								ResourceHandler.AddKept( obj );
 
 								query.assetBundle.Unload( false );
 

@@ -140,11 +140,11 @@ using UnityEngine;
         /// <summary>
         /// Address the links are downloaded from; each link name is appended to it.
         /// </summary>
-        internal string gka = string.Empty;
+        internal string BaseUrl = string.Empty;
         /// <summary>
         /// Number of large files in the group, as text.
         /// </summary>
-        internal string gkb = string.Empty;
+        internal string BigFiles = string.Empty;
 
         /// <summary>
         /// ArrayList.Remove drops only the first equal entry and does nothing if the string is

@@ -303,7 +303,7 @@ public class EasyMotion2DUtility
 	/// </summary>
 	public static int PickupObject( Ray ray )
 	{
-		foreach( int i in LayerRegistry.atr() )
+		foreach( int i in LayerRegistry.GetDrawOrder() )
 		{
 			SpriteLayer layer = LayerRegistry.GetLayer( i );
 			for(int l=0;l < layer.size;++l)
