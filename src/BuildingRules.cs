@@ -51,13 +51,13 @@ class BuildingRules
         tbl.Add("building", World.GetGuildBuildingName(building));
 
         // Money1 is checked first, so when both currencies are short only dialog 227 appears.
-        if (cost1 > World.UiLayerController.Money1)
+        if (cost1 > World.OwnGuild.Money1)
         {
             Dlg.ShowDialogWindowNGUI(227, tbl, null);
             return false;
         }
 
-        if (cost2 > World.UiLayerController.Money2)
+        if (cost2 > World.OwnGuild.Money2)
         {
             Dlg.ShowDialogWindowNGUI(228, tbl, null);
             return false;

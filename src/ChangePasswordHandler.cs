@@ -49,8 +49,8 @@ public class ChangePasswordHandler : MonoBehaviour {
 		{
 			if( forcePassCh == true )
 			{
-				World.SetIsDragonIntroSeen(true);
-				World.SetIsTutorialActive(true);
+				World.SetIsPassChanged(true);
+				World.SetIsPassChangeSkipped(true);
 				PlayerPrefs.SetInt("SkipPassChanged", 1);
 				PlayerPrefs.SetInt("PassChanged", 1);
 				PlayerPrefs.Save();
@@ -79,8 +79,8 @@ public class ChangePasswordHandler : MonoBehaviour {
 		
         PlayerPrefs.SetInt("PassChanged", 1);
         PlayerPrefs.SetInt("SkipPassChanged", 1);
-		World.SetIsTutorialActive(true);
-		World.SetIsDragonIntroSeen(true);
+		World.SetIsPassChangeSkipped(true);
+		World.SetIsPassChanged(true);
 		PlayerPrefs.Save();
 	}
 	
@@ -101,7 +101,7 @@ public class ChangePasswordHandler : MonoBehaviour {
 	{
 		if(forcePassCh == true)
 		{
-			World.SetIsTutorialActive(true);
+			World.SetIsPassChangeSkipped(true);
 			PlayerPrefs.SetInt("SkipPassChanged", 1);
 			PlayerPrefs.Save();
 		}

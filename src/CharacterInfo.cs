@@ -1532,11 +1532,11 @@ public class CharacterInfo
 		}
 		return building_info[build];
 	}
-	internal int GetLevelProgress()
+	internal int GetLevelRange()
 	{
 		return NextLevelExperience - PreviousLevelExperience;
 	}
-	internal int GetNextLevelRemaining()
+	internal int GetExperienceInLevel()
 	{
 		return m_Skils.GetExperience() - PreviousLevelExperience;
 	}
@@ -1585,14 +1585,14 @@ public class CharacterInfo
 	internal void SetCombatPower(int val)
 	{
 		// The prompt fires only when this call moves the value from the range 1 to 13 up to 14 or
-		// more, the connection channel is 0, and neither the dragon intro nor the tutorial is
-		// active.
-		if (m_Skils.GetExperience() != 0 && m_Skils.GetExperience() < 14 && val >= 14 && (int)StartupScreen.Connection.Data == 0 && !World.GetIsDragonIntroSeen() && !World.GetIsTutorialActive()) {
+		// more, the connection channel is 0, and the password was neither changed nor its change
+		// skipped.
+		if (m_Skils.GetExperience() != 0 && m_Skils.GetExperience() < 14 && val >= 14 && (int)StartupScreen.Connection.Data == 0 && !World.GetIsPassChanged() && !World.GetIsPassChangeSkipped()) {
 			// Accounts created before this fixed timestamp skip the prompt and are marked as done
 			// in PlayerPrefs. Newer accounts start the ForceSetPass coroutine instead.
 			if (World.GetCharacter().created_at < 1359763200) {
-				World.SetIsDragonIntroSeen(true);
-				World.SetIsTutorialActive(true);
+				World.SetIsPassChanged(true);
+				World.SetIsPassChangeSkipped(true);
 				PlayerPrefs.SetInt("SkipPassChanged", 1);
 				PlayerPrefs.SetInt("PassChanged", 1);
 				PlayerPrefs.Save();
@@ -2375,7 +2375,7 @@ public class CharacterInfo
 				ServerHandler.QueuePacketWithCallback(packet, new EventHandler(OnGuildLoaded));
 			}
 			if (guild_id != 0 && num == 0) {
-				World.UiLayerController = null;
+				World.OwnGuild = null;
 			}
 		}
 		guild_id = num;

@@ -8,7 +8,7 @@ internal class EndTutorialPacket : Packet
 		// Clears the tutorial flags before sending, so the local state changes even if the request
 		// fails.
 		World.RemoveLoadedAssetKey("tutorial");
-		World.IsLoginPending = false;
+		World.IsTutorialShown = false;
 		World.Instance.Character.InTutorial = false;
 		// Step 0 is raised to 1 so that the server never gets 0.
 		if (World.Progression.GetStep() == 0u)

@@ -41,11 +41,11 @@ internal class FairGamesScreen : ScreenBase
 			this.m_ScreenGameObject.GetComponent<FairGameSelectorHandler>().currScrId = num;
 		}
 		
-		private bool OnBattleEnded()
+		private bool CanLeaveScreen()
 		{
 			// Goes back, then unregisters itself; it returns false.
 			this.Back(null, null);
-			World.RemoveBattleEndedListener(new ConditionCheck(this.OnBattleEnded));
+			World.RemoveCanLeaveScreenListener(new ConditionCheck(this.CanLeaveScreen));
 			return false;
 		}
 	}

@@ -80,13 +80,13 @@ partial class FightRecord
 
 
     /// <summary>
-    /// For the self side the existing World.UiLayerController record is reused when present, so any
+    /// For the self side the existing World.OwnGuild record is reused when present, so any
     /// key missing from tbl keeps its previous value. Other sides start from a fresh record with
     /// defaults.
     /// </summary>
     internal static FightRecord Create(Dictionary<string, object> tbl, TargetKind side)
     {  
-        FightRecord data = side == TargetKind.self && World.UiLayerController != null ? World.UiLayerController : new FightRecord();
+        FightRecord data = side == TargetKind.self && World.OwnGuild != null ? World.OwnGuild : new FightRecord();
         data.m_side = side;
 
         if (tbl.ContainsKey("name"))
@@ -163,11 +163,11 @@ partial class FightRecord
 
     public static void SetTreasuryContent(UILabel lbl)
     {
-        if (World.UiLayerController != null)
+        if (World.OwnGuild != null)
         {            
             // Gold and shrooms amounts are each wrapped in a color tag closed by "[-]". The label
-            // is left untouched when World.UiLayerController is null.
-            lbl.text = Locale.GetText(1857) + " " + ColorManager.GetColorNGUI(EColor.gold) + " " + World.UiLayerController.m_Money1.ToString() + "[-] [i:i_gold] , " + ColorManager.GetColorNGUI(EColor.shrooms) + " " + World.UiLayerController.m_Money2.ToString() + "[-] [i:i_shroo]";
+            // is left untouched when World.OwnGuild is null.
+            lbl.text = Locale.GetText(1857) + " " + ColorManager.GetColorNGUI(EColor.gold) + " " + World.OwnGuild.m_Money1.ToString() + "[-] [i:i_gold] , " + ColorManager.GetColorNGUI(EColor.shrooms) + " " + World.OwnGuild.m_Money2.ToString() + "[-] [i:i_shroo]";
         }
     }
 }

@@ -11,11 +11,11 @@ class FightRecordAction : Action
         if (tbl.ContainsKey("id") && tbl.ContainsKey("creator_id"))
         {
             // A guild id match on either field makes this the player's own record, and only then
-            // does it become the UiLayerController.
+            // does it become World.OwnGuild.
             if ((int)tbl["id"] == World.GetCharacter().GetGuildId() || (int)tbl["creator_id"] == World.GetCharacter().GetGuildId())
             {
                 record = FightRecord.Create(tbl, TargetKind.self);
-				World.UiLayerController = record;
+				World.OwnGuild = record;
             }
             else
             {

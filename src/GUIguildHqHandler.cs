@@ -97,13 +97,13 @@ public class GUIguildHqHandler : BaseScreenHandler
 		if (FlagEditorController.m_SavedFlagDesignId != string.Empty)
 			guildFlag.ApplyFlag(FlagEditorController.m_SavedFlagDesignId);
 		else
-			guildFlag.ApplyFlag(World.UiLayerController.Flag);
+			guildFlag.ApplyFlag(World.OwnGuild.Flag);
 
 		editLabelFame.text = Locale.GetText(1844) + ": [i:i_glory] 50  ";
 		editLabelWarPoint.text = Locale.GetText(1845) + ": [i:i_fist] 100  ";
 
-		inputGuildName.text = World.UiLayerController.Name;
-		inputGuildDescription.text = World.UiLayerController.Description;
+		inputGuildName.text = World.OwnGuild.Name;
+		inputGuildDescription.text = World.OwnGuild.Description;
 
 		// Values stashed by OnEditFlagClick under these same keys win over the server values, so
 		// unsaved edits survive the trip to the flag editor.
@@ -117,7 +117,7 @@ public class GUIguildHqHandler : BaseScreenHandler
 		}
 
 		// Орг ранг ниже заместителя, можно только смотреть название/описание
-		if (!World.UiLayerController.IsLeader())
+		if (!World.OwnGuild.IsLeader())
 		{
 			inputGuildName.transform.GetComponent<BoxCollider>().isTrigger = true;
 			inputGuildDescription.transform.GetComponent<BoxCollider>().isTrigger = true;
@@ -149,17 +149,17 @@ public class GUIguildHqHandler : BaseScreenHandler
 
 		// Comparisons ignore case and surrounding spaces, so changing only letter case or padding
 		// sends nothing.
-		if (inputGuildName.text.Trim().ToLower() != World.UiLayerController.Name.Trim().ToLower())
+		if (inputGuildName.text.Trim().ToLower() != World.OwnGuild.Name.Trim().ToLower())
 		{
 			needSave = true;
 		}
 
-		if (inputGuildDescription.text.Trim().ToLower() != World.UiLayerController.Description.Trim().ToLower())
+		if (inputGuildDescription.text.Trim().ToLower() != World.OwnGuild.Description.Trim().ToLower())
 		{
 			needSave = true;
 		}
 		
-		if (guildFlag.FlagName.Trim().ToLower() != World.UiLayerController.Flag.Trim().ToLower())
+		if (guildFlag.FlagName.Trim().ToLower() != World.OwnGuild.Flag.Trim().ToLower())
 			needSave = true;
 
 		if (!needSave)

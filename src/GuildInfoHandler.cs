@@ -30,7 +30,7 @@ public class GuildInfoHandler : MonoBehaviour
         {
             buttonRequest.gameObject.SetActiveRecursively(false);
 
-            if (!World.UiLayerController.IsLeader())
+            if (!World.OwnGuild.IsLeader())
             {
                 buttonWar.gameObject.SetActiveRecursively(false);
             }

@@ -9,10 +9,10 @@ class GuildLiderInterface : MonoBehaviour
 	{
 		// With OnlyForLider set, the object is shown only to leaders; without it, it is shown only
 		// to non-leaders.
-		if (OnlyForLider && !World.UiLayerController.IsLeader())
+		if (OnlyForLider && !World.OwnGuild.IsLeader())
 			gameObject.SetActiveRecursively(false);
 
-		if (!OnlyForLider && World.UiLayerController.IsLeader())
+		if (!OnlyForLider && World.OwnGuild.IsLeader())
 			gameObject.SetActiveRecursively(false);
 	}
 }

@@ -54,7 +54,7 @@ public class GuildTreasuryHandler : BaseScreenHandler
 
 	void Awake()
 	{
-		guildInfo = World.UiLayerController;
+		guildInfo = World.OwnGuild;
 		memberBlank.gameObject.SetActiveRecursively(false);
 		// The blank row is hidden and moved out from under the table, so the table does not lay it
 		// out as a row.

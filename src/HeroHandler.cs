@@ -467,8 +467,8 @@ public class HeroHandler : BaseScreenHandler
 		OnHeroTabClick(0);
 	
 		m_Level.text = World.GetCharacter().GetLevel().ToString();
-		m_Expprogress.SetMaxValue(World.GetCharacter().GetLevelProgress());
-		m_Expprogress.SetValue(World.GetCharacter().GetNextLevelRemaining());
+		m_Expprogress.SetMaxValue(World.GetCharacter().GetLevelRange());
+		m_Expprogress.SetValue(World.GetCharacter().GetExperienceInLevel());
 		
 		World.ToggleTransition(false);
 

@@ -83,8 +83,8 @@ partial class HeroScreen : ScreenBase
 	internal override void Sleep()
 	{
 		base.Sleep();
-		// The name-confirmation dialog is removed only while a login is pending.
-		if (World.IsLoginPending)
+		// The name-confirmation dialog is removed only while the tutorial is shown.
+		if (World.IsTutorialShown)
 		{
 			Dlg.RemoveDialog(EDialogID.hero_accept_name);
 		}
@@ -117,7 +117,7 @@ partial class HeroScreen : ScreenBase
 	protected override void OnDestroy()
 	{
 		// A new delegate built from the same method matches the one added, so removal works.
-		World.RemoveBattleEndedListener(new ConditionCheck(this.HandleBattleEnded));
+		World.RemoveCanLeaveScreenListener(new ConditionCheck(this.CanLeaveScreen));
 		UnityEngine.Object.Destroy(m_ScreenGameObject);
 	}
 
@@ -153,13 +153,13 @@ partial class HeroScreen : ScreenBase
 		this.m_ScreenGameObject = World.CreateDialog("GUIInterface/GUIHero", ScreenOptions.GetDefault(), false);
 		this.heroHandler = this.m_ScreenGameObject.GetComponent<HeroHandler>();
 		this.heroHandler.Init();
-		World.AddBattleEndedListener(new ConditionCheck(this.HandleBattleEnded));
+		World.AddCanLeaveScreenListener(new ConditionCheck(this.CanLeaveScreen));
 	}
 
 	/// <summary>
 	/// The back key only shuts an open popup or window of the hero view, as Close does.
 	/// </summary>
-	private bool HandleBattleEnded()
+	private bool CanLeaveScreen()
 	{
 		return this.Close(null, true);
 	}

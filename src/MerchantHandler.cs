@@ -925,7 +925,7 @@ public class MerchantHandler : BaseScreenHandler {
                 ud_2.DisableElements(true);
                 // The battle check is removed during the deal so that a battle end does not show a
                 // second confirm mid-request.
-                World.RemoveBattleEndedListener(new ConditionCheck(CanLeaveScreen));
+                World.RemoveCanLeaveScreenListener(new ConditionCheck(CanLeaveScreen));
                 StartTransaction(new EventHandler(ReleaseUiAndRefresh), null);
                 break;
             case EButton.Back:
@@ -981,7 +981,7 @@ public class MerchantHandler : BaseScreenHandler {
             case EButton.Yes:
                 UIDisableObject ud = gameObject.GetComponent<UIDisableObject>();
                 ud.DisableElements(true);
-                World.RemoveBattleEndedListener(new ConditionCheck(CanLeaveScreen));
+                World.RemoveCanLeaveScreenListener(new ConditionCheck(CanLeaveScreen));
                 StartTransaction(new EventHandler(OnExitTransactionDone), null);
                 break;
             case EButton.Back:
@@ -1334,7 +1334,7 @@ public class MerchantHandler : BaseScreenHandler {
             case EButton.Yes:
                 UIDisableObject ud = gameObject.GetComponent<UIDisableObject>();
                 ud.DisableElements(true);
-                World.RemoveBattleEndedListener(new ConditionCheck(CanLeaveScreen));
+                World.RemoveCanLeaveScreenListener(new ConditionCheck(CanLeaveScreen));
                 if(sender != null && sender is ItemEntry) {
                     ItemEntry entry = (ItemEntry)sender;
                     List<Item> items = new List<Item>();
@@ -1660,7 +1660,7 @@ public class MerchantHandler : BaseScreenHandler {
         // This field is static, so a new screen replaces the dictionary that a previous instance
         // left behind. It is keyed by item Key, so only one potion per key can be active.
         m_UseMagicPotions = new Dictionary<string, ValueItem>();
-        World.AddBattleEndedListener(new ConditionCheck(CanLeaveScreen));
+        World.AddCanLeaveScreenListener(new ConditionCheck(CanLeaveScreen));
     }
 	
     protected override void Start() {
@@ -2636,7 +2636,7 @@ public class MerchantHandler : BaseScreenHandler {
         if(World.Instance != null && World.Instance.m_SpinnerHandler != null)
             World.Instance.m_SpinnerHandler.SetState("TRANSACTION", false);
 
-        World.RemoveBattleEndedListener(new ConditionCheck(CanLeaveScreen));
+        World.RemoveCanLeaveScreenListener(new ConditionCheck(CanLeaveScreen));
 
         if(visualLayerAndMapMediator != null && Camera.mainCamera != null) {
             Camera.mainCamera.SendMessage("ResetCamera2D");

@@ -39,9 +39,9 @@ internal class MerchantScreen : ScreenBase
 	internal override void Sleep()
 	{
 		base.Sleep();
-		// While a login is pending, dialog 83 is removed so it does not stay over the sleeping
+		// While the tutorial is shown, dialog 83 is removed so it does not stay over the sleeping
 		// screen.
-		if (World.IsLoginPending)
+		if (World.IsTutorialShown)
 		{
 			Dlg.RemoveDialog(83);
 		}

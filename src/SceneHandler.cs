@@ -176,7 +176,7 @@ public class SceneHandler : BaseScreenHandler
 			ActivateArrows();
 		}
 		// Unregisters itself, so the cleanup runs at most once per window that finishes closing.
-		World.RemoveBattleEndedListener(CheckRAWindow);
+		World.RemoveCanLeaveScreenListener(CheckRAWindow);
 		return false;
 	}
 
@@ -185,7 +185,7 @@ public class SceneHandler : BaseScreenHandler
 		WHID = wba.screenId;
 		// The listener is registered before the window opens so that a battle ending while it is
 		// shown closes it.
-		World.AddBattleEndedListener(CheckRAWindow);
+		World.AddCanLeaveScreenListener(CheckRAWindow);
 		m_RaID = new BuildingScreen(WHID, OnBack, wba.buttonIndex, CheckRAWindow);
 		// The arrows are hidden while the window is open; OnBack and Close show them again.
 		if (m_ArrowsHandler != null)

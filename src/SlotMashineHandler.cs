@@ -613,7 +613,7 @@ public class SlotMashineHandler : BaseScreenHandler
 	
 	void SpinProcess()
 	{
-		World.IsLanguageLoaded = true;
+		World.IsSlotSpinning = true;
 		labelWin.text = string.Empty; // сброс сообщения о выйгрыше!
 		gameObject.BroadcastMessage( "ResetWinCombination" ); // Сброс светящихся комбинаций
 		ResetStopButtons();
@@ -668,15 +668,15 @@ public class SlotMashineHandler : BaseScreenHandler
 		{
 		case ClickSource.nextButton:
 			ClickNext();
-			World.IsLanguageLoaded = false;
+			World.IsSlotSpinning = false;
 			break;
 		case ClickSource.prevButton:
 			ClickPrev();
-			World.IsLanguageLoaded = false;
+			World.IsSlotSpinning = false;
 			break;
 		case ClickSource.slider:
 			OnSliderChange(moneySlider);
-			World.IsLanguageLoaded = false;
+			World.IsSlotSpinning = false;
 			break;
 		case ClickSource.spin:
 			// A null sender keeps auto mode on, so an auto spin continues after the win is
@@ -685,11 +685,11 @@ public class SlotMashineHandler : BaseScreenHandler
 			break;
 		case ClickSource.toggleGold:
 			ClickCheckBoxMoneyGold();
-			World.IsLanguageLoaded = false;
+			World.IsSlotSpinning = false;
 			break;
 		case ClickSource.toggleShroo:
 			ClickCheckBoxMoneyShroo();
-			World.IsLanguageLoaded = false;
+			World.IsSlotSpinning = false;
 			break;
 		}
 		OnScrollSliderChange();
@@ -919,7 +919,7 @@ public class SlotMashineHandler : BaseScreenHandler
 			RefreshBlockSlotPanel(true);
 			OnScrollSliderChange();
 			labelWin.UpdateLocale();
-			World.IsLanguageLoaded = false;
+			World.IsSlotSpinning = false;
 		}
 		else
 		{   
@@ -941,7 +941,7 @@ public class SlotMashineHandler : BaseScreenHandler
 				
                 if(!jackpotWon)
 				{
-					World.IsLanguageLoaded = false;
+					World.IsSlotSpinning = false;
 					RefreshBlockSlotPanel(true);
 				} 
 				else 
@@ -990,7 +990,7 @@ public class SlotMashineHandler : BaseScreenHandler
     private bool ButtonJackpotClickOk(object sender, EButton btn)
     {
         World.GoBackScreen();
-        World.IsLanguageLoaded = false;
+        World.IsSlotSpinning = false;
         return true;
     }
 	
@@ -1077,7 +1077,7 @@ public class SlotMashineHandler : BaseScreenHandler
 			AutoMode = false;
 			World.CheckTutorialStep(51u);
 		}
-		World.IsLanguageLoaded = false;
+		World.IsSlotSpinning = false;
 	}
 	
 	private void ShowMessageWin()
@@ -1108,7 +1108,7 @@ public class SlotMashineHandler : BaseScreenHandler
 				ServerHandler.QueuePacket(p);
 			}
 
-			World.IsLanguageLoaded = false;
+			World.IsSlotSpinning = false;
 		}
 	}
 

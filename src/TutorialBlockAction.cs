@@ -51,7 +51,7 @@ internal partial class TutorialBlockAction : TBaseAction
         // With WaitScreen set, the block waits for a quest update instead of showing at once.
         if (et.WaitScreen)
         {
-            World.AddQuestUpdatedListener(OnScreenReady);
+            World.AddScreenReadyListener(OnScreenReady);
         }
         else
         {
@@ -65,7 +65,7 @@ internal partial class TutorialBlockAction : TBaseAction
         // Locks are released before listeners are notified, then the quest listener is removed.
         ResetLocks();
         Notify(null, null);
-        World.RemoveQuestUpdatedListener(OnScreenReady);
+        World.RemoveScreenReadyListener(OnScreenReady);
     }
 
     internal override void ResetLocks()
@@ -96,7 +96,7 @@ internal partial class TutorialBlockAction : TBaseAction
         {
             return;
         }
-        World.RemoveQuestUpdatedListener(OnScreenReady);
+        World.RemoveScreenReadyListener(OnScreenReady);
         ShowBlock();
         StartDone();
     }

@@ -270,7 +270,7 @@ internal class TutorialHandler : MonoBehaviour
         }
         // ResetLocks stops the action, and its close must not start the next step before this object is gone.
         TBaseAction.ActionClosed = null;
-        World.IsLoginPending = false;
+        World.IsTutorialShown = false;
         GameObject trananctionLock = GameObject.Find(ScreenOptions.TransactionProcessName());
         if (trananctionLock != null)
             trananctionLock.SendMessage("ClearTransaction");

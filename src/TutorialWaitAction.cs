@@ -16,7 +16,7 @@ partial class TutorialWaitAction : TBaseAction
 		this.m_et = et;
 		if (et.WaitScreen)
 		{
-			World.AddQuestUpdatedListener(new EventHandler(this.OnQuestUpdated));
+			World.AddScreenReadyListener(new EventHandler(this.OnQuestUpdated));
 		}
 		else
 		{
@@ -28,7 +28,7 @@ partial class TutorialWaitAction : TBaseAction
 	protected override void Stop()
 	{
 		this.Notify(null, null);
-		World.RemoveQuestUpdatedListener(new EventHandler(this.OnQuestUpdated));
+		World.RemoveScreenReadyListener(new EventHandler(this.OnQuestUpdated));
 	}
 
 	internal override void ResetLocks()

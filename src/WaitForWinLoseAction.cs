@@ -37,7 +37,7 @@ partial class WaitForWinLoseAction : TBaseAction
         }
 
         if (et.WaitScreen)
-            World.AddQuestUpdatedListener(UpdateBattleState);
+            World.AddScreenReadyListener(UpdateBattleState);
         else
         {
             UpdateBattleState();
@@ -63,7 +63,7 @@ partial class WaitForWinLoseAction : TBaseAction
     protected override void Stop()
     {
         Notify(null, null);
-        World.RemoveQuestUpdatedListener(UpdateBattleState);
+        World.RemoveScreenReadyListener(UpdateBattleState);
     }
 
     internal override void ResetLocks()
@@ -78,7 +78,7 @@ partial class WaitForWinLoseAction : TBaseAction
     {
         if (World.GetCurrentScreen() != m_et.m_ScreenID)
             return;
-        World.RemoveQuestUpdatedListener(UpdateBattleState);
+        World.RemoveScreenReadyListener(UpdateBattleState);
         UpdateBattleState();
         StartDone();
     }

@@ -47,7 +47,7 @@ partial class WaitTutorialAction : TBaseAction {
         // Same pattern as the win/lose wait: either listen for quest updates, or update once and
         // finish starting.
         if (et.WaitScreen)         
-            World.AddQuestUpdatedListener(UpdateState);            
+            World.AddScreenReadyListener(UpdateState);            
         else
         {
             UpdateState();
@@ -63,7 +63,7 @@ partial class WaitTutorialAction : TBaseAction {
     protected override void Stop()
     {
         Notify(null, null);
-        World.RemoveQuestUpdatedListener(UpdateState);
+        World.RemoveScreenReadyListener(UpdateState);
     }
 
     internal override void ResetLocks()
@@ -78,7 +78,7 @@ partial class WaitTutorialAction : TBaseAction {
     {
         if (World.GetCurrentScreen() != m_et.m_ScreenID)
             return;
-        World.RemoveQuestUpdatedListener(UpdateState);
+        World.RemoveScreenReadyListener(UpdateState);
         UpdateState();
         StartDone();
     }

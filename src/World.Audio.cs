@@ -275,7 +275,7 @@ public partial class World : MonoBehaviour {
 			CheckTutorialStep( serverTimeStamp );
 		}
 		
-		IsCameraLocked = true;
+		IsLoggedIn = true;
 		// Listeners are passed a null sender and null args.
 		if( LoginCompleted != null ) {
 			LoginCompleted( null, null );	
@@ -287,13 +287,12 @@ public partial class World : MonoBehaviour {
 			CurrentState = AuthMode.invalid;
 		}
 
-		if( StartupScreen.Connection.Data == ShareChannel.mail && !GetIsDragonIntroSeen() && Character.GetLevel() >= 2 && !GetIsTutorialActive() ) {
-			// Characters created before this timestamp cutoff skip the dragon intro and the forced
-			// password change, and the skip is saved to prefs. Newer characters get the
-			// ForceSetPass coroutine.
+		if( StartupScreen.Connection.Data == ShareChannel.mail && !GetIsPassChanged() && Character.GetLevel() >= 2 && !GetIsPassChangeSkipped() ) {
+			// Characters created before this timestamp cutoff skip the forced password change, and
+			// the skip is saved to prefs. Newer characters get the ForceSetPass coroutine.
 			if( GetCharacter().created_at < 1359763200 ) {
-				SetIsDragonIntroSeen( true );
-				SetIsTutorialActive( true );
+				SetIsPassChanged( true );
+				SetIsPassChangeSkipped( true );
 				PlayerPrefs.SetInt( "SkipPassChanged",  1 );
 				PlayerPrefs.SetInt( "PassChanged", 		1 );
 				PlayerPrefs.Save();

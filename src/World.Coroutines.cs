@@ -12,13 +12,13 @@ public partial class World : MonoBehaviour
         // Each wait below polls once per second, so the event is shown only after every blocking
         // state has cleared.
         GameEvent push = (GameEvent)source;
-        while (!IsCameraLocked)
+        while (!IsLoggedIn)
         {
             yield return new WaitForSeconds(1);
         }
         if (World.Instance != null)
         {
-            while (World.GetCurrentScreen() == EScreenID.slot_mashine && World.IsLanguageLoaded)
+            while (World.GetCurrentScreen() == EScreenID.slot_mashine && World.IsSlotSpinning)
             {
                 yield return new WaitForSeconds(1);
             }
@@ -413,7 +413,7 @@ public partial class World : MonoBehaviour
         }
         yield return 0;
     }
-    public static IEnumerator IRestartGame()
+    public static IEnumerator WaitToForcePassChange()
     {
         EScreenID screen = EScreenID.init;
         while (true)

@@ -702,8 +702,8 @@ public partial class World : MonoBehaviour  {
 	}
 	void SaveFriensData_CMessageSwithc(object sender, EventArgs e) {
 		FriendsChanged=true;
-		if (DataLoaded != null) {
-			DataLoaded(null, null);
+		if (FriendsDataChanged != null) {
+			FriendsDataChanged(null, null);
 		}
 	}
 	

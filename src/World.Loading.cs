@@ -66,7 +66,7 @@ public partial class World : MonoBehaviour
 	IEnumerator	WaitForNews( NewsData loader )
 	{
 		// Checks once a second until the camera is locked or the loader reports ready.
-		while ( !IsCameraLocked && !loader.IsShown() )
+		while ( !IsLoggedIn && !loader.IsShown() )
 		{
 			yield return new WaitForSeconds( 1f );
 		}

@@ -125,7 +125,7 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator ForceSetPass()
 	{
-		return World.IRestartGame();
+		return World.WaitToForcePassChange();
 	}
 
 	private IEnumerator WaitWhileUserInTutor(object obj)
@@ -1106,7 +1106,7 @@ public partial class World : MonoBehaviour
 	{
 		TutorialHandler.OnStarted -= new EventHandler(World.OnTutorialLoaded);
 		TutorialHandler tutorialHandler = (TutorialHandler)sender;
-		World.IsLoginPending = true;
+		World.IsTutorialShown = true;
 		tutorialHandler.ShowTutorialButtonInNewVersion(TutorialHandler.step);
 	}
 

@@ -168,8 +168,8 @@ public partial class World : MonoBehaviour
 		if (ScreenHandler.CurrentScreen.ScreenID == EScreenID.village)
 			Instance.StartCoroutine("UnloadUnUsed");
 
-		if (QuestUpdated != null)
-			QuestUpdated(ScreenHandler.CurrentScreen, null);
+		if (ScreenReady != null)
+			ScreenReady(ScreenHandler.CurrentScreen, null);
 
 		RemoveLoadedAssetKey("AssignScreen");
 	}
@@ -280,8 +280,8 @@ public partial class World : MonoBehaviour
 			if (ScreenHandler.CurrentScreen.ScreenID == EScreenID.village)
 				Instance.StartCoroutine("UnloadUnUsed");
 			
-			if (QuestUpdated != null)
-				QuestUpdated(ScreenHandler.CurrentScreen, null);
+			if (ScreenReady != null)
+				ScreenReady(ScreenHandler.CurrentScreen, null);
 		}
 		else
 		{
@@ -430,10 +430,10 @@ public partial class World : MonoBehaviour
 		// UseDebugLog is set from the "dbgmode" pref here, then overwritten by m_UseDebugLog
 		// further down. Only the debug log just below sees the pref value.
 		UseDebugLog = PlayerPrefs.GetInt("dbgmode", 0) == 1;		
-		SetIsDragonIntroSeen(PlayerPrefs.GetInt("PassChanged", 0) == 0 ? false : true);
-		SetIsTutorialActive(PlayerPrefs.GetInt("SkipPassChanged", 0) == 0 ? false : true);
+		SetIsPassChanged(PlayerPrefs.GetInt("PassChanged", 0) == 0 ? false : true);
+		SetIsPassChangeSkipped(PlayerPrefs.GetInt("SkipPassChanged", 0) == 0 ? false : true);
 		if (UseDebugLog)
-			Debug.LogError("PASS CHANGED ---------------------  " + GetIsDragonIntroSeen() + " SKIP CHANGE PASS -------------------" + GetIsTutorialActive());
+			Debug.LogError("PASS CHANGED ---------------------  " + GetIsPassChanged() + " SKIP CHANGE PASS -------------------" + GetIsPassChangeSkipped());
 		IsPaused = PlayerPrefs.GetInt("checkon", 0) == 1;
 
 		if (holidays != null && holidays.Count > 0)
@@ -624,8 +624,8 @@ public partial class World : MonoBehaviour
 
 	void ApplyFxVolume (float val)
 	{
-		if (DialogClosed != null)
-			DialogClosed(val);
+		if (FxVolumeChanged != null)
+			FxVolumeChanged(val);
 		
 		
 		GameObject[] allfreefxs = GameObject.FindGameObjectsWithTag("fx");
@@ -648,8 +648,8 @@ public partial class World : MonoBehaviour
 
 	void SetFxEnabled(bool enable)
 	{
-		if (ShopUpdated != null)
-			ShopUpdated(enable);
+		if (FxEnabledChanged != null)
+			FxEnabledChanged(enable);
 		
 		if (!enable)
 		{
@@ -732,15 +732,15 @@ public partial class World : MonoBehaviour
 		{
 			FrameTimeAccumulator += Time.deltaTime;
 			
-			// Every time more than TargetFrameRate seconds of frame time have built up, the
+			// Every time more than InventoryRefreshSeconds seconds of frame time have built up, the
 			// counter resets and the inventory is refreshed.
-			if (FrameTimeAccumulator > TargetFrameRate)
+			if (FrameTimeAccumulator > InventoryRefreshSeconds)
 			{
 				FrameTimeAccumulator = 0f;
 				
 				Character.RefreshInventory();
-				if (ScreenChanged != null)
-					ScreenChanged(null, null);
+				if (InventoryRefreshed != null)
+					InventoryRefreshed(null, null);
 			}
 		}
 	}
@@ -808,7 +808,7 @@ public partial class World : MonoBehaviour
 			return false;
 		}
 		
-		if (IsLoginPending)
+		if (IsTutorialShown)
 		{
 			return false;
 		}
@@ -896,7 +896,7 @@ public partial class World : MonoBehaviour
 			ReconnectDelay = Time.time;
 
 			// Priority order for Back: global dialogs first, then alchemy's own handler, then
-			// dialogs inside the screen, then the BattleEnded veto, then closing the screen.
+			// dialogs inside the screen, then the CanLeaveScreen veto, then closing the screen.
 			if (Dlg.ContainsOpenedDialogs())
 			{
 				Dlg.OnEscape();
@@ -915,7 +915,7 @@ public partial class World : MonoBehaviour
 				return;				
 			}
 
-			if (BattleEnded != null && BattleEnded.GetInvocationList().Length > 0 && !BattleEnded())
+			if (CanLeaveScreen != null && CanLeaveScreen.GetInvocationList().Length > 0 && !CanLeaveScreen())
 			{
 				return;
 			}

@@ -30,9 +30,9 @@ public partial class World : MonoBehaviour
 
 	internal static bool IsPaused;
 
-	internal static bool IsDragonIntroSeen;
+	internal static bool IsPassChanged;
 
-	internal static bool IsTutorialActive;
+	internal static bool IsPassChangeSkipped;
 
 	internal static bool IsMusicMuted;
 
@@ -63,7 +63,7 @@ public partial class World : MonoBehaviour
 
 	internal static bool IsDialogOpen;
 
-	internal static bool IsLoginPending;
+	internal static bool IsTutorialShown;
 
 	internal static bool IsNetworkBusy;
 
@@ -85,7 +85,7 @@ public partial class World : MonoBehaviour
 
 	private Dictionary<EKind, ScreenRequest> BuildingControllers;
 
-	internal bool IsCameraLocked;
+	internal bool IsLoggedIn;
 
 	private ScreenHandler ScreenHandler;
 
@@ -95,7 +95,7 @@ public partial class World : MonoBehaviour
 
 	public static FacebookController m_Facebook;
 
-	private float TargetFrameRate = 60f;
+	private float InventoryRefreshSeconds = 60f;
 
 	private float FrameTimeAccumulator;
 
@@ -109,7 +109,7 @@ public partial class World : MonoBehaviour
 
 	internal static bool FriendsChanged = true;
 
-	internal static bool IsLanguageLoaded;
+	internal static bool IsSlotSpinning;
 
 	internal static int PendingBonusCount;
 
@@ -150,7 +150,7 @@ public partial class World : MonoBehaviour
 
 	internal static UIRoot UiRoot;
 
-	internal static FightRecord UiLayerController;
+	internal static FightRecord OwnGuild;
 
 	private static int HudValue;
 
@@ -288,19 +288,19 @@ public partial class World : MonoBehaviour
 
 	private bool IsLocaleReady;
 
-	private static EventHandler ScreenChanged;
+	private static EventHandler InventoryRefreshed;
 
 	private static EventHandler LoginCompleted;
 
-	private static EventHandler DataLoaded;
+	private static EventHandler FriendsDataChanged;
 
-	private static FloatCallback DialogClosed;
+	private static FloatCallback FxVolumeChanged;
 
-	private static BoolCallback ShopUpdated;
+	private static BoolCallback FxEnabledChanged;
 
-	private static ConditionCheck BattleEnded;
+	private static ConditionCheck CanLeaveScreen;
 
-	private static EventHandler QuestUpdated;
+	private static EventHandler ScreenReady;
 
 	private static Dictionary<string, int> IngredientIndex;
 
@@ -313,15 +313,15 @@ public partial class World : MonoBehaviour
 	private static Dictionary<string, int> PotionIndex;
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void AddScreenChangedListener(EventHandler value)
+	internal static void AddInventoryRefreshedListener(EventHandler value)
 	{
-		ScreenChanged += value;
+		InventoryRefreshed += value;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void RemoveScreenChangedListener(EventHandler value)
+	internal static void RemoveInventoryRefreshedListener(EventHandler value)
 	{
-		ScreenChanged -= value;
+		InventoryRefreshed -= value;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
@@ -337,83 +337,83 @@ public partial class World : MonoBehaviour
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void AddDataLoadedListener(EventHandler value)
+	internal static void AddFriendsDataChangedListener(EventHandler value)
 	{
-		DataLoaded += value;
+		FriendsDataChanged += value;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void RemoveDataLoadedListener(EventHandler value)
+	internal static void RemoveFriendsDataChangedListener(EventHandler value)
 	{
-		DataLoaded -= value;
+		FriendsDataChanged -= value;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void AddDialogClosedListener(FloatCallback value)
+	internal static void AddFxVolumeChangedListener(FloatCallback value)
 	{
-		DialogClosed += value;
+		FxVolumeChanged += value;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void RemoveDialogClosedListener(FloatCallback value)
+	internal static void RemoveFxVolumeChangedListener(FloatCallback value)
 	{
-		DialogClosed -= value;
+		FxVolumeChanged -= value;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void AddShopUpdatedListener(BoolCallback value)
+	internal static void AddFxEnabledChangedListener(BoolCallback value)
 	{
-		ShopUpdated += value;
+		FxEnabledChanged += value;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void RemoveShopUpdatedListener(BoolCallback value)
+	internal static void RemoveFxEnabledChangedListener(BoolCallback value)
 	{
-		ShopUpdated -= value;
+		FxEnabledChanged -= value;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void AddBattleEndedListener(ConditionCheck value)
+	internal static void AddCanLeaveScreenListener(ConditionCheck value)
 	{
-		BattleEnded += value;
+		CanLeaveScreen += value;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void RemoveBattleEndedListener(ConditionCheck value)
+	internal static void RemoveCanLeaveScreenListener(ConditionCheck value)
 	{
-		BattleEnded -= value;
+		CanLeaveScreen -= value;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void AddQuestUpdatedListener(EventHandler value)
+	internal static void AddScreenReadyListener(EventHandler value)
 	{
-		QuestUpdated += value;
+		ScreenReady += value;
 	}
 
 	[MethodImpl(MethodImplOptions.Synchronized)]
-	internal static void RemoveQuestUpdatedListener(EventHandler value)
+	internal static void RemoveScreenReadyListener(EventHandler value)
 	{
-		QuestUpdated -= value;
+		ScreenReady -= value;
 	}
 
-	internal static bool GetIsDragonIntroSeen()
+	internal static bool GetIsPassChanged()
 	{
-		return IsDragonIntroSeen;
+		return IsPassChanged;
 	}
 
-	internal static void SetIsDragonIntroSeen(bool value)
+	internal static void SetIsPassChanged(bool value)
 	{
-		IsDragonIntroSeen = value;
+		IsPassChanged = value;
 	}
 
-	internal static bool GetIsTutorialActive()
+	internal static bool GetIsPassChangeSkipped()
 	{
-		return IsTutorialActive;
+		return IsPassChangeSkipped;
 	}
 
-	internal static void SetIsTutorialActive(bool value)
+	internal static void SetIsPassChangeSkipped(bool value)
 	{
-		IsTutorialActive = value;
+		IsPassChangeSkipped = value;
 	}
 
 	internal void ApplyEnvironmentLabel(string x)
