@@ -426,7 +426,7 @@ public class ChatHandler : BaseScreenHandler
 			&& id1 != World.GetCharacter().m_UserID_int && id2 != World.GetCharacter().m_UserID_int
 			&& name2 != name1)
 		{
-			GameObject gow = World.CreateDialogSnapped("GUIInterface/GUISelectDestinationMessage", ScreenOptions.GuiRoot(), true, true);
+			GameObject gow = World.CreateDialogSnapped("GUIInterface/GUISelectDestinationMessage", ScreenOptions.SelectDestinationMessage(), true, true);
 			if (gow == null) 
 				return;
 			
@@ -812,7 +812,7 @@ public class ChatHandler : BaseScreenHandler
 
 	private void OnClickIgnoreList()
 	{
-		GameObject chatIgnoreList = World.CreateDialogSnapped("GUIInterface/GUIChatIgnoreList", ScreenOptions.GuiExtra(), true, true);
+		GameObject chatIgnoreList = World.CreateDialogSnapped("GUIInterface/GUIChatIgnoreList", ScreenOptions.ChatIgnoreList(), true, true);
 		chatIgnoreList.GetComponent<ChatIgnoreListHandler>().Init(this.OnIgnoreListClosed);
 	}
 
@@ -853,6 +853,6 @@ public class ChatHandler : BaseScreenHandler
 	
 	private void OnClickOnline()
 	{
-		World.CreateDialogSnapped("GUIInterface/GUIChatOnline", ScreenOptions.GuiOverlay(), true, true);
+		World.CreateDialogSnapped("GUIInterface/GUIChatOnline", ScreenOptions.ChatOnline(), true, true);
 	}
 }

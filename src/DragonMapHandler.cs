@@ -882,7 +882,7 @@ public class DragonMapHandler : BaseScreenHandler
         }
         // Idle timeout is paused while the rating window is open; the cancel callback restarts it.
         m_TimerToQuit = -10f;
-        m_RatingWindow = World.CreateDialogSnapped("GUIInterface/GUIDragonRating", ScreenOptions.GetCommonScreenPath(), false, true);
+        m_RatingWindow = World.CreateDialogSnapped("GUIInterface/GUIDragonRating", ScreenOptions.DragonRating(), false, true);
         m_RatingWindow.transform.parent = transform;
         Vector3 pos = m_RatingWindow.transform.localPosition;
         pos.z = -100;

@@ -236,7 +236,7 @@ public class GUIForgeVillageForgerHandler : BaseScreenHandler
 	{
 		if(craftItem == null)
 			return;
-		GameObject showResultDialog = World.CreateDialog("GUIInterface/Forge/GUICraftResultDialog", ScreenOptions.GetDialogCamera(), true);
+		GameObject showResultDialog = World.CreateDialog("GUIInterface/Forge/GUICraftResultDialog", ScreenOptions.CraftResultDialog(), true);
 		GUICraftResultDialogHandler craftDialogHandler = showResultDialog.GetComponent<GUICraftResultDialogHandler>();
 		craftDialogHandler.Init(craftItem);
 	}

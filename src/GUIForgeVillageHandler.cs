@@ -33,7 +33,7 @@ public class GUIForgeVillageHandler : BaseScreenHandler
 	//-----------------------------------------------------------------------------------------------------------
 	void GoToForgeClick()
 	{
-		GameObject rentDialog = World.CreateDialog("GUIInterface/Forge/GUIForgeRentDialog", ScreenOptions.GetPopupCamera(), true);	
+		GameObject rentDialog = World.CreateDialog("GUIInterface/Forge/GUIForgeRentDialog", ScreenOptions.ForgeRentDialog(), true);	
 		forgeRentDialog = rentDialog.GetComponent<GUIForgeRentDialogHandler>();
 		forgeRentDialog.DialogClosed = new EventHandler(OnRespondRentDialog);
 	}

@@ -240,7 +240,7 @@ public class GiftsShopHandler : MonoBehaviour
 		}
 
 		
-		go_giftbuy = World.CreateDialogSnapped("GUIInterface/GUIGifts/GUIGiftBuy", ScreenOptions.GetShopPage(), true, true);
+		go_giftbuy = World.CreateDialogSnapped("GUIInterface/GUIGifts/GUIGiftBuy", ScreenOptions.GiftBuy(), true, true);
 		
 		GiftBuyHandler gift = go_giftbuy.GetComponent<GiftBuyHandler>();
 

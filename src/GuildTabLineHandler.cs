@@ -21,7 +21,7 @@ public class GuildTabLineHandler : MonoBehaviour
 
 	private void OnInfoClick()
 	{
-		GameObject go = World.CreateDialogSnapped("GUIInterface/guild/GUIGuildInfo", ScreenOptions.GetMoreInfoRoot(), true, true);
+		GameObject go = World.CreateDialogSnapped("GUIInterface/guild/GUIGuildInfo", ScreenOptions.GuildInfo(), true, true);
 		if (go == null)
 			return;
 

@@ -259,7 +259,7 @@ public class QuestBattleFieldHandler : BaseScreenHandler
         {
             evc.StopAll();
         }
-        GameObject debriefing = World.CreateDialogSnapped("GUIInterface/GUIQuestDebriefing", ScreenOptions.GetInterfaceName(), true, true);
+        GameObject debriefing = World.CreateDialogSnapped("GUIInterface/GUIQuestDebriefing", ScreenOptions.QuestDebriefing(), true, true);
         QuestDebriefingHandler handler = debriefing.GetComponent<QuestDebriefingHandler>();
         handler.Init(log, _revardStr, IOnQuestBackClick);
     }

@@ -95,7 +95,7 @@ class ScreenOptions
 		return "GUIMarket";
 	}
 
-	internal static string GetCommonScreenPath()
+	internal static string DragonRating()
 	{
 		return "GUIDragonRating";
 	}
@@ -110,7 +110,7 @@ class ScreenOptions
 		return "GUIPlayerProfile";
 	}
 
-	internal static string GetDialogCamera()
+	internal static string CraftResultDialog()
 	{
 		return "GUICraftResultDialog";
 	}
@@ -165,7 +165,7 @@ class ScreenOptions
 		return "GUIHud";
 	}
 
-	internal static string GetInterfaceName()
+	internal static string QuestDebriefing()
 	{
 		return "GUIQuestDebriefing";
 	}
@@ -175,7 +175,7 @@ class ScreenOptions
 		return GetMenuObjectName();
 	}
 
-	internal static string GetMainHud()
+	internal static string InviteCodeDialog()
 	{
 		return "GUIInviteCodeDialog";
 	}
@@ -195,12 +195,12 @@ class ScreenOptions
 		return Merchant();
 	}
 
-	internal static string GetMoreInfoRoot()
+	internal static string GuildInfo()
 	{
 		return "GUIGuildInfo";
 	}
 
-	internal static string GetPanelUIRoot()
+	internal static string Tasks()
 	{
 		return "GUITasks";
 	}
@@ -220,12 +220,12 @@ class ScreenOptions
 		return "GUIPlayerProfile";
 	}
 
-	internal static string GetPopupCamera()
+	internal static string ForgeRentDialog()
 	{
 		return "GUIForgeRentDialog";
 	}
 
-	internal static string GetShopPage()
+	internal static string GiftBuy()
 	{
 		return "GUIGiftBuy";
 	}
@@ -245,7 +245,7 @@ class ScreenOptions
 		return "Canvas";
 	}
 
-	internal static string GetUnderscreen()
+	internal static string QuestGameSelector()
 	{
 		return "GUIQuestGameSelector";
 	}
@@ -260,12 +260,12 @@ class ScreenOptions
 		return "GUIGuard";
 	}
 
-	internal static string GuiExtra()
+	internal static string ChatIgnoreList()
 	{
 		return "GUIChatIgnoreList";
 	}
 
-	internal static string GuiOverlay()
+	internal static string ChatOnline()
 	{
 		return "GUIChatOnline";
 	}
@@ -275,7 +275,7 @@ class ScreenOptions
 		return "GUIChatMessage";
 	}
 
-	internal static string GuiRoot()
+	internal static string SelectDestinationMessage()
 	{
 		return "GUISelectDestinationMessage";
 	}
@@ -335,12 +335,12 @@ class ScreenOptions
 		return UpWnd();
 	}
 
-	internal static string Step57TargetName()
+	internal static string TutorMining()
 	{
 		return "tutor_mining";
 	}
 
-	internal static string Step58TargetName()
+	internal static string TutorAlchemy()
 	{
 		return "tutor_alchemy";
 	}

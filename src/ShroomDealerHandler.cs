@@ -537,7 +537,7 @@ using Object = UnityEngine.Object;
 
         void OnEnterInviteCodeClick()
         {
-            GameObject clientDialog = World.CreateDialogSnapped ("GUIInterface/GUIInviteCodeDialog", ScreenOptions.GetMainHud(), true, true);
+            GameObject clientDialog = World.CreateDialogSnapped ("GUIInterface/GUIInviteCodeDialog", ScreenOptions.InviteCodeDialog(), true, true);
             InviteCodeDialogHandler dh=clientDialog.GetComponent<InviteCodeDialogHandler>();
             dh.callback=new ButtonResultHandler(OnInviteCodeSubmit);    
         }

@@ -26,7 +26,7 @@ class TasksScreen : ScreenBase
     {
         // The HUD is switched to back mode before the tasks dialog is created.
         World.SendHudState(HudMode.back);
-        m_ScreenGameObject = World.CreateDialog("GUIInterface/GUITasks", ScreenOptions.GetPanelUIRoot(), false);
+        m_ScreenGameObject = World.CreateDialog("GUIInterface/GUITasks", ScreenOptions.Tasks(), false);
 
     }
 }

@@ -215,7 +215,7 @@ public class TavernStrangerHandler : BaseScreenHandler
             World.ToggleTransition(true);
             QuestHandler.canPlayMiniGame = true;
 
-            GameObject go = World.CreateDialog("GUIInterface/MiniGames/GUIQuestGameSelector", ScreenOptions.GetUnderscreen(), false);
+            GameObject go = World.CreateDialog("GUIInterface/MiniGames/GUIQuestGameSelector", ScreenOptions.QuestGameSelector(), false);
             GUIQuestGameSelectorHandler gInfo = go.GetComponent<GUIQuestGameSelectorHandler>();
             gInfo.completionHandler = new EventHandler(StartQuestOnSelectGameClicked);
             gInfo.questInfo = quests[selectedQuestIndex];

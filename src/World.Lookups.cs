@@ -1069,12 +1069,12 @@ public partial class World : MonoBehaviour
 		}
 		// If the target object for step 57 or 58 is missing, the tutorial is ended on the server
 		// rather than shown.
-		if (step == 58u && GameObject.Find(ScreenOptions.Step58TargetName()) == null)
+		if (step == 58u && GameObject.Find(ScreenOptions.TutorAlchemy()) == null)
 		{
 			ServerHandler.QueuePacketWithCallback(new EndTutorialPacket(), new EventHandler(World.OnTutorialCanceled));
 			return;
 		}
-		if (step == 57u && GameObject.Find(ScreenOptions.Step57TargetName()) == null)
+		if (step == 57u && GameObject.Find(ScreenOptions.TutorMining()) == null)
 		{
 			ServerHandler.QueuePacketWithCallback(new EndTutorialPacket(), new EventHandler(World.OnTutorialCanceled));
 			return;
