@@ -11,7 +11,7 @@ public class ButtonSkipHandler : MonoBehaviour
     private void OnSkip()
     {
         if (this.onSkip != null)
-            this.onSkip((object)null, (EventArgs)null);
+            this.onSkip(null, null);
     }
 
     internal void Init(EventHandler eh)

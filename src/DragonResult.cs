@@ -7,7 +7,6 @@ class DragonResult
     public Dictionary<string, object> m_table;
     internal DragonResult(Dictionary<string, object> tbl, EKind knd)
     {
-        Kind = EKind.DRAGON_WIN;
         Kind = knd;
         m_table = tbl;
     }

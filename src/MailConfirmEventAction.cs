@@ -12,10 +12,6 @@ class MailConfirmEventAction : Action
             // Compared through ToString, so a kind of int 29 or string "29" both match.
             if (eventht.ContainsKey("kind") && eventht["kind"].ToString() == "29")
             {
-                GameEvent mailData = new GameEvent();
-
-                mailData.Kind = EKind.MAIL_REQUIRED_CONFIRM;
-
                 string endDateInResp = string.Empty;
 
                 if (eventht.ContainsKey("time_left"))

@@ -913,11 +913,11 @@ public partial class World : MonoBehaviour  {
 	/// </summary>
 	void CreateEventWnd_WaitWhileSpecificScreen_ShowNews_QuestWindow(GameEvent ev) {
 		WrapAssignDelegate wd = new WrapAssignDelegate(new AssignDelegate(CreateEventWnd_ShowQuestWindow), ev);
-		StartCoroutineByName("WaitWhileSpecificScreen", (object)wd);
+		StartCoroutineByName("WaitWhileSpecificScreen", wd);
 	}
 	
 	void CreateEventWnd_ShowScreen(object sender, EventArgs e) {
-		AssignScreen(EScreenID.battlefield_quest, new ScreenState(), (object)PendingQuestData);
+		AssignScreen(EScreenID.battlefield_quest, new ScreenState(), PendingQuestData);
 	}
 	
 	bool OnQuestSucceedClicked(object sender, EButton btn) {

@@ -461,7 +461,7 @@ public partial class World : MonoBehaviour
 	internal static bool IsDragonTimerBelowThreshold()
 	{
 		float timerValue = Instance.TimerServiceInstance.GetRemainingTime(ETimer.dragon_timer);
-		return timerValue < 30f;
+		return timerValue < DragonTimerThresholdSeconds;
 	}
 
 	internal static bool IsFeatureAvailable()
@@ -576,7 +576,7 @@ public partial class World : MonoBehaviour
 		wrapWndParams.WindowId = 46;
 		wrapWndParams.IconName = ico;
 		wrapWndParams.Values = new Dictionary<string, object>();
-		wrapWndParams.Values.Add("item_name", (object)item_name);
+		wrapWndParams.Values.Add("item_name", item_name);
 		Dlg.ShowDialogWindowNGUI(wrapWndParams);
 	}
 
@@ -587,7 +587,7 @@ public partial class World : MonoBehaviour
 		wrapWndParams.IconName = ico;
 		wrapWndParams.WindowId = 47;
 		wrapWndParams.Values = new Dictionary<string, object>();
-		wrapWndParams.Values.Add("item_name", (object)item_name);
+		wrapWndParams.Values.Add("item_name", item_name);
 		Dlg.ShowDialogWindowNGUI(wrapWndParams);
 	}
 

@@ -1,6 +1,6 @@
 using Xunit;
 
-// The guild (job 51) stays behind the code's own gate (World.AssignScreen shows its in-progress dialog): a tap on the
+// The guild stays behind the code's own gate (World.AssignScreen shows its in-progress dialog): a tap on the
 // village's guild building shows it and the village stays.
 public class GuildTests
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using GameServerStub;
 using Xunit;
 
-// The hero screen (job 15): what the bag and the slots send to the server (shop/use/, shop/take_off/) and its dialogs.
+// The hero screen: what the bag and the slots send to the server (shop/use/, shop/take_off/) and its dialogs.
 public class HeroScreenTests
 {
 	// A saved hero with the given items logs in again, dismisses the login's offer and opens the hero from the HUD.

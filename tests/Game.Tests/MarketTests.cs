@@ -3,7 +3,7 @@ using System.Linq;
 using GameServerStub;
 using Xunit;
 
-// The merchant (job 17) and the players' market (jobs 18, 19) through the host's scene.
+// The merchant and the players' market through the host's scene.
 public class MarketTests
 {
 	// A saved hero logs in again (the login loads the bag and the merchant's stock), dismisses the login's offers
