@@ -6,7 +6,7 @@ using UnityEngine;
 
 public partial class World : MonoBehaviour
 {
-    #region static_var_vars
+    #region game_events
     private IEnumerator ProcessGameEvent(object source)
     {
         // Each wait below polls once per second, so the event is shown only after every blocking
@@ -437,7 +437,7 @@ public partial class World : MonoBehaviour
     }
     #endregion
 
-    #region single_audio_source
+    #region downloads
 
     private IEnumerator DownloadPack(WrapLinkData wrp)
     {
