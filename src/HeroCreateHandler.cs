@@ -271,13 +271,13 @@ public class HeroCreateHandler : BaseScreenHandler
         if (!isCreateMode)
             return;
 
-        Dictionary<string, object> todo = World.Instance.Character.ServerData;
+        Dictionary<string, object> serverData = World.Instance.Character.ServerData;
 
         List<int> hum = new List<int>();
         string key = 1.ToString();
-        if (todo.ContainsKey(key))
+        if (serverData.ContainsKey(key))
         {
-            Dictionary<string, object> humTmp = (Dictionary<string, object>)todo[key];
+            Dictionary<string, object> humTmp = (Dictionary<string, object>)serverData[key];
             for (int i = 1; i < 6; ++i)
             {
                 string hval = Enum.Parse(typeof(SkillID), i.ToString()).ToString();
@@ -288,9 +288,9 @@ public class HeroCreateHandler : BaseScreenHandler
 
         List<int> elf = new List<int>();
         key = 3.ToString();
-        if (todo.ContainsKey(key))
+        if (serverData.ContainsKey(key))
         {
-            Dictionary<string, object> elfTmp = (Dictionary<string, object>)todo[key];
+            Dictionary<string, object> elfTmp = (Dictionary<string, object>)serverData[key];
             for (int i = 1; i < 6; ++i)
             {
                 string val = Enum.Parse(typeof(SkillID), i.ToString()).ToString();
@@ -300,10 +300,10 @@ public class HeroCreateHandler : BaseScreenHandler
         }
 
         key = 2.ToString();
-        if (todo.ContainsKey(key))
+        if (serverData.ContainsKey(key))
         {
             List<int> orc = new List<int>();
-            Dictionary<string, object> orcTmp = (Dictionary<string, object>)todo[2.ToString()];
+            Dictionary<string, object> orcTmp = (Dictionary<string, object>)serverData[key];
             for (int i = 1; i < 6; ++i)
             {
                 string val = Enum.Parse(typeof(SkillID), i.ToString()).ToString();
