@@ -1,4 +1,5 @@
 using UnityEngine;
+
 /// <summary>
 /// count (6) is the number of channels.
 /// </summary>
@@ -10,14 +11,4 @@ internal enum ShareChannel : int {
     vk = 4,
     fb = 5,
     count = 6
-}
-/// <summary>
-/// hide is 0, so the HUD is hidden by default.
-/// </summary>
-internal enum HudMode : int {
-    hide = 0,
-    avatar = 1,
-    back = 2,
-    back_chat = 3,
-    tutor = 4
 }

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
-internal delegate void NameCallback(string name);
-internal delegate void RaceCallback(ERace rc);
+
 /// <summary>
 /// Each member is a single bit, so values can be combined with OR and tested with AND.
 /// </summary>

@@ -1,13 +1,5 @@
 using UnityEngine;
-/// <summary>
-/// Report type; 0 means unset.
-/// </summary>
-internal enum ReportKind : int {
-    invalid = 0,
-    battle = 1,
-    war_status = 2,
-    items = 3
-}
+
 /// <summary>
 /// Numeric codes that must match the values the server sends, so they must never be renumbered.
 /// </summary>

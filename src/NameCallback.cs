@@ -1,0 +1,4 @@
+using System;
+using UnityEngine;
+
+internal delegate void NameCallback(string name);

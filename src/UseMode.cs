@@ -1,0 +1,7 @@
+using UnityEngine;
+
+internal enum UseMode : int {
+    invalid = 0,
+    use = 1,
+    buyanduse = 2
+}
