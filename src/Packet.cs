@@ -183,7 +183,7 @@ abstract class Packet
 				url += '/';
 			}
 			
-			code = ServerHandler.GetFullUrl(url);		
+			code = ServerHandler.GetRequestCode(url);		
 			m_form.AddParam("cw", code);
 			
 			AddCRC(code);

@@ -27,7 +27,7 @@ class ServerHandler : MonoBehaviour
 	public static bool SkipTimers = false;
 	
 
-	private static bugreport.Bug debug_pwd;
+	private static bugreport.Bug requestCoder;
 	private static ServerHandler instance;
 
 	internal static bool isOffline = false;
@@ -300,10 +300,9 @@ class ServerHandler : MonoBehaviour
 		}
 	}
 	
-	internal static string GetFullUrl(string url)
+	internal static string GetRequestCode(string url)
 	{
-		string res = debug_pwd._0x531(serverUrl + url, GetServerIndex());
-		return res;
+		return requestCoder.MakeCode(serverUrl + url, GetServerIndex());
 	}
 	
 	public static string GetClientVersion()
@@ -355,7 +354,7 @@ class ServerHandler : MonoBehaviour
 		clientVersion = Config.Version;
 		packageName = Config.PackageName;
 		
-		debug_pwd = new bugreport.Bug();
+		requestCoder = new bugreport.Bug();
 		instance = this;
 		streamPackets = new Queue<Packet>();
 		// Idle settings are reset on every load, overriding the field initialisers.

@@ -6,7 +6,7 @@ namespace bugreport
 	/// </summary>
 	class Bug
 	{
-		internal string _0x531(string url, int index)
+		internal string MakeCode(string url, int index)
 		{
 			return World.ComputeMd5Hash(url + index);
 		}
