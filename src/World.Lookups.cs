@@ -115,7 +115,7 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator WaitWhileSpecificScreen(object obj)
 	{
-		return this._callback_onStartTaskWaitNotShop(obj);
+		return this.WaitWhileShopRoutine(obj);
 	}
 
 	private IEnumerator LoadLocaleByLink(object str)
@@ -130,12 +130,12 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator WaitWhileUserInTutor(object obj)
 	{
-		return this._callback_onStartTaskWaitNotSplashScreen(obj);
+		return this.WaitWhileInTutorialRoutine(obj);
 	}
 
 	private IEnumerator WaitClipLoad(object obj)
 	{
-		return this._callbakPreloader(obj);
+		return this.WaitClipLoadRoutine(obj);
 	}
 
 	private IEnumerator LoadFileFromServer(object obj)
@@ -155,7 +155,7 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator WaitForTime(object val)
 	{
-		return this._callbakDelay(val);
+		return this.WaitForTimeRoutine(val);
 	}
 
 	private IEnumerator CheckBalance(object val)
@@ -204,7 +204,7 @@ public partial class World : MonoBehaviour
 
 	private IEnumerator WaitIntroLoaded(object b)
 	{
-		return this._Coroutine_FindObjectByName(b);
+		return this.WaitForCanvasRoutine(b);
 	}
 
 	private IEnumerator OnWaitTutorialObjectLoaded(object b)

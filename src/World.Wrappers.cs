@@ -13,7 +13,7 @@ using UnityEngine;
 		/// m_Params is null. A null clip holder or clip does not block it; the callback still fires
 		/// at once.
 		/// </summary>
-		private IEnumerator _callbakPreloader(object Wrapped) {
+		private IEnumerator WaitClipLoadRoutine(object Wrapped) {
 			WrapAssignDelegate AssignWrap = (WrapAssignDelegate)Wrapped;
 			SkeletonClipData ClipHolder = null;
 			// The hard cast to SkeletonClipData throws if m_Params holds any other type, so
@@ -35,7 +35,7 @@ using UnityEngine;
 		/// Waits the number of seconds boxed as a float in m_Params, then calls Callback with both
 		/// arguments null. The unboxing needs an exact float; a boxed int or double throws.
 		/// </summary>
-		private IEnumerator _callbakDelay(object source) {
+		private IEnumerator WaitForTimeRoutine(object source) {
 			WrapAssignDelegate assignWrap = (WrapAssignDelegate)source;
 			yield return new WaitForSeconds((float) assignWrap.m_Params);
 			if(assignWrap != null && assignWrap.Callback != null)
@@ -47,7 +47,7 @@ using UnityEngine;
 		/// Polls every 50 ms until the main canvas object exists, then passes it to Callback. This
 		/// never finishes if no object with that name ever appears.
 		/// </summary>
-		private IEnumerator _Coroutine_FindObjectByName(object source) {
+		private IEnumerator WaitForCanvasRoutine(object source) {
 			WrapAssignDelegate assignWrap = (WrapAssignDelegate)source;
 			GameObject foundObject = null;
 			while (foundObject == null)	{
@@ -64,7 +64,7 @@ using UnityEngine;
 		/// Holds the callback while the current screen is merchant or market, checking once per
 		/// second. The callback can therefore run up to a second after the player leaves.
 		/// </summary>
-		private IEnumerator _callback_onStartTaskWaitNotShop(object source) {
+		private IEnumerator WaitWhileShopRoutine(object source) {
 			while (GetCurrentScreen() == EScreenID.merchant || GetCurrentScreen() == EScreenID.market) {
 				yield return new WaitForSeconds(1.0f);
 			}
@@ -82,7 +82,7 @@ using UnityEngine;
 		/// Polls every 100 ms until the tutorial flag on Instance.Character clears, then calls
 		/// Callback.
 		/// </summary>
-		private IEnumerator _callback_onStartTaskWaitNotSplashScreen(object source) {
+		private IEnumerator WaitWhileInTutorialRoutine(object source) {
 			WrapAssignDelegate assignWrap = (WrapAssignDelegate)source;
 			while (Instance.Character.InTutorial) {
 				yield return new WaitForSeconds(0.1f);
