@@ -175,29 +175,16 @@ public class FairGameBowHandler : BaseScreenHandler
         {
             ServerErrorResponse resp = (ServerErrorResponse)sender;
             ERROR_TYPE eT = resp.ErrorType;
-            // The funds error shows its own message; any other error type shows a general error.
-            if (eT == ERROR_TYPE.BOW_NOT_ENOUGH_FUNDS)
-            {
-                    WrapWndParams wp2 = new WrapWndParams(S.NOT_ENOUGH_MONEY);
-                    wp2.Message = Locale.GetText(S.POPUP_CAPTION_ERROR);
-                    wp2.Caption = Locale.GetText(S.NOT_ENOUGH_MONEY);
-                    wp2.IconName = "ib_fairgirl";
-                    wp2.Buttons = new ArrayList() { EButton.Back };
-                    wp2.ResultHandler = OnErrorClick;
-                    Dlg.ShowDialogWindowNGUI(wp2);
-                    isRequestPending = false;
-            }
-            else
-            {
-                    WrapWndParams wp3 = new WrapWndParams(S.POPUP_CAPTION_ERROR);
-                    wp3.Message = Locale.GetText(S.POPUP_CAPTION_ERROR);
-                    wp3.Caption = Locale.GetText(S.POPUP_CAPTION_ERROR);
-                    wp3.IconName = "ib_fairgirl";
-                    wp3.Buttons = new ArrayList() { EButton.Back };
-                    wp3.ResultHandler = OnErrorClick;
-                    Dlg.ShowDialogWindowNGUI(wp3);
-                    isRequestPending = false;
-            }
+            // The funds error shows its own caption; any other error type shows a general error.
+            int caption = eT == ERROR_TYPE.BOW_NOT_ENOUGH_FUNDS ? S.NOT_ENOUGH_MONEY : S.POPUP_CAPTION_ERROR;
+            WrapWndParams wp2 = new WrapWndParams(caption);
+            wp2.Message = Locale.GetText(S.POPUP_CAPTION_ERROR);
+            wp2.Caption = Locale.GetText(caption);
+            wp2.IconName = "ib_fairgirl";
+            wp2.Buttons = new ArrayList() { EButton.Back };
+            wp2.ResultHandler = OnErrorClick;
+            Dlg.ShowDialogWindowNGUI(wp2);
+            isRequestPending = false;
         }
         else
         {

@@ -226,7 +226,7 @@ public class MarketHandler : MonoBehaviour
                 bool hasExpandLabel = false;
                 foreach (UILabel oldLabel in slots[i].GetComponentsInChildren<UILabel>())
                 {
-                    if (oldLabel.name != ScreenOptions.GetBagName())
+                    if (oldLabel.LocaleID == 824)
                         hasExpandLabel = true;
                 }
                 if (!hasExpandLabel)
