@@ -108,9 +108,9 @@ public class CharacterInfo
 
 	internal CharacterInfo(TargetKind side)
 	{
+		this.side = side;
 		Awake();
 		Start();
-		this.side = side;
 		m_Skils = new HeroSkills();
 		InitPlayerParams();
 		m_Gender = EGender.male;
@@ -1571,8 +1571,8 @@ public class CharacterInfo
 	internal void SetBoostBonus(SkillID id, int val)
 	{
 		m_BoostBonusSkills.SetSkillLevel(id, val);
-		if (skillChanged != null) {
-			skillChanged(id, val);
+		if (boostSkillChanged != null) {
+			boostSkillChanged(id, val);
 		}
 	}
 	internal void SetSkill(SkillID id, int val)
@@ -1877,7 +1877,7 @@ public class CharacterInfo
 				InTutorial = false;
 			}
 			if (table.ContainsKey("is_mail_confirmed")) {
-				bool flag2 = !table.ContainsKey("is_mail_confirmed");
+				bool flag2 = !(bool)table["is_mail_confirmed"];
 				if (flag2 && !isMailConfirmedShown) {
 					isMailConfirmedShown = true;
 					string str = Locale.GetText(1460);
@@ -1901,10 +1901,10 @@ public class CharacterInfo
 			if (!table.ContainsKey("money1") && !from_vars) {
 				SetGold(0);
 			}
-			// num3 starts as money2 and then has money3 added. The total becomes the experience
-			// value. For example, money2 = 40 and money3 = 10 give an experience of 50, and
-			// GetSpareMoney then returns 50 - 10 = 40.
-			int num3 = 0;
+			// num3 starts as money2 (a partial update without it keeps the current one) and then has
+			// money3 added. The total becomes the experience value. For example, money2 = 40 and
+			// money3 = 10 give an experience of 50, and GetSpareMoney then returns 50 - 10 = 40.
+			int num3 = from_vars ? GetSpareMoney() : 0;
 			if (!table.ContainsKey("money2") && !from_vars) {
 				num3 = 0;
 			}
@@ -1925,10 +1925,8 @@ public class CharacterInfo
 				if (GetMoney3() < 0) {
 					ErrorReporter.SentFormattedMSG("PlayerMoney3 < 0  ==== " + GetMoney3(), string.Empty);
 				}
-				num3 += GetMoney3();
 			}
-			// This call runs even when neither money2 nor money3 is present, so experience can be
-			// set to 0 here.
+			num3 += GetMoney3();
 			SetExperience(num3);
 			if (table.ContainsKey("money4")) {
 				SetMoney4((int)table["money4"]);
