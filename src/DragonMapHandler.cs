@@ -447,7 +447,7 @@ public class DragonMapHandler : BaseScreenHandler
         OnUserCountShellChanged(0, World.GetCharacter().ResourceStore.CountShell);
         OnUserCountTrajectoryChanged(0, World.GetCharacter().ResourceStore.CountTrajectory);
         OnUserCountHelthChanged(0, World.GetCharacter().ResourceStore.CountHealth);
-        OnUserHPChanged(0, World.GetCharacter().GetLife());
+        OnUserHPChanged(World.GetCharacter().GetLife(), World.GetCharacter().GetMaxLife());
         OnUserCountHPMaxChanged(0, World.GetCharacter().GetMaxLife());
     }
 

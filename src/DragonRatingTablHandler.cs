@@ -71,18 +71,20 @@ public class DragonRatingTablHandler : MonoBehaviour
 			if (rd.MembersById.ContainsKey(World.GetCharacter().m_UserID_int))
 			{
 				// The prize is picked by the player's place in the asm list. Place 0 also gets the
-				// item and a plus sign.
+				// item and a plus sign; places past the end of the prize list keep the server reward text.
 				int index = rd.Members.IndexOf(rd.MembersById[World.GetCharacter().m_UserID_int]);
 				if (rd.Members[0] == rd.MembersById[World.GetCharacter().m_UserID_int])
 				{
 					m_Item.gameObject.SetActiveRecursively(true);
 					m_Item.TextureName = item_key;
-					m_Reward.text = "+ " + World.GetCharacter().ResourceStore.money2_prizes[index].ToString() + " [i:i_shroo]";
+					if (index < World.GetCharacter().ResourceStore.money2_prizes.Length)
+						m_Reward.text = "+ " + World.GetCharacter().ResourceStore.money2_prizes[index].ToString() + " [i:i_shroo]";
 				}
 				else
 				{
 					m_Item.gameObject.SetActiveRecursively(false);
-					m_Reward.text = World.GetCharacter().ResourceStore.money2_prizes[index].ToString() + " [i:i_shroo]";
+					if (index < World.GetCharacter().ResourceStore.money2_prizes.Length)
+						m_Reward.text = World.GetCharacter().ResourceStore.money2_prizes[index].ToString() + " [i:i_shroo]";
 				}
 			} else {
 				m_Item.gameObject.SetActiveRecursively(false);

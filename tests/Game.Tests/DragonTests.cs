@@ -69,7 +69,10 @@ public class DragonTests
 			Assert.Contains("DragonName label=\"" + dragon.Name + "\"", game.Screen);
 			Assert.Contains("Bar slider=1", game.Screen);
 
-			// A bomb in the head: the dragon's health bar falls.
+			// A bomb in the head: the dragon's health bar falls. Meanwhile the server names no prizes, so the
+			// hero's place in the top five is past them.
+			int[] prizes = game.Server.State.Money2Prizes;
+			game.Server.State.Money2Prizes = new int[0];
 			Shoot(game);
 			Assert.Contains("Label label=\"50%\"", game.Screen);
 			// Two fireballs hit the hero; once more than answers_pack actions wait, they go to the
@@ -84,6 +87,8 @@ public class DragonTests
 			game.Run("send Top/Rating OnClick", "wait 2");
 			Assert.Contains("GUIDragonRating", game.Screen);
 			Assert.Contains("UserName label=\"" + hero.Name + "\"", game.Screen);
+			Assert.Empty(Engine.Exceptions);
+			game.Server.State.Money2Prizes = prizes;
 			// Meanwhile (the idle timeout waits while the top five is open) the dragon lands at random after 20 s of
 			// flight and takes off again after its time on the ground; back in the air it shoots again.
 			int taken = 2 + WaitForShadow(game, false);
