@@ -423,13 +423,13 @@ public class GUIPuzzle15Handler : GUIQusetGameBase
 	{
 		string savePuzzle = PlayerPrefs.GetString("puzzle_15_state", string.Empty);
 		
-		// A timed game whose timer has run out is closed. Execution still goes on below, so the
-		// state restore runs anyway.
+		// A timed game whose timer has run out is closed and not restored.
 		if(questMiniGame.gameWithTimer && World.Instance.TimerServiceInstance.GetRemainingTime( ETimer.minigame_timer ) == 0)
         {
 			questHandler.SetActiveWnd(true);
 			ClearState();
 			CloseGame();
+			return;
 		}
 		
 		// The moves must be read before ClearState deletes the keys. InitGame then saves them

@@ -316,11 +316,12 @@ public class GUIPuzzleHandler : GUIQusetGameBase {
 
 	protected override void RestoreGameState(){
 		string loadString = PlayerPrefs.GetString("puzzle_state",string.Empty);
-		// A timed game whose timer is at zero is closed, but loading still continues below.
+		// A timed game whose timer is at zero is closed and not restored.
 		if(questMiniGame.gameWithTimer && World.Instance.TimerServiceInstance.GetRemainingTime(ETimer.minigame_timer)==0){
 			questHandler.SetActiveWnd(true);
 			ClearState();
 			CloseGame();
+			return;
 		}
 		string loadMoves = PlayerPrefs.GetString("puzzle_moves",string.Empty);
 		if(!string.IsNullOrEmpty(loadMoves)){
