@@ -116,9 +116,8 @@ public class GuildCreateHandler : MonoBehaviour
 
 	private void OnCreateGuildClick()
 	{
-		// The gate checks player level against the shroom price, while the dialog always states
-		// level 10.
-		if (World.GetCharacter().GetLevel() < createPriceShrooms)
+		// A guild needs level 10, as the dialog states.
+		if (World.GetCharacter().GetLevel() < 10)
 		{
 
 			var dlgParams = new WrapWndParams
