@@ -675,14 +675,11 @@ public class Item
         int[] averageCost = new int[2];
         if (tmp.ContainsKey("market_avg_price"))
         {
-            // Here the average price is cast as Dictionary<string, int>, while CreateFromDataOut
-            // casts it as Dictionary<string, object>; a value of the other shape throws
-            // InvalidCastException.
-            Dictionary<string, int> average = (Dictionary<string, int>)tmp["market_avg_price"];
+            Dictionary<string, object> average = (Dictionary<string, object>)tmp["market_avg_price"];
             if (average.ContainsKey("money1"))
-                averageCost[0] = average["money1"];
+                averageCost[0] = (int)average["money1"];
             if (average.ContainsKey("money2"))
-                averageCost[1] = average["money2"];
+                averageCost[1] = (int)average["money2"];
         }
 
         // This factory reads the money1 and money2 sell flags from the negated

@@ -284,7 +284,7 @@ internal class Merchant
 
 						for (int k = ls.Count - 1; k >= 0; k--)
 						{
-							if (ls[k].Category == category)
+							if (ls[k] != null && ls[k].Category == category)
 							{
 								ls.RemoveAt(k);	
 							}

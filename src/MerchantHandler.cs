@@ -404,11 +404,14 @@ public class MerchantHandler : BaseScreenHandler {
                         go.transform.localPosition = sdc.Slot.SlotItem.transform.localPosition;
                         InventoryHandler _ih = m_Bag;
                         if(Item.IsRing(item)) {
-                            if(World.GetCharacter().IsAnyTimerRunning())
+                            if(World.GetCharacter().IsAnyTimerRunning()) {
+                                Destroy(go);
                                 return;
+                            }
 
                             if(World.GetCharacter() != null && World.GetCharacter().GetLife() == World.GetCharacter().GetMaxLife()) {
                                 ItemInventory.ShowFullHealthDialog();
+                                Destroy(go);
                                 return;
                             }
 
@@ -1223,8 +1226,7 @@ public class MerchantHandler : BaseScreenHandler {
     }
 
     /// <summary>
-    /// A boost that is already active is returned to the merchant, but the flow below still
-    /// continues with the same handler.
+    /// A boost that is already active is returned to the merchant and goes no further.
     /// </summary>
     internal void AddHeroBoosts(ItemHandler it) {
         if(World.GetCharacter().GetInventory().IsBoostActive(it.item.Key)) {
@@ -1233,6 +1235,7 @@ public class MerchantHandler : BaseScreenHandler {
             bundle.Callback = TransferKind.invalid;
             bundle.Handler = it;
             AddMerch(bundle);
+            return;
         }
 
         // Boosts from the hero or the bag are used. Those from the merchant are bought and used.

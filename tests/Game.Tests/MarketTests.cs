@@ -29,7 +29,13 @@ public class MarketTests
 	{
 		using (Session game = new Session())
 		{
-			Account hero = Enter(game, "merchant", h => Session.Give(h, game.Server.State, "ingredient", 0));
+			Account hero = Enter(game, "merchant", h =>
+			{
+				Session.Give(h, game.Server.State, "ingredient", 0);
+				// The sword comes with the market's average price.
+				h.Stock = game.Server.State.NewStock(0);
+				h.Stock["weapon"][0]["market_avg_price"] = new Dictionary<string, object> { { "money1", 35 } };
+			});
 			Assert.Contains("GUIMerchant", game.Screen);
 			// A merchant's sword shows its price, 40.
 			game.Run("send Weapons1 OnClick", "wait 1");
@@ -228,6 +234,29 @@ public class MarketTests
 			game.Run("send GUIDialog/Buttons/Button2 OnClick", "send ButtonBack OnClick", "wait 3");
 			Assert.Equal(100, hero.Gold);
 			Assert.Equal(6, hero.Items.Count);
+		}
+	}
+
+	// A healing ring double-clicked at the merchant while the hero's life is full is refused, and its slot keeps one item.
+	[Fact]
+	public void MerchantRingAtFullLifeIsRefusedAndLeavesNoCopy()
+	{
+		using (Session game = new Session())
+		{
+			Enter(game, "merchant", h =>
+			{
+				h.Stock = game.Server.State.NewStock(0);
+				Dictionary<string, object> ring = game.Server.State.NewItem("potion", "p_005;7;15;0;1;reduce_health=20");
+				ring.Remove("id");
+				ring["shop_position"] = 0;
+				h.Stock["potion"][0] = ring;
+			});
+			game.Run("send TabMagics OnClick");
+			game.Run(Session.DoubleClick("Magics1"));
+			string screen = game.Screen;
+			Assert.Contains("Text label=\"Your health is full\"", screen);
+			string slot = screen.Substring(screen.IndexOf("Magics1"), screen.IndexOf("Magics2") - screen.IndexOf("Magics1"));
+			Assert.Equal(2, slot.Split("item\n").Length);
 		}
 	}
 }
