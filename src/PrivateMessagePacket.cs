@@ -10,6 +10,11 @@ internal class PrivateMessagePacket : Packet
 		}
 		// Both the recipient id and name are sent along with the page.
 		this.m_form.AddParam("id_to", id_to);
+		// private is sent as 1 only when set and is left out otherwise.
+		if (_private)
+		{
+			this.m_form.AddParam("private", 1);
+		}
 		this.m_form.AddParam("name_to", name_to);
 		this.m_form.AddParam("message", message);
 	}
