@@ -149,13 +149,11 @@ public class ArenaBattleFieldHandler : BaseScreenHandler
         exitCount = 0;
 
         heroClip = log.HeroClip;
+        if (heroClip == null)
+            return;
         heroClip.isHero = true;
         heroClip.SetAtlas(log.Hero_info.GetAtlasSpriteName());
         heroClip.SetTextures(log.Hero_info.GetBoneSprites());
-        // This check comes after heroClip has already been used, so it never prevents a null
-        // dereference above.
-        if (heroClip == null)
-            return;
 
         // If the atlas is not ready, loading finishes through the Loaded callback; otherwise the
         // handler runs at once. Each side ends in AnimComplete.

@@ -166,13 +166,13 @@ public class QuestBattleFieldHandler : BaseScreenHandler
 
         hero_clip = log.HeroClip;
         evc = Camera.main.GetComponent<AnimationEventController>();
-		hero_clip.isHero = true;
-        hero_clip.SetAtlas(log.Hero_info.GetAtlasSpriteName());
-        hero_clip.SetTextures(log.Hero_info.GetBoneSprites());
         if (hero_clip == null)
         {
             return;
         }
+		hero_clip.isHero = true;
+        hero_clip.SetAtlas(log.Hero_info.GetAtlasSpriteName());
+        hero_clip.SetTextures(log.Hero_info.GetBoneSprites());
         // A clip without an atlas finishes later through its Loaded callback; one that has it is
         // initialised at once.
         if (hero_clip.atlas == null)
