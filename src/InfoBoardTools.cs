@@ -366,7 +366,7 @@ public class InfoBoardTools
                 break;
             case EKind.DISCOUNT_EXPIRED:
                 _plSt = GetModifiEvt(m_kind, e, isFriends);
-                if (e != null && e.ContainsKey("key"))
+                if (e != null && e.ContainsKey("title"))
                 {
                     string dissName = Locale.GetText((int)e["title"]);
                     _plSt = _plSt.Replace("&name", "[FEA388]" + dissName + "[-]");
@@ -374,7 +374,7 @@ public class InfoBoardTools
                 break;
             case EKind.DISCOUNT_USED:
                 _plSt = GetModifiEvt(m_kind, e, isFriends);
-                if (e != null && e.ContainsKey("key"))
+                if (e != null && e.ContainsKey("title"))
                 {
                     string disusName = Locale.GetText((int)e["title"]);
                     _plSt = _plSt.Replace("&name", "[FEA388]" + disusName + "[-]");
@@ -382,7 +382,7 @@ public class InfoBoardTools
                 break;
             case EKind.DISCOUNT_USED_EXPIRED:
                 _plSt = GetModifiEvt(m_kind, e, isFriends);
-                if (e != null && e.ContainsKey("key"))
+                if (e != null && e.ContainsKey("title"))
                 {
                     string disukName = Locale.GetText((int)e["title"]);
                     _plSt = _plSt.Replace("&name", "[FEA388]" + disukName + "[-]");

@@ -235,12 +235,10 @@ public partial class World : MonoBehaviour  {
 					param4.Buttons=new ArrayList { EButton.Attack, EButton.Ok };
 				}
 				
-				// Reads "username" without a key check, so an event lacking it throws before the
-				// dialog is shown; the ContainsKey test below only guards the caption.
-				param4.Context = ev.Data["username"];
            		param4.ResultHandler = new ButtonResultHandler(OnAttackClick);
 				if(ev.Data.ContainsKey("username"))
 				{
+					param4.Context = ev.Data["username"];
 					param4.Caption=param4.Caption.Replace("&username","[fea388]"+ev.Data["username"].ToString()+"[-]");	
 				}
 				if(ev.Data.ContainsKey("winning"))
@@ -498,9 +496,7 @@ public partial class World : MonoBehaviour  {
 				param14.sound=EDialogSound.ui_pop_up;
 				param14.IconName="ib_notice";
 				string mess=Locale.GetText(1932);
-				// Checks for "key" but then reads "title", so an event with "key" but no "title"
-				// throws.
-				if(ev!=null && ev.Data.ContainsKey("key"))
+				if(ev!=null && ev.Data.ContainsKey("title"))
 				{
 					string title=Locale.GetText((int)ev.Data["title"]);
 					mess=mess.Replace("&name","[FEA388]"+title+"[-]");
@@ -617,8 +613,8 @@ public partial class World : MonoBehaviour  {
 				return true;
 			}
 			ArenaHandler.AutoSearchByName = true;
-			// The context here is always the "username" value from the jackpot event, cast to
-			// string.
+			// The context here is the "username" value from the jackpot event, cast to string (null
+			// when the event has none).
 			ArenaHandler.AutoSearchName = (string)sender;
 			AssignScreenSimple(EScreenID.arena);
 		}

@@ -138,12 +138,15 @@ public class SocialTests
 			hero.WheelPlayTime = ServerState.Now;
 			game.Run("key Escape", "key Escape");
 			s.AddEvent(hero, 13, new Dictionary<string, object> { { "level", 2 } });
+			// A discount's end that names its key but no title.
+			s.AddEvent(hero, (int)EKind.DISCOUNT_USED_EXPIRED, new Dictionary<string, object> { { "key", "d_001" } });
 			game.Start();
 			game.Run("wait 5");
 			Assert.Contains("Fair opens", game.Screen);
 			// Then the summary of the events; its INFBOARD button opens the info board on the events.
 			game.Run("send GUIDialog/Buttons/Button1 OnClick", "wait 3", "send GUIDialog/Buttons/Button1 OnClick", "wait 3");
 			Assert.Contains("Icon sprite=inf_lvl_up", game.Screen);
+			Assert.Contains("has run out", game.Screen);
 			// The news list (the server's own and the new one) and one news item.
 			game.Run("send TabNews OnClick", "wait 2");
 			Assert.Contains("LabelShort label=\"The fair is open\"", game.Screen);
