@@ -400,7 +400,7 @@ public partial class World : MonoBehaviour
         GUIJalrizo.ElementBase item;
         while (true)
         {
-            item = null;
+            item = World.GetScreenManager().guiScreensInGame.FindElementByName(endColor);
             if (item != null)
             {
                 break;
