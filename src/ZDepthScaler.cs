@@ -15,8 +15,8 @@ class ZDepthScaler : MonoBehaviour
     [SerializeField] float MinDistance;
     [SerializeField] float MaxDistance = 1000;
     /// <summary>
-    /// Scale lost per unit of z. For example, FarScale 1 and MaxDistance 1000 give 0.001, so z =
-    /// 500 gives a scale of 0.5.
+    /// Scale lost per unit of z, from NearScale at z = 0 to FarScale at MaxDistance. For example,
+    /// NearScale 1, FarScale 0.5 and MaxDistance 1000 give 0.0005, so z = 500 gives a scale of 0.75.
     /// </summary>
     private float coeff = 1;
     Vector3 m_CurrScale = Vector3.one;
@@ -25,9 +25,9 @@ class ZDepthScaler : MonoBehaviour
     [ExecuteInEditMode]
     void Start()
     {
-        // MaxDistance must be nonzero, or coeff becomes infinite.
-        coeff = FarScale / MaxDistance;	//calculate coefficient (NewScale) = (SrtScale) - Position.Z*Coeff
         NearScale = transform.localScale.x;	// store scale when position zero
+        // MaxDistance must be nonzero, or coeff becomes infinite.
+        coeff = (NearScale - FarScale) / MaxDistance;	//calculate coefficient (NewScale) = (SrtScale) - Position.Z*Coeff
         // When no transform is assigned, the object tracks its own.
         if (m_Trans == null) m_Trans = transform;
     }
@@ -58,8 +58,8 @@ class ZDepthScaler : MonoBehaviour
             {
                 m_Trans.localPosition = ml_curPos;
 				float l_k = ml_curPos.z*coeff;
-				// The scale is uniform on all three axes, computed as 1 minus z times coeff.
-				m_Trans.localScale = Vector3.one * (1f - l_k);
+				// The scale is uniform on all three axes, computed as NearScale minus z times coeff.
+				m_Trans.localScale = Vector3.one * (NearScale - l_k);
             }
         }
     }
