@@ -53,10 +53,13 @@ public class GiftBoxHandler : MonoBehaviour
 		
 		Fill();
 		
-		// Only the local player's box follows inventory cloak updates; OnDestroy removes the same
-		// subscription.
+		// Only the local player's box follows inventory cloak updates, once however often it is
+		// set; OnDestroy removes the same subscription.
 		if (curr_player.m_UserID == World.GetCharacter().m_UserID)
+		{
+			World.GetCharacter().GetInventory().evtUpdateGiftsOnCloak	-= OnFilled;
 			World.GetCharacter().GetInventory().evtUpdateGiftsOnCloak	+= OnFilled;
+		}
 	}
 	
 	internal void TriggerClick()
