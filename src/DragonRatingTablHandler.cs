@@ -71,7 +71,8 @@ public class DragonRatingTablHandler : MonoBehaviour
 			if (rd.MembersById.ContainsKey(World.GetCharacter().m_UserID_int))
 			{
 				// The prize is picked by the player's place in the asm list. Place 0 also gets the
-				// item and a plus sign; places past the end of the prize list keep the server reward text.
+				// item and a plus sign; places past the end of the prize list keep the server reward
+				// text.
 				int index = rd.Members.IndexOf(rd.MembersById[World.GetCharacter().m_UserID_int]);
 				if (rd.Members[0] == rd.MembersById[World.GetCharacter().m_UserID_int])
 				{
